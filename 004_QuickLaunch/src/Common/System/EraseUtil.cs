@@ -1,0 +1,6 @@
+namespace QuickLaunch.Common.System
+{
+    class EraseUtil
+    {
+    }
+}
