@@ -1,9 +1,9 @@
 namespace Tizen.TV.Service.ViewPlugin
 {
-using System;
-using System.Collections.Generic;
-using System.Text.Json;
-using System.Text.Json.Nodes;
+using global::System;
+using global::System.Collections.Generic;
+using global::System.Text.Json;
+using global::System.Text.Json.Nodes;
 
 using Tizen.NUI;
 

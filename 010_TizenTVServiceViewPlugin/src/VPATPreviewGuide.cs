@@ -11,8 +11,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 
 using BPI = Tizen.TV.Service.CoBA.BPI;
 using FLUX = Tizen.TV.FLUX;
-using TVSAF = Tizen.TV.Service.SAFAPI.Interface;
-using RBS = Tizen.TV.Service.CoBA.BPI.Interface;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

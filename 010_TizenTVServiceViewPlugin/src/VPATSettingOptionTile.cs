@@ -5,8 +5,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.Common;
-using TVSAF = Tizen.TV.Service.SAFAPI.Interface;
-using RBS = Tizen.TV.Service.CoBA.BPI.Interface;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.ViewPlugin.Common;

@@ -45,7 +45,7 @@ namespace Tizen.TV.Service.AppsTab
 
             AppsCommonLogger.Debug("element.UIJson :" + element.UIJson?.ToString());
 
-            var eleJson = System.Text.Json.Nodes.JsonNode.Parse(element?.UIJson).AsObject();
+            var eleJson = global::System.Text.Json.Nodes.JsonNode.Parse(element?.UIJson).AsObject();
             if (eleJson == null)
             {
                 return false;

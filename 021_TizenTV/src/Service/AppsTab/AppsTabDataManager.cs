@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.AppsTab
     {
         bool bInit = false;
         private bool bChangedToAppsTabFirstTime = true;
-        private System.Timers.Timer timer;
+        private global::System.Timers.Timer timer;
         private bool IsOverTwoHours = false;
 
         private AppsTabDataManager()
@@ -112,8 +112,8 @@ namespace Tizen.TV.Service.AppsTab
             this.StopTimer();
 
             AppsCommonLogger.Debug("CreateTimer! ");
-            timer = new System.Timers.Timer(AppsCommonDefine.TimeOfRefreshAppsTab);
-            timer.Elapsed += new System.Timers.ElapsedEventHandler(TimerTick);
+            timer = new global::System.Timers.Timer(AppsCommonDefine.TimeOfRefreshAppsTab);
+            timer.Elapsed += new global::System.Timers.ElapsedEventHandler(TimerTick);
             timer.Start();
         }
 
@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.AppsTab
                 timer.Stop();
                 // A new delegate on the same target and method compares equal, so this detaches
                 // the handler added in CreateTimer.
-                timer.Elapsed -= new System.Timers.ElapsedEventHandler(TimerTick);
+                timer.Elapsed -= new global::System.Timers.ElapsedEventHandler(TimerTick);
                 timer.Dispose();
                 timer = null;
             }

@@ -13,7 +13,6 @@ using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.ViewPlugin.Page;
 using View = Tizen.NUI.BaseComponents.View;
 using Page = Tizen.TV.Service.CoBA.Core.Page;
-using WidgetItemProperty = Tizen.TV.Service.AppsCommon.WidgetItemProperty;
 
 namespace Tizen.TV.Service.AppsTab
 {
@@ -126,7 +125,7 @@ namespace Tizen.TV.Service.AppsTab
             }
 
             // A shown nudge popup ends the selection here, before the usage event is logged.
-            if (Util.Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
+            if (Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
             {
                 AppsCommonLogger.Debug("Nudge popup is shown");
                 return;

@@ -98,13 +98,13 @@ namespace Tizen.TV.Service.AppsTab
                 {
                     AppsCommonLogger.Debug("It is force running app in retail mode");
                 }
-                else if (Util.Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
+                else if (Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
                 {
                     AppsCommonLogger.Debug("Nudge popup is shown");
                     return;
                 }
             }
-            else if (Util.Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
+            else if (Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
             {
                 AppsCommonLogger.Debug("Nudge popup is shown");
                 return;
@@ -196,7 +196,7 @@ namespace Tizen.TV.Service.AppsTab
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Debug("exception : " + e.Message);
             }
@@ -214,7 +214,7 @@ namespace Tizen.TV.Service.AppsTab
                     OnUnlocked();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Debug("[LauncherMenuDelete]  exception : " + e.Message);
             }

@@ -5,7 +5,7 @@ using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.ServiceManager;
+using static Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.TV.Service.AppsTab

@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.AppsTab
             // ends the selection.
             AppsTabKPILogger.AddEventLog("LPVIEWDETAILS", obj);
 
-            if (Util.Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
+            if (Message.Show(Message.Type.NUDGE_POPUP, "com.quavilor.tv.store", true))
             {
                 AppsCommonLogger.Debug("Nudge popup is shown");
                 return;

@@ -8,8 +8,9 @@ using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.ServiceManager;
+using static Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.TV.Service.CoBA.Core.Util;
+using Core = Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.Vconf;
 
 namespace Tizen.Tv.App.CoBA.Components

@@ -18,7 +18,6 @@ using Tizen.Applications;
 using Tizen.TV.System.Vconf;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.Service.AppsCommon.DBClient;
 
 namespace Tizen.Tv.App.CoBA.Components
 {
@@ -210,7 +209,7 @@ namespace Tizen.Tv.App.CoBA.Components
                     }
 
                     //sleep 10ms
-                    System.Threading.Thread.Sleep(10);
+                    global::System.Threading.Thread.Sleep(10);
                 }
 
                 JsonObject dataJson = JsonNode.Parse(elemData).AsObject();

@@ -7,7 +7,7 @@ using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.AppsTab;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.ServiceManager;
+using static Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using static Tizen.TV.Service.CoBA.Core.Util.AppLauncher;
 using System.Text.Json.Nodes;
