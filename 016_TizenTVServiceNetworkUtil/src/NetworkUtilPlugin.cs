@@ -4,7 +4,7 @@ using Tizen.Applications;
 using Tizen.Network.WiFi;
 using Tizen.TV.Service.SAFSdk;
 using Tizen.TV.Network.TVConnection;
-using PluginTextResources;
+using TextResources = PluginTextResources.TextResources;
 using Tizen.TV.Service.SAFCommonPluginLog;
 
 namespace Tizen.TV.Service.NetworkUtil
@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.NetworkUtil
                 pluginCallback += cb;
                 userData = user_Data;
             }
-            catch (System.Exception e)
+            catch (Exception e)
             {
                 PluginLogger.E("Exception : " + e.Message);
             }

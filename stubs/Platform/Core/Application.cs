@@ -1,0 +1,155 @@
+// Stand-in for Tizen.Applications' application model: Run(args) makes the first launch request from the
+// arguments, then runs the host loop of Platform.Host until `quit` or the end of standard input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Platform;
+
+namespace Tizen.Applications
+{
+    public abstract partial class Application : IDisposable
+    {
+        public static Application Current { get; private set; }
+
+        public ApplicationInfo ApplicationInfo { get; private set; }
+
+        public DirectoryInfo DirectoryInfo { get; private set; }
+
+        public string Name => ApplicationInfo.Label;
+
+        public string Version => ApplicationInfo.Version;
+
+        protected Application()
+        {
+            Current = this;
+        }
+
+        public virtual void Run(string[] args)
+        {
+            Current = this;
+            var launch = AppControl.FromArgs(args ?? new string[0]);
+            string appId = launch.ApplicationId ?? Environment.GetEnvironmentVariable("TV_APPID") ?? GetType().Assembly.GetName().Name;
+            ApplicationInfo = new ApplicationInfo(appId);
+            DirectoryInfo = new DirectoryInfo(appId);
+            Host.Commands["appcontrol"] = words => OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(AppControl.FromArgs(words))));
+            Host.Commands["pause"] = words => OnPause();
+            Host.Commands["resume"] = words => OnResume();
+            Host.Commands["language"] = words =>
+            {
+                string code = words.Length > 0 ? words[0] : "en_US";
+                Tizen.TV.System.Vconf.SetString("db/menu_widget/language", code);
+                OnLocaleChanged(new LocaleChangedEventArgs(code));
+            };
+            System.Threading.SynchronizationContext.SetSynchronizationContext(Host.Context);
+            OnCreate();
+            Host.RunPosted();
+            OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(launch)));
+            Host.Loop(Host.In);
+            OnTerminate();
+            Host.RunPosted();
+        }
+
+        public virtual void Exit()
+        {
+            Host.Quit();
+        }
+
+        protected virtual void OnCreate() { }
+
+        protected virtual void OnAppControlReceived(AppControlReceivedEventArgs e) { }
+
+        protected virtual void OnPause() { }
+
+        protected virtual void OnResume() { }
+
+        protected virtual void OnTerminate() { }
+
+        protected virtual void OnLocaleChanged(LocaleChangedEventArgs e) { }
+
+        protected virtual void OnLowMemory(LowMemoryEventArgs e) { }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing) { }
+    }
+
+    public partial class CoreApplication : Application
+    {
+    }
+
+    public partial class ApplicationInfo
+    {
+        public ApplicationInfo(string applicationId)
+        {
+            ApplicationId = applicationId;
+            PackageId = applicationId;
+            Label = applicationId;
+        }
+
+        public string ApplicationId { get; }
+
+        public string PackageId { get; }
+
+        public string Label { get; set; }
+
+        public string Version { get; set; } = "1.0.0";
+    }
+
+    /// <summary>An app's folders: under the host's root (PLAN.md "Files"), created on first use.</summary>
+    public partial class DirectoryInfo
+    {
+        private readonly string root;
+
+        public DirectoryInfo(string appId)
+        {
+            root = Path.Combine(Host.Root, appId);
+        }
+
+        private string Folder(string name)
+        {
+            string path = Path.Combine(root, name) + "/";
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public string Data => Folder("data");
+
+        public string Cache => Folder("cache");
+
+        public string Resource => Folder("res");
+
+        public string SharedData => Folder("shared/data");
+
+        public string SharedResource => Folder("shared/res");
+
+        public string SharedTrusted => Folder("shared/trusted");
+    }
+
+    public partial class AppControlReceivedEventArgs : EventArgs
+    {
+        public AppControlReceivedEventArgs(ReceivedAppControl appControl)
+        {
+            ReceivedAppControl = appControl;
+        }
+
+        public ReceivedAppControl ReceivedAppControl { get; }
+    }
+
+    public partial class LocaleChangedEventArgs : EventArgs
+    {
+        public LocaleChangedEventArgs(string locale)
+        {
+            Locale = locale;
+        }
+
+        public string Locale { get; }
+    }
+
+    public partial class LowMemoryEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,334 @@
+// Stand-in for Tizen.NUI's window, keys, focus manager and timers. The host loop's `key NAME` reaches the window,
+// then the focused view and its parents until one consumes it; an arrow nobody consumes moves the focus.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Platform;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public partial class Window : BaseHandle
+    {
+        private static Window instance;
+        private readonly List<Layer> layers = new List<Layer>();
+        private bool visible = true;
+
+        static Window()
+        {
+            Host.ResetHooks += () => instance = null;
+        }
+
+        public Window()
+        {
+            layers.Add(new Layer { Name = "DefaultLayer" });
+        }
+
+        public static Window Instance => instance ??= new Window();
+
+        public static Window Default => Instance;
+
+        public IReadOnlyList<Layer> Layers => layers;
+
+        public Color BackgroundColor { get; set; }
+
+        public Size2D WindowSize { get; set; } = new Size2D(1920, 1080);
+
+        public Size2D Size { get => WindowSize; set => WindowSize = value; }
+
+        public Layer GetDefaultLayer() => layers[0];
+
+        public void Add(View view) => GetDefaultLayer().Add(view);
+
+        public void Remove(View view) => GetDefaultLayer().Remove(view);
+
+        public void AddLayer(Layer layer)
+        {
+            if (!layers.Contains(layer)) layers.Add(layer);
+        }
+
+        public void RemoveLayer(Layer layer) => layers.Remove(layer);
+
+        public void Show() => visible = true;
+
+        public void Hide() => visible = false;
+
+        public bool IsVisible() => visible;
+
+        public void Activate() => visible = true;
+
+        public void Raise() { }
+
+        public void Lower() { }
+
+        public void SetTransparency(bool transparent) { }
+
+        public bool IsOpaqueState() => true;
+
+        public bool AcceptFocus { get; private set; } = true;
+
+        public void SetAcceptFocus(bool accept) => AcceptFocus = accept;
+
+        public bool IsFocusAcceptable() => AcceptFocus;
+
+        public event EventHandler<KeyEventArgs> KeyEvent;
+
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+
+        public event EventHandler<ResizedEventArgs> Resized;
+
+        /// <summary>A key down and up, as the TV's remote sends it (the host loop's `key NAME`).</summary>
+        public void FeedKey(string name)
+        {
+            foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
+            {
+                var key = new Key { KeyPressedName = name, State = state, KeyString = name };
+                KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
+                Host.RunPosted();
+                bool consumed = false;
+                for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
+                {
+                    consumed = view.RaiseKey(key);
+                }
+                if (!consumed && state == Key.StateType.Down)
+                {
+                    FocusManager.Instance.MoveByKey(name);
+                }
+                Host.RunPosted();
+            }
+        }
+
+        public partial class KeyEventArgs : EventArgs
+        {
+            public Key Key { get; set; }
+        }
+
+        public partial class FocusChangedEventArgs : EventArgs
+        {
+            public bool FocusGained { get; set; }
+        }
+
+        public partial class ResizedEventArgs : EventArgs
+        {
+            public Size2D WindowSize { get; set; }
+        }
+    }
+
+    public partial class Key : BaseHandle
+    {
+        public string KeyPressedName { get; set; }
+
+        public string KeyString { get; set; }
+
+        public string LogicalKey => KeyPressedName;
+
+        public int KeyCode { get; set; }
+
+        public StateType State { get; set; }
+
+        public string DeviceName { get; set; } = "";
+
+        public DeviceClassType DeviceClass { get; set; }
+
+        public DeviceSubClassType DeviceSubClass { get; set; }
+
+        public uint Time { get; set; } = (uint)Host.Now;
+
+        public bool IsShiftModifier() => false;
+
+        public bool IsCtrlModifier() => false;
+
+        public bool IsAltModifier() => false;
+
+        public enum StateType
+        {
+            Down,
+            Up,
+            Last,
+        }
+    }
+
+    public enum DeviceClassType
+    {
+        None,
+        Seat,
+        Keyboard,
+        Mouse,
+        Touch,
+        Pen,
+        Pointer,
+        Gamepad,
+    }
+
+    public enum DeviceSubClassType
+    {
+        None,
+        Finger,
+        FingerNail,
+        Knuckle,
+        Palm,
+        HandSize,
+        HandFlat,
+        PenTip,
+        Trackpad,
+        Trackpoint,
+        Trackball,
+        Remocon,
+        VirtualKeyboard,
+    }
+
+    public partial class FocusManager : BaseHandle
+    {
+        private static FocusManager instance;
+        private View current;
+
+        static FocusManager()
+        {
+            Host.ResetHooks += () => instance = null;
+        }
+
+        public static FocusManager Instance => instance ??= new FocusManager();
+
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+
+        public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
+
+        public View FocusIndicator { get; set; }
+
+        public View GetCurrentFocusView()
+        {
+            if (current != null && current.Disposed) current = null;
+            return current;
+        }
+
+        public bool SetCurrentFocusView(View view)
+        {
+            if (view == null || view.Disposed || !view.Focusable) return false;
+            if (view == current) return true;
+            View previous = current;
+            current = view;
+            previous?.RaiseFocus(false);
+            view.RaiseFocus(true);
+            FocusChanged?.Invoke(this, new FocusChangedEventArgs { Previous = previous, Current = view, CurrentView = view, PreviousView = previous });
+            return true;
+        }
+
+        public void ClearFocus()
+        {
+            View previous = current;
+            current = null;
+            previous?.RaiseFocus(false);
+        }
+
+        public bool MoveFocus(View.FocusDirection direction)
+        {
+            View from = GetCurrentFocusView();
+            View next = from == null ? null : direction switch
+            {
+                View.FocusDirection.Left => from.LeftFocusableView,
+                View.FocusDirection.Right => from.RightFocusableView,
+                View.FocusDirection.Up => from.UpFocusableView,
+                View.FocusDirection.Down => from.DownFocusableView,
+                _ => null,
+            };
+            if (PreFocusChange != null)
+            {
+                next = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = from, ProposedView = next, Direction = direction }) ?? next;
+            }
+            next ??= Sibling(from, direction);
+            return next != null && SetCurrentFocusView(next);
+        }
+
+        /// <summary>With no neighbour set, Left/Up go to the previous focusable sibling and Right/Down to the next.</summary>
+        private static View Sibling(View from, View.FocusDirection direction)
+        {
+            if (from?.Parent == null) return null;
+            List<View> peers = from.Parent.Children.Where(v => v == from || (v.Focusable && v.IsOnScreen())).ToList();
+            int i = peers.IndexOf(from) + (direction == View.FocusDirection.Left || direction == View.FocusDirection.Up ? -1 : 1);
+            return i >= 0 && i < peers.Count ? peers[i] : null;
+        }
+
+        internal void MoveByKey(string name)
+        {
+            switch (name)
+            {
+                case "Left": MoveFocus(View.FocusDirection.Left); break;
+                case "Right": MoveFocus(View.FocusDirection.Right); break;
+                case "Up": MoveFocus(View.FocusDirection.Up); break;
+                case "Down": MoveFocus(View.FocusDirection.Down); break;
+            }
+        }
+
+        public partial class FocusChangedEventArgs : EventArgs
+        {
+            public View Previous { get; set; }
+            public View Current { get; set; }
+            public View PreviousView { get; set; }
+            public View CurrentView { get; set; }
+        }
+
+        public partial class PreFocusChangeEventArgs : EventArgs
+        {
+            public View CurrentView { get; set; }
+            public View ProposedView { get; set; }
+            public View.FocusDirection Direction { get; set; }
+        }
+    }
+
+    /// <summary>A timer of the loop's thread: ticks as the host loop's clock moves (`wait MS`); a tick that returns
+    /// false stops it.</summary>
+    public partial class Timer : BaseHandle
+    {
+        private HostTimer timer;
+
+        public Timer(uint milliSec)
+        {
+            Interval = milliSec;
+        }
+
+        public uint Interval { get; set; }
+
+        public event EventHandlerWithReturnType<object, TickEventArgs, bool> Tick;
+
+        public void Start()
+        {
+            Stop();
+            HostTimer mine = null;
+            mine = timer = Host.AddTimer(Interval, () =>
+            {
+                bool again = false;
+                var handlers = Tick;
+                if (handlers != null)
+                {
+                    foreach (EventHandlerWithReturnType<object, TickEventArgs, bool> handler in handlers.GetInvocationList())
+                    {
+                        again |= handler(this, new TickEventArgs());
+                    }
+                }
+                if (!again && timer == mine) timer = null;
+                return again;
+            });
+        }
+
+        public void Stop()
+        {
+            if (timer != null)
+            {
+                Host.RemoveTimer(timer);
+                timer = null;
+            }
+        }
+
+        public bool IsRunning() => timer != null;
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            Stop();
+            base.Dispose(type);
+        }
+
+        public partial class TickEventArgs : EventArgs
+        {
+        }
+    }
+}
