@@ -511,7 +511,10 @@ namespace Tizen.TV.Service.ImageCachePlugin
 
             int current = cacheInfo.currentCount;
             List<string> deleteEntryList = new List<string>();
-            while (deleteCount > 0)
+            // Each slot is visited at most once: with fewer slot files than deleteCount (the index file
+            // alone, or other files, over the limit) the walk ends instead of circling for ever.
+            int visited = 0;
+            while (deleteCount > 0 && visited++ < cacheInfo.fileCountLimit)
             {
                 PluginLogger.I("deleteCount = " + deleteCount + ",currentCount = " + current);
                 string fileName = cacheDirPath + "/" + current + IMAGE_POSTFIX;

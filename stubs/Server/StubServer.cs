@@ -28,6 +28,9 @@ namespace Stub
 
         public string Address => "http://127.0.0.1:" + Port;
 
+        /// <summary>Paths answered with another status than 200 (a server's refusals, such as 401).</summary>
+        public Dictionary<string, int> Status { get; } = new Dictionary<string, int>();
+
         /// <summary>What was sent: "METHOD /path?query body".</summary>
         public List<string> Requests { get; } = new List<string>();
 
@@ -73,7 +76,7 @@ namespace Stub
             string path = Path.Combine(dataFolder, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'));
             string file = File.Exists(path) ? path : File.Exists(path + ".json") ? path + ".json" : null;
             byte[] answer = file != null ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("{\"error\":\"not found\"}");
-            context.Response.StatusCode = file != null ? 200 : 404;
+            context.Response.StatusCode = file == null ? 404 : Status.TryGetValue(context.Request.Url.AbsolutePath, out int status) ? status : 200;
             context.Response.ContentType = "application/json";
             context.Response.ContentLength64 = answer.Length;
             context.Response.OutputStream.Write(answer, 0, answer.Length);

@@ -61,10 +61,11 @@ namespace Tizen.TV.System
 
         public static bool ContainsKey(string key) => Get(key) != null;
 
+        /// <summary>The key's value as text; an unset key reads as empty.</summary>
         public static string GetString(string key)
         {
             JToken value = Get(key);
-            return value == null ? null : value.Type == JTokenType.Boolean ? ((bool)value ? "1" : "0") : value.ToString();
+            return value == null ? "" : value.Type == JTokenType.Boolean ? ((bool)value ? "1" : "0") : value.ToString();
         }
 
         public static int GetInt(string key, out int value)
