@@ -411,7 +411,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 while (addImageTaskCount > 0 && checkCount > 0)
                 {
-                    System.Threading.Thread.Sleep(1000); //ms
+                    global::System.Threading.Thread.Sleep(1000); //ms
                     AppsLogger.Log("addImageTaskCount = " + addImageTaskCount + ", count = " + checkCount);
                     checkCount--;
                 }

@@ -7,9 +7,9 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.Service.Flux.SAF;
 using LitJson;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.DownloadableApplications.AppManager;
+using static Tizen.TV.DownloadableApplications.AppManager;
 using Tizen.Tracer;
 
 

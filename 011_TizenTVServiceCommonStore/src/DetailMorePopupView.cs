@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.CommonStore
                         // The prefix is measured in UTF-8 bytes, not characters. "About, " is 7 of
                         // each, but a label of two Hangul syllables plus ", " is 4 characters and
                         // 8 bytes.
-                        byte[] offsetByte = System.Text.Encoding.UTF8.GetBytes(tts.ToString());
+                        byte[] offsetByte = global::System.Text.Encoding.UTF8.GetBytes(tts.ToString());
                         AppsLogger.Log("offsetStr.length = " + tts.Length.ToString() + ",offsetStr.bSize.length = " + offsetByte.Length.ToString(), AppsLogger.LogLevel.LOG_ERROR);
                         // The prefix's byte size plus DETAIL_MORE_TTS_OFFSET goes to
                         // CheckWholeMsgByte with the whole message. How much of the text is read
@@ -258,7 +258,7 @@ namespace Tizen.TV.Service.CommonStore
                         content.Clear();
                         tts.Clear();
                         tts.Append(StoreResources.GetText("CAP_BIX_TAB_ABOUT")).Append(", ");
-                        byte[] offsetByte = System.Text.Encoding.UTF8.GetBytes(tts.ToString());
+                        byte[] offsetByte = global::System.Text.Encoding.UTF8.GetBytes(tts.ToString());
                         AppsLogger.Log("offsetStr.length = " + tts.Length.ToString() + ",offsetStr.bSize.length = " + offsetByte.Length.ToString(), AppsLogger.LogLevel.LOG_ERROR);
                         string Tempmsg = ConvertFunction.CheckWholeMsgByte(wholeMsg, offsetByte.Length + OSDDefines.DETAIL_MORE_TTS_OFFSET);
                         AppsLogger.Log("needRead = " + Tempmsg, AppsLogger.LogLevel.LOG_ERROR);
@@ -519,7 +519,7 @@ namespace Tizen.TV.Service.CommonStore
                 StringBuilder tts = new StringBuilder();
                 tts.Append(StoreResources.GetText("TV_SID_MORE_INFORMATION")).Append(", ")
                     .Append(StoreResources.GetText("CAP_BIX_TAB_ABOUT")).Append(", ");
-                byte[] offsetByte = System.Text.Encoding.UTF8.GetBytes(tts.ToString());
+                byte[] offsetByte = global::System.Text.Encoding.UTF8.GetBytes(tts.ToString());
                 AppsLogger.Log("offsetStr.length = " + tts.Length.ToString() + ",offsetStr.bSize.length = " + offsetByte.Length.ToString(), AppsLogger.LogLevel.LOG_ERROR);
                 string Tempmsg = ConvertFunction.CheckWholeMsgByte(wholeMsg, offsetByte.Length + OSDDefines.DETAIL_MORE_TTS_OFFSET);
                 AppsLogger.Log("needRead = " + Tempmsg, AppsLogger.LogLevel.LOG_ERROR);

@@ -621,7 +621,7 @@ namespace Tizen.TV.Service.CommonStore
             try
             {
                 AppsLogger.Log("", AppsLogger.LogLevel.LOG_ERROR);
-                System.Text.StringBuilder strBuilder = new System.Text.StringBuilder(detailViewModel.model.title);
+                global::System.Text.StringBuilder strBuilder = new global::System.Text.StringBuilder(detailViewModel.model.title);
 
                 string category = detailViewModel.model.category;
                 // A null or empty category adds no separator.
@@ -1055,7 +1055,7 @@ namespace Tizen.TV.Service.CommonStore
                         detailDescriptionView.UpdateLineView();
                         if ( StoreFocusController.GetFocus()?.Name == "DetailView.Install" && DeviceInfo.Instance.TTSOn)
                         {
-                            var str = new System.Text.StringBuilder(StoreResources.GetText("COM_SID_INSTALL"));
+                            var str = new global::System.Text.StringBuilder(StoreResources.GetText("COM_SID_INSTALL"));
                             VoiceGuideMgr.Instance.VoiceGuide(str.Append(StoreResources.GetText("TV_SID_MIX_COMPLETE").Replace("{0}", " ")).Append(",").Append(StoreResources.GetText("COM_TV_OPEN_M_START_KR_RUN")).Append(", ").Append(StoreResources.GetText("TV_SID_BUTTON")).ToString());
                         }
                         this.buttonView.UpdateAllButton(this.appId);
@@ -1110,7 +1110,7 @@ namespace Tizen.TV.Service.CommonStore
                                 // Parsed with the invariant culture and stored back as a plain
                                 // integer string, so "04" becomes "4". A value that is not an
                                 // integer throws FormatException here.
-                                int tmp = int.Parse(data["starNum"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                                int tmp = int.Parse(data["starNum"].ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
                                 detailViewModel.model.userRating = tmp.ToString();
                             }
                         }

@@ -6,6 +6,7 @@ using System.Linq;
 using LitJson;
 
 using Tizen.TV.DownloadableApplications;
+using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonStore
 {

@@ -1419,7 +1419,7 @@ namespace Tizen.TV.Service.CommonStore
                     AppsKPILogger.SetPageOptionD("P05_GENRE", Option);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsLogger.Log("e = " + e.Message, AppsLogger.LogLevel.LOG_ERROR);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.Security;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
@@ -487,7 +488,7 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             TextTileSingleLine item = data as TextTileSingleLine;
-            System.Text.StringBuilder speakTextBuffer = new System.Text.StringBuilder();
+            global::System.Text.StringBuilder speakTextBuffer = new global::System.Text.StringBuilder();
             speakTextBuffer.Append(item?.MainText).Append(",").Append(StoreResources.GetText("TV_SID_BUTTON"));
             if (item != null && item.Disabled)
             {

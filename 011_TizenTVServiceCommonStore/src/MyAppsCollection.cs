@@ -1,5 +1,5 @@
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.DownloadableApplications;
 using Tizen.Tracer;

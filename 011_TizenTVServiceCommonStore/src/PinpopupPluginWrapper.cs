@@ -64,7 +64,7 @@ namespace Tizen.TV.Service.CommonStore
                 }
 				AppsLogger.Log("", AppsLogger.LogLevel.LOG_ERROR);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsLogger.Log("Exception = "+e.Message, AppsLogger.LogLevel.LOG_ERROR);
             }
@@ -235,7 +235,7 @@ namespace Tizen.TV.Service.CommonStore
                 if (DeviceInfo.Instance.TTSOn)
                 {
                     AppsLogger.Log("paras.defaultfocus : " + buttonIndex, AppsLogger.LogLevel.LOG_ERROR);
-                    var tmpText = new System.Text.StringBuilder();
+                    var tmpText = new global::System.Text.StringBuilder();
                     // Read as "title,messageText,message,buttonText" plus the button word, with
                     // each "\n" turned into a space. For example, "A\nB" becomes "A B".
                     tmpText.Append(title)

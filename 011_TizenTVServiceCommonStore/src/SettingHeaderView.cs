@@ -9,7 +9,7 @@ using Tizen.TV.UIFW.ESManager;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.Componentization.SettingsAppDataManager;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using LitJson;
 using Tizen.TV.Service.CommonStore;
 using System.Globalization;

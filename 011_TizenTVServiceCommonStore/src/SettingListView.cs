@@ -9,7 +9,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.PromotionImageCache;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.Uix.VoiceControl;
 
 namespace Tizen.TV.Service.CommonStore

@@ -854,7 +854,7 @@ namespace Tizen.TV.Service.CommonStore
         /// <summary>
         /// One-shot: returning false stops the timer after its first tick.
         /// </summary>
-        private bool ShowDeletePopupTimerTick(object source, System.EventArgs e)
+        private bool ShowDeletePopupTimerTick(object source, global::System.EventArgs e)
         {
             AppsLogger.Log("");
             ShowDeleteMyAppsPopup();
@@ -882,7 +882,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private bool ShowDetailTimerTick(object source, System.EventArgs e)
+        private bool ShowDetailTimerTick(object source, global::System.EventArgs e)
         {
             AppsLogger.Log("");
             NavigateToDetail();
@@ -978,7 +978,7 @@ namespace Tizen.TV.Service.CommonStore
         /// <summary>
         /// Returning false makes the timer one-shot, and RemoveTimer also releases it here.
         /// </summary>
-        private bool TimerTick(object source, System.EventArgs e)
+        private bool TimerTick(object source, global::System.EventArgs e)
         {
             AppsLogger.Log("");
             flux::EventMediator.Trigger("EVENT_SETTING_OPTION_LIST_REFRESH", null);

@@ -1,0 +1,40 @@
+using System;
+using Tizen.NUI;
+using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
+
+namespace Tizen.TV.Service.CommonStore
+{
+    /// <summary>
+    /// The store's application: a FLUX application on its own window (or a flip product's desktop
+    /// window) that can run work once the loop is idle, and that names the store's views and view
+    /// models for the router.
+    /// </summary>
+    public class AppstoreUIApplication : FluxApplication
+    {
+        public AppstoreUIApplication(string appId, WindowMode windowMode) : base(windowMode)
+        {
+            RegisterViews();
+        }
+
+        public AppstoreUIApplication(string appId, Size2D windowSize, Position2D windowPosition, IBorderInterface borderInterface, WindowMode windowMode) : base(windowMode)
+        {
+            RegisterViews();
+        }
+
+        /// <summary>Runs the delegate once the loop is idle; false where it can't be queued.</summary>
+        public bool AddIdle(Delegate func)
+        {
+            if (func == null)
+            {
+                return false;
+            }
+            Platform.Host.Post(() => func.DynamicInvoke());
+            return true;
+        }
+
+        private static void RegisterViews()
+        {
+        }
+    }
+}

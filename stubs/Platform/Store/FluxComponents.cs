@@ -1,0 +1,191 @@
+// Stand-in for the FLUX UI toolkit's components that the store uses (Tizen.TV.FLUX.Component): each is a FLUX view
+// made from its style name; properties keep their values, containers keep their children, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class Component
+    {
+        public Component() { }
+
+        public Component(string style)
+        {
+            Style = style;
+        }
+
+        public string Style { get; set; }
+
+        public string Text { get; set; }
+
+        public partial class ExecuteEventArgs : EventArgs
+        {
+        }
+    }
+
+    public partial class TextBox : Component
+    {
+        public TextBox(string style = null) : base(style) { }
+    }
+
+    public partial class TextArea : Component
+    {
+        public TextArea(string style = null) : base(style) { }
+    }
+
+    public partial class Tooltip : Component
+    {
+        public Tooltip(string style = null, string label = null) : base(style)
+        {
+            Label = label;
+        }
+
+        public string Label { get; set; }
+
+        public enum ArrowImagePosition
+        {
+            Left,
+            Center,
+            Right,
+        }
+    }
+
+    public partial class ButtonBasicIcon : Component
+    {
+        public ButtonBasicIcon(string style = null, string text = null) : base(style) { }
+    }
+
+    public partial class ButtonBasicText : Component
+    {
+        public ButtonBasicText(string style = null, string text = null) : base(style)
+        {
+            Text = text;
+        }
+    }
+
+    public partial class ButtonDropDown : Component
+    {
+        public ButtonDropDown(string style = null, string text = null) : base(style)
+        {
+            Text = text;
+        }
+    }
+
+    public partial class TextTileSingleLine : Component
+    {
+        public TextTileSingleLine(string style = null, bool hasSwitch = false) : base(style) { }
+    }
+
+    public partial class OpenView : Layout
+    {
+        public OpenView(string style = null)
+        {
+            Style = style;
+        }
+    }
+
+    public partial class Header : Component
+    {
+        public Header(string style = null) : base(style) { }
+    }
+
+    public partial class Switch : Component
+    {
+        public Switch(string style = null) : base(style) { }
+    }
+
+    public partial class ProgressCircle : Component
+    {
+        public ProgressCircle(string style = null) : base(style) { }
+    }
+
+    public partial class ProgressBarStack : Component
+    {
+        public ProgressBarStack(string style = null) : base(style) { }
+    }
+
+    public partial class ScrollView : Layout
+    {
+        public ScrollView(string style = null)
+        {
+            Style = style;
+        }
+    }
+
+    public partial class Tab : Component
+    {
+        public Tab(string style = null) : base(style) { }
+    }
+
+    public partial class ImageBox : Component
+    {
+        public ImageBox(string style = null) : base(style) { }
+    }
+
+    public partial class ImageTileBasic : Component
+    {
+        public ImageTileBasic(string style = null) : base(style) { }
+    }
+
+    public partial class PopupBase : Component
+    {
+        public PopupBase(string style = null) : base(style) { }
+    }
+
+    public partial class MainRoot : RootLayout
+    {
+        public MainRoot() : base(Window.Instance.GetDefaultLayer()) { }
+    }
+
+    public partial class ListBase : Component
+    {
+        public ListBase(string style = null) : base(style) { }
+    }
+
+    public partial class ListOption : ListBase
+    {
+        public ListOption(string style = null) : base(style) { }
+    }
+
+    public abstract partial class ItemBaseView
+    {
+        public enum ItemType
+        {
+            Type_C_ImageTileBasic_02_Download,
+            Type_C_ImageTileBasic_02_Related,
+            Type_C_ImageTileBasic_02_ScreenShot,
+            Type_C_ImageTileBasic_02_Setting,
+            Type_C_ImageTileBottom_02_Applist,
+        }
+
+        protected ItemBaseView(ItemType type)
+        {
+            itemType = type;
+        }
+
+        protected ItemType itemType;
+    }
+
+    public partial class DesktopWindow : Tizen.NUI.IBorderInterface
+    {
+    }
+
+    public partial class HeaderLayout : Layout
+    {
+        public HeaderLayout(DesktopWindow window) { }
+    }
+
+    public partial class FooterLayout : Layout
+    {
+        public FooterLayout(DesktopWindow window) { }
+    }
+}
+
+namespace Tizen.NUI
+{
+    public partial interface IBorderInterface
+    {
+    }
+}
