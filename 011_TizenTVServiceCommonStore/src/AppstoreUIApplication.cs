@@ -33,6 +33,16 @@ namespace Tizen.TV.Service.CommonStore
             return true;
         }
 
+        /// <summary>The store's window got the focus.</summary>
+        public virtual void OnWindowFocusIn()
+        {
+        }
+
+        /// <summary>The store's window lost the focus.</summary>
+        public virtual void OnWindowFocusOut()
+        {
+        }
+
         private static void RegisterViews()
         {
         }

@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.CommonStore
         private string addToHomeType;
         private bool bTTSOn;
 
-        private DownloadableApplications.ComSS.ComSSAPI comssApi = null;
+        private Tizen.TV.DownloadableApplications.ComSS.ComSSAPI comssApi = null;
         private CommonDefines.FIRMWARE_TYPE firmwareType = CommonDefines.FIRMWARE_TYPE.NONE;
 
         public static DeviceInfo Instance { get { return instance; } }

@@ -467,7 +467,7 @@ namespace Tizen.TV.Service.CommonStore
                 // Element 1 of the event data is the newly focused item view. Params 2 and 3 are
                 // -1 when no item is focused.
                 var itemData = ((object[])e.data)[1];
-                var textItem = itemData as Component.Component;
+                var textItem = itemData as Tizen.TV.FLUX.Component.Component;
                 if (e.param[2] != -1 && e.param[3] != -1 && textItem != null && e.param[2] != -1 && e.param[3] != -1)
                 {
                     PlayVoiceGuide(((object[])e.data)[1]);
@@ -581,7 +581,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressInspector(Component.Component textItem, AppModel model)
+        private void OnPressInspector(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("");
             if (textItem == null || model == null)
@@ -603,7 +603,7 @@ namespace Tizen.TV.Service.CommonStore
             AppsLogger.Log("vconf value : " + VconfWrapper.GetString(CommonDefines.DB_INSPECT));
         }
 
-        private void OnPressViewDetail(Component.Component textItem)
+        private void OnPressViewDetail(Tizen.TV.FLUX.Component.Component textItem)
         {
             AppsLogger.Log("");
             if (textItem == null)
@@ -644,7 +644,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressReinstallOfLFD(Component.Component textItem, AppModel model)
+        private void OnPressReinstallOfLFD(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("OnPressReinstallOfLFD : " + textItem?.Disabled);
             if (textItem == null || model == null)
@@ -677,7 +677,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressReinstall(Component.Component textItem, AppModel model)
+        private void OnPressReinstall(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("");
             if (textItem == null || model == null)
@@ -707,7 +707,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressDelete(Component.Component textItem)
+        private void OnPressDelete(Tizen.TV.FLUX.Component.Component textItem)
         {
             AppsLogger.Log("");
             if (textItem == null)

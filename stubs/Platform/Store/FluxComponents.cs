@@ -166,15 +166,26 @@ namespace Tizen.TV.FLUX.Component
         }
 
         protected ItemType itemType;
+
+        public virtual void LoadItem(object data) { }
+
+        public virtual void UnloadItem() { }
     }
 
     public partial class DesktopWindow : Tizen.NUI.IBorderInterface
     {
     }
 
-    public partial class HeaderLayout : Layout
+    public partial class WindowHeader : Layout
     {
-        public HeaderLayout(DesktopWindow window) { }
+        public WindowHeader(string style = null)
+        {
+            Style = style;
+        }
+
+        public float UnitHeight { get; set; }
+
+        public Layout InformationArea { get; set; } = new Layout();
     }
 
     public partial class FooterLayout : Layout
@@ -187,5 +198,95 @@ namespace Tizen.NUI
 {
     public partial interface IBorderInterface
     {
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class PopupBase
+    {
+        public enum EventTypes
+        {
+            OnButtonClicked,
+            OnHighlighted,
+        }
+
+        public partial class ButtonEventArgs : EventArgs
+        {
+            public EventTypes EventType { get; set; }
+            public int ButtonIndex { get; set; }
+        }
+    }
+
+    public partial class ListBase
+    {
+        public partial class ItemClickEventArgs : EventArgs
+        {
+            public int GroupIndex { get; set; }
+            public int ItemIndex { get; set; }
+            public object ItemView { get; set; }
+        }
+
+        public partial class ListEventArgs : EventArgs
+        {
+            public int GroupIndex { get; set; }
+            public int ItemIndex { get; set; }
+        }
+    }
+
+    public partial class ListOption
+    {
+        public partial class ItemData
+        {
+        }
+    }
+
+    public partial class ImageBox
+    {
+        public enum LoadingStatusTypes
+        {
+            COMPLETED,
+            Failed,
+        }
+    }
+
+    public partial class Switch
+    {
+        public partial class StateChangeEventArgs : EventArgs
+        {
+            public bool IsOn { get; set; }
+        }
+    }
+
+    public partial class Tab
+    {
+        public partial class TabEventArgs : EventArgs
+        {
+            public int TabIndex { get; set; }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>Tells when a direction key starts and stops repeating (held down).</summary>
+    public partial class RepeatKeyManager
+    {
+        public static RepeatKeyManager Instance { get; } = new RepeatKeyManager();
+
+        public enum EventType
+        {
+            EventRepeatKeyStart,
+            EventRepeatKeyStop,
+        }
+
+        public partial class RepeatKeyEventArgs : EventArgs
+        {
+            public EventType EventType { get; set; }
+        }
+
+        public event EventHandler<RepeatKeyEventArgs> RepeatKeyEvent;
+
+        internal void Raise(EventType type) => RepeatKeyEvent?.Invoke(this, new RepeatKeyEventArgs { EventType = type });
     }
 }

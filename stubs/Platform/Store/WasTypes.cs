@@ -52,7 +52,7 @@ namespace Tizen.TV.DownloadableApplications
     {
     }
 
-    public static partial class AppLaunch
+    public partial class AppLaunch
     {
     }
 }
@@ -92,3 +92,104 @@ namespace Tizen.TV.Service.CoBA.Common
 
 namespace Tizen.TV.Service.CoBA { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.CommonStore.FLUX { internal static class StoreNamespaceMarker { } }
+
+namespace Tizen.TV.DownloadableApplications
+{
+    public partial class AppManager
+    {
+        public enum CallBackEventType
+        {
+            EVENT_INSTALL_START,
+            EVENT_INSTALL_PROGRESS,
+            EVENT_INSTALL_COMPLETED,
+            EVENT_INSTALL_FAILED,
+            EVENT_INSTALL_CANCELING,
+            EVENT_INSTALL_CANCELED,
+            EVENT_INSTALL_CANCELED_DOWNLOAD,
+            EVENT_INSTALL_REMOVING,
+            EVENT_INSTALL_REMOVED,
+            EVENT_SYNC_START,
+            EVENT_SYNC_COMPLETED,
+            EVENT_SYNC_FAILED,
+            EVENT_SYNC_NO_ACTION,
+            EVENT_SYNC_REMOVING,
+            EVENT_SYNC_REMOVED,
+        }
+
+        public enum ErrorCodeEnum
+        {
+            ERROR_NONE,
+            ERROR_FAILED,
+        }
+
+        public enum AutoUpdateStatus
+        {
+            Unknown,
+            On,
+            Off,
+        }
+
+        public enum AutoUpdateResult
+        {
+            AllAppFinished,
+            AllAppFailed,
+        }
+
+        public enum AppSyncStatus
+        {
+            None,
+            NotStarted,
+            InProgress,
+            Succeed,
+            Error,
+            NetworkError,
+        }
+
+        public delegate void InstallEventHandler(string storeId, CallBackEventType type, int progress, ErrorCodeEnum errorcode, IntPtr userData);
+
+        public partial class AutoUpdateResultEventArgs : EventArgs
+        {
+            public AutoUpdateResult Result { get; set; }
+        }
+
+        public partial class MgrListEventArgs : EventArgs
+        {
+            public int Count => AppsList.Count;
+            public List<AppInterface> AppsList { get; set; } = new List<AppInterface>();
+        }
+
+        public partial class AppSyncResultEventArgs : EventArgs
+        {
+            public AppSyncStatus Status { get; set; }
+        }
+    }
+
+    public partial class AppInterface
+    {
+        public enum AppState
+        {
+            Installed,
+            Updateable,
+            UpdateFailed,
+        }
+
+        public string StoreId { get; set; }
+        public int State { get; set; }
+        public bool IsHiddenInstall { get; set; }
+        public int IsDisplay { get; set; } = 1;
+    }
+}
+
+namespace Tizen.TV.DownloadableApplications.ComSS
+{
+    public partial class ComSSAPI
+    {
+    }
+}
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    public static partial class FSDataUtils
+    {
+    }
+}
