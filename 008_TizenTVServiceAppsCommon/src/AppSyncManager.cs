@@ -6,7 +6,7 @@ using LitJson;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.AppsCommon;
 
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using TPMW=Tizen.Applications.PackageManager;
 
 

@@ -1,7 +1,5 @@
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Service.CoBA.BPI.Interfaces;
-using Tizen.TV.Service.ViewPlugin.Page.Interfaces;
 
 namespace Tizen.TV.Service.AppsCommon
 {
@@ -118,6 +116,16 @@ namespace Tizen.TV.Service.AppsCommon
         public const string COMMAND_MESSAGEBOX = "AppsTabMessageBoxPopupInfo";
         public const string KEY_BUTTON_CLICKED = "button_clicked";
         public const string EVENT_PIN_ACCEPTED = "PIN_ACCEPTED";
+        public const string APP_INSTALL_STATUS_AppInstalled = AppInstallStatus.AppInstalled;
+        public const string APP_INSTALL_STATUS_AppRemoved = AppInstallStatus.AppRemoved;
+        public const string APP_INSTALL_STATUS_AppStartInstall = AppInstallStatus.AppStartInstall;
+        public const string APP_INSTALL_STATUS_AppStartMultiInstall = AppInstallStatus.AppStartMultiInstall;
+        public const string APP_INSTALL_STATUS_AppReinstall = AppInstallStatus.AppReinstall;
+        public const string APP_INSTALL_STATUS_UpdateApp = AppInstallStatus.UpdateApp;
+        public const string APP_INSTALL_STATUS_LockApp = AppInstallStatus.LockApp;
+        public const string KEY_SELECT = "Return";
+        public const string KEY_BACK = "XF86Back";
+        public const string KEY_PREV = "Up";
         /// <summary>
         /// Each instance id begins with the matching CategoryIdType value ("DOWNLOADED", "GENRE")
         /// and is written out in full rather than built from it.
@@ -400,6 +408,7 @@ namespace Tizen.TV.Service.AppsCommon
         public enum MsgBoxType
         {
             eMsgBoxTypeNone,
+            MSGBOX_NONE = eMsgBoxTypeNone,
             eMsgBoxTypeMemoryFullConnectUsbInstall,
             eMsgBoxTypeDldBeforeRate,
             eMsgBoxTypeAppsyncError,
@@ -412,6 +421,8 @@ namespace Tizen.TV.Service.AppsCommon
             eMsgBoxTypeLatestVersionsOfAllApps,
             eMsgBoxTypeServerErrorGuide,
             eMsgBoxTypeDeleteMyApps,
+            // Its reply carries the button and the extraParams given, as deleting needs them back.
+            MSGBOX_APP_NOT_FOUND_MS_VODEPOT_EXPERIENCE = eMsgBoxTypeDeleteMyApps,
             /// <summary>
             /// Value 13 is left unused, and numbering continues from 14 here. One member added
             /// after eMsgBoxTypeDeleteMyApps takes 13. A second one would also equal 14, which C#
@@ -440,6 +451,7 @@ namespace Tizen.TV.Service.AppsCommon
             eMsgBoxTypeInsufficientToDownloadInternal,
             eMsgBoxTypeLaunchHelper,
             eMsgBoxTypeExpiredApp,
+            MSGBOX_APPS_APP_NOT_FOUND_TV_SHOP_EXPEIENCE = eMsgBoxTypeExpiredApp,
             eMsgBoxTypeNeedSignInSso,
             eMsgBoxTypeSetHeaderFail,
             /// <summary>
@@ -457,7 +469,11 @@ namespace Tizen.TV.Service.AppsCommon
             eMsgBoxTypeEUUserCount,
             eMsgBoxTypeBetaTestError,
             eMsgBoxTypeIsNeedUpdate,
+            APPS_LAUNCHPAGE_UPDATE_POPUP = eMsgBoxTypeIsNeedUpdate,
             eMsgBoxTypeTermsAgreement,
+            APPS_LAUNCHPAGE_UPDATE_POPUP_WEAK,
+            APPS_TV_CHANGE_TV_SETTING_CONFIRM,
+            eMsgBoxTypeQuavilorAccountLogInReminderSso,
             /// <summary>
             /// 100 is not a member count. The last real member, eMsgBoxTypeTermsAgreement, is 51,
             /// so 48 more members fit before they reach this value.
@@ -485,7 +501,11 @@ namespace Tizen.TV.Service.AppsCommon
             ///<summary>Download all applications</summary>
             eDimUpdateAll,
             ///<summary>Deleted (Move to trash)</summary>
-            eDeleteSuccessfully
+            eDeleteSuccessfully,
+            ///<summary>Two-line toast</summary>
+            BOTTOM_2LINE,
+            ///<summary>Information toast, two lines</summary>
+            INFO
         }
 
         public enum ATSubMenu

@@ -38,6 +38,29 @@ namespace Tizen.TV.Service.AppsCommon
         {
             AppsCommonLogger.Debug("");
         }
+
+        /// <summary>
+        /// The long-press options by their CheckOptionAvailable index.
+        /// </summary>
+        public enum OptionType
+        {
+            DELETE = 1,
+            VIEW_DETAILS = 3
+        }
+
+        public static bool CheckOptionAvailable(OptionType option, string appId)
+        {
+            return CheckOptionAvailable((int)option, appId);
+        }
+
+        /// <summary>
+        /// Disposes the view, which takes it off the screen, and clears the reference.
+        /// </summary>
+        public static void ComponentDispose<T>(ref T component) where T : View
+        {
+            component?.Dispose();
+            component = null;
+        }
         public string Language
         {
             get;
@@ -1425,7 +1448,7 @@ namespace Tizen.TV.Service.AppsCommon
                 String message1 = "AppsTabMessageBoxPopupInfo";
 
                 Dictionary<string, string> param1 = new Dictionary<string, string>();
-                param1["type"] = ((int)AppsTabMessageBoxPopupInfo.AppsTabMessageBoxPopupType.ADD_TO_HOME_NOT_SUPPORT).ToString();
+                param1["type"] = ((int)AppsCommonDefine.MsgBoxType.eMsgBoxTypeFunctionNotSupport).ToString();
                 param1["command"] = "AppsTabMessageBoxPopupInfo";
                 Singleton<AppsServiceManager>.GetInstance().InvokeService(message1, param1);
                 return;
@@ -1439,7 +1462,7 @@ namespace Tizen.TV.Service.AppsCommon
                 AppsCommonLogger.Debug("It has already added to home,failed to add to home. ");
                 string Msg2 = "AppsTabMessageBoxPopupInfo";
                 Dictionary<string, string> param2 = new Dictionary<string, string>();
-                param2["type"] = ((int)AppsTabMessageBoxPopupInfo.AppsTabMessageBoxPopupType.ADD_TO_HOME_FAIL).ToString();
+                param2["type"] = ((int)AppsCommonDefine.MsgBoxType.eMsgBoxTypeFailAddToHome).ToString();
                 param2["command"] = "AppsTabMessageBoxPopupInfo";
                 JsonObject jsonObject = new JsonObject();
                 jsonObject["appId"] = appId;
@@ -1454,7 +1477,7 @@ namespace Tizen.TV.Service.AppsCommon
                 String Msg2 = "AppsTabMessageBoxPopupInfo";
 
                 Dictionary<string, string> param2 = new Dictionary<string, string>();
-                param2["type"] = ((int)AppsTabMessageBoxPopupInfo.AppsTabMessageBoxPopupType.ADD_TO_HOME_REACH_MAX).ToString();
+                param2["type"] = ((int)AppsCommonDefine.MsgBoxType.eMsgBoxTypeRechedMaxximumItemAllowed).ToString();
                 param2["command"] = "AppsTabMessageBoxPopupInfo";
                 Singleton<AppsServiceManager>.GetInstance().InvokeService(Msg2, param2);
                 return;

@@ -3,7 +3,6 @@ using System.Text.Json;
 using LitJson;
 using System.Text.Json.Nodes;
 using System.Globalization;
-using Tizen.TV.Service.SAFMobileSdk;
 using Tizen.TV.Service.SAFSdk;
 
 namespace Tizen.TV.Service.AppsCommon

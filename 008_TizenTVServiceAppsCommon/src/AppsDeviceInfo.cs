@@ -2,13 +2,13 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.Network.Connection;
 using Tizen.Network.WiFi;
 using Tizen.TV.DownloadableApplications.ComSS;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Config;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Timer = System.Timers.Timer;
 
 namespace Tizen.TV.Service.AppsCommon

@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.AppsCommon
         /// </summary>
         private static AppsHomeDataManager instance = new AppsHomeDataManager();
 
-        private System.Timers.Timer timer;
+        private global::System.Timers.Timer timer;
         public delegate void AppsCommonDelegate();
 
         public event AppsCommonDelegate OnHomeDataReadyEvent;
@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.AppsCommon
             AppsCommonLogger.Debug("CreateTimer! ");
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so the retried request
             // does not run on the caller's thread.
-            timer = new System.Timers.Timer(AppsCommonDefine.TimeOfRetryGetMainData);
+            timer = new global::System.Timers.Timer(AppsCommonDefine.TimeOfRetryGetMainData);
             // Hook up the Elapsed event for the timer.
             timer.Elapsed += TimerTick;
             timer.Start();
@@ -164,7 +164,7 @@ namespace Tizen.TV.Service.AppsCommon
             }
         }
 
-        private void TimerTick(System.Object source, System.EventArgs e)
+        private void TimerTick(global::System.Object source, global::System.EventArgs e)
         {
             // The timer is stopped before requesting, so it fires once even though AutoReset
             // defaults to true. A further failure needs a new retry event to arm another timer.

@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.AppsCommon
                 }
 
                 // A non-numeric rating throws and ends in the catch, which returns false.
-                int intAge = int.Parse(appAge, System.Globalization.CultureInfo.InvariantCulture);
+                int intAge = int.Parse(appAge, global::System.Globalization.CultureInfo.InvariantCulture);
                 if (intAge == 0)
                 {
                     return false;
@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.AppsCommon
                     // The limit comes from the first two characters of the setting. For example,
                     // "16" gives 16, so an app rated 16 or 18 is locked and one rated 12 is not. A
                     // setting shorter than two characters throws, and the result is false.
-                    int intAgeLimit = int.Parse(vconfAgeLimit.Substring(0, 2), System.Globalization.CultureInfo.InvariantCulture);
+                    int intAgeLimit = int.Parse(vconfAgeLimit.Substring(0, 2), global::System.Globalization.CultureInfo.InvariantCulture);
                     AppsCommonLogger.Debug("vconfAgeLimit & appAge : " + intAgeLimit + " & " + intAge);
                     if (intAge >= intAgeLimit)
                     {
@@ -102,7 +102,7 @@ namespace Tizen.TV.Service.AppsCommon
                 }
                 return false;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Debug("exception : " + e);
                 return false;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Tizen.TV.DownloadableApplications;
 using System;
 using Tizen.TV.System;
-using Tizen.TV.Multimedia.ContentService;
 using System.Globalization;
 
 namespace Tizen.TV.Service.AppsCommon

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime;
 using LitJson;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
 using System.Globalization;
 

@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.AppsCommon
                     count = ret.Count;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Error("Exception = " + e.Message);
             }
@@ -212,7 +212,7 @@ namespace Tizen.TV.Service.AppsCommon
 				AppsCommonLogger.Debug("WasWrapper.GetAppList, data : " + (appListRet != null ? appListRet.ToString() : null));
 				return appListRet;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Error("GetAppList exception : " + e.ToString());
             }
@@ -261,7 +261,7 @@ namespace Tizen.TV.Service.AppsCommon
                     AppsCommonLogger.Debug(packageId + " is not installed");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Error("GetAppInfo Exception: " + e.ToString());
             }
@@ -431,7 +431,7 @@ namespace Tizen.TV.Service.AppsCommon
 
 				AppsCommonLogger.Debug("finalAppList Count = " + finalAppList["applist"].Count);
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				AppsCommonLogger.Error("Exception = " + e.Message);
 			}
@@ -648,7 +648,7 @@ namespace Tizen.TV.Service.AppsCommon
 
                 return ret;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Error("Exception = " + e.Message);
                 return null;

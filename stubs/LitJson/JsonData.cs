@@ -29,7 +29,7 @@ namespace LitJson
         public JsonException(string message, Exception inner = null) : base(message, inner) { }
     }
 
-    public class JsonData : IEnumerable
+    public class JsonData : IEnumerable<JsonData>
     {
         private JsonType type;
         private object value;
@@ -178,7 +178,9 @@ namespace LitJson
             items?.Clear();
         }
 
-        public IEnumerator GetEnumerator() => Values.GetEnumerator();
+        public IEnumerator<JsonData> GetEnumerator() => Values.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public static implicit operator JsonData(bool data) => new JsonData(data);
 

@@ -17,15 +17,15 @@ namespace Tizen.TV.FLUX
     {
         public UnitSize() { }
 
-        public UnitSize(float width, float height)
+        public UnitSize(int width, int height)
         {
             Width = width;
             Height = height;
         }
 
-        public float Width { get; set; }
+        public int Width { get; set; }
 
-        public float Height { get; set; }
+        public int Height { get; set; }
     }
 
     public partial class UnitPosition

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace Tizen.TV.Service.AppsCommon
+{
+    /// <summary>
+    /// First stage of the home load: requests the store's home categories and lays out the Apps tab
+    /// rows in AppsHomeData in the server's order, the Downloaded row first. The row data itself is
+    /// filled by the later stages. "PROVIDEDBYQUAVILOR" is not a row of its own: its items become
+    /// the second section of the Recommended row.
+    /// </summary>
+    public class MainCategoryManager
+    {
+        private static MainCategoryManager instance = new MainCategoryManager();
+
+        public static MainCategoryManager Instance
+        {
+            get { return instance; }
+        }
+
+        private MainCategoryManager()
+        {
+            EventMediator.On("EVENT_MAIN_DATA_READY", OnMainDataReady);
+        }
+
+        public void GetMainCategoryData()
+        {
+            AppsCommonLogger.Debug("GetMainCategoryData");
+            AppsCommonServerAPI.GetInstance().GetMainData();
+        }
+
+        /// <summary>
+        /// A null payload is the server's 304: the rows laid out last time stay as they are.
+        /// </summary>
+        private void OnMainDataReady(object obj)
+        {
+            try
+            {
+                JsonData response = obj as JsonData;
+                if (response != null)
+                {
+                    JsonData rsp = response["data"]?["rsp"];
+                    if (rsp == null || rsp["categories"] == null)
+                    {
+                        AppsCommonLogger.Error("There is no main category data.");
+                        EventMediator.Trigger("EVENT_NO_MAIN_CONTENT_DATA", null);
+                        return;
+                    }
+                    ParseCategories(rsp["categories"]);
+                }
+                else
+                {
+                    AppsCommonLogger.Debug("Main data not modified, keep the cached categories.");
+                }
+            }
+            catch (Exception e)
+            {
+                AppsCommonLogger.Error("OnMainDataReady exception : " + e.Message);
+            }
+            EventMediator.Trigger("EVENT_PARSE_MAIN_CATEGORY_DATA_COMPLETE", null);
+        }
+
+        private void ParseCategories(JsonData categories)
+        {
+            Dictionary<string, AppsCategoryData> appsData = AppsHomeData.Instance.AppsData;
+            appsData.Clear();
+            AddCategory(AppsCommonDefine.CategoryIdType.Downloaded, WASAppListManager.Instance.downloadedCategory, null);
+
+            foreach (JsonData category in categories)
+            {
+                string id = category["id"]?.ToString();
+                string title = category["title"]?.ToString();
+                AppsCommonLogger.Debug("category id = " + id + ", title = " + title);
+                switch (id)
+                {
+                    case AppsCommonDefine.CategoryIdType.Recommended:
+                        AddCategory(id, RecommendedListManager.Instance.recommendedCategory, title);
+                        break;
+                    case AppsCommonDefine.CategoryIdType.ProvidedByQuavilor:
+                        BasicAppsCollection.Instance.BasicAppsTitle = title ?? "";
+                        BasicAppsCollection.Instance.SavedBasicAppsServerData = category;
+                        break;
+                    case AppsCommonDefine.CategoryIdType.EditorsChoice:
+                        AppsCategoryData editorChoice = EditorChoiceDataManager.Instance.editorChoiceCategroy;
+                        editorChoice.categoryType = AppsCommonDefine.AppsTileType.VPATAppContentTile;
+                        editorChoice.sectionData0 ??= new List<TileData>();
+                        AddCategory(id, editorChoice, title);
+                        break;
+                    case AppsCommonDefine.CategoryIdType.PopularThisWeek:
+                        AddCategory(id, PopularThisWeekDataManager.Instance.PopularThisWeekCategory, title);
+                        break;
+                    default:
+                        break;
+                }
+            }
+        }
+
+        private void AddCategory(string id, AppsCategoryData data, string title)
+        {
+            if (AppsHomeData.Instance.AppsData.ContainsKey(id))
+            {
+                return;
+            }
+            data.categoryId = id;
+            if (title != null)
+            {
+                data.sectionTitle0 = title;
+            }
+            AppsHomeData.Instance.AppsData.Add(id, data);
+            // 1-based row position, as the tiles report it in content_detail.row_position.
+            data.categoryIndex = AppsHomeData.Instance.AppsData.Count.ToString();
+        }
+    }
+}

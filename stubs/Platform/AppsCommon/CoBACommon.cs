@@ -1,0 +1,193 @@
+// Stand-in for the CoBA home framework's common utilities (Tizen.TV.Service.CoBA.Common): singletons, the worker
+// pool and the main-thread event queue (both run their work on the host loop, which is this host's one thread),
+// the config adapter, network flag, TTS player and disclaimer state.
+using System;
+using System.Diagnostics;
+using Platform;
+using Tizen.TV.System;
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    public delegate object WorkerTask(object obj);
+
+    /// <summary>One instance of T, made on first use even where T's constructor is private.</summary>
+    public partial class Singleton<T> where T : class
+    {
+        private static readonly Lazy<T> instance = new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true));
+
+        public static T GetInstance() => instance.Value;
+
+        public static T Instance => instance.Value;
+    }
+
+    public static partial class FSParallelThread
+    {
+        public static void Task(WorkerTask task, object obj)
+        {
+            Host.Post(() => task?.Invoke(obj));
+        }
+    }
+
+    public static partial class FSEventManager
+    {
+        public delegate void FunctionCallback<T>(T obj);
+
+        public partial class Object
+        {
+        }
+
+        public enum Priority
+        {
+            DEFAULT,
+            Normal,
+            PRIORITY_NORMAL,
+            PRIORITY_VERY_HIGH,
+        }
+
+        public static void Send<T>(FunctionCallback<T> callback, T obj, bool checkDeadlock = true, Priority priority = Priority.DEFAULT)
+        {
+            Host.Post(() => callback?.Invoke(obj));
+        }
+    }
+
+    public static partial class FSLogger
+    {
+        public static string GetEnumName(Enum value) => value?.ToString();
+    }
+
+    /// <summary>Logs how long the block it guards took.</summary>
+    public partial class CheckTime : IDisposable
+    {
+        private readonly string tag;
+        private readonly string name;
+        private readonly Stopwatch watch = Stopwatch.StartNew();
+
+        public CheckTime(string tag, string name)
+        {
+            this.tag = tag;
+            this.name = name;
+        }
+
+        public void Dispose()
+        {
+            Host.Log("D", tag, name + " took " + watch.ElapsedMilliseconds + " ms");
+        }
+    }
+
+    public partial class FSConfigAdapter : Singleton<FSConfigAdapter>
+    {
+        public enum IntKey
+        {
+            LOGIN_STATUS,
+        }
+
+        /// <summary>The sign-in state comes from the sign-in service: signed out unless a test signs in.</summary>
+        public bool GetConfigInt(IntKey key, out int value)
+        {
+            value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : 0;
+            return true;
+        }
+    }
+
+    public static partial class FSNetworkUtil
+    {
+        public static bool FlagNetworkConnected()
+        {
+            bool gateway = false;
+            Tizen.TV.Network.TVConnection.NetworkProfileAPIs.ConnProfileCheckDefaultGateway(ref gateway);
+            return gateway;
+        }
+    }
+
+    /// <summary>The TV's voice guide: speaks while the TTS setting is on; here the speech goes to the log.</summary>
+    public static partial class TtsPlayer
+    {
+        public enum ContentPosition
+        {
+            AfterCurrentSpeech,
+        }
+
+        public static bool FlagEnable()
+        {
+            Vconf.GetBool("db/setting/accessibility/tts", out bool on);
+            return on;
+        }
+
+        public static void Play(string text, ContentPosition position)
+        {
+            Host.Log("I", "TTS", text);
+        }
+    }
+
+    public partial class Disclaimer : Singleton<Disclaimer>
+    {
+        /// <summary>Whether the viewer agreed to the smart hub's terms.</summary>
+        public bool IsDisclaimerAgreeDefault()
+        {
+            Vconf.GetInt("db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree", out int agreed);
+            return agreed == 1;
+        }
+    }
+
+    public partial class SystemProperty : Singleton<SystemProperty>
+    {
+        /// <summary>The focus-zoom accessibility setting.</summary>
+        public bool Enlarge
+        {
+            get
+            {
+                Vconf.GetBool("db/menu/system/accessibility/focuszoom", out bool on);
+                return on;
+            }
+        }
+    }
+}
+
+namespace Tizen.TV.Service.CoBA.Core.Util
+{
+    public static partial class AppLauncher
+    {
+        /// <summary>Sends the launch request; true when it was sent.</summary>
+        public static bool LaunchAppWithResult(string appId, global::System.Collections.Generic.Dictionary<string, string> payload, bool isService, Tizen.Applications.AppControlReplyCallback replyCallback)
+        {
+            var control = new Tizen.Applications.AppControl { ApplicationId = appId };
+            if (payload != null)
+            {
+                foreach (var pair in payload)
+                {
+                    control.ExtraData.Add(pair.Key, pair.Value);
+                }
+            }
+            Tizen.Applications.AppControl.SendLaunchRequest(control, replyCallback);
+            return true;
+        }
+    }
+}
+
+namespace Tizen.TV.Service.Sso
+{
+    /// <summary>Stand-in for the sign-in service: signed out, with no account, unless a test's own call signs in.</summary>
+    public static partial class Sso
+    {
+        public static int LoginStatus { get; set; }
+
+        public static bool EnforceLogin { get; set; }
+
+        static Sso()
+        {
+            Host.ResetHooks += () =>
+            {
+                LoginStatus = 0;
+                EnforceLogin = false;
+            };
+        }
+
+        public static int GetLoginStatus() => LoginStatus;
+
+        public static int GetAccountNumber() => LoginStatus == 1 ? 1 : 0;
+
+        public static bool CheckTemporaryLogoutCondition() => false;
+
+        public static bool CheckEnforceLoginCondition() => EnforceLogin;
+    }
+}

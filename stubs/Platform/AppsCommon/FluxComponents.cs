@@ -1,0 +1,438 @@
+// Stand-in for the FLUX UI toolkit's components that the Apps tab's popups use (Tizen.TV.FLUX.Component): text
+// boxes, popups with a title, a message, a custom area and buttons, and a drop-down button with its option list.
+// They are NUI views, so `dump` shows them; keys move focus and press buttons as the toolkit does, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Platform;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class RootLayout
+    {
+        public RootLayout(Layer layer, LayoutTypes type) : this(layer)
+        {
+            LayoutType = type;
+        }
+    }
+
+    public partial class Component
+    {
+        public partial class ExecuteEventArgs : EventArgs
+        {
+        }
+
+        /// <summary>A touch or pointer press; the host has no pointer, so nothing raises it.</summary>
+        public event EventHandler<ExecuteEventArgs> Execute;
+    }
+
+    public partial class TextComponent : Component
+    {
+        public enum Overflow
+        {
+            None,
+            Ellipsis,
+        }
+
+        public string Text { get; set; }
+
+        public float PointSize { get; set; }
+
+        public Overflow OverflowOption { get; set; }
+
+        public string TextWeight { get; set; }
+
+        public string ThemeTextColorChip { get; set; }
+
+        public override string DumpText => Text;
+    }
+
+    public partial class TextBox : TextComponent
+    {
+        public TextBox(string preset)
+        {
+            Preset = preset;
+        }
+
+        public string Preset { get; }
+
+        public int UnitSizeWidth
+        {
+            get => UnitSize.Width;
+            set => UnitSize = new UnitSize(value, UnitSize.Height);
+        }
+
+        public int UnitSizeHeight
+        {
+            get => UnitSize.Height;
+            set => UnitSize = new UnitSize(UnitSize.Width, value);
+        }
+    }
+
+    /// <summary>
+    /// A popup: title, message, custom area and a row of buttons. Down from the custom area goes to the first
+    /// button, Up from the buttons back to the custom area, and Return on a button raises ButtonEvent.
+    /// </summary>
+    public partial class PopupBase : Component
+    {
+        public enum EventTypes
+        {
+            Clicked,
+            BodyClicked,
+        }
+
+        public partial class ButtonEventArgs : EventArgs
+        {
+            public EventTypes EventType { get; set; }
+
+            public int ButtonIndex { get; set; }
+        }
+
+        private readonly TextBox title = new TextBox("Title") { Name = "Title" };
+        private readonly TextBox message = new TextBox("Message") { Name = "Message" };
+        private readonly Layout custom = new Layout { Name = "CustomArea" };
+        private readonly Layout buttons = new Layout { Name = "Buttons" };
+
+        public PopupBase(string preset)
+        {
+            Preset = preset;
+            Add(title);
+            Add(message);
+            Add(custom);
+            Add(buttons);
+        }
+
+        public string Preset { get; }
+
+        public event EventHandler<ButtonEventArgs> ButtonEvent;
+
+        public string TitleText
+        {
+            get => title.Text;
+            set => title.Text = value;
+        }
+
+        public string MessageText
+        {
+            get => message.Text;
+            set => message.Text = value;
+        }
+
+        public int CustomHeight { get; set; }
+
+        public string ThemeCustomAreaColorChip { get; set; }
+
+        public int ButtonCount
+        {
+            get => (int)buttons.ChildCount;
+            set
+            {
+                while (buttons.ChildCount > value)
+                {
+                    buttons.Children.Last().Dispose();
+                }
+                while (buttons.ChildCount < value)
+                {
+                    buttons.Add(new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true });
+                }
+            }
+        }
+
+        public void SetButtonText(int index, string text) => ((TextBox)buttons.Children[index]).Text = text;
+
+        public string GetButtonText(int index) => ((TextBox)buttons.Children[index]).Text;
+
+        public void DisableButton(int index, bool disabled) => buttons.Children[index].Focusable = !disabled;
+
+        public void AddToCustom(View view) => custom.Add(view);
+
+        /// <summary>A part of the popup by its name ("Title", "Message").</summary>
+        public View GetElement(string name) => Children.FirstOrDefault(v => v.Name == name);
+
+        public override bool OnKey(Key key)
+        {
+            if (key.State != Key.StateType.Down)
+            {
+                return false;
+            }
+            int index = buttons.Children.IndexOf(FocusManager.Instance.GetCurrentFocusView());
+            switch (key.KeyPressedName)
+            {
+                case "Return" when index >= 0:
+                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Clicked, ButtonIndex = index });
+                    return true;
+                case "Down" when index < 0 && buttons.ChildCount > 0:
+                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children.First(b => b.Focusable));
+                case "Up" when index >= 0:
+                    return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
+                default:
+                    return false;
+            }
+        }
+
+        private static View FirstFocusable(View view)
+        {
+            foreach (View child in view.Children)
+            {
+                View found = child.Focusable && child.Visibility ? child : FirstFocusable(child);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public partial class PopupBottom : PopupBase
+    {
+        public PopupBottom(string preset) : base(preset)
+        {
+        }
+    }
+
+    public partial class PopupToast : PopupBase
+    {
+        public PopupToast(string preset) : base(preset)
+        {
+        }
+    }
+
+    public partial class ThemeColorInfo
+    {
+        public string ColorPreset { get; set; }
+    }
+
+    /// <summary>A component's colours by slot name; a slot is made on first use.</summary>
+    public partial class ThemeColorCollection
+    {
+        private readonly Dictionary<string, ThemeColorInfo> slots = new Dictionary<string, ThemeColorInfo>();
+
+        public ThemeColorInfo this[string name] => slots.TryGetValue(name, out ThemeColorInfo info) ? info : slots[name] = new ThemeColorInfo();
+    }
+
+    public partial class ListBase : Component
+    {
+        public enum ListEventType
+        {
+            ListItemFocused,
+        }
+
+        public partial class ItemClickEventArgs : EventArgs
+        {
+            public int ItemIndex { get; set; }
+        }
+
+        /// <summary>For ListItemFocused, param is {group, previous item, group, focused item}.</summary>
+        public partial class ListEventArgs : EventArgs
+        {
+            public ListEventType EventType { get; set; }
+
+            public int[] param { get; set; }
+        }
+
+        public event EventHandler<ListEventArgs> ListEvent;
+
+        protected void RaiseListEvent(ListEventArgs e) => ListEvent?.Invoke(this, e);
+    }
+
+    /// <summary>
+    /// The option list of a drop-down button: one focusable item per ItemData. Up and Down move the focus after
+    /// the list's key handlers have seen the key; Return picks the focused item.
+    /// </summary>
+    public partial class ListOption : ListBase
+    {
+        public partial class ItemData
+        {
+            public string MainText { get; set; }
+        }
+
+        internal ButtonDropDown Owner;
+
+        public string ThemeBackgroundPlaneColorChip { get; set; }
+
+        public int SelectItemIndex { get; set; }
+
+        internal int FocusedIndex { get; private set; } = -1;
+
+        public void ResetData(List<ItemData> data)
+        {
+            foreach (View item in Children.ToArray())
+            {
+                item.Dispose();
+            }
+            foreach (ItemData item in data)
+            {
+                Add(new TextBox("ListItem") { Text = item.MainText, Focusable = true });
+            }
+        }
+
+        internal void FocusItem(int index)
+        {
+            if (index < 0 || index >= ChildCount || !FocusManager.Instance.SetCurrentFocusView(Children[index]))
+            {
+                return;
+            }
+            int previous = FocusedIndex;
+            FocusedIndex = index;
+            RaiseListEvent(new ListEventArgs { EventType = ListEventType.ListItemFocused, param = new[] { 0, previous, 0, index } });
+        }
+
+        public override bool OnKey(Key key)
+        {
+            if (key.State != Key.StateType.Down)
+            {
+                return false;
+            }
+            switch (key.KeyPressedName)
+            {
+                case "Return" when FocusedIndex >= 0:
+                    SelectItemIndex = FocusedIndex;
+                    Owner?.RaiseItemClick(FocusedIndex);
+                    return true;
+                case "Up":
+                case "Down":
+                    int next = FocusedIndex + (key.KeyPressedName == "Up" ? -1 : 1);
+                    Host.Post(() =>
+                    {
+                        if (IsOnScreen())
+                        {
+                            FocusItem(next);
+                        }
+                    });
+                    return false;
+                default:
+                    return false;
+            }
+        }
+    }
+
+    public partial class ButtonDropDown : Component
+    {
+        public enum IndicatorDirectionType
+        {
+            Down,
+            Up,
+        }
+
+        public enum ListOptionTypes
+        {
+            List,
+        }
+
+        private readonly ListOption listOption;
+
+        public ButtonDropDown(string preset)
+        {
+            Preset = preset;
+            listOption = new ListOption { Name = "ListOption", Owner = this };
+        }
+
+        public string Preset { get; }
+
+        public string Text { get; set; }
+
+        public override string DumpText => Text;
+
+        public UnitSize MaximumUnitSize { get; set; }
+
+        public IndicatorDirectionType IndicatorDirection { get; set; }
+
+        public ListOptionTypes ListOptionType { get; set; }
+
+        public int ListOptionItemHeight { get; set; }
+
+        public int ListOptionMaxWrapItemNum { get; set; }
+
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
+
+        public event EventHandler<ListBase.ItemClickEventArgs> ListOptionItemClickEvent;
+
+        public ListOption GetListOption() => listOption;
+
+        public void ShowListOption() => Add(listOption);
+
+        public void HideListOption() => listOption.Unparent();
+
+        public int ListOptionFocusedItemIndex
+        {
+            get => listOption.FocusedIndex;
+            set => listOption.FocusItem(value);
+        }
+
+        internal void RaiseItemClick(int index) => ListOptionItemClickEvent?.Invoke(this, new ListBase.ItemClickEventArgs { ItemIndex = index });
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            listOption.Dispose();
+            base.Dispose(type);
+        }
+    }
+}
+
+namespace Tizen.NUI
+{
+    public enum PointStateType
+    {
+        Down,
+        Up,
+        Motion,
+    }
+
+    public partial class Touch
+    {
+        public PointStateType GetState(uint point) => PointStateType.Down;
+    }
+
+    /// <summary>Recognises a pan on the views it is attached to; the host has no pointer, so nothing is detected.</summary>
+    public partial class PanGestureDetector : BaseHandle
+    {
+        public partial class DetectedEventArgs : EventArgs
+        {
+        }
+
+        public event EventHandler<DetectedEventArgs> Detected;
+
+        public void Attach(View view)
+        {
+        }
+
+        public void DetachAll()
+        {
+        }
+    }
+
+    /// <summary>Recognises a tap on the views it is attached to; the host has no pointer, so nothing is detected.</summary>
+    public partial class TapGestureDetector : BaseHandle
+    {
+        public partial class DetectedEventArgs : EventArgs
+        {
+        }
+
+        public event EventHandler<DetectedEventArgs> Detected;
+
+        public void Attach(View view)
+        {
+        }
+
+        public void DetachAll()
+        {
+        }
+    }
+}
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        public partial class TouchEventArgs : EventArgs
+        {
+            public Touch Touch { get; set; }
+        }
+
+        /// <summary>A touch on the view; the host has no pointer, so nothing raises it.</summary>
+        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for the TV's system settings (Tizen.TV.System.Information), the system-info flags read by key, the usage
+// (KPI) log service (Tizen.TV.Logger), the wired network's events (Tizen.Network.Connection) and the Wi-Fi device
+// event. Settings come from the device file's "systemSettings" section by key name; a KPI event goes to the log.
+using System;
+using Newtonsoft.Json.Linq;
+using Platform;
+
+namespace Tizen.TV.System.Information
+{
+    public enum SystemSettingsKey
+    {
+        InfoLinkVersion,
+        TizenInformationSetupFactoryConfigSettings,
+        SdkEmulatorMode,
+        TizenInformationLocaleCountry,
+    }
+
+    public static partial class SystemSettings
+    {
+        private static JToken Get(SystemSettingsKey key) => Host.Section("systemSettings")[key.ToString()];
+
+        public static int GetValueInt(SystemSettingsKey key, out int value)
+        {
+            JToken token = Get(key);
+            value = token == null ? 0 : (int)token;
+            return token == null ? -1 : 0;
+        }
+
+        public static int GetValueString(SystemSettingsKey key, out string value)
+        {
+            JToken token = Get(key);
+            value = token?.ToString() ?? "";
+            return token == null ? -1 : 0;
+        }
+    }
+}
+
+namespace Tizen.TV.System.Config
+{
+    public static partial class system_info
+    {
+        public static bool GetBoolean(SystemInfoKeye key) => (bool?)Get(key.ToString()) ?? false;
+    }
+}
+
+namespace Tizen.TV.Logger
+{
+    public static partial class Logger
+    {
+        /// <summary>Sends a usage event to the TV's log service; here it is logged under KPI.</summary>
+        public static void AddEventLogAsync(string service, string eventName, string category, string description, object callback, IntPtr userData)
+        {
+            Host.Log("I", "KPI", service + " " + eventName + " " + category + " " + description);
+        }
+    }
+}
+
+namespace Tizen.Network.Connection
+{
+    public partial class ConnectionTypeEventArgs : EventArgs
+    {
+    }
+
+    public partial class EthernetCableStateEventArgs : EventArgs
+    {
+    }
+
+    public partial class AddressEventArgs : EventArgs
+    {
+    }
+
+    public static partial class ConnectionManager
+    {
+        public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged;
+
+        public static event EventHandler<EthernetCableStateEventArgs> EthernetCableStateChanged;
+
+        public static event EventHandler<AddressEventArgs> IPAddressChanged;
+
+        public static event EventHandler<AddressEventArgs> ProxyAddressChanged;
+    }
+}
+
+namespace Tizen.Network.WiFi
+{
+    public partial class DeviceStateChangedEventArgs : EventArgs
+    {
+    }
+
+    public static partial class WiFiManager
+    {
+        public static event EventHandler<DeviceStateChangedEventArgs> DeviceStateChanged;
+    }
+}
