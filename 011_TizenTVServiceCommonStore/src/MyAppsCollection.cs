@@ -1,7 +1,6 @@
 using Tizen.TV.Service.Flux.SAF;
 using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.Service.DownloadableApplications;
 using Tizen.Tracer;
 using System.Collections.Generic;
 using System.Globalization;

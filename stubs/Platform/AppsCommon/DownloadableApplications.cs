@@ -38,24 +38,7 @@ namespace Tizen.TV.DownloadableApplications
         LOCK = 1,
     }
 
-    public enum CallBackEventType
-    {
-        WAS_EVENT_INSTALL_START,
-        WAS_EVENT_INSTALL_PROGRESS,
-        WAS_EVENT_INSTALL_SUCCESS,
-        WAS_EVENT_INSTALL_FAIL,
-        WAS_EVENT_INSTALL_CANCEL,
-        WAS_EVENT_UNINSTALL_START,
-        WAS_EVENT_UNINSTALL_SUCCESS,
-        WAS_EVENT_UNINSTALL_FAIL,
-        WAS_EVENT_UNINSTALL_CANCEL,
-    }
 
-    public enum ErrorCodeEnum
-    {
-        WAS_ERROR_NONE = 0,
-        WAS_ERROR_NOT_FOUND = 1,
-    }
 
     public partial class DownloadableApp
     {
@@ -125,6 +108,8 @@ namespace Tizen.TV.DownloadableApplications
         }
 
         public string Id { get; set; }
+
+        public string StoreId { get => Id; set => Id = value; }
 
         public bool IsForced { get; set; }
     }
@@ -253,15 +238,23 @@ namespace Tizen.TV.DownloadableApplications
     {
         public enum AppSyncStatus
         {
-            IDLE,
-            UNKNOWN,
-            Completed,
-            Paused,
-            Cancelled,
-            WAS_SYNC_READY_TO_UPDATE,
-            WAS_SYNC_REQUIRED,
             APP_SYNC_IDLE,
             APP_SYNC_WORKING,
+            Cancelled,
+            Completed,
+            Error,
+            IDLE,
+            InProgress,
+            NetworkError,
+            None,
+            NotStarted,
+            Paused,
+            STATUS_APPLIST,
+            STATUS_INIT,
+            Succeed,
+            UNKNOWN,
+            WAS_SYNC_READY_TO_UPDATE,
+            WAS_SYNC_REQUIRED,
         }
 
         public enum SyncResult

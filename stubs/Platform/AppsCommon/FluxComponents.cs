@@ -51,7 +51,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextBox : TextComponent
     {
-        public TextBox(string preset)
+        public TextBox(string preset = null)
         {
             Preset = preset;
         }
@@ -81,6 +81,8 @@ namespace Tizen.TV.FLUX.Component
         {
             Clicked,
             BodyClicked,
+            OnButtonClicked,
+            OnHighlighted,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -95,7 +97,7 @@ namespace Tizen.TV.FLUX.Component
         private readonly Layout custom = new Layout { Name = "CustomArea" };
         private readonly Layout buttons = new Layout { Name = "Buttons" };
 
-        public PopupBase(string preset)
+        public PopupBase(string preset = null)
         {
             Preset = preset;
             Add(title);

@@ -25,11 +25,6 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class TextBox : Component
-    {
-        public TextBox(string style = null) : base(style) { }
-    }
-
     public partial class TextArea : Component
     {
         public TextArea(string style = null) : base(style) { }
@@ -129,11 +124,6 @@ namespace Tizen.TV.FLUX.Component
         public ImageTileBasic(string style = null) : base(style) { }
     }
 
-    public partial class PopupBase : Component
-    {
-        public PopupBase(string style = null) : base(style) { }
-    }
-
     public partial class MainRoot : RootLayout
     {
         public MainRoot() : base(Window.Instance.GetDefaultLayer()) { }
@@ -203,27 +193,11 @@ namespace Tizen.NUI
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class PopupBase
-    {
-        public enum EventTypes
-        {
-            OnButtonClicked,
-            OnHighlighted,
-        }
-
-        public partial class ButtonEventArgs : EventArgs
-        {
-            public EventTypes EventType { get; set; }
-            public int ButtonIndex { get; set; }
-        }
-    }
-
     public partial class ListBase
     {
         public partial class ItemClickEventArgs : EventArgs
         {
             public int GroupIndex { get; set; }
-            public int ItemIndex { get; set; }
             public object ItemView { get; set; }
         }
 

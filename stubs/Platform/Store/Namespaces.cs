@@ -1,6 +1,5 @@
 // Stand-in for platform namespaces that the store's files import and use no type of: each holds one marker so that
 // the using lines compile.
-namespace Tizen.Applications.PackageManager { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Bixby { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Common { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Accessibility { internal static class StoreNamespaceMarker { } }
@@ -20,7 +19,6 @@ namespace Tizen.TV.Logger { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Api { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.CoBA.Common.Enums { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Componentization.SettingsAppDataManager { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.Service.DownloadableApplications { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Bus { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Command { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Event { internal static class StoreNamespaceMarker { } }

@@ -5,48 +5,14 @@ using System.Collections.Generic;
 
 namespace Tizen.TV.DownloadableApplications
 {
-    public enum APPFeature
-    {
-        All,
-    }
 
-    public enum APPViewMode
-    {
-        TizenApp,
-    }
 
-    public enum WASDBSyncState
-    {
-        None,
-        Syncing,
-        Completed,
-    }
 
-    public enum AppSyncStatus
-    {
-        None,
-        NotStarted,
-        InProgress,
-        Succeed,
-        Error,
-        NetworkError,
-        STATUS_INIT,
-        STATUS_APPLIST,
-    }
 
     public partial class AppManager
     {
     }
 
-    public partial class InstallControl
-    {
-        public InstallControl(string appId)
-        {
-            StoreId = appId;
-        }
-
-        public string StoreId { get; set; }
-    }
 
     public partial class AppDB
     {
@@ -99,27 +65,52 @@ namespace Tizen.TV.DownloadableApplications
     {
         public enum CallBackEventType
         {
-            EVENT_INSTALL_START,
-            EVENT_INSTALL_PROGRESS,
-            EVENT_INSTALL_COMPLETED,
-            EVENT_INSTALL_FAILED,
-            EVENT_INSTALL_CANCELING,
             EVENT_INSTALL_CANCELED,
             EVENT_INSTALL_CANCELED_DOWNLOAD,
-            EVENT_INSTALL_REMOVING,
+            EVENT_INSTALL_CANCELING,
+            EVENT_INSTALL_COMPLETED,
+            EVENT_INSTALL_FAILED,
+            EVENT_INSTALL_PROGRESS,
             EVENT_INSTALL_REMOVED,
-            EVENT_SYNC_START,
+            EVENT_INSTALL_REMOVING,
+            EVENT_INSTALL_START,
             EVENT_SYNC_COMPLETED,
             EVENT_SYNC_FAILED,
             EVENT_SYNC_NO_ACTION,
-            EVENT_SYNC_REMOVING,
             EVENT_SYNC_REMOVED,
+            EVENT_SYNC_REMOVING,
+            EVENT_SYNC_START,
+            TYPE_MONITOR_CANCEL_COMPLETE,
+            TYPE_MONITOR_DOWNLOAD_PROGRESS,
+            TYPE_MONITOR_GETSIZE_READY,
+            TYPE_MONITOR_INSTAIL_CREATE,
+            TYPE_MONITOR_INSTAIL_PROGRESS,
+            TYPE_MONITOR_PAUSE_STATE,
+            TYPE_MONITOR_UPDATE_COMPLETE,
+            TYPE_MONITOR_UPDATE_CREATE,
+            TYPE_MONITOR_UPDATE_CREATE_LOAD,
+            TYPE_MONITOR_UPDATE_ERROR,
+            WAS_EVENT_DOWNLOAD_PROGRESS,
+            WAS_EVENT_INFO_READY,
+            WAS_EVENT_INSTALLED_FAILED_TIMEOUT,
+            WAS_EVENT_INSTALL_CANCEL,
+            WAS_EVENT_INSTALL_FAIL,
+            WAS_EVENT_INSTALL_FAIL_BROKEN_DOWNLOAD,
+            WAS_EVENT_INSTALL_FAIL_UNKNOWN,
+            WAS_EVENT_INSTALL_PROGRESS,
+            WAS_EVENT_INSTALL_START,
+            WAS_EVENT_INSTALL_SUCCESS,
+            WAS_EVENT_QES_DOWNLOAD_NOT_STARTED,
+            WAS_EVENT_UNINSTALL_CANCEL,
+            WAS_EVENT_UNINSTALL_FAIL,
+            WAS_EVENT_UNINSTALL_START,
+            WAS_EVENT_UNINSTALL_SUCCESS,
         }
 
         public enum ErrorCodeEnum
         {
-            ERROR_NONE,
-            ERROR_FAILED,
+            WAS_ERROR_NONE,
+            WAS_ERROR_NOT_FOUND,
         }
 
         public enum AutoUpdateStatus
@@ -135,28 +126,13 @@ namespace Tizen.TV.DownloadableApplications
             AllAppFailed,
         }
 
-        public enum AppSyncStatus
-        {
-            None,
-            NotStarted,
-            InProgress,
-            Succeed,
-            Error,
-            NetworkError,
-        }
 
-        public delegate void InstallEventHandler(string storeId, CallBackEventType type, int progress, ErrorCodeEnum errorcode, IntPtr userData);
 
         public partial class AutoUpdateResultEventArgs : EventArgs
         {
             public AutoUpdateResult Result { get; set; }
         }
 
-        public partial class MgrListEventArgs : EventArgs
-        {
-            public int Count => AppsList.Count;
-            public List<AppInterface> AppsList { get; set; } = new List<AppInterface>();
-        }
 
         public partial class AppSyncResultEventArgs : EventArgs
         {
