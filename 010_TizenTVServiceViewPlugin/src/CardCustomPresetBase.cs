@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     Text = "",
                     UnitSize = new UnitSize(AppsCommonDefine.GENRE_CATEGORY_TEXT_W, AppsCommonDefine.GENRE_CATEGORY_TEXT_H),
-                    OverflowOption = 4,
+                    OverflowOption = (TextComponent.Overflow)4,
                     PointSize = Constant.T24,
                     ThemeColor = { [@"TextColor"] = { ColorPreset = AppsCommonDefine.TEXT_COLOR_PRESET_INFO_1100 } },
                     TextWeight = AppsCommonDefine.FONT_TYPE_600,

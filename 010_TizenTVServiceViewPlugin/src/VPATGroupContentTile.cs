@@ -5,12 +5,9 @@ using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Components;
-using Tizen.NUI.Binding;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Service.CoBA.View;
 using Tizen.TV.Service.CoBA.BPI;
 
 using Tizen.TV.Service.CoBA.Common;
@@ -325,7 +322,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         if (AppsCommonFunction.GetTextHeightForWidth(
                             appTitle.Text,
                             appTitle.UnitSizeWidth,
-                            appTitle.PointSize)
+                            (int)appTitle.PointSize)
                             < AppsCommonDefine.GROUP_CATEGORY_MAINTEXT_H)
                         {
                             appTitle.UnitSizeHeight =
@@ -401,7 +398,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     AppsCommonDefine.GROUP_CATEGORY_MAINTEXT_W,
                 AppsCommonDefine.GROUP_CATEGORY_MAINTEXT_H);
             appTitle.Name = "appsTitle";
-            appTitle.OverflowOption = 1;
+            appTitle.OverflowOption = (TextComponent.Overflow)1;
             appTitle.PointSize = Constant.T32;
             appTitle.TextWeight = AppsCommonDefine.FONT_TYPE_600;
             appTitle.ThemeColor["TextColor"].ColorChip =
@@ -430,7 +427,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     AppsCommonDefine.GROUP_CATEGORY_SUBTEXT_W;
             subTitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
             subTitle.Name = "subTitle";
-            subTitle.OverflowOption = 1;
+            subTitle.OverflowOption = (TextComponent.Overflow)1;
             subTitle.PointSize = Constant.T16;
             subTitle.TextWeight = AppsCommonDefine.FONT_TYPE_400;
             subTitle.ThemeColor["TextColor"].ColorChip =

@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.ViewPlugin
             this.title.InputEnabler["Touch"] = false;
             this.title.InputEnabler["Tap"] = false;
             this.title.InputEnabler["Hover"] = false;
-            this.title.OverflowOption = 3;         
+            this.title.OverflowOption = (TextComponent.Overflow)3;         
             bgLayout.Add(this.title);
 
             FLUX.UnitSize btnSize = new FLUX.UnitSize(43, 9);

@@ -1,6 +1,5 @@
 using System;
 using System.Text.Json.Nodes;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.AppsCommon;

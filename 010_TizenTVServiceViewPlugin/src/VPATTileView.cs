@@ -8,6 +8,7 @@ using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
+using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.DownloadableApplications;
 using static Tizen.TV.Service.AppsCommon.AppsCommonDefine;
 
@@ -85,7 +86,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     if( AppManager.AppSyncStatus.APP_SYNC_IDLE == syncState || AppManager.AppSyncStatus.APP_SYNC_WORKING == syncState)
                     {
                         AppsCommonLogger.Debug("This is AppSync status,  need show progress for AppSync app.");
-                        InstallManager.Instance.UpdateStoreAppInfo(currentAppId, (int)uiJson["install_progress"], AppStatus.Installing);
+                        InstallManager.Instance.UpdateStoreAppInfo(currentAppId, (int)uiJson["install_progress"], AppStatus.AppInstalling);
                     }
                     SetInstallNotify();
                 }
@@ -189,7 +190,7 @@ namespace Tizen.TV.Service.ViewPlugin
             else
             {
                 AppStatus appInstallStatus = GetAppInstallStatus(currentAppId);
-                if(WasWrapper.IsInstalledApp(currentAppId) && appInstallStatus == AppStatus.Installing)
+                if(WasWrapper.IsInstalledApp(currentAppId) && appInstallStatus == AppStatus.AppInstalling)
                 {
                     try
                     {
@@ -248,7 +249,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         if( AppManager.AppSyncStatus.APP_SYNC_IDLE == syncState || AppManager.AppSyncStatus.APP_SYNC_WORKING == syncState)
                         {
                             AppsCommonLogger.Debug("This is AppSync status,  need show progress for AppSync app.");
-                            InstallManager.Instance.UpdateStoreAppInfo(currentAppId, (int)uiJson["install_progress"], AppStatus.Installing);
+                            InstallManager.Instance.UpdateStoreAppInfo(currentAppId, (int)uiJson["install_progress"], AppStatus.AppInstalling);
                         }
                         SetInstallNotify();
                     }
@@ -285,13 +286,13 @@ namespace Tizen.TV.Service.ViewPlugin
             AppsCommonLogger.Debug("status :" + state.ToString());
             switch (state)
             {
-                case AppStatus.Installing:
+                case AppStatus.AppInstalling:
                     appInstallNotify.appInstallStatus = "AppInstalling";
                     break;
-                case AppStatus.Installed:
+                case AppStatus.AppInstalled:
                     appInstallNotify.appInstallStatus = "AppInstalled";
                     break;
-                case AppStatus.Removed:
+                case AppStatus.AppRemoved:
                     appInstallNotify.appInstallStatus = "AppRemoved";
                     break;
                 default:
@@ -492,15 +493,15 @@ namespace Tizen.TV.Service.ViewPlugin
                 AppsCommonLogger.Debug("appId = " + appId + ", status = " + appInfo.status.ToString());
                 switch(appInfo.status)
                 {
-                    case AppStatus.Installing:
+                    case AppStatus.AppInstalling:
                         item.eventType = (int)AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS;
                         item.progress = appInfo.installProgress;
                         break;
-                    case AppStatus.Installed:
+                    case AppStatus.AppInstalled:
                         item.eventType = (int)AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS;
                         item.progress = -1;
                         break;
-                    case AppStatus.Removed:
+                    case AppStatus.AppRemoved:
                         // Replaying a Removed status goes through the install-failure branch of
                         // InstallCallback again: the cache is set to Removed, the failure popup
                         // may show, and a removal from the Apps tab is requested.
@@ -555,7 +556,7 @@ namespace Tizen.TV.Service.ViewPlugin
                             InstallCallback(item);
                         }
                         AppsCommonLogger.Debug("Debug for #SendTaskToMainThread# end,  function : RegisterWasEventNotify");
-                    })
+                    }), null
                 );
             }
             catch(Exception e)
@@ -582,14 +583,14 @@ namespace Tizen.TV.Service.ViewPlugin
                         // The start event's reported progress is ignored; the circle always starts
                         // at 0.
                         installEvent.progress = 0;
-                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, installEvent.progress, AppStatus.Installing);
+                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, installEvent.progress, AppStatus.AppInstalling);
                         UpdateProgressCircle(installEvent);
                         // show uninstall button if the app is in Downloaded app list
                         UpdateInstallStatus(false);
                         break;
                     case (int)AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                         AppsCommonLogger.Debug("WAS_EVENT_DOWNLOAD_PROGRESS, progress = " + installEvent.progress.ToString());
-                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, installEvent.progress, AppStatus.Installing);
+                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, installEvent.progress, AppStatus.AppInstalling);
                         UpdateProgressCircle(installEvent);
                         break;
                     case (int)AppManager.CallBackEventType.WAS_EVENT_INFO_READY:
@@ -597,7 +598,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         AppsCommonLogger.Debug("WAS_EVENT_INSTALL_PROGRESS, progress = " + installEvent.progress.ToString());
                         // set as 100% to let the progress uncharge completely
                         installEvent.progress = 100;
-                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, 100, AppStatus.Installing);
+                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, 100, AppStatus.AppInstalling);
                         UpdateProgressCircle(installEvent);
                         break;
                     case (int)AppManager.CallBackEventType.WAS_EVENT_INSTALL_FAIL:
@@ -607,7 +608,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     case (int)AppManager.CallBackEventType.WAS_EVENT_INSTALLED_FAILED_TIMEOUT:
                     case (int)AppManager.CallBackEventType.WAS_EVENT_QES_DOWNLOAD_NOT_STARTED:
                         AppsCommonLogger.Debug("Failed to install app,  hide progress and remove from Downloaded list. appId = " + installEvent.appId);
-                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, -1, AppStatus.Removed);
+                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, -1, AppStatus.AppRemoved);
                         // Only plain failure and timeout show a popup. Broken download, unknown
                         // failure and download-not-started are removed without one.
                         if(installEvent.eventType == (int)AppManager.CallBackEventType.WAS_EVENT_INSTALLED_FAILED_TIMEOUT
@@ -624,7 +625,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     case (int)AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                         AppsCommonLogger.Debug("WAS_EVENT_INSTALL_SUCCESS, appId = " + installEvent.appId);
                         // Installed also clears the stored progress to -1.
-                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, -1, AppStatus.Installed);
+                        InstallManager.Instance.UpdateStoreAppInfo(installEvent.appId, -1, AppStatus.AppInstalled);
                         HideProgress();
                         UpdateInstallStatus(true);
                         break;

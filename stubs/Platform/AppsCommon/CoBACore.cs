@@ -119,6 +119,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public enum Type
         {
             Success,
+            SHORT,
         }
 
         public ToastPopup(string text, Type type)

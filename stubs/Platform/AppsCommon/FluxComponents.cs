@@ -381,6 +381,9 @@ namespace Tizen.NUI
         Down,
         Up,
         Motion,
+        Leave,
+        Interrupted,
+        Started = Down,
     }
 
     public partial class Touch

@@ -90,13 +90,18 @@ namespace Tizen.TV.Service.CoBA.Core
         public bool IsRunning { get; private set; }
         public List<Component> Children => m_control?.listComponent ?? new List<Component>();
 
-        public static string ComponentID(string classId, string instanceId) => classId + "@" + instanceId;
-
+        /// <summary>Allocates the component that a component ID (class ID, a separator, instance ID) names.</summary>
         public static Component Create(Component parent, string componentId)
         {
-            int at = componentId?.IndexOf('@') ?? -1;
-            if (at < 0 || !Registry.TryGetValue(componentId.Substring(0, at), out ComponentAgent agent)) return null;
-            return agent.Fork(parent, componentId.Substring(at + 1));
+            foreach (var agent in Registry)
+            {
+                if (componentId != null && componentId.Length > agent.Key.Length + 1 && componentId.StartsWith(agent.Key)
+                    && !char.IsLetterOrDigit(componentId[agent.Key.Length]) && componentId[agent.Key.Length] != '.')
+                {
+                    return agent.Value.Fork(parent, componentId.Substring(agent.Key.Length + 1));
+                }
+            }
+            return null;
         }
 
         public virtual void Run(int syncCount = 0)

@@ -7,6 +7,15 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Core;
 
+namespace Tizen.TV.DownloadableApplications
+{
+    public partial class AppLaunch
+    {
+        /// <summary>Launches an installed app (not here: the launch is printed).</summary>
+        public void SendLaunchRequest(Tizen.Applications.AppControl appControl) => Tizen.Applications.AppControl.SendLaunchRequest(appControl);
+    }
+}
+
 namespace Tizen.TV.Service.CoBA.BPI
 {
     public partial class BPIFactory
@@ -55,15 +64,6 @@ namespace Tizen.TV.Service.CoBA.Core
         void OnChangeValue(string key, object value);
     }
 
-    public partial class Disclaimer
-    {
-        public enum LaunchType { Default, FullScreen }
-
-        public void Launch(LaunchType type, object a = null, object b = null, object c = null)
-        {
-            Platform.Host.PrintLaunch("disclaimer", type.ToString(), new KeyValuePair<string, string>[0]);
-        }
-    }
 }
 
 namespace Tizen.TV.Service.CoBA.Core.Util
@@ -91,6 +91,24 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
 namespace Tizen.TV.Service.CoBA.Common
 {
+    public partial class Disclaimer
+    {
+        public enum LaunchType { Default, FullScreen }
+
+        /// <summary>Opens the terms app (not here: the launch is printed).</summary>
+        public void Launch(LaunchType type, object a = null, object b = null, object c = null)
+        {
+            Platform.Host.PrintLaunch("disclaimer", type.ToString(), new KeyValuePair<string, string>[0]);
+        }
+    }
+
+    public partial class CheckTime
+    {
+        public CheckTime(string name) : this(name, name)
+        {
+        }
+    }
+
     public static partial class FSSystemProperty
     {
         static JObject Section => Platform.Host.Section("coba");
@@ -113,5 +131,19 @@ namespace Tizen.TV.Service.CoBA.Common
     public partial class FSLogger
     {
         public static void Debug(string message) => Platform.Host.Log("D", "FLUX_SERVICE", message);
+    }
+}
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    public static partial class DB
+    {
+        public const string PACKAGE_NAME = "com.quavilor.tv.store";
+    }
+
+    /// <summary>Installed packages' folders: under the stand-in's app root (PLAN.md "Files").</summary>
+    public partial class PackageManagerAgent : Singleton<PackageManagerAgent>
+    {
+        public string Path(string packageId) => global::System.IO.Path.Combine(Platform.Host.Root, packageId);
     }
 }

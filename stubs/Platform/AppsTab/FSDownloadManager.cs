@@ -19,12 +19,10 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public partial class FSUrl
         {
-            public FSUrl(string packageName, string subPath, string url)
+            public FSUrl(string packageName, string subPath, string url) : this(url, subPath)
             {
-                this.url = url;
             }
 
-            public string url;
             public string fullfilename;
         }
 

@@ -119,7 +119,7 @@ namespace Tizen.TV.FLUX.Component
         public ImageBox(string style = null) : base(style) { }
     }
 
-    public partial class ImageTileBasic : Component
+    public partial class ImageTileBasic : ImageTileBase
     {
         public ImageTileBasic(string style = null) : base(style) { }
     }

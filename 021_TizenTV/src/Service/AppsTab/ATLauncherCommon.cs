@@ -3,7 +3,6 @@ using System.Text.Json;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.SAFAPI;
 
 namespace Tizen.TV.Service.AppsTab
 {
@@ -117,7 +116,7 @@ namespace Tizen.TV.Service.AppsTab
             bool IsFirstRunned = false;
             bool Available = false;
             // Only Available is used; IsFirstRunned is filled in but ignored.
-            AppsCommonFunction.IsAvailableAddToHome(appId, ref Available, ref IsFirstRunned);
+            AppsCommonFunction.IsAvailableAddToHome(appId, out Available, out IsFirstRunned);
             AppsCommonLogger.Debug("IsNeedDisplayAddToHome :" + Available);
 
             return Available;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Core.Model;
 using Tizen.TV.Service.AppsCommon;
 using IntPtr = System.IntPtr;
 

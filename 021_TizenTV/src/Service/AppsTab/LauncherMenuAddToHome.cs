@@ -8,7 +8,6 @@ using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Resource;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.ViewPlugin.Page;
 using View = Tizen.NUI.BaseComponents.View;

@@ -112,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 this.UpdateAll();
             };
             // The reload and update run on the main thread, whatever thread delivered OnUpdate.
-            ATThreadManager.Instance.SendTaskToMainThread(foo);
+            ATThreadManager.Instance.SendTaskToMainThread(foo, null);
         }
 
         public override string VoiceName()

@@ -11,7 +11,7 @@ using Tizen.TV.Service.CoBA.Core;
 using static Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Core = Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 
 namespace Tizen.Tv.App.CoBA.Components
 {

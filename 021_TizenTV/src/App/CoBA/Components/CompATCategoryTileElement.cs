@@ -15,7 +15,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.AppsTab;
 using Tizen.Applications;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
