@@ -1,7 +1,6 @@
 using System;
 using Tizen.Bixby;
 using Tizen.NUI;
-using Interop;
 using Tizen.Tracer;
 using Tizen.TV.Service.Flux.SAF;
 using System.Collections.Generic;

@@ -313,6 +313,7 @@ namespace Tizen.TV.Service.CommonSearch
         public enum HistoryChangeType
         {
             Delete = 0,
+            DeleteItem = Delete,
             AddItem = 1,
         }
 
@@ -646,6 +647,154 @@ namespace Tizen.TV.Service.CommonSearch
             public const string IQIYI_APP_ID = "3201712015317";
             public const string YOUKU_CIBN_APP_ID = "3201610010820";
             public const string YOUKU_HUASHU_APP_ID = "3201908019072";
+        }
+    
+        // Gaps filled from their callers: query-string parameters of the search server, the REST plug-in that sends
+        // them, app ids, formats and JSON keys.
+        public const int UIFW_SEARCH_MAX_DISPLAY_COUNT_MUSIC = 20;
+        public const int UIFW_SEARCH_MAX_DISPLAY_COUNT_PHOTO = 20;
+        public const int UIFW_SEARCH_MAX_DISPLAY_COUNT_VIDEO = 20;
+
+        public static class Param
+        {
+            public static class Domain
+            {
+                public const string All = "all";
+                public const string App = "app";
+                public const string StoreApp = "storeapp";
+            }
+
+            public static class Method
+            {
+                public const string Text = "text";
+                public const string Voice = "voice";
+            }
+
+            /// <summary>
+            /// Each name carries its "=", the value follows it (see ServerAPI.GetCommonParam).
+            /// </summary>
+            public static class Parameter
+            {
+                public const string Country = "country=";
+                public const string Lang = "lang=";
+                public const string Device = "device=";
+                public const string Headend = "headend=";
+                public const string Lineupid = "lineupid=";
+                public const string DialogId = "dialog_id=";
+                public const string DialogSeq = "dialog_seq=";
+                public const string DialogSeqDefaultValue = "1";
+                public const string Domain = "domain=";
+                public const string Firmcode = "firmcode=";
+                public const string Freesiaver = "freesiaver=";
+                public const string Modelgroup = "modelgroup=";
+                public const string Modelid = "modelid=";
+                public const string Sentence = "sentence=";
+                public const string Targetgrouptag = "targetgrouptag=";
+                public const string Timestamp = "timestamp=";
+                public const string Vctimezone = "vctimezone=";
+                public const string Vendorcode = "vendorcode=";
+                public const string Caller = "caller=";
+                public const string ContextId = "context_id=";
+                public const string ConversationId = "conversation_id=";
+                public const string Localtime = "localtime=";
+                public const string Method = "method=";
+                // Values of the model group parameter.
+                public const string TV = "TV";
+                public const string BD = "BD";
+            }
+        }
+
+        /// <summary>
+        /// The REST utility plug-in (SAFRestPlugin.dll), created through the five-argument factory call.
+        /// </summary>
+        public static class RestPlugin
+        {
+            public const string Package = "SAFRestPlugin";
+            public const string AppId = "com.quavilor.tv.searchall";
+            public const string DllPath = "/opt/usr/apps/com.quavilor.tv.SAFCommonPlugin/shared/lib/netcoreapp2.0/SAFRestPlugin.dll";
+            public const string DllName = "SAFRestPlugin.dll";
+            public const string ClassName = "Tizen.TV.Service.RestPlugin.RestPlugin";
+        }
+
+        public static class Server
+        {
+            public const string GET = "GET";
+            public const string POST = "POST";
+            public const string CONTENTTYPE = "application/json";
+            public const int TIMEOUT = 10000;
+            public const int REPEATCOUNT = 3;
+        }
+
+        /// <summary>
+        /// Context ids sent to the server for the app in front.
+        /// </summary>
+        public static class Caller
+        {
+            public const string Ambient = "ambient";
+            public const string AmbientApp = "com.quavilor.tv.ambient";
+            public const string Art = "art";
+            public const string GameHub = "gamehub";
+            public const string Vc = "vc";
+        }
+
+        /// <summary>
+        /// App ids of the app in front (vconf CURRENT_FULLSCREEN_APPID).
+        /// </summary>
+        public static class CurrentAppId
+        {
+            public const string Art = "org.tizen.art-app";
+            public const string ContentsBrowserDetail = "com.quavilor.tv.ContentsBrowserDetail";
+            public const string GameHub = "com.quavilor.tv.gamehome";
+            public const string Home = "com.quavilor.tv.coba";
+            public const string Store = "com.quavilor.tv.store";
+            public const string TvView = "org.tizen.tv-viewer";
+        }
+
+        public static class Format
+        {
+            public const string TimeLocal = "yyyy-MM-ddTHH:mm:ss";
+            public const string TimeStamp = "yyyyMMddHHmmss";
+        }
+
+        public static class JsonKeys
+        {
+            public const string Id = "id";
+            public const string Stat = "stat";
+
+            public static class HbbHBBTv
+            {
+                public const string StrLineUpId = "LineupId";
+            }
+        }
+
+        /// <summary>
+        /// The item-view types that the search server sends with each item (BaseModel.itemViewType).
+        /// </summary>
+        public enum Type_ItemView
+        {
+            ITEM_VIEW_TYPE_VOD = 0,
+            ITEM_VIEW_TYPE_LIVE,
+            ITEM_VIEW_TYPE_MSHOW,
+            ITEM_VIEW_TYPE_RADIO,
+            ITEM_VIEW_TYPE_GREEN_MUSIC,
+            ITEM_VIEW_TYPE_VOD_LOCKED,
+            ITEM_VIEW_TYPE_RECENT_WATCHED,
+            ITEM_VIEW_TYPE_YOUTUBE,
+            ITEM_VIEW_TYPE_INSTALL_APP,
+            ITEM_VIEW_TYPE_OPEN_APP,
+            ITEM_VIEW_TYPE_SEARCH_HISTORY,
+            ITEM_VIEW_TYPE_RECOMMENDATION,
+            ITEM_VIEW_TYPE_TV_SETUP_GUIDE,
+            ITEM_VIEW_TYPE_BROWSE_SERARCH,
+            ITEM_VIEW_TYPE_ENTERTAINMENT_KEYBOARD,
+            ITEM_VIEW_TYPE_GAME_ADVANCED,
+            ITEM_VIEW_TYPE_GAME_SIMPLE,
+        }
+
+        public enum AppStatusType
+        {
+            NOT_INSTALLED = 0,
+            INSTALLED = 1,
         }
     }
 }

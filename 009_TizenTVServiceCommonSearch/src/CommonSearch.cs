@@ -5,22 +5,9 @@ using Tizen.TV.Service.SAFSdk;
 using Tizen.TV.System.Manager;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using TV.Applications.Common;
 using System;
 using System.Threading.Tasks;
-using Tizen.TV.Service.CommonSearch.CommonDefine;
-using Tizen.TV.Service.CommonSearch.KPI;
 using Tizen.TV.Service.CommonSearch.StateMachine;
-using Tizen.TV.Service.CommonSearch.NetWork;
-using Tizen.TV.Service.CommonSearch.Global;
-using Tizen.TV.Service.CommonSearch.FunctionProviderPackage;
-using Tizen.TV.Service.CommonSearch.ChannelAndContents;
-using Tizen.TV.Service.CommonSearch.View;
-using Tizen.TV.Service.CommonSearch.Common;
-using Tizen.TV.Service.CommonSearch.Voice;
-using Tizen.TV.Service.CommonSearch.QuickKey;
-using Tizen.TV.Service.CommonSearch.Bixby;
-using Tizen.TV.Service.CommonSearch.Wrapper;
 
 namespace Tizen.TV.Service.CommonSearch
 {

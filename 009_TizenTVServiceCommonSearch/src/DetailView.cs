@@ -15,7 +15,6 @@ using Tizen.TV.Application;
 using Tizen.TV.Service.VoiceInteraction;
 using Page = Tizen.NUI.BaseComponents.View;
 
-using Tizen.TV.CommonSearch;
 
 namespace Tizen.TV.Service.CommonSearch
 {

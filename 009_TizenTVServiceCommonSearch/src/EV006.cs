@@ -1,4 +1,4 @@
-using StateMachine = Tizen.TV.Service.CommonSearch.SearchingStateMachine;
+using StateMachine = Tizen.TV.Service.CommonSearch.StateMachine;
 
 namespace Tizen.TV.Service.CommonSearch
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using StateMachine = Tizen.TV.Service.CommonSearch.SearchingStateMachine;
+using StateMachine = Tizen.TV.Service.CommonSearch.StateMachine;
 
 namespace Tizen.TV.Service.CommonSearch
 {

@@ -1,11 +1,10 @@
 using Tizen.TV.Service.Flux;
 using Tizen.TV.Service.Flux.SAF;
-using CommonDefine;
-using StateMachine;
+using static Tizen.TV.Service.CommonSearch.CommonDefine;
+using Tizen.TV.Service.CommonSearch.StateMachine;
 using System;
 using System.Text.Json;
 using Tizen.Applications;
-using AppCommon;
 
 namespace Tizen.TV.Service.CommonSearch
 {

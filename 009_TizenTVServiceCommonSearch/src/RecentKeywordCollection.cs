@@ -5,7 +5,6 @@ using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonSearch
 {
-    using CommonSearch;
     using StateMachine;
 
     /// <summary>

@@ -8,7 +8,7 @@ using Tizen.NUI.Components;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.Flux.SAF;
 using SearchTextResources;
 using Window = Tizen.NUI.Window;

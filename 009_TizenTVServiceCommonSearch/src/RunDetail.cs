@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.Applications;
-using Tizen.TV.Service.SearchAll.ServerCommunication;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.DownloadableApplications;
 using Tizen.NUI;

@@ -1,7 +1,7 @@
 using Tizen.TV.Service.Flux;
 using Tizen.TV.Service.Flux.SAF;
-using CommonDefine;
-using StateMachine;
+using static Tizen.TV.Service.CommonSearch.CommonDefine;
+using Tizen.TV.Service.CommonSearch.StateMachine;
 using Tizen.NUI;
 using System;
 using System.Text.Json;
