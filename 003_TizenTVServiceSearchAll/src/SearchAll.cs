@@ -1,13 +1,8 @@
 using System;
 using System.Linq;
 using Tizen;
-using Tizen.System;
 using Tizen.Applications;
-using Tizen.TV.ApplicationsEx;
 using Tizen.NUI;
-using Tizen.TV.NUI;
-using Tizen.TV.NUI.GraphicsEx;
-using Tizen.TV.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
