@@ -1,10 +1,10 @@
 using System;
 using Tizen.Bixby;
 using Tizen.NUI;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 using Tizen.TV.Service.Flux.SAF;
 using System.Collections.Generic;
-using System.Globalization;
+using global::System.Globalization;
 
 using Tizen.TV.FLUX.Component;
 using LitJson;
@@ -832,10 +832,10 @@ namespace Tizen.TV.Service.CommonSearch
             if (Tuning.Instance.GetChannelType() == "RF")
             {
                 //Antenna CableCard
-                if (!string.IsNullOrEmpty(data["str_major"].ToString()) && System.Convert.ToInt32(data["str_major"].ToString())>0)
+                if (!string.IsNullOrEmpty(data["str_major"].ToString()) && global::System.Convert.ToInt32(data["str_major"].ToString())>0)
                 {
                     ch_number = data["str_major"].ToString();
-                    if (!string.IsNullOrEmpty(data["str_minor"].ToString()) && System.Convert.ToInt32(data["str_minor"].ToString())>0)
+                    if (!string.IsNullOrEmpty(data["str_minor"].ToString()) && global::System.Convert.ToInt32(data["str_minor"].ToString())>0)
                     {
                         ch_number = ch_number + "-" + data["str_minor"].ToString();
                     }

@@ -25,6 +25,8 @@ namespace Tizen.TV.Service.CommonSearch
         public int deviceType;
         public int index;
         public string format;
+        public string modifiedDate;
+        public string pathSort;
         public string artist;
         public string album;
         public string genre;

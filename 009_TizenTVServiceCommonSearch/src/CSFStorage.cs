@@ -65,14 +65,14 @@ namespace Tizen.TV.Service.CommonSearch
 
         private void AddUSBListener()
         {
-            StorageMgr.SetUsbCallBack(UsbCallback, System.IntPtr.Zero);
+            StorageMgr.SetUsbCallBack(UsbCallback, global::System.IntPtr.Zero);
         }
 
         /// <summary>
         /// Only Removed and Mounted change the list; other events are just logged. Mounted appends
         /// without checking for an existing path.
         /// </summary>
-        private void UsbCallback(System.IntPtr userData, StorageEvent eventType, ref StorageHandle storages)
+        private void UsbCallback(global::System.IntPtr userData, StorageEvent eventType, ref StorageHandle storages)
         {
             SearchLogger.Log("eventType = " + eventType.ToString());
             StorageItem item = new StorageItem(storages);

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using global::System.Threading.Tasks;
 
 namespace Tizen.TV.Service.CommonSearch
 {
@@ -319,7 +319,7 @@ namespace Tizen.TV.Service.CommonSearch
                                 // a new request.
                                 _ = Task.Run(() =>
                                 {
-                                    System.Threading.Thread.Sleep(100);
+                                    global::System.Threading.Thread.Sleep(100);
                                     // keyword and reqID here are the fields read when the task
                                     // runs. If RequestData was called in the meantime, the newer
                                     // search's values are used.

@@ -4,9 +4,10 @@ using Tizen.TV.System.Information;
 using Tizen.TV.Service.SAFSdk;
 using Tizen.TV.System.Manager;
 using Tizen.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using System;
-using System.Threading.Tasks;
+using global::System.Threading.Tasks;
 using Tizen.TV.Service.CommonSearch.StateMachine;
 
 namespace Tizen.TV.Service.CommonSearch
@@ -138,7 +139,7 @@ namespace Tizen.TV.Service.CommonSearch
                         {
                             SearchLogger.Log("store need to load SearchTextResources dll");
                             // sRes_path/en/SearchTextResources.dll
-                            System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sRes_path + "SearchTextResources.dll");
+                            global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sRes_path + "SearchTextResources.dll");
                         }
                         else
                         {
@@ -153,11 +154,11 @@ namespace Tizen.TV.Service.CommonSearch
                         string dotnetLanguage = CommonFunction.TizenToDotnetLocale(menuLanguage);
                         SearchLogger.Log("menu language = " + menuLanguage + ", TizenToDotnetLocale(menuLanguage) = " + dotnetLanguage);
                         // sRes_path/en/SearchTextResources.resources.dll
-                        System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sRes_path + dotnetLanguage + "/SearchTextResources.resources.dll");
+                        global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sRes_path + dotnetLanguage + "/SearchTextResources.resources.dll");
                         SearchLogger.Log("end load text resources dll");
                         // Set after the satellite is loaded so string lookups resolve in the menu
                         // language.
-                        SearchTextResources.TextResources.Resources.Culture = new System.Globalization.CultureInfo(dotnetLanguage);
+                        SearchTextResources.TextResources.Resources.Culture = new global::System.Globalization.CultureInfo(dotnetLanguage);
                         SearchLogger.Log("Resources.Culture.englishName = " + SearchTextResources.TextResources.Resources.Culture.EnglishName);
 
                         // Reading one string makes the resources for the new culture load now, on
@@ -900,14 +901,14 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 // A failed load is only logged. The culture is still switched below and the views
                 // are still told to refresh.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(FunctionProvider.Instance.GetCommonSearchPath() + "shared/res/" + dotnetLanguage + "/SearchTextResources.resources.dll");
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(FunctionProvider.Instance.GetCommonSearchPath() + "shared/res/" + dotnetLanguage + "/SearchTextResources.resources.dll");
             }
             catch (Exception e)
             {
                 SearchLogger.Log("Catch Exception : " + e.ToString());
             }
 
-            SearchTextResources.TextResources.Resources.Culture = new System.Globalization.CultureInfo(dotnetLanguage);
+            SearchTextResources.TextResources.Resources.Culture = new global::System.Globalization.CultureInfo(dotnetLanguage);
 
             // Triggered after Culture is set so handlers read strings in the new language. The OSD
             // reverse state is sent after it.

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using StateMachine = Tizen.TV.Service.CommonSearch.StateMachine;
 
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
+
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>

@@ -342,7 +342,7 @@ namespace Tizen.TV.Service.CommonSearch
         }
 
 
-        private void Inputfield_Execute(object sender, Component.ExecuteEventArgs e)
+        private void Inputfield_Execute(object sender, Tizen.TV.FLUX.Component.Component.ExecuteEventArgs e)
         {
             Vconf.SetBool(VconfWrapper.BoolKeys.HW_KEYBOARD_INPUT_DETECTED, false);
             ShowInputPanel();

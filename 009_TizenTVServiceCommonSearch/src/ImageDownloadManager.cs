@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.IO;
 using System.IO.Compression;
-using System.Threading;
-using System.Threading.Tasks;
+using global::System.Threading;
+using global::System.Threading.Tasks;
 using System.Net.NetworkInformation;
 
 using Tizen.TV.Service.Flux.SAF;
@@ -17,6 +17,15 @@ using Tizen.Network.Connection;
 
 namespace Tizen.TV.Service.CommonSearch
 {
+    /// <summary>
+    /// The outcome of one poster download.
+    /// </summary>
+    public enum DLResult
+    {
+        Success,
+        Fail,
+    }
+
     /// <summary>
     /// Validates a cached image file by its header. A file counts as valid if it is a PNG or JPEG
     /// that passes its size check, or an XML document whose root carries a viewBox attribute.
@@ -167,7 +176,7 @@ namespace Tizen.TV.Service.CommonSearch
 
         private static bool IsSvgHeader(string path)
         {
-            System.Xml.Linq.XDocument xml = System.Xml.Linq.XDocument.Load(path);
+            global::System.Xml.Linq.XDocument xml = global::System.Xml.Linq.XDocument.Load(path);
             var rootElement = xml.Elements();
             string value = null;
 

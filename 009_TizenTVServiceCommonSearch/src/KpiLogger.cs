@@ -4,6 +4,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Tizen.TV.Logger;
 
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
+
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>
@@ -215,6 +217,57 @@ namespace Tizen.TV.Service.CommonSearch
     /// </summary>
     public class KpiLogger
     {
+        /// <summary>
+        /// The keys of a KPI event's description; each is written by its name (KpiItem.getKeyValuePair).
+        /// </summary>
+        public enum KpiKey
+        {
+            action_info,
+            appver,
+            autokeyword,
+            caller,
+            category,
+            context_id,
+            contextual_search,
+            cpname,
+            current_page,
+            dms,
+            du,
+            enter_method,
+            entity_id,
+            entity_pos,
+            exit_method,
+            expected_category,
+            genre,
+            group_pos,
+            group_tag,
+            group_title,
+            hint_matched,
+            keyword,
+            keyword_length,
+            license_type,
+            location,
+            method,
+            order,
+            parameter,
+            previous_page,
+            price,
+            result_category,
+            result_n,
+            screen,
+            search_domain,
+            search_method,
+            specified_cpname,
+            status,
+            target_group,
+            title,
+            track_info,
+            type,
+            va,
+            voice_select,
+            yt,
+        }
+
         public static readonly KpiLogger Instance = new KpiLogger();
 
         public string currentPage { get; private set; } = "na";

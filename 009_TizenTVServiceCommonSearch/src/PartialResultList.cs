@@ -9,6 +9,8 @@ using static Tizen.TV.FLUX.Component.Component;
 using ClippingArea = Tizen.TV.FLUX.Component.Extension.ClippingArea;
 using Tizen.TV.Service.Flux.SAF;
 
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
+
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>

@@ -9,7 +9,7 @@ using Tizen.TV.Service.Flux.SAF;
 using System.Diagnostics;
 using Tizen.TV.Service.VoiceInteraction;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 using SearchTextResources;
 
 namespace Tizen.TV.Service.CommonSearch

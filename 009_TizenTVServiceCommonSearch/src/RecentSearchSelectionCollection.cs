@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Web;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 using SearchTextResources;
 
 namespace Tizen.TV.Service.CommonSearch

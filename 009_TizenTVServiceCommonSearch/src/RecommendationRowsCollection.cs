@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
+using global::System.Globalization;
 using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonSearch
@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     // The event is raised in a continuation on the UI task scheduler, so its
                     // handlers run on the UI thread.
-                    System.Threading.Tasks.Task.Factory.StartNew(() =>
+                    global::System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         SearchLogger.Log("parse ug data success");
                     }).ContinueWith(t => {

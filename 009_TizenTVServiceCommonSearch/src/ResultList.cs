@@ -14,6 +14,8 @@ using SearchTextResources;
 using Window = Tizen.NUI.Window;
 
 
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
+
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>

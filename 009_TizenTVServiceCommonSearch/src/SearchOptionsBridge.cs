@@ -1,3 +1,4 @@
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using System.Collections.Generic;
 using Tizen.NUI;

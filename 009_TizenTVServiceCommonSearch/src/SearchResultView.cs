@@ -13,6 +13,8 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.Flux.SAF;
 
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
+
 namespace Tizen.TV.Service.CommonSearch
 {
     internal class SearchResultView : PageViewBase

@@ -242,7 +242,7 @@ namespace Tizen.TV.Service.CommonSearch
             param += "&" + CommonDefine.Param.Parameter.Modelid + SystemSettingsWrapper.Instance.GetModelID();
             // The keyword is the only value URL-encoded here. For example, "star wars" becomes
             // "star+wars".
-            param += "&" + CommonDefine.Param.Parameter.Sentence + System.Web.HttpUtility.UrlEncode(keyword);
+            param += "&" + CommonDefine.Param.Parameter.Sentence + global::System.Web.HttpUtility.UrlEncode(keyword);
             param += "&" + CommonDefine.Param.Parameter.Targetgrouptag + VconfWrapper.GetTargetgrouptagSearch();
             param += "&" + CommonDefine.Param.Parameter.Timestamp + DateTime.UtcNow.ToString(CommonDefine.Format.TimeStamp);
             // The vendor code parameter is left out entirely for this one vendor code.
@@ -448,7 +448,7 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 // The parse runs in a continuation on the UI task scheduler, so
                 // RecommendationRowsCollection.Parse runs on the UI thread.
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                global::System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     SearchLogger.Log("Starting to parse data...");
                 }).ContinueWith(t =>

@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.CommonSearch
             string cachedData = SearchStorage.Instance.GetItem("voicehint_cache_data");
             string timeStr = SearchStorage.Instance.GetItem("voicehint_cache_time");
             // A missing time becomes 0, which the check below treats as no usable cache.
-            long cachedTime = string.IsNullOrEmpty(timeStr) ? 0 : long.Parse(timeStr, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+            long cachedTime = string.IsNullOrEmpty(timeStr) ? 0 : long.Parse(timeStr, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
             string cachedLang = SearchStorage.Instance.GetItem("voicehint_cache_lang");
             long currentTime = TimeMgr.GetLaunchedTime();
             SearchLogger.Log($"CachedTime: {cachedTime}, CurrentTime: {currentTime}," +
