@@ -9,23 +9,7 @@ using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class TextBox : Component
-    {
-    }
-
-    public partial class ImageBox : Component
-    {
-    }
-
     public partial class ButtonBase : Component
-    {
-    }
-
-    public partial class ButtonBasicText : ButtonBase
-    {
-    }
-
-    public partial class ButtonBasicIcon : ButtonBase
     {
     }
 
@@ -33,35 +17,11 @@ namespace Tizen.TV.FLUX.Component
     {
     }
 
-    public partial class TextTileSingleLine : Component
-    {
-    }
-
-    public partial class ImageTileBasic : Component
-    {
-    }
-
-    public partial class Switch : Component
-    {
-    }
-
     public partial class Selection : Component
     {
     }
 
-    public partial class ListBase : Component
-    {
-    }
-
     public partial class ListH : ListBase
-    {
-    }
-
-    public partial class PopupBase : Component
-    {
-    }
-
-    public partial class PopupBottom : PopupBase
     {
     }
 
@@ -70,14 +30,6 @@ namespace Tizen.TV.FLUX.Component
     }
 
     public partial class Loading : Component
-    {
-    }
-
-    public partial class ProgressBarStack : Component
-    {
-    }
-
-    public partial class Tooltip : Component
     {
     }
 

@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.Flux.SAF
     {
     }
 
-    public partial class SAFBaseView : View
+    public partial class SAFBaseView : Tizen.NUI.BaseComponents.View
     {
     }
 

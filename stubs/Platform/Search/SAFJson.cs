@@ -155,8 +155,6 @@ namespace Tizen.TV.Service.Flux.SAF
         }
 
         public static string Convert2Json(JsonData data) => data?.ToJson();
-
-        public static string Convert2Json(object data) => data is JsonData json ? json.ToJson() : JsonConvert.SerializeObject(data);
     }
 
     public static partial class DictionaryExtension
