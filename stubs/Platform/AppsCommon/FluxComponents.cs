@@ -381,6 +381,9 @@ namespace Tizen.NUI
         Down,
         Up,
         Motion,
+        Finished,
+        Interrupted,
+        Leave,
     }
 
     public partial class Touch
