@@ -56,7 +56,7 @@ namespace Program.Tests.ImageCache
             Assert.Equal(cache + "/0.png", path);
             Assert.Equal(File.ReadAllBytes(Path.Combine(data, "img1.png")), File.ReadAllBytes(path));
             Assert.Equal(Url("other.png"), plugin.CallAPI("GetCachedImagePath", Url("other.png")));
-            Assert.EndsWith("SAFEEND", File.ReadAllText(Path.Combine(cache, "CacheInfo.data")));
+            Until(() => File.ReadAllText(Path.Combine(cache, "CacheInfo.data")).EndsWith("SAFEEND"));
 
             IUtilityPlugInBase again = Plugin();
             again.CallAPI("InitEnvWithFilePostfix", cache, 1024, 1024, 50, ".png");
