@@ -44,8 +44,6 @@ namespace Tizen.TV.Service.CoBA.Core
 
     public partial class Component
     {
-        /// <summary>A component's id: its class id and instance id.</summary>
-        public static string ComponentID(string classID, string instanceID) => classID + "#" + instanceID;
     }
 }
 

@@ -9,10 +9,10 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class ImageTileBase : Component { }
     public partial class ImageTileBottom : ImageTileBase { public ImageTileBottom(string preset) { } }
-    public partial class ImageTileBasic : ImageTileBase { public ImageTileBasic(string preset) { } }
+    public partial class ImageTileBasic : ImageTileBase { public ImageTileBasic(string preset = null) { } }
     public partial class ImageBox : Component { public ImageBox() { } }
     public partial class RoundedCard : Component { public RoundedCard(string preset, int type) { } }
-    public partial class ProgressCircle : Component { public ProgressCircle(string preset) { } }
+    public partial class ProgressCircle : Component { public ProgressCircle(string preset = null) { } }
     public partial class FrameImageBox : Component { public FrameImageBox() { } }
     public partial class ButtonBasicText : Component { public ButtonBasicText(string preset) { } }
     public partial class CardPresetBase { }

@@ -91,11 +91,6 @@ namespace Tizen.TV.FLUX.Component
         public Switch(string style = null) : base(style) { }
     }
 
-    public partial class ProgressCircle : Component
-    {
-        public ProgressCircle(string style = null) : base(style) { }
-    }
-
     public partial class ProgressBarStack : Component
     {
         public ProgressBarStack(string style = null) : base(style) { }
@@ -117,11 +112,6 @@ namespace Tizen.TV.FLUX.Component
     public partial class ImageBox : Component
     {
         public ImageBox(string style = null) : base(style) { }
-    }
-
-    public partial class ImageTileBasic : Component
-    {
-        public ImageTileBasic(string style = null) : base(style) { }
     }
 
     public partial class MainRoot : RootLayout

@@ -42,7 +42,6 @@ namespace Tizen.TV.Service.CoBA.Common
                 this.key = key;
             }
 
-            public string url;
             public string key;
 
             public override string ToString() => url;
