@@ -29,6 +29,7 @@ namespace Tizen.TV.DownloadableApplications
     {
         NONE,
         DONE,
+        Complete = DONE,
         ERROR,
     }
 

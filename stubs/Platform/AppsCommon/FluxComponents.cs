@@ -381,8 +381,9 @@ namespace Tizen.NUI
         Down,
         Up,
         Motion,
-        Leave,
+        Finished,
         Interrupted,
+        Leave,
         Started = Down,
     }
 

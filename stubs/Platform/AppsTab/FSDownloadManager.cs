@@ -23,6 +23,7 @@ namespace Tizen.TV.Service.CoBA.Common
             {
             }
 
+            public string url;
             public string fullfilename;
         }
 

@@ -53,8 +53,6 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckBoxVisibility { get; set; }
         public List<string> InfoTrayResourceURLList { get; set; }
 
-        public event EventHandlerWithReturnType<object, View.HoverEventArgs, bool> HoverEvent;
-
         public override string DumpText => string.IsNullOrEmpty(SubText1) ? MainText : MainText + " | " + SubText1;
 
         protected override Component CreateElement(string name)
@@ -79,6 +77,8 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageTileBasic : ImageTileBase
     {
+        public ImageTileBasic(string preset = null) : base(preset) { }
+
         public void Attach(View view) => Add(view);
     }
 
@@ -190,8 +190,10 @@ namespace Tizen.TV.FLUX.Component
         public const float T16 = 16, T24 = 24, T32 = 32;
     }
 
-    public partial class ProgressCircle
+    public partial class ProgressCircle : Component
     {
+        public ProgressCircle(string preset = null) : base(preset) { }
+
         public float CurrentValue { get; set; }
         public string CurrentValueText { get; set; }
         public override string DumpText => CurrentValueText;
