@@ -194,7 +194,8 @@ namespace Tizen.TV.Service.AppsCommon
         {
             string ret = JsonValue.Create(this).ToJsonString(new JsonSerializerOptions
             {
-                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+                TypeInfoResolver = new global::System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver()
             });
 
             return ret;

@@ -15,8 +15,15 @@ namespace Tizen.TV.Dotnet.ReflectionEliminator
 
         internal static void TTrace(string message)
         {
-            // The size passed is the character count of the tagged string.
-            prctl(PR_TASK_PERF_USER_TRACE, HW_LOG_TAG + " " + message, (HW_LOG_TAG + " " + message).Length);
+            // The size passed is the character count of the tagged string. Where the library is missing
+            // there is no tracer, and the message still goes to the log.
+            try
+            {
+                prctl(PR_TASK_PERF_USER_TRACE, HW_LOG_TAG + " " + message, (HW_LOG_TAG + " " + message).Length);
+            }
+            catch (global::System.DllNotFoundException)
+            {
+            }
             Tizen.Log.Debug("DOTNET_REFLECTION_ELIMINATOR", message);
         }
     }

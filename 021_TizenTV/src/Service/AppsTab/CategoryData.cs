@@ -130,7 +130,8 @@ namespace Tizen.TV.Service.AppsTab
         {
             var options = new JsonSerializerOptions
             {
-                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+                TypeInfoResolver = new global::System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver()
             };
             return JsonValue.Create(this).ToJsonString(options);
         }

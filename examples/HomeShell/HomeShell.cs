@@ -1,0 +1,169 @@
+// The home shell's part, and no more: loads the Apps tab's components (CompAppsTab.dll) and tiles
+// (ViewPluginAppsTabTiles.dll) through 019's loaders, creates the tab's component on the window and runs the
+// host loop (PLAN.md). Each row of the tab is a line of tiles under its title; a component whose UIJson names a
+// tile type is drawn by that tile. Keys move through a row (Left/Right) and between rows (Up/Down); Return
+// selects the focused tile. Beside the host loop's commands: `show` and `hide` (the page's BPI events), `menu`
+// (opens the focused tile's long-press menu and lists it) and `menu N` (selects its item N).
+//   TZ_SYS_RW_APP=/opt/usr/apps TV_DEVICE=device.json dotnet out/HomeShell.dll < commands
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Platform;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.Dotnet.ReflectionEliminator;
+using Tizen.TV.FLUX;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.ViewPlugin;
+using Layout = Tizen.TV.FLUX.Component.Layout;
+using RootLayout = Tizen.TV.FLUX.Component.RootLayout;
+
+namespace HomeShell
+{
+    public static class Program
+    {
+        private const string ComponentDll = "/opt/usr/apps/com.quavilor.tv.store/shared/res/CompAppsTab.dll";
+        private const string TileDll = "/opt/usr/apps/com.quavilor.tv.store/shared/res/ViewPluginAppsTabTiles.dll";
+
+        private static ViewPluginVersionManager tiles;
+        private static Component tab;
+        private static RootLayout screen;
+        private static readonly List<ViewPluginBase> shown = new List<ViewPluginBase>();
+        private static bool drawPending;
+
+        public static void Main(string[] args)
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(Host.Context);
+            var components = (ComponentVersionManager)ComponentLoader.Invoke(ComponentDll);
+            foreach (var agent in components.Agents)
+            {
+                Component.Registry[agent.Key] = agent.Value;
+            }
+            tiles = (ViewPluginVersionManager)ViewPluginLoader.Invoke(TileDll);
+
+            screen = new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "HomeShell" };
+            tab = Component.Create(null, Component.ComponentID("d/apps.tab", "d/apps.tab"));
+            AppListManager.GetInstance().Roots.Add(tab);
+            Component.Changed += comp => Redraw();
+            tab.Run();
+            Draw();
+
+            Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
+            Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
+            Host.Commands["menu"] = Menu;
+            Host.Loop(Host.In);
+            tab.OnExit();
+        }
+
+        /// <summary>Draws once after the changes that the current work makes.</summary>
+        private static void Redraw()
+        {
+            if (drawPending) return;
+            drawPending = true;
+            Host.Post(Draw);
+        }
+
+        private static void Draw()
+        {
+            drawPending = false;
+            string focused = FocusManager.Instance.GetCurrentFocusView()?.Name;
+            foreach (ViewPluginBase tile in shown) tile.Destroy();
+            shown.Clear();
+            foreach (View old in screen.Children.ToList()) old.Dispose();
+
+            var rows = new List<List<View>>();
+            foreach (Component category in tab.Children)
+            {
+                var row = new Layout { Name = category.InstanceID };
+                row.Add(new TextLabel(category.VoiceName()) { Name = "title" });
+                var views = new List<View>();
+                foreach (Component tile in Tiles(category))
+                {
+                    View view = DrawTile(tile);
+                    if (view == null) continue;
+                    row.Add(view);
+                    views.Add(view);
+                }
+                screen.Add(row);
+                if (views.Count > 0) rows.Add(views);
+            }
+            for (int r = 0; r < rows.Count; r++)
+            {
+                foreach (View view in rows[r])
+                {
+                    view.UpFocusableView = r > 0 ? rows[r - 1][0] : null;
+                    view.DownFocusableView = r + 1 < rows.Count ? rows[r + 1][0] : null;
+                }
+            }
+            View again = rows.SelectMany(r => r).FirstOrDefault(v => v.Name == focused) ?? rows.FirstOrDefault()?[0];
+            if (again != null) FocusManager.Instance.SetCurrentFocusView(again);
+        }
+
+        /// <summary>The components of a row that carry a tile: its sections' children.</summary>
+        private static IEnumerable<Component> Tiles(Component comp)
+        {
+            foreach (Component child in comp.Children)
+            {
+                if (child.Children.Count == 0) yield return child;
+                foreach (Component tile in Tiles(child)) yield return tile;
+            }
+        }
+
+        private static View DrawTile(Component comp)
+        {
+            string type = null;
+            try
+            {
+                type = JsonNode.Parse(comp.CurrentElement?.UIJson ?? "{}")?["type"]?.ToString();
+            }
+            catch (Exception e)
+            {
+                Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
+            }
+            if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
+            ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
+            var view = new FluxView { Name = comp.InstanceID, Focusable = true };
+            tile.Create(view, comp);
+            shown.Add(tile);
+            view.FocusGained += (s, e) =>
+            {
+                tile.OnFocused();
+                comp.Parent?.OnChildEvent(Component.ChildEvent.Focused, comp);
+            };
+            view.FocusLost += (s, e) => tile.OnUnfocused();
+            view.KeyEvent += (s, e) =>
+            {
+                if (e.Key.KeyPressedName != "Return") return false;
+                if (e.Key.State == Key.StateType.Down) tile.OnSelected();
+                return true;
+            };
+            return view;
+        }
+
+        /// <summary>`menu`: the focused tile's long-press menu; `menu N`: selects its item N.</summary>
+        private static void Menu(string[] words)
+        {
+            string id = FocusManager.Instance.GetCurrentFocusView()?.Name;
+            Component comp = Tiles(tab).FirstOrDefault(c => c.InstanceID == id);
+            List<MenuItem> menu = comp?.CurrentElement?.Menu;
+            if (menu == null)
+            {
+                Host.Print("menu: none");
+                return;
+            }
+            if (words.Length == 0)
+            {
+                comp.Parent?.OnChildEvent(Component.ChildEvent.Menu, comp);
+                for (int i = 0; i < menu.Count; i++)
+                {
+                    menu[i].Update();
+                    Host.Print("menu " + i + ": " + menu[i].Title + (menu[i].Enable ? "" : " (disabled)"));
+                }
+                return;
+            }
+            menu[int.Parse(words[0])].OnSelected();
+        }
+    }
+}
