@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
                 string message = popup.MessageText;
                 string ageLock = ageLockDropdownBt.Text;
 
-                var ttsStr = new System.Text.StringBuilder();
+                var ttsStr = new global::System.Text.StringBuilder();
                 // This reads, in order, the title, the message, the current rating and the word
                 // for "button", separated by commas.
                 ttsStr.Append(title).Append(",").Append(message).Append(",").Append(ageLock).Append(",").Append(AppsLanguageResources.GetText("TV_SID_BUTTON"));
@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
             AppsCommonLogger.Debug("");
             if (AppsDeviceInfo.Instance.TTSOn)
             {
-                var ttsStr = new System.Text.StringBuilder();
+                var ttsStr = new global::System.Text.StringBuilder();
 
                 ttsStr.Append(ageLockDropdownBt.Text).Append(",").Append(AppsLanguageResources.GetText("TV_SID_BUTTON"));
                 AppsCommonFunction.TtsPlay(ttsStr.ToString());
@@ -303,7 +303,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
                             AppsCommonLogger.Debug("");
                             if (AppsDeviceInfo.Instance.TTSOn)
                             {
-                                var ttsStr = new System.Text.StringBuilder();
+                                var ttsStr = new global::System.Text.StringBuilder();
                                 ttsStr.Append(popup?.GetButtonText(e.ButtonIndex)).Append(",").Append(AppsLanguageResources.GetText("TV_SID_BUTTON"));
                                 AppsCommonFunction.TtsPlay(ttsStr.ToString());
                             }
@@ -443,7 +443,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
             }
         }
 
-        private void OnExecuteEvent(object source, Component.ExecuteEventArgs e)
+        private void OnExecuteEvent(object source, FLUX.Component.Component.ExecuteEventArgs e)
         {
             AppsCommonLogger.Debug("OnExecuteEvent");
             OnDropDownButtonClick(source);
@@ -473,7 +473,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
 
                     if (AppsDeviceInfo.Instance.TTSOn)
                     {
-                        var ttsStr = new System.Text.StringBuilder();
+                        var ttsStr = new global::System.Text.StringBuilder();
 
                         string item = "";
                         if (AppsDeviceInfo.Instance.AgeLockTextArray[focusedItemIndexOnDropDownListOption] == "OFF")
@@ -531,7 +531,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
                 }
             }
 
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 AppsCommonLogger.Debug("error message : " + e.Message);
             }

@@ -9,7 +9,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
 using Tizen.TV.Service.AppsCommon;
-using Tizen.TV.Service.CoBA.Core.ServiceManager;
+using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.SAFSdk;
 using Tizen.TV.Service.Sso;
 

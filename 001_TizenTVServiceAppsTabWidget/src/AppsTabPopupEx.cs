@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using System.Text.Json.Nodes;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Components;
-using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
@@ -78,10 +76,10 @@ namespace Tizen.TV.Service.AppsTab.Widget
             {
                 AppsCommonLogger.Debug("error is: ", e.Message);
             }
-            st = System.DateTime.Now;  // For Kpi logging
+            st = global::System.DateTime.Now;  // For Kpi logging
             // Whole seconds since year 1 (UTC), in the same unit as endTime in Destory. Truncation
             // means 10.9 s to 12.1 s reports a duration of 2, not 1.2.
-            startTime = st.ToUniversalTime().Ticks / System.TimeSpan.TicksPerSecond; // For Kpi logging
+            startTime = st.ToUniversalTime().Ticks / global::System.TimeSpan.TicksPerSecond; // For Kpi logging
         }
 
         private void CreateRootLayout()
@@ -217,8 +215,8 @@ namespace Tizen.TV.Service.AppsTab.Widget
             AppsCommonLogger.Debug();
             
             //For Kpi logging
-            var et = System.DateTime.Now;
-            var endTime = et.ToUniversalTime().Ticks / System.TimeSpan.TicksPerSecond;
+            var et = global::System.DateTime.Now;
+            var endTime = et.ToUniversalTime().Ticks / global::System.TimeSpan.TicksPerSecond;
 
             var extraKpi = new JsonObject();
             // "s" gives local time as yyyy-MM-ddTHH:mm:ss with no offset.

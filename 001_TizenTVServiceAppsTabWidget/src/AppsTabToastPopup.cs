@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using Tizen.NUI;
-using Tizen.NUI.Components;
-using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
@@ -179,7 +177,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
         /*
          * Automatically hide when Timer is over.
          */
-        protected bool TimerTick(object source, System.EventArgs e)
+        protected bool TimerTick(object source, global::System.EventArgs e)
         {
             AppsCommonLogger.Debug("TimerTick !!!");
             // OnHide also stops the timer. Returning false makes the tick one-shot anyway.
