@@ -726,11 +726,11 @@ namespace Tizen.TV.Service.AppsCommon
             // here; the WAS cancel callback clears it.
             if (InstallingAppManager.Instance.IsAppInstalling(appID))
             {
-                AppSyncStatus syncState = AppSyncManager.GetAppSyncState();
+                AppManager.AppSyncStatus syncState = AppSyncManager.GetAppSyncState();
                 AppsCommonLogger.Debug("syncState = " + syncState.ToString());
                 // While a sync is pending or required, and for apps in the sync list, cancelling
                 // is refused without notice to the caller.
-                if (syncState == AppSyncStatus.WAS_SYNC_READY_TO_UPDATE || syncState == AppSyncStatus.WAS_SYNC_REQUIRED)
+                if (syncState == AppManager.AppSyncStatus.WAS_SYNC_READY_TO_UPDATE || syncState == AppManager.AppSyncStatus.WAS_SYNC_REQUIRED)
                 {
                     AppsCommonLogger.Debug("Sync not complete, can not cancel");
                     return;

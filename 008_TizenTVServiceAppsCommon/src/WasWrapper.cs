@@ -9,6 +9,9 @@ using System.Diagnostics;
 
 namespace Tizen.TV.Service.AppsCommon 
 {
+    // The platform's Tizen.TV.DownloadableApplications, not the store's Tizen.TV.Service.DownloadableApplications.
+    using DownloadableApplications = Tizen.TV.DownloadableApplications;
+
 
 	/// <summary>
 	/// Static wrapper over the downloadable-app service. Almost every member catches its own

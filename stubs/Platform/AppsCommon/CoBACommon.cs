@@ -99,7 +99,7 @@ namespace Tizen.TV.Service.CoBA.Common
         }
     }
 
-    /// <summary>The TV's voice guide: speaks while the TTS setting is on; here the speech goes to the log.</summary>
+    /// <summary>The TV's voice guide: speaks while the TTS setting is on; what it would say is printed as `tts TEXT`.</summary>
     public static partial class TtsPlayer
     {
         public enum ContentPosition
@@ -115,7 +115,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static void Play(string text, ContentPosition position)
         {
-            Host.Log("I", "TTS", text);
+            Host.Print("tts " + text);
         }
     }
 

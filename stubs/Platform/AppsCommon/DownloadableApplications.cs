@@ -13,48 +13,10 @@ using Tizen.Applications;
 
 namespace Tizen.TV.DownloadableApplications
 {
-    public enum APPFeature
-    {
-        ALL = 0,
-        DOWNLOADABLE_APP = 1,
-    }
-
-    public enum APPViewMode
-    {
-        VIEW_FEATURED = 0,
-        AppListViewMode = 1,
-    }
-
-    public enum WASDBSyncState
-    {
-        NONE,
-        DONE,
-        ERROR,
-    }
-
     public enum AppLock
     {
         UNLOCK = 0,
         LOCK = 1,
-    }
-
-    public enum CallBackEventType
-    {
-        WAS_EVENT_INSTALL_START,
-        WAS_EVENT_INSTALL_PROGRESS,
-        WAS_EVENT_INSTALL_SUCCESS,
-        WAS_EVENT_INSTALL_FAIL,
-        WAS_EVENT_INSTALL_CANCEL,
-        WAS_EVENT_UNINSTALL_START,
-        WAS_EVENT_UNINSTALL_SUCCESS,
-        WAS_EVENT_UNINSTALL_FAIL,
-        WAS_EVENT_UNINSTALL_CANCEL,
-    }
-
-    public enum ErrorCodeEnum
-    {
-        WAS_ERROR_NONE = 0,
-        WAS_ERROR_NOT_FOUND = 1,
     }
 
     public partial class DownloadableApp
@@ -119,18 +81,21 @@ namespace Tizen.TV.DownloadableApplications
 
     public partial class InstallControl
     {
-        public InstallControl(string id)
+        public string Id
         {
-            Id = id;
+            get => StoreId;
+            set => StoreId = value;
         }
-
-        public string Id { get; set; }
 
         public bool IsForced { get; set; }
     }
 
-    public partial class AppLaunch
+    /// <summary>An app of a sync or update list.</summary>
+    public partial class AppInterface
     {
+        public string Title { get; set; }
+        public string AppIcon { get; set; }
+        public string AppPanelIcon { get; set; }
     }
 
     /// <summary>The service's state, shared by AppDB and AppManager.</summary>
@@ -196,7 +161,7 @@ namespace Tizen.TV.DownloadableApplications
 
         public void GetDBSyncStatus(out WASDBSyncState state)
         {
-            state = Enum.TryParse(WasState.Value("dbSyncState"), out WASDBSyncState value) ? value : WASDBSyncState.DONE;
+            state = Enum.TryParse(WasState.Value("dbSyncState"), out WASDBSyncState value) ? value : WASDBSyncState.Completed;
         }
 
         public void GetEmanualId(out string id)
@@ -251,27 +216,12 @@ namespace Tizen.TV.DownloadableApplications
 
     public partial class AppManager
     {
-        public enum AppSyncStatus
-        {
-            IDLE,
-            UNKNOWN,
-            Completed,
-            Paused,
-            Cancelled,
-            WAS_SYNC_READY_TO_UPDATE,
-            WAS_SYNC_REQUIRED,
-            APP_SYNC_IDLE,
-            APP_SYNC_WORKING,
-        }
-
         public enum SyncResult
         {
             SUCCESS,
             FAIL,
             NUMBER_OF_APPS_REACHED_LIMIT,
         }
-
-        public delegate void InstallEventHandler(string storeId, CallBackEventType type, int progress, ErrorCodeEnum errorCode, IntPtr userData);
 
         public delegate void SyncEventHandler(object sender, SyncResultEventArgs e);
 
@@ -280,24 +230,6 @@ namespace Tizen.TV.DownloadableApplications
         public partial class SyncResultEventArgs : EventArgs
         {
             public SyncResult Result { get; set; }
-        }
-
-        public partial class SyncApp
-        {
-            public string StoreId { get; set; }
-            public string Title { get; set; }
-            public string AppIcon { get; set; }
-            public string AppPanelIcon { get; set; }
-            public bool IsHiddenInstall { get; set; }
-            public int IsDisplay { get; set; } = 1;
-            public int State { get; set; } = 1;
-        }
-
-        public partial class MgrListEventArgs : EventArgs
-        {
-            public int Count => AppsList.Count;
-
-            public List<SyncApp> AppsList { get; set; } = new List<SyncApp>();
         }
 
         public partial class DebugInfo
@@ -333,7 +265,7 @@ namespace Tizen.TV.DownloadableApplications
         /// <summary>Brings the device's sync list: it is announced, then the sync completes.</summary>
         public void AppSync(IntPtr userData)
         {
-            var args = new MgrListEventArgs { AppsList = WasState.Array("syncList").Select(a => a.ToObject<SyncApp>()).ToList() };
+            var args = new MgrListEventArgs { AppsList = WasState.Array("syncList").Select(a => a.ToObject<AppInterface>()).ToList() };
             WasState.Set("syncStatus", AppSyncStatus.APP_SYNC_WORKING.ToString());
             SyncListNotify?.Invoke(this, args);
             WasState.Set("syncStatus", AppSyncStatus.Completed.ToString());
@@ -416,7 +348,7 @@ namespace Tizen.TV.DownloadableApplications
                 }
                 if (entry == null)
                 {
-                    Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0, ErrorCodeEnum.WAS_ERROR_NOT_FOUND);
+                    Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0, ErrorCodeEnum.ERROR_FAILED);
                     return;
                 }
                 if (WasState.Find("apps", id) is JToken old)
@@ -437,7 +369,7 @@ namespace Tizen.TV.DownloadableApplications
                 Notify(id, handler, CallBackEventType.WAS_EVENT_UNINSTALL_START, 0);
                 if (WasState.Find("apps", id) is not JToken app)
                 {
-                    Notify(id, handler, CallBackEventType.WAS_EVENT_UNINSTALL_FAIL, 0, ErrorCodeEnum.WAS_ERROR_NOT_FOUND);
+                    Notify(id, handler, CallBackEventType.WAS_EVENT_UNINSTALL_FAIL, 0, ErrorCodeEnum.ERROR_FAILED);
                     return;
                 }
                 app.Remove();
@@ -446,7 +378,7 @@ namespace Tizen.TV.DownloadableApplications
             });
         }
 
-        private static void Notify(string id, InstallEventHandler handler, CallBackEventType type, int progress, ErrorCodeEnum error = ErrorCodeEnum.WAS_ERROR_NONE)
+        private static void Notify(string id, InstallEventHandler handler, CallBackEventType type, int progress, ErrorCodeEnum error = ErrorCodeEnum.ERROR_NONE)
         {
             InstallEventHandler monitor;
             lock (monitors) monitors.TryGetValue(id, out monitor);

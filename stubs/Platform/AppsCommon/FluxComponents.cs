@@ -20,12 +20,10 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Component
     {
-        public partial class ExecuteEventArgs : EventArgs
-        {
-        }
-
         /// <summary>A touch or pointer press; the host has no pointer, so nothing raises it.</summary>
         public event EventHandler<ExecuteEventArgs> Execute;
+
+        public override string DumpText => Text;
     }
 
     public partial class TextComponent : Component
@@ -35,28 +33,17 @@ namespace Tizen.TV.FLUX.Component
             None,
             Ellipsis,
         }
+    }
 
-        public string Text { get; set; }
-
+    public partial class TextBox
+    {
         public float PointSize { get; set; }
 
-        public Overflow OverflowOption { get; set; }
+        public TextComponent.Overflow OverflowOption { get; set; }
 
         public string TextWeight { get; set; }
 
         public string ThemeTextColorChip { get; set; }
-
-        public override string DumpText => Text;
-    }
-
-    public partial class TextBox : TextComponent
-    {
-        public TextBox(string preset)
-        {
-            Preset = preset;
-        }
-
-        public string Preset { get; }
 
         public int UnitSizeWidth
         {
@@ -75,49 +62,45 @@ namespace Tizen.TV.FLUX.Component
     /// A popup: title, message, custom area and a row of buttons. Down from the custom area goes to the first
     /// button, Up from the buttons back to the custom area, and Return on a button raises ButtonEvent.
     /// </summary>
-    public partial class PopupBase : Component
+    public partial class PopupBase
     {
-        public enum EventTypes
+        private TextBox title;
+        private TextBox message;
+        private Layout custom;
+        private Layout buttons;
+
+        /// <summary>Makes the popup's parts on first use.</summary>
+        private void EnsureParts()
         {
-            Clicked,
-            BodyClicked,
+            if (title == null)
+            {
+                Add(title = new TextBox("Title") { Name = "Title" });
+                Add(message = new TextBox("Message") { Name = "Message" });
+                Add(custom = new Layout { Name = "CustomArea" });
+                Add(buttons = new Layout { Name = "Buttons" });
+            }
         }
-
-        public partial class ButtonEventArgs : EventArgs
-        {
-            public EventTypes EventType { get; set; }
-
-            public int ButtonIndex { get; set; }
-        }
-
-        private readonly TextBox title = new TextBox("Title") { Name = "Title" };
-        private readonly TextBox message = new TextBox("Message") { Name = "Message" };
-        private readonly Layout custom = new Layout { Name = "CustomArea" };
-        private readonly Layout buttons = new Layout { Name = "Buttons" };
-
-        public PopupBase(string preset)
-        {
-            Preset = preset;
-            Add(title);
-            Add(message);
-            Add(custom);
-            Add(buttons);
-        }
-
-        public string Preset { get; }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent;
 
         public string TitleText
         {
-            get => title.Text;
-            set => title.Text = value;
+            get => title?.Text;
+            set
+            {
+                EnsureParts();
+                title.Text = value;
+            }
         }
 
         public string MessageText
         {
-            get => message.Text;
-            set => message.Text = value;
+            get => message?.Text;
+            set
+            {
+                EnsureParts();
+                message.Text = value;
+            }
         }
 
         public int CustomHeight { get; set; }
@@ -126,9 +109,10 @@ namespace Tizen.TV.FLUX.Component
 
         public int ButtonCount
         {
-            get => (int)buttons.ChildCount;
+            get => (int)(buttons?.ChildCount ?? 0);
             set
             {
+                EnsureParts();
                 while (buttons.ChildCount > value)
                 {
                     buttons.Children.Last().Dispose();
@@ -146,14 +130,18 @@ namespace Tizen.TV.FLUX.Component
 
         public void DisableButton(int index, bool disabled) => buttons.Children[index].Focusable = !disabled;
 
-        public void AddToCustom(View view) => custom.Add(view);
+        public void AddToCustom(View view)
+        {
+            EnsureParts();
+            custom.Add(view);
+        }
 
         /// <summary>A part of the popup by its name ("Title", "Message").</summary>
         public View GetElement(string name) => Children.FirstOrDefault(v => v.Name == name);
 
         public override bool OnKey(Key key)
         {
-            if (key.State != Key.StateType.Down)
+            if (key.State != Key.StateType.Down || buttons == null)
             {
                 return false;
             }
@@ -188,14 +176,14 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class PopupBottom : PopupBase
     {
-        public PopupBottom(string preset) : base(preset)
+        public PopupBottom(string style) : base(style)
         {
         }
     }
 
     public partial class PopupToast : PopupBase
     {
-        public PopupToast(string preset) : base(preset)
+        public PopupToast(string style) : base(style)
         {
         }
     }
@@ -213,20 +201,15 @@ namespace Tizen.TV.FLUX.Component
         public ThemeColorInfo this[string name] => slots.TryGetValue(name, out ThemeColorInfo info) ? info : slots[name] = new ThemeColorInfo();
     }
 
-    public partial class ListBase : Component
+    public partial class ListBase
     {
         public enum ListEventType
         {
             ListItemFocused,
         }
 
-        public partial class ItemClickEventArgs : EventArgs
-        {
-            public int ItemIndex { get; set; }
-        }
-
         /// <summary>For ListItemFocused, param is {group, previous item, group, focused item}.</summary>
-        public partial class ListEventArgs : EventArgs
+        public partial class ListEventArgs
         {
             public ListEventType EventType { get; set; }
 
@@ -242,14 +225,12 @@ namespace Tizen.TV.FLUX.Component
     /// The option list of a drop-down button: one focusable item per ItemData. Up and Down move the focus after
     /// the list's key handlers have seen the key; Return picks the focused item.
     /// </summary>
-    public partial class ListOption : ListBase
+    public partial class ListOption
     {
         public partial class ItemData
         {
             public string MainText { get; set; }
         }
-
-        internal ButtonDropDown Owner;
 
         public string ThemeBackgroundPlaneColorChip { get; set; }
 
@@ -290,7 +271,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Return" when FocusedIndex >= 0:
                     SelectItemIndex = FocusedIndex;
-                    Owner?.RaiseItemClick(FocusedIndex);
+                    (Parent as ButtonDropDown)?.RaiseItemClick(FocusedIndex);
                     return true;
                 case "Up":
                 case "Down":
@@ -309,7 +290,7 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class ButtonDropDown : Component
+    public partial class ButtonDropDown
     {
         public enum IndicatorDirectionType
         {
@@ -322,19 +303,7 @@ namespace Tizen.TV.FLUX.Component
             List,
         }
 
-        private readonly ListOption listOption;
-
-        public ButtonDropDown(string preset)
-        {
-            Preset = preset;
-            listOption = new ListOption { Name = "ListOption", Owner = this };
-        }
-
-        public string Preset { get; }
-
-        public string Text { get; set; }
-
-        public override string DumpText => Text;
+        private readonly ListOption listOption = new ListOption { Name = "ListOption" };
 
         public UnitSize MaximumUnitSize { get; set; }
 

@@ -1,48 +1,11 @@
-// Stand-in for the SAF client library's helpers (Tizen.TV.Service.Flux.SAF): the event mediator that parts of one
-// program use to talk by event name, JSON helpers (handed on to Newtonsoft.Json) and the wrapper of the
-// network-util plug-in (SAFNetworkUtilPlugin, loaded by the SAF plug-in factory).
-using System;
-using System.Collections.Generic;
+// Stand-in for the SAF client library's helpers (Tizen.TV.Service.Flux.SAF): JSON helpers (handed on to
+// Newtonsoft.Json) and the wrapper of the network-util plug-in (SAFNetworkUtilPlugin, loaded by the SAF plug-in
+// factory).
 using Newtonsoft.Json;
 using Tizen.TV.Service.SAFSdk;
 
 namespace Tizen.TV.Service.Flux.SAF
 {
-    public static partial class EventMediator
-    {
-        private static readonly Dictionary<string, List<Action<object>>> handlers = new Dictionary<string, List<Action<object>>>();
-
-        public static void On(string eventName, Action<object> handler)
-        {
-            lock (handlers)
-            {
-                if (!handlers.TryGetValue(eventName, out var list))
-                {
-                    handlers[eventName] = list = new List<Action<object>>();
-                }
-                list.Add(handler);
-            }
-        }
-
-        /// <summary>Calls the event's handlers, in the order they came, on the caller's thread.</summary>
-        public static void Trigger(string eventName, object data)
-        {
-            Action<object>[] list;
-            lock (handlers)
-            {
-                if (!handlers.TryGetValue(eventName, out var found))
-                {
-                    return;
-                }
-                list = found.ToArray();
-            }
-            foreach (Action<object> handler in list)
-            {
-                handler(data);
-            }
-        }
-    }
-
     public static partial class JsonHelper
     {
         public static string Convert2Json(object obj) => JsonConvert.SerializeObject(obj);

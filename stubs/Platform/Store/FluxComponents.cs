@@ -209,6 +209,8 @@ namespace Tizen.TV.FLUX.Component
         {
             OnButtonClicked,
             OnHighlighted,
+            Clicked = OnButtonClicked,
+            BodyClicked,
         }
 
         public partial class ButtonEventArgs : EventArgs

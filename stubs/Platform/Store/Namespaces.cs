@@ -1,6 +1,5 @@
 // Stand-in for platform namespaces that the store's files import and use no type of: each holds one marker so that
 // the using lines compile.
-namespace Tizen.Applications.PackageManager { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Bixby { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Common { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Accessibility { internal static class StoreNamespaceMarker { } }

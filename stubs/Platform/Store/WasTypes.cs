@@ -8,11 +8,15 @@ namespace Tizen.TV.DownloadableApplications
     public enum APPFeature
     {
         All,
+        ALL = All,
+        DOWNLOADABLE_APP,
     }
 
     public enum APPViewMode
     {
         TizenApp,
+        VIEW_FEATURED,
+        AppListViewMode,
     }
 
     public enum WASDBSyncState
@@ -20,6 +24,8 @@ namespace Tizen.TV.DownloadableApplications
         None,
         Syncing,
         Completed,
+        DONE = Completed,
+        ERROR,
     }
 
     public enum AppSyncStatus
@@ -99,6 +105,15 @@ namespace Tizen.TV.DownloadableApplications
     {
         public enum CallBackEventType
         {
+            WAS_EVENT_INSTALL_START,
+            WAS_EVENT_INSTALL_PROGRESS,
+            WAS_EVENT_INSTALL_SUCCESS,
+            WAS_EVENT_INSTALL_FAIL,
+            WAS_EVENT_INSTALL_CANCEL,
+            WAS_EVENT_UNINSTALL_START,
+            WAS_EVENT_UNINSTALL_SUCCESS,
+            WAS_EVENT_UNINSTALL_FAIL,
+            WAS_EVENT_UNINSTALL_CANCEL,
             EVENT_INSTALL_START,
             EVENT_INSTALL_PROGRESS,
             EVENT_INSTALL_COMPLETED,
@@ -143,6 +158,15 @@ namespace Tizen.TV.DownloadableApplications
             Succeed,
             Error,
             NetworkError,
+            IDLE,
+            UNKNOWN,
+            Completed,
+            Paused,
+            Cancelled,
+            WAS_SYNC_READY_TO_UPDATE,
+            WAS_SYNC_REQUIRED,
+            APP_SYNC_IDLE,
+            APP_SYNC_WORKING,
         }
 
         public delegate void InstallEventHandler(string storeId, CallBackEventType type, int progress, ErrorCodeEnum errorcode, IntPtr userData);
