@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Platform;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.AppsCommon
+{
+    [Collection("Host")]
+    public class HomeDataTests : IDisposable
+    {
+        private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "008_TizenTVServiceAppsCommon", "data");
+        private readonly StubServer server = new StubServer(Data).Start();
+
+        public void Dispose() => server.Dispose();
+
+        private string Device(string vconf = "", string was = "") =>
+            "{\"vconf\": {\"db/comss/modelid\": \"M1\", \"db/comss/countrycode\": \"GB\", \"db/menu_widget/language\": \"en_US.UTF-8\", "
+            + "\"db/smarthub/reset/apps\": 1, \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\", \"rtc/db/comss/gpmurl/store\": \"" + server.Address + "\", "
+            + "\"db/eden/launcher/list\": \"{\\\"app_layer\\\":{\\\"list\\\":[{\\\"id\\\":\\\"L1\\\"}]}}\"" + vconf + "}, "
+            + "\"network\": {\"gateway\": true}, \"systemSettings\": {\"InfoLinkVersion\": \"T-INFOLINK\"}, "
+            + "\"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"Category\": \"GAME\"}, {\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}]" + was + "}}";
+
+        private static List<string> Ids(dynamic category)
+        {
+            var ids = new List<string>();
+            foreach (dynamic tile in category.sectionData0)
+            {
+                ids.Add((string)tile.extra_app_id);
+            }
+            return ids;
+        }
+
+        [Fact]
+        public void FetchAppsHomeDataFillsTheRowsInTheServersOrderFromItsFourRequests()
+        {
+            Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+            TestHost.Start(Device());
+            var apps = new Apps();
+            apps.Get("AppsDeviceInfo", "Instance").Init("Business Process");
+            dynamic home = apps.Get("AppsHomeDataManager", "Instance");
+            bool ready = false;
+            Apps.On((object)home, "OnHomeDataReadyEvent", () => ready = true);
+            home.FetchAppsHomeData();
+            Assert.True(Apps.Until(() => ready));
+
+            dynamic rows = apps.Get("AppsHomeData", "Instance").AppsData;
+            Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "POPULAR_THIS_WEEK" }, ((IEnumerable<string>)rows.Keys).ToArray());
+            Assert.Equal(new[] { "A2", "A1" }, Ids(rows["DOWNLOADED"]));
+            Assert.Equal(new[] { "R1" }, Ids(rows["RECOMMENDED"]));
+            Assert.Equal("Basic apps", (string)rows["RECOMMENDED"].sectionTitle1);
+            Assert.Equal(20, Ids(rows["EDITORSCHOICE"]).Count);
+            Assert.Equal("E1", Ids(rows["EDITORSCHOICE"])[0]);
+            Assert.Equal("Editor's choice", (string)rows["EDITORSCHOICE"].sectionTitle0);
+            Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Ids(rows["POPULAR_THIS_WEEK"]));
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /apps/marketplace/v3/categories/home?modelid=M1&countrycode=GB&vdlangcode=en_US"));
+        }
+    }
+}
