@@ -19,7 +19,6 @@ namespace Tizen.TV.Logger { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Api { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.CoBA.Common.Enums { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Componentization.SettingsAppDataManager { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.Service.DownloadableApplications { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Bus { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Command { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Flux.Event { internal static class StoreNamespaceMarker { } }
@@ -41,7 +40,6 @@ namespace Tizen.TV.UIFW.ESManager { internal static class StoreNamespaceMarker {
 namespace Tizen.TV.UIFW.UIConfig { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW.Utility { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW { internal static class StoreNamespaceMarker { } }
-namespace Tizen.Tracer { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Uix.VoiceControl { internal static class StoreNamespaceMarker { } }
 namespace WebAPICaller { internal static class StoreNamespaceMarker { } }
 namespace WebAPICallback { internal static class StoreNamespaceMarker { } }
