@@ -383,12 +383,9 @@ namespace Tizen.TV.DownloadableApplications
 
         public void CancelDownload(InstallControl control, InstallEventHandler handler)
         {
-            Host.Post(() =>
-            {
-                bool installing;
-                lock (WasState.Installing) installing = WasState.Installing.Remove(control.Id);
-                Notify(control.Id, handler, installing ? CallBackEventType.WAS_EVENT_INSTALL_CANCEL : CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0);
-            });
+            bool installing;
+            lock (WasState.Installing) installing = WasState.Installing.Remove(control.Id);
+            Host.Post(() => Notify(control.Id, handler, installing ? CallBackEventType.WAS_EVENT_INSTALL_CANCEL : CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0));
         }
 
         /// <summary>

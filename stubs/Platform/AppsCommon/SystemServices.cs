@@ -76,10 +76,10 @@ namespace Tizen.TV.Logger
 {
     public static partial class Logger
     {
-        /// <summary>Sends a usage event to the TV's log service; here it is logged under KPI.</summary>
+        /// <summary>Sends a usage event to the TV's log service; here it is printed as `kpi SERVICE NAME CATEGORY DETAIL`.</summary>
         public static void AddEventLogAsync(string service, string eventName, string category, string description, object callback, IntPtr userData)
         {
-            Host.Log("I", "KPI", service + " " + eventName + " " + category + " " + description);
+            Host.Print("kpi " + service + " " + eventName + " " + category + " " + description);
         }
     }
 }

@@ -2,6 +2,7 @@
 // once: their managers are singletons that subscribe to vconf and the event mediator when first used, and the
 // host's reset between tests drops those subscriptions. The platform stand-in stays shared.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -50,6 +51,17 @@ namespace Program.Tests.AppsCommon
             EventInfo info = target.GetType().GetEvent(eventName);
             ParameterExpression[] parameters = info.EventHandlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
             info.AddEventHandler(target, Expression.Lambda(info.EventHandlerType, Expression.Invoke(Expression.Constant(action)), parameters).Compile());
+        }
+
+        /// <summary>The app ids of a row's first section (an AppsCategoryData).</summary>
+        public static string[] Ids(object category)
+        {
+            var ids = new List<string>();
+            foreach (dynamic tile in ((dynamic)category).sectionData0)
+            {
+                ids.Add((string)tile.extra_app_id);
+            }
+            return ids.ToArray();
         }
 
         /// <summary>Runs the host loop's clock on until the condition holds (server replies come from other threads).</summary>

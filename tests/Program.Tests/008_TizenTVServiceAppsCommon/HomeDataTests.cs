@@ -23,16 +23,6 @@ namespace Program.Tests.AppsCommon
             + "\"network\": {\"gateway\": true}, \"systemSettings\": {\"InfoLinkVersion\": \"T-INFOLINK\"}, "
             + "\"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"Category\": \"GAME\"}, {\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}]" + was + "}}";
 
-        private static List<string> Ids(dynamic category)
-        {
-            var ids = new List<string>();
-            foreach (dynamic tile in category.sectionData0)
-            {
-                ids.Add((string)tile.extra_app_id);
-            }
-            return ids;
-        }
-
         [Fact]
         public void FetchAppsHomeDataFillsTheRowsInTheServersOrderFromItsFourRequests()
         {
@@ -49,13 +39,13 @@ namespace Program.Tests.AppsCommon
 
             dynamic rows = apps.Get("AppsHomeData", "Instance").AppsData;
             Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "POPULAR_THIS_WEEK" }, ((IEnumerable<string>)rows.Keys).ToArray());
-            Assert.Equal(new[] { "A2", "A1" }, Ids(rows["DOWNLOADED"]));
-            Assert.Equal(new[] { "R1" }, Ids(rows["RECOMMENDED"]));
+            Assert.Equal(new[] { "A2", "A1" }, Apps.Ids((object)rows["DOWNLOADED"]));
+            Assert.Equal(new[] { "R1" }, Apps.Ids((object)rows["RECOMMENDED"]));
             Assert.Equal("Basic apps", (string)rows["RECOMMENDED"].sectionTitle1);
-            Assert.Equal(20, Ids(rows["EDITORSCHOICE"]).Count);
-            Assert.Equal("E1", Ids(rows["EDITORSCHOICE"])[0]);
+            Assert.Equal(20, Apps.Ids((object)rows["EDITORSCHOICE"]).Length);
+            Assert.Equal("E1", Apps.Ids((object)rows["EDITORSCHOICE"])[0]);
             Assert.Equal("Editor's choice", (string)rows["EDITORSCHOICE"].sectionTitle0);
-            Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Ids(rows["POPULAR_THIS_WEEK"]));
+            Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Apps.Ids((object)rows["POPULAR_THIS_WEEK"]));
             Assert.Contains(server.Requests, r => r.StartsWith("GET /apps/marketplace/v3/categories/home?modelid=M1&countrycode=GB&vdlangcode=en_US"));
         }
     }
