@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization.Metadata;
 
 namespace Tizen.TV.Service.AppsCommon
 {
@@ -194,7 +195,8 @@ namespace Tizen.TV.Service.AppsCommon
         {
             string ret = JsonValue.Create(this).ToJsonString(new JsonSerializerOptions
             {
-                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+                TypeInfoResolver = new DefaultJsonTypeInfoResolver()
             });
 
             return ret;

@@ -46,11 +46,15 @@ namespace Program.Tests.AppsCommon
             Type(type).InvokeMember(method, BindingFlags.InvokeMethod | Static, null, null, args);
 
         /// <summary>Runs the action whenever the object's event fires, whatever its delegate type.</summary>
-        public static void On(object target, string eventName, Action action)
+        public static void On(object target, string eventName, Action action) => On(target, eventName, _ => action());
+
+        /// <summary>The same, with the event's last argument (its data).</summary>
+        public static void On(object target, string eventName, Action<object> action)
         {
             EventInfo info = target.GetType().GetEvent(eventName);
             ParameterExpression[] parameters = info.EventHandlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
-            info.AddEventHandler(target, Expression.Lambda(info.EventHandlerType, Expression.Invoke(Expression.Constant(action)), parameters).Compile());
+            Expression data = parameters.Length > 0 ? Expression.Convert(parameters.Last(), typeof(object)) : Expression.Constant(null);
+            info.AddEventHandler(target, Expression.Lambda(info.EventHandlerType, Expression.Invoke(Expression.Constant(action), data), parameters).Compile());
         }
 
         /// <summary>The app ids of a row's first section (an AppsCategoryData).</summary>
