@@ -129,12 +129,6 @@ namespace Tizen.TV.Service.CoBA.Common
         }
     }
 
-    public static partial class FSSystemProperty
-    {
-        /// <summary>Whether the device is a modular "The Wall" display (system info "IsTheWall").</summary>
-        public static bool IsTheWall => Tizen.TV.System.Config.system_info.GetCustomBoolean("IsTheWall");
-    }
-
     public partial class SystemProperty : Singleton<SystemProperty>
     {
         /// <summary>The focus-zoom accessibility setting.</summary>
