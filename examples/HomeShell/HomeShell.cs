@@ -74,12 +74,12 @@ namespace HomeShell
             foreach (View old in screen.Children.ToList()) old.Dispose();
 
             var rows = new List<List<View>>();
-            foreach (Component category in tab.Children)
+            foreach (Component category in tab.Children.ToList())
             {
                 var row = new Layout { Name = category.InstanceID };
                 row.Add(new TextLabel(category.VoiceName()) { Name = "title" });
                 var views = new List<View>();
-                foreach (Component tile in Tiles(category))
+                foreach (Component tile in Tiles(category).ToList())
                 {
                     View view = DrawTile(tile);
                     if (view == null) continue;
@@ -125,8 +125,16 @@ namespace HomeShell
             if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
             ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
             var view = new FluxView { Name = comp.InstanceID, Focusable = true };
-            tile.Create(view, comp);
             shown.Add(tile);
+            try
+            {
+                tile.Create(view, comp);
+            }
+            catch (Exception e)
+            {
+                // The shell goes on with the other tiles, as the home does.
+                Host.Log("E", "HomeShell", comp.ID + ": " + e);
+            }
             view.FocusGained += (s, e) =>
             {
                 tile.OnFocused();

@@ -53,7 +53,7 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckBoxVisibility { get; set; }
         public List<string> InfoTrayResourceURLList { get; set; }
 
-        public override string DumpText => string.IsNullOrEmpty(SubText1) ? MainText : MainText + " | " + SubText1;
+        public override string DumpText => (MainText ?? MainImageResourceURL) + (string.IsNullOrEmpty(SubText1) ? "" : " | " + SubText1);
 
         protected override Component CreateElement(string name)
         {
