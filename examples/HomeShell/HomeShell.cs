@@ -42,6 +42,8 @@ namespace HomeShell
                 Component.Registry[agent.Key] = agent.Value;
             }
             tiles = (ViewPluginVersionManager)ViewPluginLoader.Invoke(TileDll);
+            // The Apps tab's popups (message box, toast, age lock) are a widget plug-in that serves their commands.
+            BPILoader.Invoke(typeof(IHandleService), System.IO.Path.Combine(AppContext.BaseDirectory, "AppsTabWidget.dll"));
 
             screen = new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "HomeShell" };
             tab = Component.Create(null, Component.ComponentID("d/apps.tab", "d/apps.tab"));
@@ -77,7 +79,7 @@ namespace HomeShell
             foreach (Component category in tab.Children.ToList())
             {
                 var row = new Layout { Name = category.InstanceID };
-                row.Add(new TextLabel(category.VoiceName()) { Name = "title" });
+                row.Add(new TextLabel(Field(category, "title")) { Name = "title" });
                 var views = new List<View>();
                 foreach (Component tile in Tiles(category).ToList())
                 {
@@ -113,15 +115,7 @@ namespace HomeShell
 
         private static View DrawTile(Component comp)
         {
-            string type = null;
-            try
-            {
-                type = JsonNode.Parse(comp.CurrentElement?.UIJson ?? "{}")?["type"]?.ToString();
-            }
-            catch (Exception e)
-            {
-                Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
-            }
+            string type = Field(comp, "type");
             if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
             ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
             var view = new FluxView { Name = comp.InstanceID, Focusable = true };
@@ -148,6 +142,19 @@ namespace HomeShell
                 return true;
             };
             return view;
+        }
+
+        private static string Field(Component comp, string name)
+        {
+            try
+            {
+                return JsonNode.Parse(comp.CurrentElement?.UIJson ?? "{}")?[name]?.ToString();
+            }
+            catch (Exception e)
+            {
+                Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
+                return null;
+            }
         }
 
         /// <summary>`menu`: the focused tile's long-press menu; `menu N`: selects its item N.</summary>
