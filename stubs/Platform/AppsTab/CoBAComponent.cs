@@ -63,6 +63,16 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>Raised after a component's tree or elements changed (the home shell redraws).</summary>
         public static event Action<Component> Changed;
 
+        static Component()
+        {
+            Platform.Host.ResetHooks += () =>
+            {
+                Registry.Clear();
+                Changed = null;
+                AppListManager.GetInstance().Roots.Clear();
+            };
+        }
+
         public enum ChildEvent { Add, Remove, Focused, Unfocused, Selected, Menu }
 
         public enum Status { NORMAL, MOVE, EDIT }

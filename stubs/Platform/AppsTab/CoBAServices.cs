@@ -23,6 +23,11 @@ namespace Tizen.TV.Service.CoBA.BPI
         static readonly List<OnBPIListener> bpiListeners = new List<OnBPIListener>();
         static BPIExtension extInstance;
 
+        static BPIFactory()
+        {
+            Platform.Host.ResetHooks += () => bpiListeners.Clear();
+        }
+
         public void RegisterEvent(OnBPIListener listener) => bpiListeners.Add(listener);
 
         public void UnregisterEvent(OnBPIListener listener) => bpiListeners.Remove(listener);

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.AppsTab
+{
+    [Collection("Host")]
+    public class AppsTabTests : IDisposable
+    {
+        private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "008_TizenTVServiceAppsCommon", "data");
+        private readonly StubServer server = new StubServer(Data).Start();
+
+        public AppsTabTests()
+        {
+            // The lists of the last run are cached on the device; each test starts without them.
+            Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+        }
+
+        public void Dispose() => server.Dispose();
+
+        [Fact]
+        public void BeforeTheTermsAreAgreedTheTabShowsTheSignInGuideWhichOpensTheTerms()
+        {
+            string output = Shell.Run(Shell.Device(server.Address, agreed: false), Shell.Settle + "dump\nkey Return\n");
+
+            Assert.Contains("FluxView name=ATLIVETVBANNER-0Tile-0 focused", output);
+            Assert.Contains("COM_SID_SIGN_IN_QUAVILOR_ACCOUNT_SIGN_IN_KR_EDEN", output);
+            Assert.DoesNotContain("DOWNLOADED", output);
+            Assert.Contains("launch disclaimer FullScreen", output);
+            Assert.Empty(server.Requests.Where(r => r.Contains("/categories/home")).Skip(1));
+        }
+
+        [Fact]
+        public void EnteringTheTabShowsTheRowsBuiltFromTheInstalledAppsAndTheServersLists()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "dump\n");
+
+            string[] rows = output.Split('\n').Where(l => l.Contains("Layout name=CategoryID_Content_")).Select(l => l.Trim()).ToArray();
+            Assert.Equal(new[] { "Layout name=CategoryID_Content_DOWNLOADED", "Layout name=CategoryID_Content_RECOMMENDED",
+                "Layout name=CategoryID_Content_EDITORSCHOICE", "Layout name=CategoryID_Content_POPULAR_THIS_WEEK",
+                "Layout name=CategoryID_Content_SETTING" }, rows);
+            // The most used installed app comes first; the focus starts on it.
+            Assert.True(output.IndexOf("DOWNLOADED-0-A2 focused") < output.IndexOf("DOWNLOADED-0-A1"));
+            Assert.Contains("FluxView name=RECOMMENDED-0-R1", output);
+            Assert.Contains("text=\"Editor 1", output);
+            Assert.Contains("text=\"TV_SID_APPS_CDSEP_APP_SETTINGS\"", output);
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /apps/marketplace/v2/dynamic/EDITORSCHOICE/apps?"));
+        }
+
+        [Fact]
+        public void SelectingAStoreAppOpensItsDetailPage()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Down\nkey Down\nkey Right\nkey Return\n");
+
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=E2", output);
+        }
+
+        [Fact]
+        public void SelectingAnInstalledAppLaunchesIt()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Right\nkey Return\nwait 1000\n");
+
+            Assert.Contains("launch A1 ", output);
+            Assert.Contains("CallerId=com.quavilor.tv.store", output);
+        }
+
+        [Fact]
+        public void SelectingAppSettingsOpensTheStoresSettings()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Return\n");
+
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=setting", output);
+        }
+    }
+}
