@@ -1126,5 +1126,320 @@ namespace StoreTextResources.TVResources {
                 return GetStringValueFromSID("PJT_TV_SID_TV_MEMORY_LOW_TO_INSTALL_MORE_MEMORY_MSG", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to About.
+        /// </summary>
+        public static string CAP_BIX_TAB_ABOUT {
+            get {
+                return GetStringValueFromSID("CAP_BIX_TAB_ABOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter your PIN.
+        /// </summary>
+        public static string COM_ENTER_YOUR_PIN {
+            get {
+                return GetStringValueFromSID("COM_ENTER_YOUR_PIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add to Task Bar.
+        /// </summary>
+        public static string COM_SID_B2BAPPS_CDAPR_ADD_TO_TASK_BAR {
+            get {
+                return GetStringValueFromSID("COM_SID_B2BAPPS_CDAPR_ADD_TO_TASK_BAR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Leave.
+        /// </summary>
+        public static string COM_SID_BCW_CCOCT_LEAVE {
+            get {
+                return GetStringValueFromSID("COM_SID_BCW_CCOCT_LEAVE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error code.
+        /// </summary>
+        public static string COM_SID_ERROR_CODE {
+            get {
+                return GetStringValueFromSID("COM_SID_ERROR_CODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add to Favorites.
+        /// </summary>
+        public static string COM_SID_HELP_ADDTOFAVORITES_KR_FAV {
+            get {
+                return GetStringValueFromSID("COM_SID_HELP_ADDTOFAVORITES_KR_FAV", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Apps.
+        /// </summary>
+        public static string COM_SID_HOME_CEFEB_APPS {
+            get {
+                return GetStringValueFromSID("COM_SID_HOME_CEFEB_APPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Move the app with the Left and Right buttons, then press Select.
+        /// </summary>
+        public static string COM_SID_MOVE_APP_USING_LEFT_RIGHT_BUTTON_PRESS_SELECT {
+            get {
+                return GetStringValueFromSID("COM_SID_MOVE_APP_USING_LEFT_RIGHT_BUTTON_PRESS_SELECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Previous.
+        /// </summary>
+        public static string COM_SID_PREVIOUS {
+            get {
+                return GetStringValueFromSID("COM_SID_PREVIOUS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to connect to the server. Unplug the power cord, plug it in again and try again.
+        /// </summary>
+        public static string COM_SID_PRINCIPLE_CCOCT_UNABLE_CONNECT_SERVER_UNPLUG_POWER_RESET_PATH {
+            get {
+                return GetStringValueFromSID("COM_SID_PRINCIPLE_CCOCT_UNABLE_CONNECT_SERVER_UNPLUG_POWER_RESET_PATH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Monitor.
+        /// </summary>
+        public static string COM_SID_SMNT_CAAUG_MNT {
+            get {
+                return GetStringValueFromSID("COM_SID_SMNT_CAAUG_MNT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update.
+        /// </summary>
+        public static string COM_SID_UPDATE {
+            get {
+                return GetStringValueFromSID("COM_SID_UPDATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updating.
+        /// </summary>
+        public static string COM_SID_UPDATING_MSG {
+            get {
+                return GetStringValueFromSID("COM_SID_UPDATING_MSG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter.
+        /// </summary>
+        public static string COM_SID_VG_ENTER {
+            get {
+                return GetStringValueFromSID("COM_SID_VG_ENTER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Activation Code.
+        /// </summary>
+        public static string COM_TV_SID_ACTIVATION_CODE {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_ACTIVATION_CODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter your PIN to lock the selected item.
+        /// </summary>
+        public static string COM_TV_SID_ENTER_PIN_LOCK_SELECTED_ITEM_ABBR_TEXT {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_ENTER_PIN_LOCK_SELECTED_ITEM_ABBR_TEXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter your PIN to unlock the selected item.
+        /// </summary>
+        public static string COM_TV_SID_ENTER_PIN_UNLOCK_SELECTED_ITEM_ABBR_TEXT {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_ENTER_PIN_UNLOCK_SELECTED_ITEM_ABBR_TEXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}%.
+        /// </summary>
+        public static string COM_TV_SID_MIX_PERCENT {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_MIX_PERCENT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OFF.
+        /// </summary>
+        public static string COM_TV_SID_OFF_UPPER_FEMALEID {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_OFF_UPPER_FEMALEID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ON.
+        /// </summary>
+        public static string COM_TV_SID_ON_UPPER_FEMALEID {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_ON_UPPER_FEMALEID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your {0} is not connected to a network. Check the network connection.
+        /// </summary>
+        public static string PJT_SID_PRINCIPLE_NETWORK_NOT_CONNECTED_GUIDE_MSG {
+            get {
+                return GetStringValueFromSID("PJT_SID_PRINCIPLE_NETWORK_NOT_CONNECTED_GUIDE_MSG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update failed. Please try again later.
+        /// </summary>
+        public static string TV_SID_APPS_CAAUG_UPDATE_FAILED_PLZ_TRY_AGAIN_LATER {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_CAAUG_UPDATE_FAILED_PLZ_TRY_AGAIN_LATER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updating. This may take some time.
+        /// </summary>
+        public static string TV_SID_APPS_CAAUG_UPDATING_THIS_TAKE_SOME_TIME {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_CAAUG_UPDATING_THIS_TAKE_SOME_TIME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This function is unavailable while apps are updating.
+        /// </summary>
+        public static string TV_SID_APPS_CAOCT_FUNCTION_UNAVAIL_APPS_DATE_UPDATING {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_CAOCT_FUNCTION_UNAVAIL_APPS_DATE_UPDATING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updates.
+        /// </summary>
+        public static string TV_SID_APPS_CDSEP_UPDATES {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_CDSEP_UPDATES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to To open {0}, enter your PIN.
+        /// </summary>
+        public static string TV_SID_APPS_MIX_CDMAY_OPEN_APP_ENTER_PIN_CODE {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_MIX_CDMAY_OPEN_APP_ENTER_PIN_CODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This app is not supported on your device.
+        /// </summary>
+        public static string TV_SID_APP_CCJUL_NOT_SUPPORT_UR_DEVICE {
+            get {
+                return GetStringValueFromSID("TV_SID_APP_CCJUL_NOT_SUPPORT_UR_DEVICE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Micro LED.
+        /// </summary>
+        public static string TV_SID_MLED_CAOCT_NON_MICRO_LED {
+            get {
+                return GetStringValueFromSID("TV_SID_MLED_CAOCT_NON_MICRO_LED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update All.
+        /// </summary>
+        public static string TV_SID_UPDATE_ALL {
+            get {
+                return GetStringValueFromSID("TV_SID_UPDATE_ALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Voice guide is not supported.
+        /// </summary>
+        public static string TV_SID_VOICE_GUIDE_NOT_SUPPORTED {
+            get {
+                return GetStringValueFromSID("TV_SID_VOICE_GUIDE_NOT_SUPPORTED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update completed.
+        /// </summary>
+        public static string TV_UPDATE_COMPLETED {
+            get {
+                return GetStringValueFromSID("TV_UPDATE_COMPLETED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gamepad Guide.
+        /// </summary>
+        public static string COM_TV_SID_GAMES_MSG_GAMEPAD_GUIDE {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_GAMES_MSG_GAMEPAD_GUIDE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A new version of this app is available. Update now?.
+        /// </summary>
+        public static string COM_TV_SID_NEW_VERSION_APP_AVIAL_UPDATE {
+            get {
+                return GetStringValueFromSID("COM_TV_SID_NEW_VERSION_APP_AVIAL_UPDATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update Later.
+        /// </summary>
+        public static string COM_UPDATE_LATER {
+            get {
+                return GetStringValueFromSID("COM_UPDATE_LATER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connect a gamepad to enjoy {0}.
+        /// </summary>
+        public static string TV_SID_APPS_MIX_CCSEP_CONNECT_GAMEPAD_ENJOY_APP {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_MIX_CCSEP_CONNECT_GAMEPAD_ENJOY_APP", resourceCulture);
+            }
+        }
     }
 }
