@@ -600,6 +600,12 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             {
                 CheckCertification();
             }
+            else
+            {
+                // No age check is due, so the flow goes on to the update check, as it does
+                // for an app that needs no sign-in.
+                Step2CheckUpdateLogic();
+            }
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using System.Collections.Generic;
-using Tizen.TV.Service.AppLaunch;
 using Tizen.Uix.Tts;
 
 namespace Tizen.TV.Service.AppLaunchPlugin

@@ -134,6 +134,21 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             TERMINATE_APP_FAILED
         }
 
+        /// <summary>
+        /// The popup replies by the names the popups give them. They are the replies of
+        /// LAUNCH_HELPER_POPUP_RETURN_VAL, with its numbers, which PopupCallback switches on.
+        /// </summary>
+        public enum PopupResult
+        {
+            OK = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_LOGIN_SIGNIN,
+            CANCEL = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_LOGIN_CANCELED,
+            UPDATE = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_UPDATE,
+            NOT_UPDATE = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_UPDATE_LATER,
+            OPEN_AND_RUN = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_GAMEPAD_OPEN,
+            CANCEL_AND_RUN = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_GAMEPAD_CANCELED,
+            GAMEPAD_GUIDE = (int)LAUNCH_HELPER_POPUP_RETURN_VAL.POPUP_GAMEPAD_CONNECTION_GUIDE
+        }
+
         public enum LAUNCH_HELPER_LOGIN_STATE
         {
             SSO_SHOW_ERROR = -2,
@@ -244,3 +259,12 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         public const int PLUGIN_LAUNCH_RESULT_FAILED = 155;
     }
 }
+
+// Namespaces that the popup files name in using directives; their classes live in
+// Tizen.TV.Service.AppLaunchPlugin itself.
+namespace Tizen.TV.Service.AppLaunchPlugin.Logs { }
+namespace Tizen.TV.Service.AppLaunchPlugin.Utils { }
+// Platform namespaces that CommonPopupEx and LaunchPluginSSOWrapper import and use nothing of. A namespace
+// with no types does not pass from one assembly to another, so they are declared here.
+namespace Tizen.System { }
+namespace Tizen.TV.Service.SAFAPI { }

@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                 // Found by name through reflection, so a missing method is handled as a branch
                 // rather than a build error. GetMethod(string) throws AmbiguousMatchException if
                 // the method is overloaded, and the catch below absorbs that.
-                System.Reflection.MethodInfo methodInfo = comssApi.GetType().GetMethod("GetGPMUrlConfigProperties");
+                global::System.Reflection.MethodInfo methodInfo = comssApi.GetType().GetMethod("GetGPMUrlConfigProperties");
                 LaunchPluginLogger.Log("methodInfo = " + methodInfo);
                 if (null != methodInfo)
                 {

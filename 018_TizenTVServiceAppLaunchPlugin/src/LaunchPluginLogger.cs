@@ -8,17 +8,17 @@ namespace Tizen.TV.Service.AppLaunchPlugin
     {
         private static string TAG = "LaunchPlugin#";
 
-        public static void D(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void D(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             InternalLog.Debug(TAG, text, file, member, line);
         }
 
-        public static void I(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void I(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             InternalLog.Info(TAG, text, file, member, line);
         }
 
-        public static void E(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void E(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             InternalLog.Error(TAG, text, file, member, line);
         }
@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         /// <summary>
         /// Writes at error level, the same as E.
         /// </summary>
-        public static void Log(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Log(string text = "", [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             InternalLog.Error(TAG, text, file, member, line);
         }

@@ -5,6 +5,9 @@ using System.Text.Json.Nodes;
 
 namespace Tizen.TV.Service.AppLaunchPlugin
 {
+    // Inside Tizen.TV.Service, Sso names the namespace Tizen.TV.Service.Sso; the calls mean its class.
+    using Sso = Tizen.TV.Service.Sso.Sso;
+
     internal class LaunchPluginSSOWrapper
     {
         /// <summary>

@@ -205,7 +205,8 @@ namespace Tizen.TV.Service.AppLaunchPlugin
 
         private void MsgBoxCallback(object sender, object obj)
         {
-            JsonObject val = (JsonObject)obj;
+            // The message box sends its events as Newtonsoft objects, so they are read from their JSON text.
+            JsonObject val = obj == null ? null : JsonNode.Parse(obj.ToString()) as JsonObject;
             LaunchPluginLogger.Log("val = " + val?.ToFullString());
             if (val == null || val["eventType"] == null)
             {
@@ -354,7 +355,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                         result["result"] = 2;
                         if(popupParam != null && popupParam["appId"] != null)
                         {
-                            result["appId"] = popupParam["appId"];
+                            result["appId"] = popupParam["appId"].DeepClone();
                         }
                         break;
                     case LaunchPluginDefines.PopupType.GamepadConnectionPopup:
@@ -378,7 +379,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                         result["result"] = 3;
                         if(popupParam != null && popupParam["appId"] != null)
                         {
-                            result["appId"] = popupParam["appId"];
+                            result["appId"] = popupParam["appId"].DeepClone();
                         }
                         break;
                     case LaunchPluginDefines.PopupType.GamepadConnectionPopup:

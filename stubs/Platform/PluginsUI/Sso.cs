@@ -1,0 +1,75 @@
+// Stand-in for the TV's account service (Tizen.TV.Service.Sso): signed out (status 0) unless a test's own call
+// signs in (SignIn). The account view is another app: opening it is printed as a launch and answered on the host
+// loop with the state the account then has.
+using System;
+using System.Collections.Generic;
+using Platform;
+
+namespace Tizen.TV.Service.Sso
+{
+    public static partial class Sso
+    {
+        public enum LoginState
+        {
+            LogOut = 0,
+            LogIn = 1,
+        }
+
+        public partial struct LoginInfo
+        {
+            public string LoginId;
+            public string UserIcon;
+        }
+
+        public delegate void LoginStateChangedCallback(IntPtr userData, int result, LoginState state, string account, string userIcon);
+
+        public delegate void AccountViewCallback(IntPtr userData, int result, int state);
+
+        private static readonly List<KeyValuePair<LoginStateChangedCallback, IntPtr>> subscribers = new List<KeyValuePair<LoginStateChangedCallback, IntPtr>>();
+        private static string account = "";
+
+        static Sso()
+        {
+            Host.ResetHooks += () =>
+            {
+                LoginStatus = 0;
+                subscribers.Clear();
+            };
+        }
+
+        /// <summary>1 when an account is signed in.</summary>
+        public static int LoginStatus { get; set; }
+
+        public static int GetLoginStatus() => LoginStatus;
+
+        /// <summary>A test's own sign-in: the account is signed in and the subscribers are told.</summary>
+        public static void SignIn(string loginId)
+        {
+            LoginStatus = 1;
+            account = loginId;
+            foreach (var subscriber in subscribers.ToArray())
+            {
+                subscriber.Key(subscriber.Value, 0, LoginState.LogIn, loginId, "");
+            }
+        }
+
+        public static int SubscribeLoginState(LoginStateChangedCallback callback, IntPtr userData)
+        {
+            subscribers.Add(new KeyValuePair<LoginStateChangedCallback, IntPtr>(callback, userData));
+            return 0;
+        }
+
+        public static int GetLoginInfo(out LoginInfo info)
+        {
+            info = new LoginInfo { LoginId = LoginStatus == 1 ? account : "", UserIcon = "" };
+            return LoginStatus == 1 ? 0 : -1;
+        }
+
+        public static int ShowAccountView(string callerId, AccountViewCallback callback)
+        {
+            Host.PrintLaunch("account-view", null, new[] { new KeyValuePair<string, string>("caller", callerId) });
+            Host.Post(() => callback?.Invoke(IntPtr.Zero, 0, LoginStatus));
+            return 0;
+        }
+    }
+}
