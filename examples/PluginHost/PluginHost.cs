@@ -7,9 +7,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Newtonsoft.Json.Linq;
 using Platform;
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.SAFSdk;
 
@@ -53,7 +55,7 @@ namespace PluginHost
             }
             ParameterInfo[] parameters = info.GetParameters();
             // JSON text may hold spaces: the words past the last parameter join the last one.
-            int taking = parameters.Count(p => p.ParameterType != typeof(UIPlugInEventHandler) && p.ParameterType != typeof(Action<JObject, object>));
+            int taking = parameters.Count(p => p.ParameterType != typeof(UIPlugInEventHandler) && p.ParameterType != typeof(Action<JObject, object>) && p.ParameterType != typeof(Action<JsonObject>));
             if (taking > 0 && words.Length > taking)
             {
                 words = words.Take(taking - 1).Append(string.Join(" ", words.Skip(taking - 1))).ToArray();
@@ -69,6 +71,10 @@ namespace PluginHost
                 else if (p.ParameterType == typeof(Action<JObject, object>))
                 {
                     args.Add(new Action<JObject, object>((json, user) => Host.Print("callback: " + json.ToString(Newtonsoft.Json.Formatting.None) + " " + user)));
+                }
+                else if (p.ParameterType == typeof(Action<JsonObject>))
+                {
+                    args.Add(new Action<JsonObject>(json => Host.Print("callback: " + json?.ToJsonString())));
                 }
                 else if (next < words.Length)
                 {
@@ -89,6 +95,14 @@ namespace PluginHost
             if (type == typeof(int)) return int.Parse(word);
             if (type == typeof(bool)) return bool.Parse(word);
             if (type == typeof(List<string>)) return word.Split(',').ToList();
+            if (type == typeof(View))
+            {
+                // A view of the caller's, on the window and focused: the one a plug-in gives the focus back to.
+                var view = new View { Name = word, Focusable = true };
+                Window.Instance.Add(view);
+                FocusManager.Instance.SetCurrentFocusView(view);
+                return view;
+            }
             return word;
         }
     }
