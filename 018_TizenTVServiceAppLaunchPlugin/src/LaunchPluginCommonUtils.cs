@@ -423,8 +423,8 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                 LaunchPluginLogger.Log("popupRootLayout UnitSize W:" + popupRootLayout.UnitSize.Width
                                                                      + ",H:" + popupRootLayout.UnitSize.Height);
 
-                LaunchPluginOSDDefines.Multi_SCREEN_W = (int)popupRootLayout.UnitSize.Width;
-                LaunchPluginOSDDefines.Multi_SCREEN_H = (int)popupRootLayout.UnitSize.Height;
+                LaunchPluginOSDDefines.Multi_SCREEN_W = popupRootLayout.UnitSize.Width;
+                LaunchPluginOSDDefines.Multi_SCREEN_H = popupRootLayout.UnitSize.Height;
 
             }
         }
@@ -449,7 +449,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             // The text box is attached only long enough to read its height for the given width,
             // then detached and disposed. No measuring view is left in the popup root.
             popupRootLayout.Add(tb);
-            textHeight = (int)tb.UnitSize.Height;
+            textHeight = tb.UnitSize.Height;
             popupRootLayout.Remove(tb);
             tb.Dispose();
             LaunchPluginLogger.Log("textHeight :" + textHeight);

@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             string runtimeAppId = null;
             try
             {
-                pluginAppDB.GetStoreIdByRuntitle(appTitle, ref runtimeAppId);
+                pluginAppDB.GetStoreIdByRuntitle(appTitle, out runtimeAppId);
             }
             catch (Exception e)
             {

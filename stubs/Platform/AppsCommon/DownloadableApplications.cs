@@ -16,6 +16,7 @@ namespace Tizen.TV.DownloadableApplications
     public enum APPFeature
     {
         ALL = 0,
+        All = ALL,
         DOWNLOADABLE_APP = 1,
     }
 
@@ -23,6 +24,7 @@ namespace Tizen.TV.DownloadableApplications
     {
         VIEW_FEATURED = 0,
         AppListViewMode = 1,
+        ViewAll = 2,
     }
 
     public enum WASDBSyncState
@@ -35,7 +37,9 @@ namespace Tizen.TV.DownloadableApplications
     public enum AppLock
     {
         UNLOCK = 0,
+        Unlock = UNLOCK,
         LOCK = 1,
+        Lock = LOCK,
     }
 
 
@@ -46,7 +50,7 @@ namespace Tizen.TV.DownloadableApplications
 
         public enum AppsType { WEB, NATIVE, FLASH }
 
-        public enum AppsPremiumGame { NONE, PREMIUM }
+        public enum AppsPremiumGame { NONE, PREMIUM, Gamepad }
 
         public string StoreId { get; set; }
         public string Title { get; set; }
@@ -62,7 +66,7 @@ namespace Tizen.TV.DownloadableApplications
         public string Type { get; set; }
         public string FirstscreenIconPath { get; set; }
         public string Category { get; set; }
-        public long Size { get; set; }
+        public uint Size { get; set; }
         public uint UseCount { get; set; }
         public int AppIndex { get; set; }
         public AppsFeature Featured { get; set; } = AppsFeature.DOWNLOADABLE;
@@ -85,7 +89,7 @@ namespace Tizen.TV.DownloadableApplications
         public bool IsMultiTasking { get; set; }
         public bool IsUSBApp { get; set; }
         public bool IsAgeAuth { get; set; }
-        public string AgeLimit { get; set; }
+        public int AgeLimit { get; set; }
         public string Gamepad { get; set; }
         public bool IsNeedUninstall { get; set; }
         public bool IsBuiltIn { get; set; }
@@ -219,7 +223,7 @@ namespace Tizen.TV.DownloadableApplications
                     ["type"] = app.Type ?? "", ["app_type"] = app.AppType.ToString(), ["size"] = app.Size, ["use_count"] = app.UseCount,
                     ["index"] = app.AppIndex, ["featured"] = (int)app.Featured, ["is_hidden"] = app.IsHidden, ["is_removable"] = app.IsRemovable,
                     ["is_display"] = app.IsDisplay, ["is_lock"] = app.IsLocked, ["is_need_update"] = app.IsNeedUpdate,
-                    ["is_multi_screen2"] = app.IsMultiScreen2, ["is_usb_app"] = app.IsUSBApp, ["app_age_limit"] = app.AgeLimit ?? "",
+                    ["is_multi_screen2"] = app.IsMultiScreen2, ["is_usb_app"] = app.IsUSBApp, ["app_age_limit"] = app.AgeLimit == 0 ? "" : app.AgeLimit.ToString(),
                     ["category"] = app.WidgetCategory ?? "", ["target_group_tag"] = app.TargetGroupTag, ["target_group_type"] = app.TargetGroupType,
                 });
             }

@@ -40,7 +40,7 @@ namespace Tizen.TV.FLUX.Component
 
         public float PointSize { get; set; }
 
-        public Overflow OverflowOption { get; set; }
+        public OverflowOptionValue OverflowOption { get; set; }
 
         public string TextWeight { get; set; }
 
@@ -77,12 +77,20 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class PopupBase : Component
     {
+        /// <summary>The parts name the same two button events several ways; each spelling has the same value.</summary>
         public enum EventTypes
         {
-            Clicked,
-            BodyClicked,
-            OnButtonClicked,
-            OnHighlighted,
+            Clicked = 0,
+            ButtonClicked = Clicked,
+            Click = Clicked,
+            OnButtonClicked = Clicked,
+            ButtonSelected = Clicked,
+            FocusChanged = 1,
+            Focus = FocusChanged,
+            OnHighlighted = FocusChanged,
+            GotFocus = FocusChanged,
+            ButtonFocusChanged = FocusChanged,
+            BodyClicked = 2,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -137,7 +145,9 @@ namespace Tizen.TV.FLUX.Component
                 }
                 while (buttons.ChildCount < value)
                 {
-                    buttons.Add(new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true });
+                    var button = new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true };
+                    button.FocusGained += OnButtonFocusGained;
+                    buttons.Add(button);
                 }
             }
         }

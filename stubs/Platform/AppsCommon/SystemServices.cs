@@ -13,6 +13,12 @@ namespace Tizen.TV.System.Information
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,
+        AccountAtoken,
+        EmulBin,
+        LocaleCountry,
+        LocaleLanguage,
+        MenuFirstScreenType,
+        MenuSmartHubHomedatacontrolDefaultdisclaimeragree,
     }
 
     public static partial class SystemSettings

@@ -1,6 +1,7 @@
-// Stand-in for the TV's account service (Tizen.TV.Service.Sso): signed out (status 0) unless a test's own call
-// signs in (SignIn). The account view is another app: opening it is printed as a launch and answered on the host
-// loop with the state the account then has.
+// Stand-in for more of the TV's account service (Tizen.TV.Service.Sso): the login-state subscription, the signed-in
+// account's info and the account view. A test's own call signs in (SignIn), which tells the subscribers. The
+// account view is another app: opening it is printed as a launch and answered on the host loop with the state the
+// account then has.
 using System;
 using System.Collections.Generic;
 using Platform;
@@ -25,22 +26,15 @@ namespace Tizen.TV.Service.Sso
 
         public delegate void AccountViewCallback(IntPtr userData, int result, int state);
 
-        private static readonly List<KeyValuePair<LoginStateChangedCallback, IntPtr>> subscribers = new List<KeyValuePair<LoginStateChangedCallback, IntPtr>>();
+        private static readonly List<KeyValuePair<LoginStateChangedCallback, IntPtr>> subscribers = Subscribers();
         private static string account = "";
 
-        static Sso()
+        private static List<KeyValuePair<LoginStateChangedCallback, IntPtr>> Subscribers()
         {
-            Host.ResetHooks += () =>
-            {
-                LoginStatus = 0;
-                subscribers.Clear();
-            };
+            var list = new List<KeyValuePair<LoginStateChangedCallback, IntPtr>>();
+            Host.ResetHooks += () => list.Clear();
+            return list;
         }
-
-        /// <summary>1 when an account is signed in.</summary>
-        public static int LoginStatus { get; set; }
-
-        public static int GetLoginStatus() => LoginStatus;
 
         /// <summary>A test's own sign-in: the account is signed in and the subscribers are told.</summary>
         public static void SignIn(string loginId)

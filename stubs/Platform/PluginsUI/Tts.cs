@@ -1,8 +1,6 @@
-// Stand-in for the text-to-speech client (Tizen.Uix.Tts): Prepare makes the client Ready on the host loop, Play
-// speaks the queued text at once (printed to standard output as `tts <text>`) and comes back to Ready.
+// Stand-in for more of the text-to-speech client (Tizen.Uix.Tts): its states and modes, the events that tell of
+// them, and its text limit.
 using System;
-using System.Collections.Generic;
-using Platform;
 
 namespace Tizen.Uix.Tts
 {
@@ -36,8 +34,6 @@ namespace Tizen.Uix.Tts
 
     public partial class TtsClient : IDisposable
     {
-        private readonly List<string> queue = new List<string>();
-
         public State CurrentState { get; private set; } = State.Created;
 
         public Mode CurrentMode { get; set; }
@@ -55,32 +51,7 @@ namespace Tizen.Uix.Tts
             StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state });
         }
 
-        public void Prepare() => Host.Post(() => SetState(State.Ready));
-
         public void Unprepare() => SetState(State.Created);
-
-        public int AddText(string text, string language, int voiceType, int speed)
-        {
-            queue.Add(text);
-            return queue.Count;
-        }
-
-        public void Play()
-        {
-            SetState(State.Playing);
-            foreach (string text in queue)
-            {
-                Host.Print("tts " + text);
-            }
-            queue.Clear();
-            SetState(State.Ready);
-        }
-
-        public void Stop()
-        {
-            queue.Clear();
-            SetState(State.Ready);
-        }
 
         public void Dispose() { }
     }
