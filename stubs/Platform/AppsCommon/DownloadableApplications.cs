@@ -31,6 +31,7 @@ namespace Tizen.TV.DownloadableApplications
     {
         NONE,
         DONE,
+        Complete = DONE,
         ERROR,
     }
 

@@ -40,14 +40,19 @@ namespace Program.Tests.AppLaunch
         {
             output = TestHost.Start(Device(country));
             Directory.CreateDirectory("/opt/usr/apps/");
-            string res = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res");
+            string store = Path.Combine("apps", "com.quavilor.tv.store", "shared", "res");
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln")))
+            {
+                built = Path.GetDirectoryName(built.TrimEnd('/'));
+            }
             foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
             {
-                string target = Path.Combine(res, file);
+                string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", file);
                 if (!File.Exists(target))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(Path.Combine(AppContext.BaseDirectory, file), target);
+                    File.Copy(Path.Combine(built, "out", store, file), target);
                 }
             }
             plugin = UtilityPlugInFactory.Instance.CreateUtilityPlugIn("SAFAppLaunchPlugin");
