@@ -1,8 +1,9 @@
 // Stand-in for more of the TV's store install service, WAS (Tizen.TV.DownloadableApplications): launching a store
-// app and updating one. A launch is printed (`launch <id> <operation> ...`) and reported ToBeLaunch then Launched
-// (Failed for an id that WAS does not have); an update runs on the host loop, reports its progress to the caller's
-// handler and leaves the app needing no update.
+// app and updating one. A launch is printed (`launch <id> <operation> ...`) and reported ToBeLaunch then Launched,
+// or RequestResume then Showed for an app already running (Failed for an id that WAS does not have); an update runs
+// on the host loop, reports its progress to the caller's handler and leaves the app needing no update.
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Platform;
 using Tizen.Applications;
@@ -32,6 +33,15 @@ namespace Tizen.TV.DownloadableApplications
 
         public static event LaunchStatusChangedEventHandler LaunchStatusChanged;
 
+        private static readonly HashSet<string> running = Running();
+
+        private static HashSet<string> Running()
+        {
+            var set = new HashSet<string>();
+            Host.ResetHooks += () => set.Clear();
+            return set;
+        }
+
         public int SendLaunchRequest(AppControl appControl)
         {
             string id = appControl.ApplicationId;
@@ -41,8 +51,9 @@ namespace Tizen.TV.DownloadableApplications
                 LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = LanchedState.Failed });
                 return -1;
             }
-            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = LanchedState.ToBeLaunch });
-            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = LanchedState.Launched });
+            bool resume = !running.Add(id);
+            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = resume ? LanchedState.RequestResume : LanchedState.ToBeLaunch });
+            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = resume ? LanchedState.Showed : LanchedState.Launched });
             return 0;
         }
     }

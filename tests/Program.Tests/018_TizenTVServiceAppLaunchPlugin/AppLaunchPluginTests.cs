@@ -87,8 +87,13 @@ namespace Program.Tests.AppLaunch
         {
             Start();
             Launch("3201");
-            Assert.Equal(new[] { 151, 150 }, Codes);
-            Assert.Equal(new[] { "launch 3201  CallerId=home Operation=default RelocateBelowApp=home" }, Launches);
+            Launch("3201", "force");
+            Assert.Equal(new[] { 151, 150, 152, 154 }, Codes);
+            Assert.Equal(new[]
+            {
+                "launch 3201  CallerId=home Operation=default RelocateBelowApp=home",
+                "launch 3201  CallerId=home Operation=ForceLaunch RelocateBelowApp=home",
+            }, Launches);
         }
 
         [Fact]
