@@ -11,8 +11,6 @@ namespace Tizen.TV.DownloadableApplications
 {
     public partial class AppLaunch
     {
-        /// <summary>Launches an installed app (not here: the launch is printed).</summary>
-        public void SendLaunchRequest(Tizen.Applications.AppControl appControl) => Tizen.Applications.AppControl.SendLaunchRequest(appControl);
     }
 }
 
