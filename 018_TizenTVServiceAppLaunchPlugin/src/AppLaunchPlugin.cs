@@ -1010,11 +1010,15 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     }
                 }
             }
-            // A pass reports nothing. A failed fetch, a missing birth date or an age below the
-            // limit reports -1.
+            // A pass goes on to the update check, as a launch with no age check does. A failed
+            // fetch, a missing birth date or an age below the limit reports -1.
             if ((int)res["result"] != 1)
             {
                 LaunchCallback(res);
+            }
+            else
+            {
+                Step2CheckUpdateLogic();
             }
         }
 

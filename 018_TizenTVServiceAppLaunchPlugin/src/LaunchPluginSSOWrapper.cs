@@ -126,7 +126,12 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             int iCk = -1;
             try
             {
-
+                // The signed-in account's details, its birth date among them, from the account service.
+                if (Sso.GetUserInfo(out string info) == 0)
+                {
+                    userJsonInfo = JsonNode.Parse(info).AsObject();
+                    iCk = 0;
+                }
                 LaunchPluginLogger.Log("result" + iCk.ToString());
             }
             catch (Exception ex)

@@ -28,6 +28,7 @@ namespace Tizen.TV.Service.Sso
 
         private static readonly List<KeyValuePair<LoginStateChangedCallback, IntPtr>> subscribers = Subscribers();
         private static string account = "";
+        private static string userInfo;
 
         private static List<KeyValuePair<LoginStateChangedCallback, IntPtr>> Subscribers()
         {
@@ -36,11 +37,13 @@ namespace Tizen.TV.Service.Sso
             return list;
         }
 
-        /// <summary>A test's own sign-in: the account is signed in and the subscribers are told.</summary>
-        public static void SignIn(string loginId)
+        /// <summary>A test's own sign-in: the account (with its details as the service's JSON, where given) is signed
+        /// in and the subscribers are told.</summary>
+        public static void SignIn(string loginId, string userInfoJson = null)
         {
             LoginStatus = 1;
             account = loginId;
+            userInfo = userInfoJson;
             foreach (var subscriber in subscribers.ToArray())
             {
                 subscriber.Key(subscriber.Value, 0, LoginState.LogIn, loginId, "");
@@ -57,6 +60,13 @@ namespace Tizen.TV.Service.Sso
         {
             info = new LoginInfo { LoginId = LoginStatus == 1 ? account : "", UserIcon = "" };
             return LoginStatus == 1 ? 0 : -1;
+        }
+
+        /// <summary>The signed-in account's details as JSON text (its birth date among them); -1 when signed out.</summary>
+        public static int GetUserInfo(out string info)
+        {
+            info = LoginStatus == 1 ? userInfo ?? "{\"login_id\": \"" + account + "\"}" : null;
+            return info == null ? -1 : 0;
         }
 
         public static int ShowAccountView(string callerId, AccountViewCallback callback)

@@ -136,6 +136,19 @@ namespace Program.Tests.AppLaunch
         }
 
         [Fact]
+        public void TheAgeCheckLaunchesForAnAccountOfAgeAndStopsAYoungerOne()
+        {
+            Start();
+            Tizen.TV.Service.Sso.Sso.SignIn("adult", "{\"birth_date\": 19800101}");
+            Launch("3206");
+            Assert.Equal(new[] { 151, 150 }, Codes);
+            Tizen.TV.Service.Sso.Sso.SignIn("young", "{\"birth_date\": " + (DateTime.UtcNow.Year - 10) + "0101}");
+            Launch("3206");
+            Assert.Equal(new[] { 151, 150, -1 }, Codes);
+            Assert.Single(Launches);
+        }
+
+        [Fact]
         public void AcceptingTheUpdateUpdatesTheAppAndLaterLaunchesTheInstalledVersion()
         {
             Start("CN");
