@@ -11,7 +11,7 @@ namespace QuickLaunch
 		/// <summary>
 		///  Log content delegate.
 		/// </summary>
-		public delegate void ContentLog(Object errText, string tag = LOG_TAG, [CallerFilePath] string file = "", [CallerMemberName] string func = "", [CallerLineNumber] int line = 0);
+		public delegate void ContentLog(Object errText = null, string tag = LOG_TAG, [CallerFilePath] string file = "", [CallerMemberName] string func = "", [CallerLineNumber] int line = 0);
 		/// <summary>
 		/// Default tag for every delegate below. It must stay a compile-time constant because
 		/// ContentLog uses it as an optional parameter value.

@@ -95,13 +95,13 @@ namespace QuickLaunch
                 bControlUIPrelaunched = false;
                 // Starts the pre-launch asynchronously, then polls vconf until it reports "ready"
                 // or 6 s pass.
-                System.AppLaunch.ActionHandler.PreLaunch(launch: true, sync: false);
+                System.AppLaunch.ActionHandler.PreLaunch(bASyncLaunch: true, bControlUILaunch: true);
                 PreLaunchWait();
             }
             else
             {
                 // Later requests pre-launch synchronously and skip the polling.
-                System.AppLaunch.ActionHandler.PreLaunch(launch: true, sync: true);
+                System.AppLaunch.ActionHandler.PreLaunch(bASyncLaunch: false, bControlUILaunch: true);
             }
 
             // Does nothing if the helpers are already running, so repeated app controls do not

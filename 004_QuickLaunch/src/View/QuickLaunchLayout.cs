@@ -10,6 +10,7 @@ using QuickLaunch.View.AIHint.View;
 using QuickLaunch.View.Apps.View;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using QuickLaunch.TTS;
@@ -75,6 +76,7 @@ namespace QuickLaunch.View
             appsListLayout.OnAppsListFocusChanged += OnAppsListFocusChanged;
             aiHintLayout.OnAIHintListEvent += OnAIHintListFocusChanged;
             UpdateAIHintListView(appsLastIndex);
+            ShowAIHintAnimation();
             // Announces the item count and the default item's text. This relies on
             // ResetToDefaultFocus having already set appsLastIndex.
             Singleton<TTSManager>.GetInstance().PlayEntrance(appsListLayout.GetAppsBridge().GetItemCount(), appsListLayout.GetAppsBridge().GetTTSText(appsLastIndex));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.Applications;
-using Tizen.Log;
 using Tizen.TV.Service.CoBA.Common;
 using QuickLaunch.System.AppLaunch;
 using System.Diagnostics;

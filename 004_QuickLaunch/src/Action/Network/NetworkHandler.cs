@@ -1,5 +1,4 @@
 using Tizen.TV.Network.TVConnection;
-using Tizen.Log;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Network.WiFi;
 using Tizen.Applications;
@@ -8,7 +7,7 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.TV.UIFW.UIConfig;
 using QuickLaunch.Action.ToastPopup;
-using QuickLaunch.Action.ToastPopup.Popup.TwoButtonPopupView;
+using static QuickLaunch.Action.ToastPopup.Popup.TwoButtonPopupView;
 using QuickLaunch.System.AppLaunch;
 using QuickLaunch.System;
 using QuickLaunch.Action.AppLaunch;

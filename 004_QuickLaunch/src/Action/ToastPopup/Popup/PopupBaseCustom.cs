@@ -1,6 +1,7 @@
 using QuickLaunch.Common.System;
 using QuickLaunch.TTS;
 using System;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
@@ -24,7 +25,7 @@ namespace QuickLaunch.Action.ToastPopup.Popup
         RootLayout rootLayout;
 
         EventHandler<PopupBase.ButtonEventArgs> btnEventCb;
-        EventHandlerWithReturnType<object, View.KeyEventArgs, bool> keyEventCb;
+        EventHandlerWithReturnType<object, Tizen.NUI.BaseComponents.View.KeyEventArgs, bool> keyEventCb;
 
         bool isShow = false;
 
@@ -45,7 +46,7 @@ namespace QuickLaunch.Action.ToastPopup.Popup
                 popupBase.ButtonEvent += btnEventCb;
             }
         }
-        public EventHandlerWithReturnType<object, View.KeyEventArgs, bool> KeyEvent
+        public EventHandlerWithReturnType<object, Tizen.NUI.BaseComponents.View.KeyEventArgs, bool> KeyEvent
         {
             set
             {

@@ -47,7 +47,7 @@ namespace QuickLaunch.Action.ToastPopup.Popup
             }
         }
 
-        private bool OnKeyEvent(object source, View.KeyEventArgs e)
+        private bool OnKeyEvent(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
             Log.E($"OnKeyEvent [KeyCode] : {e.Key.KeyCode} [KeyPressedName] : {e.Key.KeyPressedName} [KeyState] : {e.Key.State} [KeyTime] : {e.Key.Time}");
 

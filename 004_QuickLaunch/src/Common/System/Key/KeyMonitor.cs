@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QuickLaunch.Main;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
 

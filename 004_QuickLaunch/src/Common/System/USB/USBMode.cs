@@ -1,5 +1,4 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Util.Logger;
 using Tizen.TV.System;
 
 namespace QuickLaunch.Common.System.USB

@@ -1,0 +1,141 @@
+// Stand-in for the FLUX toolkit's lists (Tizen.TV.FLUX.Component: ListBase, ListH, Bridge): a list keeps one item
+// view a data item, made and bound by its bridge, as its children. Focus on an item raises ListEvent (state Focus,
+// item index in param[3]); Return on the focused item raises ItemClickEvent. Nothing scrolls or is drawn.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    public abstract partial class Bridge
+    {
+        internal ListBase List { get; set; }
+
+        public abstract int GetGroupCount();
+
+        public abstract int GetItemCount(int groupIndex);
+
+        public abstract void OnBindItemView(Component itemView, int groupIndex, int itemIndex);
+
+        public abstract Component OnCreateItemView(string viewType);
+
+        public abstract void OnDestroyItemView(Component itemView);
+
+        public void NotifyDataReset(bool resetFocus) => List?.ResetItems();
+
+        public void NotifyDataChanged(int groupIndex, int itemIndex, int count) => List?.RebindItems(itemIndex, count);
+    }
+
+    public partial class ListBase : Component
+    {
+        private readonly List<Component> items = new List<Component>();
+        private Bridge bridge;
+
+        public ListBase(string preset = null) { }
+
+        public event EventHandler<ListEventArgs> ListEvent;
+
+        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
+
+        public bool BounceBackEnabled { get; set; }
+
+        public bool LongPressMotionEnabled { get; set; }
+
+        public Extents ClippingOffset { get; set; }
+
+        public int ColumnGap { get; set; }
+
+        public void SetBridge(Bridge bridge)
+        {
+            if (this.bridge != null) this.bridge.List = null;
+            this.bridge = bridge;
+            bridge.List = this;
+            ResetItems();
+        }
+
+        public void SetFocusTo(int groupIndex, int itemIndex)
+        {
+            if (itemIndex >= 0 && itemIndex < items.Count)
+            {
+                FocusManager.Instance.SetCurrentFocusView(items[itemIndex]);
+            }
+        }
+
+        internal void ResetItems()
+        {
+            bool hadFocus = items.Contains(FocusManager.Instance.GetCurrentFocusView() as Component);
+            int focused = items.IndexOf(FocusManager.Instance.GetCurrentFocusView() as Component);
+            foreach (Component item in items)
+            {
+                item.FocusGained -= OnItemFocusGained;
+                Remove(item);
+                bridge.OnDestroyItemView(item);
+            }
+            items.Clear();
+            int count = bridge.GetItemCount(0);
+            for (int i = 0; i < count; i++)
+            {
+                Component item = bridge.OnCreateItemView("");
+                Add(item);
+                items.Add(item);
+                bridge.OnBindItemView(item, 0, i);
+                item.FocusGained += OnItemFocusGained;
+            }
+            if (hadFocus) SetFocusTo(0, Math.Min(focused, items.Count - 1));
+        }
+
+        internal void RebindItems(int itemIndex, int count)
+        {
+            for (int i = itemIndex; i < itemIndex + count && i < items.Count; i++)
+            {
+                bridge.OnBindItemView(items[i], 0, i);
+            }
+        }
+
+        private void OnItemFocusGained(object sender, EventArgs e)
+        {
+            int index = items.IndexOf(sender as Component);
+            ListEvent?.Invoke(this, new ListEventArgs { param = new[] { 0, 0, (int)SelectiveStateType.Focus, index } });
+        }
+
+        public override bool OnKey(Key key)
+        {
+            int index = items.IndexOf(FocusManager.Instance.GetCurrentFocusView() as Component);
+            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return" && index >= 0)
+            {
+                ItemClickEvent?.Invoke(this, new ItemClickEventArgs { ItemView = items[index], GroupIndex = 0, ItemIndex = index });
+                return true;
+            }
+            return false;
+        }
+
+        public enum SelectiveStateType
+        {
+            Normal,
+            Focus,
+            Unfocus,
+            Select,
+        }
+
+        public partial class ListEventArgs : EventArgs
+        {
+            /// <summary>group, reserved, SelectiveStateType, item index.</summary>
+            public int[] param { get; set; }
+        }
+
+        public partial class ItemClickEventArgs : EventArgs
+        {
+            public Component ItemView { get; set; }
+
+            public int GroupIndex { get; set; }
+
+            public int ItemIndex { get; set; }
+        }
+    }
+
+    public partial class ListH : ListBase
+    {
+        public ListH(string preset = null) : base(preset) { }
+    }
+}
