@@ -81,6 +81,9 @@ namespace Tizen.TV.FLUX.Component
                 items.Add(item);
                 bridge.OnBindItemView(item, 0, i);
                 item.FocusGained += OnItemFocusGained;
+                // The items stand in one row: nothing is above or below them, so Up and Down leave focus here.
+                item.UpFocusableView = item;
+                item.DownFocusableView = item;
             }
             if (hadFocus) SetFocusTo(0, Math.Min(focused, items.Count - 1));
         }

@@ -63,6 +63,9 @@ namespace Tizen.TV.FLUX.Component
                 {
                     var button = new PopupButton();
                     button.FocusGained += OnButtonFocusGained;
+                    // The buttons stand in one row: Up and Down leave focus where it is.
+                    button.UpFocusableView = button;
+                    button.DownFocusableView = button;
                     buttons.Add(button);
                     Add(button);
                 }
