@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.Security;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
@@ -466,7 +467,7 @@ namespace Tizen.TV.Service.CommonStore
                 // Element 1 of the event data is the newly focused item view. Params 2 and 3 are
                 // -1 when no item is focused.
                 var itemData = ((object[])e.data)[1];
-                var textItem = itemData as Component.Component;
+                var textItem = itemData as Tizen.TV.FLUX.Component.Component;
                 if (e.param[2] != -1 && e.param[3] != -1 && textItem != null && e.param[2] != -1 && e.param[3] != -1)
                 {
                     PlayVoiceGuide(((object[])e.data)[1]);
@@ -487,7 +488,7 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             TextTileSingleLine item = data as TextTileSingleLine;
-            System.Text.StringBuilder speakTextBuffer = new System.Text.StringBuilder();
+            global::System.Text.StringBuilder speakTextBuffer = new global::System.Text.StringBuilder();
             speakTextBuffer.Append(item?.MainText).Append(",").Append(StoreResources.GetText("TV_SID_BUTTON"));
             if (item != null && item.Disabled)
             {
@@ -580,7 +581,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressInspector(Component.Component textItem, AppModel model)
+        private void OnPressInspector(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("");
             if (textItem == null || model == null)
@@ -602,7 +603,7 @@ namespace Tizen.TV.Service.CommonStore
             AppsLogger.Log("vconf value : " + VconfWrapper.GetString(CommonDefines.DB_INSPECT));
         }
 
-        private void OnPressViewDetail(Component.Component textItem)
+        private void OnPressViewDetail(Tizen.TV.FLUX.Component.Component textItem)
         {
             AppsLogger.Log("");
             if (textItem == null)
@@ -643,7 +644,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressReinstallOfLFD(Component.Component textItem, AppModel model)
+        private void OnPressReinstallOfLFD(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("OnPressReinstallOfLFD : " + textItem?.Disabled);
             if (textItem == null || model == null)
@@ -676,7 +677,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressReinstall(Component.Component textItem, AppModel model)
+        private void OnPressReinstall(Tizen.TV.FLUX.Component.Component textItem, AppModel model)
         {
             AppsLogger.Log("");
             if (textItem == null || model == null)
@@ -706,7 +707,7 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
-        private void OnPressDelete(Component.Component textItem)
+        private void OnPressDelete(Tizen.TV.FLUX.Component.Component textItem)
         {
             AppsLogger.Log("");
             if (textItem == null)

@@ -1,38 +1,7 @@
-// Stand-in for the TV's app manager (Tizen.Applications.ApplicationRunningContext,
-// Tizen.TV.Application.AppManagerExtension) and its process boost (Tizen.TV.System.Boost): the TV's other apps are
-// not here. Running apps and their state come from the device file's "runningApps" section ({"appid":
-// "Foreground"}); pausing another app prints `pause <appid>`; a boost request only logs.
-using System;
+// Stand-in for the TV's app manager (Tizen.TV.Application.AppManagerExtension) and its process boost
+// (Tizen.TV.System.Boost): the TV's other apps are not here. Pausing another app prints `pause <appid>`; a boost
+// request only logs.
 using Platform;
-
-namespace Tizen.Applications
-{
-    public partial class ApplicationRunningContext : IDisposable
-    {
-        public ApplicationRunningContext(string applicationId)
-        {
-            string state = (string)Host.Section("runningApps")[applicationId];
-            if (state == null) throw new InvalidOperationException(applicationId + " is not running");
-            ApplicationId = applicationId;
-            State = Enum.Parse<AppState>(state);
-        }
-
-        public string ApplicationId { get; }
-
-        public AppState State { get; }
-
-        public void Dispose() { }
-
-        public enum AppState
-        {
-            Foreground,
-            Background,
-            Service,
-            Terminated,
-            Undefined,
-        }
-    }
-}
 
 namespace Tizen.TV.Application
 {

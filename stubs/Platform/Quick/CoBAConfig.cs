@@ -1,5 +1,6 @@
-// Stand-in for the CoBA home framework's config adapter (FSConfigAdapter, IConfigIntListener): each config key is
-// a vconf key of the device, so that a `vconf` command changes it and calls the registered listeners.
+// Stand-in for the CoBA home framework's config adapter (FSConfigAdapter, IConfigIntListener), the keys beyond the
+// shared ones: each is a vconf key of the device, so that a `vconf` command changes it and calls the registered
+// listeners.
 using System;
 using System.Collections.Generic;
 using Tizen.TV.System;
@@ -19,29 +20,18 @@ namespace Tizen.TV.Service.CoBA.Common
             { "ScreenReaderOn", "db/setting/accessibility/tts" },
         };
 
-        private static FSConfigAdapter instance;
-
         private readonly Dictionary<KeyValuePair<IntKey, IConfigIntListener>, Vconf.VconfCallBack> intListeners =
             new Dictionary<KeyValuePair<IntKey, IConfigIntListener>, Vconf.VconfCallBack>();
 
-        static FSConfigAdapter()
+        private static string VconfKey(Enum key) => VconfKeys[key.ToString()];
+
+        private static int VconfInt(IntKey key)
         {
-            Platform.Host.ResetHooks += () => instance = null;
-        }
-
-        public static FSConfigAdapter GetInstance() => instance ??= new FSConfigAdapter();
-
-        private static string VconfKey(Enum key) => VconfKeys.TryGetValue(key.ToString(), out string name) ? name : "fsconfig/" + key;
-
-        public bool GetConfigStr(StrKey key, out string value)
-        {
-            value = Vconf.GetString(VconfKey(key));
-            return value != null;
+            Vconf.GetInt(VconfKey(key), out int value);
+            return value;
         }
 
         public bool GetConfigBool(BoolKey key, out bool value) => Vconf.GetBool(VconfKey(key), out value) == 0;
-
-        public bool GetConfigInt(IntKey key, out int value) => Vconf.GetInt(VconfKey(key), out value) == 0;
 
         public void RegisterConfigIntChanged(IntKey key, IConfigIntListener listener)
         {
@@ -65,19 +55,9 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
-        public enum IntKey
-        {
-            HighContrast,
-        }
-
         public enum BoolKey
         {
             ScreenReaderOn,
-        }
-
-        public enum StrKey
-        {
-            MODEL_TYPE,
         }
     }
 }

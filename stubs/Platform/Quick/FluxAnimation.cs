@@ -59,18 +59,18 @@ namespace Tizen.TV.FLUX
     }
 }
 
+namespace Tizen.NUI.Animation
+{
+    public enum EndActions
+    {
+        Cancel,
+        Discard,
+        StopFinal,
+    }
+}
+
 namespace Tizen.NUI
 {
-    public partial class Animation : Animatable
-    {
-        public enum EndActions
-        {
-            Cancel,
-            Discard,
-            StopFinal,
-        }
-    }
-
     public partial class AlphaFunction : BaseHandle
     {
         public AlphaFunction(Vector2 controlPoint0, Vector2 controlPoint1) { }

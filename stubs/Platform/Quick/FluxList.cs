@@ -8,33 +8,29 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public abstract partial class Bridge
+    public partial class Bridge
     {
         internal ListBase List { get; set; }
 
-        public abstract int GetGroupCount();
+        public virtual int GetGroupCount() => 1;
 
-        public abstract int GetItemCount(int groupIndex);
+        public virtual int GetItemCount(int groupIndex) => 0;
 
-        public abstract void OnBindItemView(Component itemView, int groupIndex, int itemIndex);
+        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
 
-        public abstract Component OnCreateItemView(string viewType);
+        public virtual Component OnCreateItemView(string viewType) => null;
 
-        public abstract void OnDestroyItemView(Component itemView);
+        public virtual void OnDestroyItemView(Component itemView) { }
 
         public void NotifyDataReset(bool resetFocus) => List?.ResetItems();
 
         public void NotifyDataChanged(int groupIndex, int itemIndex, int count) => List?.RebindItems(itemIndex, count);
     }
 
-    public partial class ListBase : Component
+    public partial class ListBase
     {
         private readonly List<Component> items = new List<Component>();
         private Bridge bridge;
-
-        public ListBase(string preset = null) { }
-
-        public event EventHandler<ListEventArgs> ListEvent;
 
         public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
@@ -99,7 +95,7 @@ namespace Tizen.TV.FLUX.Component
         private void OnItemFocusGained(object sender, EventArgs e)
         {
             int index = items.IndexOf(sender as Component);
-            ListEvent?.Invoke(this, new ListEventArgs { param = new[] { 0, 0, (int)SelectiveStateType.Focus, index } });
+            RaiseListEvent(new ListEventArgs { param = new[] { 0, 0, (int)SelectiveStateType.Focus, index } });
         }
 
         public override bool OnKey(Key key)
@@ -120,24 +116,9 @@ namespace Tizen.TV.FLUX.Component
             Unfocus,
             Select,
         }
-
-        public partial class ListEventArgs : EventArgs
-        {
-            /// <summary>group, reserved, SelectiveStateType, item index.</summary>
-            public int[] param { get; set; }
-        }
-
-        public partial class ItemClickEventArgs : EventArgs
-        {
-            public Component ItemView { get; set; }
-
-            public int GroupIndex { get; set; }
-
-            public int ItemIndex { get; set; }
-        }
     }
 
-    public partial class ListH : ListBase
+    public partial class ListH
     {
         public ListH(string preset = null) : base(preset) { }
     }

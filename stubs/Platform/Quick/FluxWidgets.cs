@@ -1,9 +1,8 @@
 // Stand-in for the FLUX toolkit's basic widgets (Tizen.TV.FLUX.Component: ButtonBase, TextBox, ImageBox,
-// FrameImageBox, UIPlate, Utility, Constant, StateUtility) and unit sizes of FluxView: they keep their values and
-// draw nothing; `dump` shows a text box's text and an image's path.
+// FrameImageBox, UIPlate, Utility, Constant, StateUtility) beyond the shared pieces, and unit sizes of FluxView:
+// they keep their values and draw nothing; `dump` shows an image's path.
 using System.Collections.Generic;
 using Tizen.NUI;
-using Tizen.TV.UIFW.UIConfig.Element;
 
 namespace Tizen.TV.FLUX
 {
@@ -25,14 +24,6 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class RootLayout
-    {
-        public RootLayout(Layer layer, LayoutTypes type) : this(layer)
-        {
-            LayoutType = type;
-        }
-    }
-
     public enum CapsuleTypes
     {
         None,
@@ -66,16 +57,16 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The plate drawn behind a widget.</summary>
-    public partial class UIPlate : Component
+    public partial class UIPlate
     {
-        public ThemeColorSet ThemeColor { get; } = new ThemeColorSet();
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
 
         public ComponentState State { get; } = new ComponentState();
 
         public void UpdateStateProperty(string state, string property, object value) => State.ChangeStatePropertyValue(state, property, value);
     }
 
-    public partial class ButtonBase : Component
+    public partial class ButtonBase
     {
         private readonly UIPlate background = new UIPlate();
 
@@ -93,40 +84,24 @@ namespace Tizen.TV.FLUX.Component
         public object GetElement(string name) => name == "Background" ? background : null;
     }
 
-    public partial class TextBox : Component
+    public partial class TextBox
     {
-        public TextBox(string preset = null) { }
-
-        public string Text { get; set; }
-
-        public int OverflowOption { get; set; }
-
-        public float PointSize { get; set; }
-
-        public string TextWeight { get; set; }
-
         public HorizontalAlignment HorizontalAlign { get; set; }
 
         public VerticalAlignment VerticalAlign { get; set; }
 
-        public ThemeColorSet ThemeColor { get; } = new ThemeColorSet();
-
-        public override string DumpText => Text;
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
     }
 
-    public partial class ImageBox : Component
+    public partial class ImageBox
     {
-        public ImageBox() { }
-
-        public ImageBox(string preset) { }
-
         public string ResourceUrl { get; set; }
 
         public override string DumpText => ResourceUrl;
     }
 
     /// <summary>A frame animation from a JSON file; playing draws nothing.</summary>
-    public partial class FrameImageBox : Component
+    public partial class FrameImageBox
     {
         public string JsonFilePath { get; set; }
 
@@ -142,18 +117,11 @@ namespace Tizen.TV.FLUX.Component
     }
 }
 
-namespace Tizen.TV.UIFW.UIConfig.Element
+namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A widget's theme colours by role name, each a colour-chip name.</summary>
-    public partial class ThemeColorSet
+    public partial class ThemeColorInfo
     {
-        private readonly Dictionary<string, ThemeColorItem> items = new Dictionary<string, ThemeColorItem>();
-
-        public ThemeColorItem this[string role] => items.TryGetValue(role, out ThemeColorItem item) ? item : items[role] = new ThemeColorItem();
-    }
-
-    public partial class ThemeColorItem
-    {
+        /// <summary>The colour-chip name of the slot.</summary>
         public string ColorChip { get; set; }
     }
 }
@@ -168,9 +136,21 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The toolkit's start: the stand-in has nothing to load.</summary>
-    public static partial class ComponentEntry
+    public partial class TextComponent
     {
-        public static void Initialize() { }
+        /// <summary>A text's overflow option: the code gives it as a number or as an Overflow.</summary>
+        public partial struct OverflowValue
+        {
+            public OverflowValue(int value)
+            {
+                Value = value;
+            }
+
+            public int Value { get; }
+
+            public static implicit operator OverflowValue(int value) => new OverflowValue(value);
+
+            public static implicit operator OverflowValue(Overflow value) => new OverflowValue((int)value);
+        }
     }
 }

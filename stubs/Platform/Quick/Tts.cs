@@ -1,8 +1,6 @@
-// Stand-in for the TV's text-to-speech client (Tizen.Uix.Tts): nothing is spoken; Play prints `tts <text>` to the
-// host's output, and the client is ready at once. IsScreenReaderOn reads the screen-reader vconf key.
+// Stand-in for the TV's text-to-speech client (Tizen.Uix.Tts) beyond the shared one: its state, which is ready at
+// once, its mode, and whether the screen reader is on (the screen-reader vconf key).
 using System;
-using System.Collections.Generic;
-using Platform;
 
 namespace Tizen.Uix.Tts
 {
@@ -24,9 +22,8 @@ namespace Tizen.Uix.Tts
 
     public partial class TtsClient : IDisposable
     {
-        private readonly List<string> texts = new List<string>();
-
-        public State CurrentState { get; private set; } = State.Created;
+        /// <summary>The client is ready at once here.</summary>
+        public State CurrentState { get; private set; } = State.Ready;
 
         public Mode CurrentMode { get; set; }
 
@@ -39,30 +36,7 @@ namespace Tizen.Uix.Tts
             }
         }
 
-        public void Prepare() => CurrentState = State.Ready;
-
         public void Unprepare() => CurrentState = State.Created;
-
-        public int AddText(string text, string language, int voiceType, int speed)
-        {
-            texts.Add(text);
-            return texts.Count;
-        }
-
-        public void Play()
-        {
-            foreach (string text in texts)
-            {
-                Host.Print("tts " + text);
-            }
-            texts.Clear();
-        }
-
-        public void Stop()
-        {
-            texts.Clear();
-            CurrentState = State.Ready;
-        }
 
         public void Dispose() => CurrentState = State.Unavailable;
     }
