@@ -1,5 +1,6 @@
 using System;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
+using Tizen.TV.Broadcast.TVService.Tables.PsiTs.ProgramMap;
 using static Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.SourceList;

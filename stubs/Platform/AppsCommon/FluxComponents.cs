@@ -386,6 +386,7 @@ namespace Tizen.NUI
         Finished,
         Interrupted,
         Leave,
+        Started,
     }
 
     public partial class Touch

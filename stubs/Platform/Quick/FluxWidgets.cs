@@ -8,13 +8,13 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxView
     {
-        public float UnitSizeWidth
+        public int UnitSizeWidth
         {
             get => UnitSize.Width;
             set => UnitSize = new UnitSize(value, UnitSize.Height);
         }
 
-        public float UnitSizeHeight
+        public int UnitSizeHeight
         {
             get => UnitSize.Height;
             set => UnitSize = new UnitSize(UnitSize.Width, value);

@@ -1,6 +1,7 @@
 // 004 QuickLaunch: the program started as the README starts it (device file, app control, command script), with
 // what it prints (dump, launches, speech) as the result.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -21,19 +22,28 @@ namespace Program.Tests.QuickLaunch
                       ""memory/appfw/current_fullscreen_appid"": ""org.tizen.tv-viewer"",
                       ""memory/appfw/current_partial_appid"": ""com.quavilor.tv.csfs"",
                       ""memory/multiscreen/info"": ""{\""mode\"":\""off\""}"",
-                      ""db/setting/accessibility/tts"": true, ""fsconfig/MODEL_TYPE"": ""Wireless""},
+                      ""db/setting/accessibility/tts"": true, ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1},
             ""source"": {""viewers"": {""0"": ""Atv""}},
-            ""disclaimer"": {""agreed"": true},
+            ""coba"": {""modelType"": ""Wireless""},
             ""network"": {""gateway"": true}}";
 
         /// <summary>Runs QuickLaunch's Main on LiveTv changed by the given JSON; `show` prints whether the window
-        /// is shown and `usb` the USB switch mode.</summary>
+        /// is shown, `usb` the USB switch mode, and `sso login=1 enforce=true accounts=1 temporary=true` sets the
+        /// sign-in service's state.</summary>
         private static string Run(string script, string change = "{}", string launch = "")
         {
             JObject device = JObject.Parse(LiveTv);
             device.Merge(JObject.Parse(change));
             Host.Commands["show"] = words => Host.Print("shown " + Window.Instance.IsVisible());
             Host.Commands["usb"] = words => Host.Print("usb " + Host.Section("usb")["switch"]);
+            Host.Commands["sso"] = words =>
+            {
+                var state = Host.Pairs(words).ToDictionary(p => p.Key, p => p.Value);
+                Tizen.TV.Service.Sso.Sso.LoginStatus = int.Parse(state.GetValueOrDefault("login", "0"));
+                Tizen.TV.Service.Sso.Sso.EnforceLogin = state.ContainsKey("enforce");
+                Tizen.TV.Service.Sso.Sso.AccountNumber = int.Parse(state.GetValueOrDefault("accounts", "0"));
+                Tizen.TV.Service.Sso.Sso.TemporaryLogout = state.ContainsKey("temporary");
+            };
             // The program keeps the device's config for its process's life; each run here is a new device.
             foreach (string config in new[] { "QuickLaunch.Config.SupportConfig", "QuickLaunch.Config.EnvironmentConfig" })
             {
@@ -152,8 +162,7 @@ namespace Program.Tests.QuickLaunch
         [Fact]
         public void SmartThingsOpensItsPanelWhenSignedInAndOnline()
         {
-            Host.Commands["signin"] = words => Tizen.TV.Service.Sso.Sso.LoginStatus = 1;
-            string output = Run("signin\nkey Right\nkey Right\nkey Right\nkey Return", @"{""sso"": {""enforce"": true}}");
+            string output = Run("sso login=1 enforce=true\nkey Right\nkey Right\nkey Right\nkey Return");
 
             Assert.Contains("launch com.quavilor.tv.stpreview-quickpanel http://tizen.org/appcontrol/operation/default __K_SPLASH_SCREEN=LA_UI_VR_TRANSPARENT", output);
         }
@@ -161,18 +170,18 @@ namespace Program.Tests.QuickLaunch
         [Fact]
         public void SmartThingsWithoutTermsAsksForThemAndTheNudgeButtonOpensTheTerms()
         {
-            string output = Run("key Right\nkey Right\nkey Right\nkey Return\nappcontrol caller=org.tizen.alert-syspopup button=0", @"{""disclaimer"": {""agreed"": false}}");
+            string output = Run("key Right\nkey Right\nkey Right\nkey Return\nappcontrol caller=org.tizen.alert-syspopup button=0", @"{""vconf"": {""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 0}}");
 
             Assert.Contains("launch org.tizen.alert-syspopup http://tizen.org/appcontrol/operation/default type=nudge app_name=" + AppId, output);
-            Assert.Contains("launch org.tizen.smarthub-terms", output);
+            Assert.Contains("launch disclaimer Default", output);
         }
 
         [Fact]
         public void SmartThingsSignedOutGoesToSignInByNudgeOrPageOrOpensThePanelInTemporaryLogout()
         {
-            string noAccount = Run("key Right\nkey Right\nkey Right\nkey Return\nappcontrol caller=org.tizen.alert-syspopup button=0", @"{""sso"": {""enforce"": true}}");
-            string account = Run("key Right\nkey Right\nkey Right\nkey Return", @"{""sso"": {""enforce"": true, ""accounts"": 1}}");
-            string temporary = Run("key Right\nkey Right\nkey Right\nkey Return", @"{""sso"": {""enforce"": true, ""accounts"": 1, ""temporaryLogout"": true}}");
+            string noAccount = Run("sso enforce=true\nkey Right\nkey Right\nkey Right\nkey Return\nappcontrol caller=org.tizen.alert-syspopup button=0");
+            string account = Run("sso enforce=true accounts=1\nkey Right\nkey Right\nkey Right\nkey Return");
+            string temporary = Run("sso enforce=true accounts=1 temporary=true\nkey Right\nkey Right\nkey Right\nkey Return");
 
             Assert.Contains("launch org.tizen.alert-syspopup http://tizen.org/appcontrol/operation/default type=nudge user_param=sso app_name=" + AppId, noAccount);
             Assert.Contains("launch org.tizen.sso http://tizen.org/appcontrol/operation/default CallerId=" + AppId, noAccount);
@@ -187,7 +196,7 @@ namespace Program.Tests.QuickLaunch
             string output = Run("key Right\nkey Right\nkey Right\nkey Return\ndump\nkey Return\nnetwork wifi=Connected\nwait 3500\nshow",
                 @"{""network"": {""gateway"": false, ""wifiState"": 0, ""wifiConfigs"": [""home""]}}");
 
-            Assert.Contains("PopupButton text=\"Connect\" focused", output);
+            Assert.Contains("TextBox name=Button0 text=\"Connect\" focused", output);
             Assert.Contains("tts No Wi-Fi connection, Wi-Fi is off. Turn on Wi-Fi and connect to a wireless network., Connect", output);
             Assert.Contains("tts Connecting to the Wi-Fi network...", output);
             Assert.Contains("tts Connected.", output);
@@ -199,7 +208,7 @@ namespace Program.Tests.QuickLaunch
         public void OfflineWithoutSavedNetworksOpensNetworkSettingsAndOtherTroublesOpenTheConnectionTest()
         {
             string noSetting = Run("key Right\nkey Right\nkey Right\nkey Return\nkey Return", @"{""network"": {""gateway"": false, ""wifiState"": 1}}");
-            string wired = Run("key Right\nkey Right\nkey Right\nkey Return\nkey Return", @"{""network"": {""gateway"": false}, ""vconf"": {""fsconfig/MODEL_TYPE"": ""Wired""}}");
+            string wired = Run("key Right\nkey Right\nkey Right\nkey Return\nkey Return", @"{""network"": {""gateway"": false}, ""coba"": {""modelType"": ""Wired""}}");
 
             Assert.Contains("tts No network connection, The TV has no network settings. Set up a network connection., Connect", noSetting);
             Assert.Contains("launch org.tizen.NetworkSetting-Tizen http://tizen.org/appcontrol/operation/default caller_id=com.quavilor.tv.coba start_page=NetworkWireless", noSetting);
@@ -213,7 +222,7 @@ namespace Program.Tests.QuickLaunch
             string output = Run("key Right\nkey Right\nkey Right\nkey Return\nkey XF86Back\ndump", @"{""network"": {""gateway"": false}}");
 
             Assert.Empty(Lines(output, "launch org.tizen.smarthub-connection-test"));
-            Assert.DoesNotContain("PopupButton", output.Substring(output.LastIndexOf("Layer")));
+            Assert.DoesNotContain("Button0", output.Substring(output.LastIndexOf("Layer")));
             Assert.Contains("AppsItemView focused", output.Substring(output.LastIndexOf("Layer")));
         }
 

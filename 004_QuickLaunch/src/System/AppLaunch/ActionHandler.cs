@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using static Tizen.Applications.ApplicationRunningContext;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core.Util.Logger;
 using Tizen.TV.Service.Sso;
 using QuickLaunch.Action.AppLaunch;
 using QuickLaunch.Apps.Model;

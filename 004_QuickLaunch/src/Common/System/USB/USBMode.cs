@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core.Util.Logger;
 using Tizen.TV.System;
 
 namespace QuickLaunch.Common.System.USB
