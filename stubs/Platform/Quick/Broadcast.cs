@@ -10,7 +10,6 @@ namespace Tizen.TV.Broadcast.TVService
     public enum Profile
     {
         Main,
-        Sub,
     }
 
     public static partial class Types
@@ -23,10 +22,6 @@ namespace Tizen.TV.Broadcast.TVService
             Range,
             Stb,
             Hdmi1,
-            Hdmi2,
-            Hdmi3,
-            Hdmi4,
-            Usb,
         }
     }
 

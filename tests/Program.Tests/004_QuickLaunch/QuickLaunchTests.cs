@@ -28,13 +28,14 @@ namespace Program.Tests.QuickLaunch
             ""network"": {""gateway"": true}}";
 
         /// <summary>Runs QuickLaunch's Main on LiveTv changed by the given JSON; `show` prints whether the window
-        /// is shown, `usb` the USB switch mode, and `sso login=1 enforce=true accounts=1 temporary=true` sets the
+        /// is shown, `grabs` how many keys it grabbed, `usb` the USB switch mode, and `sso login=1 enforce=true accounts=1 temporary=true` sets the
         /// sign-in service's state.</summary>
         private static string Run(string script, string change = "{}", string launch = "")
         {
             JObject device = JObject.Parse(LiveTv);
             device.Merge(JObject.Parse(change));
             Host.Commands["show"] = words => Host.Print("shown " + Window.Instance.IsVisible());
+            Host.Commands["grabs"] = words => Host.Print("grabs " + Tizen.TV.FLUX.TVWindow.GrabbedKeys.Count);
             Host.Commands["usb"] = words => Host.Print("usb " + Host.Section("usb")["switch"]);
             Host.Commands["sso"] = words =>
             {
@@ -62,7 +63,7 @@ namespace Program.Tests.QuickLaunch
         [Fact]
         public void LaunchShowsTheBarWithControlFocusedOnLiveTv()
         {
-            string output = Run("dump\nshow\nusb");
+            string output = Run("dump\nshow\ngrabs\nusb");
 
             Assert.Contains("launch org.tizen.function-osd http://tizen.org/appcontrol/operation/default __K_BG_LAUNCH=enable __K_EX_FORCE_BOOST=enable", output);
             Assert.Contains("launch_type=preload", Lines(output, "launch com.quavilor.tv.stpreview-quickpanel")[0]);
@@ -72,6 +73,7 @@ namespace Program.Tests.QuickLaunch
             Assert.Contains("TextBox text=\"“Show the number pad”\"", output);
             Assert.Contains("tts Quick launch bar, 4 items, Control button", output);
             Assert.Contains("shown True", output);
+            Assert.Contains("grabs 11", output);
             Assert.Contains("usb 0", output);
         }
 
