@@ -40,7 +40,7 @@ namespace Tizen.TV.FLUX.Component
 
         public float PointSize { get; set; }
 
-        public OverflowValue OverflowOption { get; set; }
+        public OverflowOptionValue OverflowOption { get; set; }
 
         public string TextWeight { get; set; }
 
@@ -77,13 +77,21 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class PopupBase : Component
     {
+        /// <summary>The parts name the same two button events several ways; each spelling has the same value.</summary>
         public enum EventTypes
         {
-            Clicked,
-            BodyClicked,
-            OnButtonClicked,
-            OnHighlighted,
-            Selected,
+            Clicked = 0,
+            ButtonClicked = Clicked,
+            Click = Clicked,
+            OnButtonClicked = Clicked,
+            ButtonSelected = Clicked,
+            Selected = Clicked,
+            FocusChanged = 1,
+            Focus = FocusChanged,
+            OnHighlighted = FocusChanged,
+            GotFocus = FocusChanged,
+            ButtonFocusChanged = FocusChanged,
+            BodyClicked = 2,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -138,7 +146,9 @@ namespace Tizen.TV.FLUX.Component
                 }
                 while (buttons.ChildCount < value)
                 {
-                    buttons.Add(new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true });
+                    var button = new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true };
+                    button.FocusGained += OnButtonFocusGained;
+                    buttons.Add(button);
                 }
             }
         }
@@ -165,7 +175,6 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Return" when index >= 0:
                     ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Clicked, ButtonIndex = index });
-                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Selected, ButtonIndex = index });
                     return true;
                 case "Down" when index < 0 && buttons.ChildCount > 0:
                     return FocusManager.Instance.SetCurrentFocusView(buttons.Children.First(b => b.Focusable));

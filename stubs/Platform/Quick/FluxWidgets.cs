@@ -133,24 +133,3 @@ namespace Tizen.TV.FLUX
         public int Priority { get; set; }
     }
 }
-
-namespace Tizen.TV.FLUX.Component
-{
-    public partial class TextComponent
-    {
-        /// <summary>A text's overflow option: the code gives it as a number or as an Overflow.</summary>
-        public partial struct OverflowValue
-        {
-            public OverflowValue(int value)
-            {
-                Value = value;
-            }
-
-            public int Value { get; }
-
-            public static implicit operator OverflowValue(int value) => new OverflowValue(value);
-
-            public static implicit operator OverflowValue(Overflow value) => new OverflowValue((int)value);
-        }
-    }
-}
