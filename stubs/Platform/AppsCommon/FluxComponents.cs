@@ -395,7 +395,7 @@ namespace Tizen.NUI
         Finished,
         Interrupted,
         Leave,
-        Started,
+        Started = Down,
     }
 
     public partial class Touch

@@ -59,8 +59,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>The plate drawn behind a widget.</summary>
     public partial class UIPlate
     {
-        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
-
         public ComponentState State { get; } = new ComponentState();
 
         public void UpdateStateProperty(string state, string property, object value) => State.ChangeStatePropertyValue(state, property, value);
@@ -68,8 +66,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonBase
     {
-        private readonly UIPlate background = new UIPlate();
-
         public ButtonBase(string preset = null, string name = null)
         {
             Name = name;
@@ -80,49 +76,21 @@ namespace Tizen.TV.FLUX.Component
 
         public ComponentState State { get; } = new ComponentState();
 
-        /// <summary>The widget's named part; "Background" is its plate.</summary>
-        public object GetElement(string name) => name == "Background" ? background : null;
-    }
-
-    public partial class TextBox
-    {
-        public HorizontalAlignment HorizontalAlign { get; set; }
-
-        public VerticalAlignment VerticalAlign { get; set; }
-
-        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
+        /// <summary>The widget's parts: "Background" is its plate.</summary>
+        protected override Component CreateElement(string name) => name == "Background" ? new UIPlate() : null;
     }
 
     public partial class ImageBox
     {
-        public string ResourceUrl { get; set; }
-
         public override string DumpText => ResourceUrl;
     }
 
     /// <summary>A frame animation from a JSON file; playing draws nothing.</summary>
     public partial class FrameImageBox
     {
-        public string JsonFilePath { get; set; }
-
-        public int LoopCount { get; set; }
-
-        public bool IsPlaying { get; private set; }
-
-        public void Play() => IsPlaying = true;
-
-        public void Stop() => IsPlaying = false;
+        public void Stop() => Stop(EndActions.Stop);
 
         public override string DumpText => JsonFilePath;
-    }
-}
-
-namespace Tizen.TV.FLUX.Component
-{
-    public partial class ThemeColorInfo
-    {
-        /// <summary>The colour-chip name of the slot.</summary>
-        public string ColorChip { get; set; }
     }
 }
 
