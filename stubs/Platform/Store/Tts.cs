@@ -6,7 +6,7 @@ namespace Tizen.Uix.Tts
     {
         private readonly System.Collections.Generic.List<string> queue = new System.Collections.Generic.List<string>();
 
-        public void Prepare() { }
+        public void Prepare() => SetState(State.Ready);
 
         public int AddText(string text, string language, int voiceType, int speed)
         {
