@@ -13,11 +13,17 @@ namespace Tizen.TV.Service.CoBA.Common
     /// <summary>One instance of T, made on first use even where T's constructor is private.</summary>
     public partial class Singleton<T> where T : class
     {
-        private static readonly Lazy<T> instance = new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true));
+        private static T instance;
 
-        public static T GetInstance() => instance.Value;
+        static Singleton()
+        {
+            Host.ResetHooks += () => instance = null;
+        }
 
-        public static T Instance => instance.Value;
+        /// <summary>One instance a type, made on first use and made again when the host starts over.</summary>
+        public static T GetInstance() => instance ??= (T)Activator.CreateInstance(typeof(T), true);
+
+        public static T Instance => GetInstance();
     }
 
     public static partial class FSParallelThread

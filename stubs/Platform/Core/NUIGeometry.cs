@@ -98,21 +98,57 @@ namespace Tizen.NUI
         public static readonly Color Yellow = new Color(1, 1, 0, 1);
     }
 
-    public static partial class ParentOrigin
+    /// <summary>A point of a view in its parent's (or its own) size, 0 to 1. The view's property has the same type and
+    /// name, so that inside a view ParentOrigin.Center names this class's value.</summary>
+    public partial class ParentOrigin
     {
-        public static Position TopLeft => new Position(0, 0);
-        public static Position TopCenter => new Position(0.5f, 0);
-        public static Position Center => new Position(0.5f, 0.5f);
-        public static Position CenterLeft => new Position(0, 0.5f);
-        public static Position BottomCenter => new Position(0.5f, 1);
+        public ParentOrigin(float x, float y, float z = 0.5f)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Z { get; set; }
+        public static ParentOrigin TopLeft => new ParentOrigin(0, 0);
+        public static ParentOrigin TopCenter => new ParentOrigin(0.5f, 0);
+        public static ParentOrigin TopRight => new ParentOrigin(1, 0);
+        public static ParentOrigin CenterLeft => new ParentOrigin(0, 0.5f);
+        public static ParentOrigin Center => new ParentOrigin(0.5f, 0.5f);
+        public static ParentOrigin CenterRight => new ParentOrigin(1, 0.5f);
+        public static ParentOrigin BottomLeft => new ParentOrigin(0, 1);
+        public static ParentOrigin BottomCenter => new ParentOrigin(0.5f, 1);
+        public static ParentOrigin BottomRight => new ParentOrigin(1, 1);
+        public static implicit operator Position(ParentOrigin p) => p == null ? null : new Position(p.X, p.Y, p.Z);
+        public static implicit operator ParentOrigin(Position p) => p == null ? null : new ParentOrigin(p.X, p.Y, p.Z);
     }
 
-    public static partial class PivotPoint
+    /// <summary>A point of a view in its parent's (or its own) size, 0 to 1. The view's property has the same type and
+    /// name, so that inside a view PivotPoint.Center names this class's value.</summary>
+    public partial class PivotPoint
     {
-        public static Position TopLeft => new Position(0, 0);
-        public static Position TopCenter => new Position(0.5f, 0);
-        public static Position Center => new Position(0.5f, 0.5f);
-        public static Position CenterLeft => new Position(0, 0.5f);
-        public static Position BottomCenter => new Position(0.5f, 1);
+        public PivotPoint(float x, float y, float z = 0.5f)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Z { get; set; }
+        public static PivotPoint TopLeft => new PivotPoint(0, 0);
+        public static PivotPoint TopCenter => new PivotPoint(0.5f, 0);
+        public static PivotPoint TopRight => new PivotPoint(1, 0);
+        public static PivotPoint CenterLeft => new PivotPoint(0, 0.5f);
+        public static PivotPoint Center => new PivotPoint(0.5f, 0.5f);
+        public static PivotPoint CenterRight => new PivotPoint(1, 0.5f);
+        public static PivotPoint BottomLeft => new PivotPoint(0, 1);
+        public static PivotPoint BottomCenter => new PivotPoint(0.5f, 1);
+        public static PivotPoint BottomRight => new PivotPoint(1, 1);
+        public static implicit operator Position(PivotPoint p) => p == null ? null : new Position(p.X, p.Y, p.Z);
+        public static implicit operator PivotPoint(Position p) => p == null ? null : new PivotPoint(p.X, p.Y, p.Z);
     }
 }

@@ -17,11 +17,14 @@ namespace Tizen.NUI
         public void Dispose()
         {
             if (Disposed) return;
-            Disposed = true;
             Dispose(DisposeTypes.Explicit);
         }
 
-        protected virtual void Dispose(DisposeTypes type) { }
+        /// <summary>Overrides clean up, then call this, which marks the handle disposed.</summary>
+        protected virtual void Dispose(DisposeTypes type)
+        {
+            Disposed = true;
+        }
     }
 
     public enum DisposeTypes
@@ -170,9 +173,9 @@ namespace Tizen.NUI.BaseComponents
 
         public float Opacity { get; set; } = 1;
 
-        public Position ParentOrigin { get; set; }
+        public ParentOrigin ParentOrigin { get; set; }
 
-        public Position PivotPoint { get; set; }
+        public PivotPoint PivotPoint { get; set; }
 
         public bool PositionUsesPivotPoint { get; set; } = true;
 
