@@ -11,8 +11,6 @@ namespace Tizen.TV.DownloadableApplications
 {
     public partial class AppLaunch
     {
-        /// <summary>Launches an installed app (not here: the launch is printed).</summary>
-        public void SendLaunchRequest(Tizen.Applications.AppControl appControl) => Tizen.Applications.AppControl.SendLaunchRequest(appControl);
     }
 }
 
@@ -125,11 +123,11 @@ namespace Tizen.TV.Service.CoBA.Common
 
     public partial class FSConfigAdapter
     {
-        public enum StrKey { CURRENT_PAGE }
+        public enum StrKey { CURRENT_PAGE, MODEL_TYPE }
 
         public void GetConfigStr(StrKey key, out string value)
         {
-            value = (string)Platform.Host.Section("coba")?["currentPage"] ?? "";
+            value = (string)Platform.Host.Section("coba")?[key == StrKey.MODEL_TYPE ? "modelType" : "currentPage"] ?? "";
         }
     }
 
