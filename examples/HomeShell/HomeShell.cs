@@ -32,6 +32,7 @@ namespace HomeShell
         private static RootLayout screen;
         private static readonly List<ViewPluginBase> shown = new List<ViewPluginBase>();
         private static bool drawPending;
+        private static string lastTile;
 
         public static void Main(string[] args)
         {
@@ -70,7 +71,7 @@ namespace HomeShell
         private static void Draw()
         {
             drawPending = false;
-            string focused = FocusManager.Instance.GetCurrentFocusView()?.Name;
+            string focused = lastTile;
             foreach (ViewPluginBase tile in shown) tile.Destroy();
             shown.Clear();
             foreach (View old in screen.Children.ToList()) old.Dispose();
@@ -131,6 +132,7 @@ namespace HomeShell
             }
             view.FocusGained += (s, e) =>
             {
+                lastTile = comp.InstanceID;
                 tile.OnFocused();
                 comp.Parent?.OnChildEvent(Component.ChildEvent.Focused, comp);
             };
@@ -157,11 +159,10 @@ namespace HomeShell
             }
         }
 
-        /// <summary>`menu`: the focused tile's long-press menu; `menu N`: selects its item N.</summary>
+        /// <summary>`menu`: the last focused tile's long-press menu; `menu N`: selects its item N.</summary>
         private static void Menu(string[] words)
         {
-            string id = FocusManager.Instance.GetCurrentFocusView()?.Name;
-            Component comp = Tiles(tab).FirstOrDefault(c => c.InstanceID == id);
+            Component comp = Tiles(tab).FirstOrDefault(c => c.InstanceID == lastTile);
             List<MenuItem> menu = comp?.CurrentElement?.Menu;
             if (menu == null)
             {

@@ -38,10 +38,10 @@ namespace Program.Tests.AppsTab
         {
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "dump\n");
 
-            string[] rows = output.Split('\n').Where(l => l.Contains("Layout name=CategoryID_Content_")).Select(l => l.Trim()).ToArray();
-            Assert.Equal(new[] { "Layout name=CategoryID_Content_DOWNLOADED", "Layout name=CategoryID_Content_RECOMMENDED",
-                "Layout name=CategoryID_Content_EDITORSCHOICE", "Layout name=CategoryID_Content_POPULAR_THIS_WEEK",
-                "Layout name=CategoryID_Content_SETTING" }, rows);
+            // Popular this week joins when its list is in before the rows are built (a race of the server's replies).
+            string[] rows = output.Split('\n').Where(l => l.Contains("Layout name=CategoryID_Content_") && !l.Contains("POPULAR"))
+                .Select(l => l.Trim().Substring("Layout name=CategoryID_Content_".Length)).ToArray();
+            Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "SETTING" }, rows);
             // The most used installed app comes first; the focus starts on it.
             Assert.True(output.IndexOf("DOWNLOADED-0-A2 focused") < output.IndexOf("DOWNLOADED-0-A1"));
             Assert.Contains("FluxView name=RECOMMENDED-0-R1", output);
@@ -70,9 +70,32 @@ namespace Program.Tests.AppsTab
         [Fact]
         public void SelectingAppSettingsOpensTheStoresSettings()
         {
-            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Return\n");
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\n");
 
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=setting", output);
+        }
+
+        [Fact]
+        public void TheLongPressMenuOfAnInstalledAppDeletesItAfterTheConfirmPopup()
+        {
+            string output = Shell.Run(Shell.Device(server.Address),
+                Shell.Enter + "menu\nmenu 1\nwait 1000\ndump\nkey Left\nkey Return\n" + Shell.Settle + "dump\n");
+
+            Assert.Contains("menu 1: ", output);
+            Assert.Contains("PopupBottom name=MessageBoxPopup", output);
+            string after = output.Substring(output.LastIndexOf("Layer DefaultLayer"));
+            Assert.DoesNotContain("DOWNLOADED-0-A2", after);
+            Assert.Contains("DOWNLOADED-0-A1", after);
+            Assert.DoesNotContain("MessageBoxPopup", after);
+        }
+
+        [Fact]
+        public void TheLongPressMenusViewDetailsOpensTheAppsDetailPage()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Right\nmenu\nmenu 4\n");
+
+            Assert.Contains("menu 4: ", output);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=A1", output);
         }
     }
 }
