@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.TV.Service.CNCapsule
 {

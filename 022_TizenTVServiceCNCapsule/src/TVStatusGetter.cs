@@ -3,6 +3,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using TelephonyManager = Tizen.TV.TelephonyManager;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Common;
 
@@ -44,6 +45,9 @@ namespace Tizen.TV.Service.CNCapsule
             // After this, any change of default assistant reaches OnChangeDefaultVa. Each call
             // registers one more callback.
             Vconf.NotifyKeyChanged("db/multi-assistant/default_assistant_appid", OnChangeDefaultVa);
+            Vconf.NotifyKeyChanged("db/setting/accessibility/tts", OnChangeTtsSupport);
+            Vconf.NotifyKeyChanged("db/menu/system/accessibility/focuszoom", OnChangeEnlarge);
+            Vconf.NotifyKeyChanged("db/menu/system/accessibility/highcontrast", OnChangeHighConstrast);
             Logger.I("end");
         }
 

@@ -30,6 +30,7 @@ namespace NudgeService
             base.OnCreate();
             ComponentEntry.Initialize();
             Util.InitMenuLanguage();
+            TtsWrapper.Instance.Init();
 
             Window.Instance.SetTransparency(false);
             Window.Instance.BackgroundColor = Color.Transparent;

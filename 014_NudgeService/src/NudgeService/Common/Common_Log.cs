@@ -33,7 +33,7 @@ namespace NudgeService.Common
             InternalLog.Error(Common_Log.LOG_TAG, text, file, member, line);
         }
 
-        public static void Info(string text,
+        public static void Info(string text = "",
         [System.Runtime.CompilerServices.CallerFilePath] string file = "",
         [System.Runtime.CompilerServices.CallerMemberName] string member = "",
         [System.Runtime.CompilerServices.CallerLineNumber]int line = 0)

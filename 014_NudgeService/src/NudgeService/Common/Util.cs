@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Tizen.TV.Logger;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
 using Tizen.TV.Network.TVConnection;
 using Tizen.NUI;
 using Tizen.TV.FLUX;

@@ -12,6 +12,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.NUI.Binding;
 using NudgeService.Common.Widget;
+using TTSPlayer = NudgeService.Common.TtsWrapper;
 
 namespace com.quavilor.tv.NudgeService
 {
@@ -248,6 +249,7 @@ namespace com.quavilor.tv.NudgeService
             mainLayout.UpdateLayout();
             mainLayout.Show();
             FocusManager.Instance.SetCurrentFocusView(lastFocusObj);
+            TtsReader();
             Logger.End();
         }
 
@@ -475,10 +477,10 @@ namespace com.quavilor.tv.NudgeService
                 // children are looked up through it. "1_3" first, then "1_3_1", then its two
                 // children.
                 layout1_3And4["1_3"] = layout1_3;
-                layout1_3And4["1_3"]["1_3_1"] = layout1_3_1;
-                layout1_3And4["1_3"]["1_3_1"]["1_3_1_1"] = layout1_3_1_1;
-                layout1_3And4["1_3"]["1_3_1"]["1_3_1_2"] = layout1_3_1_2;
-                layout1_3And4["1_3"]["1_3_2"] = layout1_3_2;
+                ((NudgeLayout)layout1_3And4["1_3"])["1_3_1"] = layout1_3_1;
+                ((NudgeLayout)((NudgeLayout)layout1_3And4["1_3"])["1_3_1"])["1_3_1_1"] = layout1_3_1_1;
+                ((NudgeLayout)((NudgeLayout)layout1_3And4["1_3"])["1_3_1"])["1_3_1_2"] = layout1_3_1_2;
+                ((NudgeLayout)layout1_3And4["1_3"])["1_3_2"] = layout1_3_2;
                 #endregion end main layout
 
                 #region lower layout

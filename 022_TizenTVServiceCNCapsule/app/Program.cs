@@ -1,0 +1,39 @@
+using Tizen.Applications;
+using Tizen.NUI;
+
+namespace Tizen.TV.Service.CNCapsule
+{
+    /// <summary>
+    /// The voice assistant's UI app (com.quavilor.tv.cnvoice-assistant): it listens on its message port for the
+    /// voice engine's messages and shows what they ask for.
+    /// </summary>
+    class Program : NUIApplication
+    {
+        protected override void OnCreate()
+        {
+            Logger.I("start");
+            base.OnCreate();
+            DataManager.Instance.Init();
+            TVStatusGetter.Instance.GetDefaultVaAppId();
+            MessagePortManager.Instance.Init();
+            Logger.I("end");
+        }
+
+        protected override void OnTerminate()
+        {
+            MessagePortManager.Instance.Deinit();
+            base.OnTerminate();
+        }
+
+        public static void ExitApp()
+        {
+            Logger.I("exit");
+            Application.Current.Exit();
+        }
+
+        static void Main(string[] args)
+        {
+            new Program().Run(args);
+        }
+    }
+}

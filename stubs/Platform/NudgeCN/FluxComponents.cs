@@ -1,0 +1,158 @@
+// Stand-in for the FLUX toolkit's components that 014 builds its page from (TextBox, ImageBox, ButtonBasicText,
+// TextTileSingleLine, Constant, ComponentEntry, ComponentResourceLoader) and the unit sizes and layout parameters
+// they take. Properties keep their values; a button raises its key handler; nothing is drawn.
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        public UnitSize MaximumUnitSize { get; set; }
+
+        public float UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
+    }
+
+    public partial class FluxLayoutParam
+    {
+        public float Weight { get; set; }
+
+        public LayoutPadding Padding { get; } = new LayoutPadding();
+    }
+
+    /// <summary>The space inside a layout's edges, in units.</summary>
+    public partial class LayoutPadding
+    {
+        public float Left { get; set; }
+
+        public float Right { get; set; }
+
+        public float Top { get; set; }
+
+        public float Bottom { get; set; }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>Point sizes of the toolkit's text styles.</summary>
+    public static partial class Constant
+    {
+        public const int T20 = 20;
+        public const int T28 = 28;
+        public const int T32 = 32;
+        public const int T60 = 60;
+    }
+
+    /// <summary>The toolkit's start and end.</summary>
+    public static partial class ComponentEntry
+    {
+        public static bool Initialized { get; private set; }
+
+        public static void Initialize() => Initialized = true;
+
+        public static void CleanUp() => Initialized = false;
+    }
+
+    /// <summary>The toolkit's style and string loader; the parts only import it.</summary>
+    public static partial class ComponentResourceLoader
+    {
+    }
+
+    public partial class TextBox : Component
+    {
+        protected bool disposed;
+
+        public TextBox() { }
+
+        public TextBox(string preset)
+        {
+            Preset = preset;
+        }
+
+        public string Preset { get; set; }
+
+        public string Text { get; set; }
+
+        public float PointSize { get; set; }
+
+        public string ThemeTextColorChip { get; set; }
+
+        public string TextWeight { get; set; }
+
+        public HorizontalAlignment HorizontalAlign { get; set; }
+
+        public VerticalAlignment VerticalAlign { get; set; }
+
+        public int OverflowOption { get; set; }
+
+        public bool MultiLine { get; set; }
+
+        public override string DumpText => Text;
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            disposed = true;
+            base.Dispose(type);
+        }
+    }
+
+    public partial class ImageBox : Component
+    {
+        public string ResourceUrl { get; set; }
+
+        public override string DumpText => ResourceUrl;
+    }
+
+    /// <summary>A button with a text: Return on it reaches OnKeyEvent, which a button type overrides.</summary>
+    public partial class ButtonBasicText : Component
+    {
+        public ButtonBasicText() : this(null) { }
+
+        public ButtonBasicText(string style)
+        {
+            Style = style;
+            KeyEvent += OnKeyEvent;
+        }
+
+        public string Style { get; set; }
+
+        public string Text { get; set; }
+
+        public bool Disabled { get; set; }
+
+        public override string DumpText => Text + (Disabled ? " (disabled)" : "");
+
+        protected virtual bool OnKeyEvent(object sender, View.KeyEventArgs e) => false;
+    }
+
+    /// <summary>A one-line tile: a main text, an image, a sub text and a check box, by element name.</summary>
+    public partial class TextTileSingleLine : Component
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, View> elements = new global::System.Collections.Generic.Dictionary<string, View>();
+
+        public TextTileSingleLine(string preset, bool focusable)
+        {
+            Preset = preset;
+            Focusable = focusable;
+            foreach (string name in new[] { "MainText", "SubText1", "MainImage" })
+            {
+                elements[name] = new View { Name = name };
+            }
+        }
+
+        public string Preset { get; set; }
+
+        public string MainText { get; set; }
+
+        public bool CheckBoxVisibility { get; set; }
+
+        public bool Checked { get; set; }
+
+        public bool Disabled { get; set; }
+
+        public View GetElement(string name) => elements.TryGetValue(name, out View view) ? view : null;
+
+        public override string DumpText => MainText + (CheckBoxVisibility ? (Checked ? " [x]" : " [ ]") : "");
+    }
+}
