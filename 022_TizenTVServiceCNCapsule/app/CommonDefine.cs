@@ -25,7 +25,7 @@ namespace Tizen.TV.Service.CNCapsule
         /// <summary>Disposes a stream, reader or response; null and other objects are left alone.</summary>
         public static void Dispose(object obj)
         {
-            (obj as System.IDisposable)?.Dispose();
+            (obj as global::System.IDisposable)?.Dispose();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.CNCapsule
         public static void ExitApp()
         {
             Logger.I("exit");
-            Application.Current.Exit();
+            Tizen.Applications.Application.Current.Exit();
         }
 
         static void Main(string[] args)

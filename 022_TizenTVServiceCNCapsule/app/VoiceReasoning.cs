@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.CNCapsule
         /// <summary>True when the last classified utterance asks for content, so it is handed to search.</summary>
         public static bool CheckSearchRules()
         {
-            return System.Array.IndexOf(SearchDomains, strDomainByTF) >= 0;
+            return global::System.Array.IndexOf(SearchDomains, strDomainByTF) >= 0;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.CNCapsule
                     }
                     return strCPName;
                 }
-                catch (System.Exception e)
+                catch (Exception e)
                 {
                     Logger.Log(e.ToString());
                     return "";
@@ -184,7 +184,7 @@ namespace Tizen.TV.Service.CNCapsule
                     }
                 }
                 
-            } catch (System.Exception ex) {
+            } catch (Exception ex) {
                 Logger.Log(ex.ToString());
                 return CommonDefine.MessagePortEventType.Unknown;
             }
