@@ -1,6 +1,7 @@
 // Stand-in for the FLUX toolkit's components that 014 builds its page from (TextBox, ImageBox, ButtonBasicText,
-// TextTileSingleLine, Constant, ComponentEntry, ComponentResourceLoader) and the unit sizes and layout parameters
-// they take. Properties keep their values; a button raises its key handler; nothing is drawn.
+// TextTileSingleLine, Constant, ComponentEntry, ComponentResourceLoader), the unit sizes and layout parameters
+// they take, and the focus moves of the toolkit's layouts. Properties keep their values; a button raises its key
+// handler; nothing is drawn.
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
@@ -44,14 +45,81 @@ namespace Tizen.TV.FLUX.Component
         public const int T60 = 60;
     }
 
-    /// <summary>The toolkit's start and end.</summary>
+    /// <summary>
+    /// The toolkit's start and end. Started, it moves the focus the way its layouts place their items: where the
+    /// code set no neighbour, a key moves to the previous (Left, Up) or next (Right, Down) focusable view shown,
+    /// in the order the layouts hold their items (the order they were added, whatever RaiseToTop does).
+    /// </summary>
     public static partial class ComponentEntry
     {
         public static bool Initialized { get; private set; }
 
-        public static void Initialize() => Initialized = true;
+        public static void Initialize()
+        {
+            Initialized = true;
+            FocusManager.Instance.PreFocusChange -= NextInLayout;
+            FocusManager.Instance.PreFocusChange += NextInLayout;
+        }
 
-        public static void CleanUp() => Initialized = false;
+        public static void CleanUp()
+        {
+            Initialized = false;
+            FocusManager.Instance.PreFocusChange -= NextInLayout;
+        }
+
+        private static View NextInLayout(object sender, FocusManager.PreFocusChangeEventArgs e)
+        {
+            if (e.ProposedView != null || e.CurrentView == null)
+            {
+                return e.ProposedView;
+            }
+            var order = new global::System.Collections.Generic.List<View>();
+            foreach (Layer layer in Window.Instance.Layers)
+            {
+                foreach (View view in layer.Children)
+                {
+                    Collect(view, order);
+                }
+            }
+            int i = order.IndexOf(e.CurrentView);
+            if (i < 0)
+            {
+                return null;
+            }
+            i += e.Direction == View.FocusDirection.Left || e.Direction == View.FocusDirection.Up ? -1 : 1;
+            return i >= 0 && i < order.Count ? order[i] : null;
+        }
+
+        private static void Collect(View view, global::System.Collections.Generic.List<View> order)
+        {
+            if (!view.IsOnScreen())
+            {
+                return;
+            }
+            if (view.Focusable)
+            {
+                order.Add(view);
+            }
+            foreach (View child in view is Layout layout ? layout.Items : view.Children)
+            {
+                Collect(child, order);
+            }
+        }
+    }
+
+    public partial class Layout
+    {
+        private readonly global::System.Collections.Generic.List<View> items = new global::System.Collections.Generic.List<View>();
+
+        /// <summary>The children in the order they were added: the order the layout places them in.</summary>
+        public global::System.Collections.Generic.IEnumerable<View> Items => items.FindAll(v => v.Parent == this);
+
+        public override void Add(View child)
+        {
+            base.Add(child);
+            items.Remove(child);
+            items.Add(child);
+        }
     }
 
     /// <summary>The toolkit's style and string loader; the parts only import it.</summary>
