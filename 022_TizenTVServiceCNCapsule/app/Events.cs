@@ -27,6 +27,8 @@ namespace Tizen.TV.Service.CNCapsule
             list.Add(handler);
         }
 
+        public static void RemoveAllListeners() => handlers.Clear();
+
         public static void TriggerEvent(string key, object data)
         {
             Logger.Log(key + " " + data);

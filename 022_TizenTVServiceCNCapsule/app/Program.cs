@@ -1,5 +1,7 @@
-using Tizen.Applications;
+using System.Runtime.CompilerServices;
 using Tizen.NUI;
+
+[assembly: InternalsVisibleTo("Program.Tests")]
 
 namespace Tizen.TV.Service.CNCapsule
 {
@@ -14,7 +16,9 @@ namespace Tizen.TV.Service.CNCapsule
             Logger.I("start");
             base.OnCreate();
             DataManager.Instance.Init();
-            TVStatusGetter.Instance.GetDefaultVaAppId();
+            TVStatusGetter.Instance.UpdateInfoFromVconf();
+            EventMediator.AddListener(Events.IOT_VOICE_NAVIGATION, data => ViewManager.Instance.ShowSelection(0, (string)data));
+            EventMediator.AddListener(Events.IOT_VOICE_SELECTION, data => ViewManager.Instance.ShowSelection(int.Parse((string)data), "iot"));
             MessagePortManager.Instance.Init();
             Logger.I("end");
         }
@@ -22,6 +26,7 @@ namespace Tizen.TV.Service.CNCapsule
         protected override void OnTerminate()
         {
             MessagePortManager.Instance.Deinit();
+            EventMediator.RemoveAllListeners();
             base.OnTerminate();
         }
 

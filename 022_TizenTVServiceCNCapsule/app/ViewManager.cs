@@ -19,7 +19,7 @@ namespace Tizen.TV.Service.CNCapsule
         public void ShowToastView(string text)
         {
             Logger.Log(text);
-            if (toast == null)
+            if (toast?.GetParent() != Window.Instance.GetDefaultLayer())
             {
                 toast = new TextLabel { Name = "Toast" };
                 Window.Instance.Add(toast);
