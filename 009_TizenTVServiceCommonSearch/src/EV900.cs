@@ -1,5 +1,7 @@
 using System.Collections.Generic;
-using StateMachine = Tizen.TV.Service.CommonSearch.SearchingStateMachine;
+using StateMachine = Tizen.TV.Service.CommonSearch.StateMachine;
+
+using static Tizen.TV.Service.CommonSearch.KpiLogger;
 
 namespace Tizen.TV.Service.CommonSearch
 {

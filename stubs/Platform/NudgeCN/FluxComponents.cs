@@ -11,7 +11,7 @@ namespace Tizen.TV.FLUX
     {
         public UnitSize MaximumUnitSize { get; set; }
 
-        public float UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
+        public int UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
     }
 
     public partial class FluxLayoutParam
@@ -52,19 +52,10 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public static partial class ComponentEntry
     {
-        public static bool Initialized { get; private set; }
-
-        public static void Initialize()
+        static ComponentEntry()
         {
-            Initialized = true;
-            FocusManager.Instance.PreFocusChange -= NextInLayout;
             FocusManager.Instance.PreFocusChange += NextInLayout;
-        }
-
-        public static void CleanUp()
-        {
-            Initialized = false;
-            FocusManager.Instance.PreFocusChange -= NextInLayout;
+            Platform.Host.ResetHooks += () => FocusManager.Instance.PreFocusChange += NextInLayout;
         }
 
         private static View NextInLayout(object sender, FocusManager.PreFocusChangeEventArgs e)
@@ -127,36 +118,15 @@ namespace Tizen.TV.FLUX.Component
     {
     }
 
-    public partial class TextBox : Component
+    public partial class TextBox
     {
         protected bool disposed;
-
-        public TextBox() { }
-
-        public TextBox(string preset)
-        {
-            Preset = preset;
-        }
-
-        public string Preset { get; set; }
-
-        public string Text { get; set; }
-
-        public float PointSize { get; set; }
-
-        public string ThemeTextColorChip { get; set; }
-
-        public string TextWeight { get; set; }
 
         public HorizontalAlignment HorizontalAlign { get; set; }
 
         public VerticalAlignment VerticalAlign { get; set; }
 
-        public int OverflowOption { get; set; }
-
         public bool MultiLine { get; set; }
-
-        public override string DumpText => Text;
 
         protected override void Dispose(DisposeTypes type)
         {
@@ -165,7 +135,7 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class ImageBox : Component
+    public partial class ImageBox
     {
         public string ResourceUrl { get; set; }
 
@@ -173,43 +143,21 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A button with a text: Return on it reaches OnKeyEvent, which a button type overrides.</summary>
-    public partial class ButtonBasicText : Component
+    public partial class ButtonBasicText
     {
-        public ButtonBasicText() : this(null) { }
-
-        public ButtonBasicText(string style)
-        {
-            Style = style;
-            KeyEvent += OnKeyEvent;
-        }
-
-        public string Style { get; set; }
-
-        public string Text { get; set; }
-
         public bool Disabled { get; set; }
 
         public override string DumpText => Text + (Disabled ? " (disabled)" : "");
+
+        public override bool OnKey(Key key) => OnKeyEvent(this, new View.KeyEventArgs { Key = key });
 
         protected virtual bool OnKeyEvent(object sender, View.KeyEventArgs e) => false;
     }
 
     /// <summary>A one-line tile: a main text, an image, a sub text and a check box, by element name.</summary>
-    public partial class TextTileSingleLine : Component
+    public partial class TextTileSingleLine
     {
-        private readonly global::System.Collections.Generic.Dictionary<string, View> elements = new global::System.Collections.Generic.Dictionary<string, View>();
-
-        public TextTileSingleLine(string preset, bool focusable)
-        {
-            Preset = preset;
-            Focusable = focusable;
-            foreach (string name in new[] { "MainText", "SubText1", "MainImage" })
-            {
-                elements[name] = new View { Name = name };
-            }
-        }
-
-        public string Preset { get; set; }
+        private global::System.Collections.Generic.Dictionary<string, View> elements;
 
         public string MainText { get; set; }
 
@@ -219,7 +167,16 @@ namespace Tizen.TV.FLUX.Component
 
         public bool Disabled { get; set; }
 
-        public View GetElement(string name) => elements.TryGetValue(name, out View view) ? view : null;
+        public View GetElement(string name)
+        {
+            elements ??= new global::System.Collections.Generic.Dictionary<string, View>
+            {
+                ["MainText"] = new View { Name = "MainText" },
+                ["SubText1"] = new View { Name = "SubText1" },
+                ["MainImage"] = new View { Name = "MainImage" },
+            };
+            return elements.TryGetValue(name, out View view) ? view : null;
+        }
 
         public override string DumpText => MainText + (CheckBoxVisibility ? (Checked ? " [x]" : " [ ]") : "");
     }

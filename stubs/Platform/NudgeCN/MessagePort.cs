@@ -9,23 +9,13 @@ using Platform;
 
 namespace Tizen.Applications
 {
-    public partial class Bundle : IDisposable
+    public partial class Bundle
     {
-        private readonly Dictionary<string, object> items = new Dictionary<string, object>();
+        public bool Contains(string key) => TryGetItem(key, out _);
 
-        public int Count => items.Count;
-
-        public IEnumerable<string> Keys => items.Keys;
-
-        public void AddItem(string key, string value) => items[key] = value;
-
-        public bool Contains(string key) => items.ContainsKey(key);
-
-        public object GetItem(string key) => items.TryGetValue(key, out object value) ? value : null;
+        public object GetItem(string key) => TryGetItem(key, out string value) ? value : null;
 
         public T GetItem<T>(string key) => (T)GetItem(key);
-
-        public void Dispose() { }
     }
 }
 

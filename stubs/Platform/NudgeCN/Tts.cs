@@ -1,8 +1,6 @@
-// Stand-in for the text-to-speech client (Tizen.Uix.Tts): Prepare makes the client Ready on the host loop, Play
-// speaks the queued text at once (printed to standard output as `tts <text>`) and comes back to Ready.
+// Stand-in for the text-to-speech client's states and events (Tizen.Uix.Tts): the client is ready at once and
+// speaks at once (Store/Tts.cs prints what it speaks as `tts <text>`), so it stays Ready and raises no event.
 using System;
-using System.Collections.Generic;
-using Platform;
 
 namespace Tizen.Uix.Tts
 {
@@ -36,9 +34,7 @@ namespace Tizen.Uix.Tts
 
     public partial class TtsClient : IDisposable
     {
-        private readonly List<string> queue = new List<string>();
-
-        public State CurrentState { get; private set; } = State.Created;
+        public State CurrentState => State.Ready;
 
         public Mode CurrentMode { get; set; }
 
@@ -48,39 +44,7 @@ namespace Tizen.Uix.Tts
 
         public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred;
 
-        private void SetState(State state)
-        {
-            State previous = CurrentState;
-            CurrentState = state;
-            StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state });
-        }
-
-        public void Prepare() => Host.Post(() => SetState(State.Ready));
-
-        public void Unprepare() => SetState(State.Created);
-
-        public int AddText(string text, string language, int voiceType, int speed)
-        {
-            queue.Add(text);
-            return queue.Count;
-        }
-
-        public void Play()
-        {
-            SetState(State.Playing);
-            foreach (string text in queue)
-            {
-                Host.Print("tts " + text);
-            }
-            queue.Clear();
-            SetState(State.Ready);
-        }
-
-        public void Stop()
-        {
-            queue.Clear();
-            SetState(State.Ready);
-        }
+        public void Unprepare() { }
 
         public void Dispose() { }
     }

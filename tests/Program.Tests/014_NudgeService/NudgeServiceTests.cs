@@ -22,11 +22,6 @@ namespace Program.Tests.NudgeService
             return TestHost.Run(() => main.Invoke(null, new object[] { args }), device, script);
         }
 
-        public NudgeServiceTests()
-        {
-            Sso.LoginStatus = 0;
-        }
-
         [Fact]
         public void SignedOutLaunchShowsThePageAndSpeaksIt()
         {
@@ -43,9 +38,13 @@ namespace Program.Tests.NudgeService
         [Fact]
         public void SignedInLaunchExitsWithoutPage()
         {
-            Sso.LoginStatus = 1;
+            MethodInfo main = typeof(Util).Assembly.EntryPoint;
 
-            string output = Run("dump\n");
+            string output = TestHost.Run(() =>
+            {
+                Sso.LoginStatus = 1;
+                main.Invoke(null, new object[] { new string[0] });
+            }, Device, "dump\n");
 
             Assert.DoesNotContain("MainLayout", output);
         }
