@@ -46,21 +46,26 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>
-    /// The toolkit's start and end. Started, it moves the focus the way its layouts place their items: where the
-    /// code set no neighbour, a key moves to the previous (Left, Up) or next (Right, Down) focusable view shown,
-    /// in the order the layouts hold their items (the order they were added, whatever RaiseToTop does).
+    /// The toolkit's start and end. While it is initialised, it moves the focus the way its layouts place their
+    /// items: where the code set no neighbour, a key moves to the previous (Left, Up) or next (Right, Down)
+    /// focusable view shown, in the order the layouts hold their items (the order they were added, whatever
+    /// RaiseToTop does). A new run of the host starts with it cleaned up.
     /// </summary>
     public static partial class ComponentEntry
     {
         static ComponentEntry()
         {
             FocusManager.Instance.PreFocusChange += NextInLayout;
-            Platform.Host.ResetHooks += () => FocusManager.Instance.PreFocusChange += NextInLayout;
+            Platform.Host.ResetHooks += () =>
+            {
+                CleanUp();
+                FocusManager.Instance.PreFocusChange += NextInLayout;
+            };
         }
 
         private static View NextInLayout(object sender, FocusManager.PreFocusChangeEventArgs e)
         {
-            if (e.ProposedView != null || e.CurrentView == null)
+            if (!IsInitialized || e.ProposedView != null || e.CurrentView == null)
             {
                 return e.ProposedView;
             }
