@@ -11,8 +11,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 
 using BPI = Tizen.TV.Service.CoBA.BPI;
 using FLUX = Tizen.TV.FLUX;
-using TVSAF = Tizen.TV.Service.SAFAPI.Interface;
-using RBS = Tizen.TV.Service.CoBA.BPI.Interface;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -75,7 +73,7 @@ namespace Tizen.TV.Service.ViewPlugin
             this.title.InputEnabler["Touch"] = false;
             this.title.InputEnabler["Tap"] = false;
             this.title.InputEnabler["Hover"] = false;
-            this.title.OverflowOption = 3;         
+            this.title.OverflowOption = (TextComponent.Overflow)3;         
             bgLayout.Add(this.title);
 
             FLUX.UnitSize btnSize = new FLUX.UnitSize(43, 9);

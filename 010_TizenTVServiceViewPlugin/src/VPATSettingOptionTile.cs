@@ -1,12 +1,9 @@
 using System;
 using System.Text.Json.Nodes;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.Common;
-using TVSAF = Tizen.TV.Service.SAFAPI.Interface;
-using RBS = Tizen.TV.Service.CoBA.BPI.Interface;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.ViewPlugin.Common;

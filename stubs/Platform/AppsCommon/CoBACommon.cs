@@ -79,12 +79,13 @@ namespace Tizen.TV.Service.CoBA.Common
         public enum IntKey
         {
             LOGIN_STATUS,
+            HighContrast,
         }
 
         /// <summary>The sign-in state comes from the sign-in service: signed out unless a test signs in.</summary>
         public bool GetConfigInt(IntKey key, out int value)
         {
-            value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : 0;
+            value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : VconfInt(key);
             return true;
         }
     }
@@ -99,7 +100,7 @@ namespace Tizen.TV.Service.CoBA.Common
         }
     }
 
-    /// <summary>The TV's voice guide: speaks while the TTS setting is on; here the speech goes to the log.</summary>
+    /// <summary>The TV's voice guide: speaks while the TTS setting is on; what it would say is printed as `tts TEXT`.</summary>
     public static partial class TtsPlayer
     {
         public enum ContentPosition
@@ -115,7 +116,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static void Play(string text, ContentPosition position)
         {
-            Host.Log("I", "TTS", text);
+            Host.Print("tts " + text);
         }
     }
 
@@ -179,14 +180,16 @@ namespace Tizen.TV.Service.Sso
             {
                 LoginStatus = 0;
                 EnforceLogin = false;
+                AccountNumber = 0;
+                TemporaryLogout = false;
             };
         }
 
         public static int GetLoginStatus() => LoginStatus;
 
-        public static int GetAccountNumber() => LoginStatus == 1 ? 1 : 0;
+        public static int GetAccountNumber() => LoginStatus == 1 ? 1 : AccountNumber;
 
-        public static bool CheckTemporaryLogoutCondition() => false;
+        public static bool CheckTemporaryLogoutCondition() => TemporaryLogout;
 
         public static bool CheckEnforceLoginCondition() => EnforceLogin;
     }

@@ -10,27 +10,11 @@ namespace Tizen.TV.FLUX
     public partial class FluxView
     {
         public UnitSize MaximumUnitSize { get; set; }
-
-        public int UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
     }
 
     public partial class FluxLayoutParam
     {
         public float Weight { get; set; }
-
-        public LayoutPadding Padding { get; } = new LayoutPadding();
-    }
-
-    /// <summary>The space inside a layout's edges, in units.</summary>
-    public partial class LayoutPadding
-    {
-        public float Left { get; set; }
-
-        public float Right { get; set; }
-
-        public float Top { get; set; }
-
-        public float Bottom { get; set; }
     }
 }
 
@@ -40,16 +24,15 @@ namespace Tizen.TV.FLUX.Component
     public static partial class Constant
     {
         public const int T20 = 20;
-        public const int T28 = 28;
-        public const int T32 = 32;
         public const int T60 = 60;
     }
 
     /// <summary>
-    /// The toolkit's start and end. While it is initialised, it moves the focus the way its layouts place their
-    /// items: where the code set no neighbour, a key moves to the previous (Left, Up) or next (Right, Down)
-    /// focusable view shown, in the order the layouts hold their items (the order they were added, whatever
-    /// RaiseToTop does). A new run of the host starts with it cleaned up.
+    /// The toolkit's start and end. While it is initialised, keys move the focus the way its layouts place their
+    /// items, where the code set no neighbour: a FLOW layout sets its items in a row (Left, Right), a LINEAR one
+    /// stacks them (Up, Down), in the order they were added (whatever RaiseToTop does). A key goes to the first
+    /// focusable view shown in the next (or previous) item of the nearest layout that runs that way; where there
+    /// is none, the host's own rule applies. A new run of the host starts with it cleaned up.
     /// </summary>
     public static partial class ComponentEntry
     {
@@ -65,41 +48,49 @@ namespace Tizen.TV.FLUX.Component
 
         private static View NextInLayout(object sender, FocusManager.PreFocusChangeEventArgs e)
         {
-            if (!IsInitialized || e.ProposedView != null || e.CurrentView == null)
+            if (!IsInitialized || e.ProposedView != null)
             {
                 return e.ProposedView;
             }
-            var order = new global::System.Collections.Generic.List<View>();
-            foreach (Layer layer in Window.Instance.Layers)
+            bool across = e.Direction == View.FocusDirection.Left || e.Direction == View.FocusDirection.Right;
+            int step = e.Direction == View.FocusDirection.Right || e.Direction == View.FocusDirection.Down ? 1 : -1;
+            for (View item = e.CurrentView; item?.Parent != null; item = item.Parent)
             {
-                foreach (View view in layer.Children)
+                if (item.Parent is Layout layout && (layout.LayoutType == LayoutTypes.FLOW ? across : layout.LayoutType == LayoutTypes.LINEAR && !across))
                 {
-                    Collect(view, order);
+                    var items = new global::System.Collections.Generic.List<View>(layout.Items);
+                    for (int i = items.IndexOf(item) + step; i >= 0 && i < items.Count; i += step)
+                    {
+                        View next = FirstFocusable(items[i]);
+                        if (next != null)
+                        {
+                            return next;
+                        }
+                    }
                 }
             }
-            int i = order.IndexOf(e.CurrentView);
-            if (i < 0)
-            {
-                return null;
-            }
-            i += e.Direction == View.FocusDirection.Left || e.Direction == View.FocusDirection.Up ? -1 : 1;
-            return i >= 0 && i < order.Count ? order[i] : null;
+            return null;
         }
 
-        private static void Collect(View view, global::System.Collections.Generic.List<View> order)
+        private static View FirstFocusable(View view)
         {
             if (!view.IsOnScreen())
             {
-                return;
+                return null;
             }
             if (view.Focusable)
             {
-                order.Add(view);
+                return view;
             }
             foreach (View child in view is Layout layout ? layout.Items : view.Children)
             {
-                Collect(child, order);
+                View focusable = FirstFocusable(child);
+                if (focusable != null)
+                {
+                    return focusable;
+                }
             }
+            return null;
         }
     }
 
@@ -127,10 +118,6 @@ namespace Tizen.TV.FLUX.Component
     {
         protected bool disposed;
 
-        public HorizontalAlignment HorizontalAlign { get; set; }
-
-        public VerticalAlignment VerticalAlign { get; set; }
-
         public bool MultiLine { get; set; }
 
         protected override void Dispose(DisposeTypes type)
@@ -138,13 +125,6 @@ namespace Tizen.TV.FLUX.Component
             disposed = true;
             base.Dispose(type);
         }
-    }
-
-    public partial class ImageBox
-    {
-        public string ResourceUrl { get; set; }
-
-        public override string DumpText => ResourceUrl;
     }
 
     /// <summary>A button with a text: Return on it reaches OnKeyEvent, which a button type overrides.</summary>
@@ -159,11 +139,9 @@ namespace Tizen.TV.FLUX.Component
         protected virtual bool OnKeyEvent(object sender, View.KeyEventArgs e) => false;
     }
 
-    /// <summary>A one-line tile: a main text, an image, a sub text and a check box, by element name.</summary>
+    /// <summary>A one-line tile: a main text, a check box, and its parts by name (a sub text and an image).</summary>
     public partial class TextTileSingleLine
     {
-        private global::System.Collections.Generic.Dictionary<string, View> elements;
-
         public string MainText { get; set; }
 
         public bool CheckBoxVisibility { get; set; }
@@ -172,16 +150,7 @@ namespace Tizen.TV.FLUX.Component
 
         public bool Disabled { get; set; }
 
-        public View GetElement(string name)
-        {
-            elements ??= new global::System.Collections.Generic.Dictionary<string, View>
-            {
-                ["MainText"] = new View { Name = "MainText" },
-                ["SubText1"] = new View { Name = "SubText1" },
-                ["MainImage"] = new View { Name = "MainImage" },
-            };
-            return elements.TryGetValue(name, out View view) ? view : null;
-        }
+        protected override Component CreateElement(string name) => name == "SubText1" ? new TextBox() : name == "MainImage" ? new ImageBox() : null;
 
         public override string DumpText => MainText + (CheckBoxVisibility ? (Checked ? " [x]" : " [ ]") : "");
     }

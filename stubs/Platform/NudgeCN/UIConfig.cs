@@ -1,16 +1,9 @@
-// Stand-in for the TV's UI settings (Tizen.TV.UIFW.UIConfig): another app's resource files lie under
-// <device root>/<appid>/res/; the UI direction comes from the device file's "uiDirection" ("Reversed" for
-// right-to-left menus).
-using System.IO;
+// Stand-in for the TV's UI direction (Tizen.TV.UIFW.UIConfig.SystemProperty): from the device file's
+// "uiDirection" ("Reversed" for right-to-left menus).
 using Platform;
 
 namespace Tizen.TV.UIFW.UIConfig
 {
-    public static partial class ResourceUtility
-    {
-        public static string GetResourcePath(string appId, string fileName) => Path.Combine(Host.Root, appId, "res", fileName);
-    }
-
     public enum UIDirection
     {
         Normal,

@@ -3,7 +3,6 @@ using System.Text.Json;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.SAFAPI;
 
 namespace Tizen.TV.Service.AppsTab
 {
@@ -45,7 +44,7 @@ namespace Tizen.TV.Service.AppsTab
 
             AppsCommonLogger.Debug("element.UIJson :" + element.UIJson?.ToString());
 
-            var eleJson = System.Text.Json.Nodes.JsonNode.Parse(element?.UIJson).AsObject();
+            var eleJson = global::System.Text.Json.Nodes.JsonNode.Parse(element?.UIJson).AsObject();
             if (eleJson == null)
             {
                 return false;
@@ -117,7 +116,7 @@ namespace Tizen.TV.Service.AppsTab
             bool IsFirstRunned = false;
             bool Available = false;
             // Only Available is used; IsFirstRunned is filled in but ignored.
-            AppsCommonFunction.IsAvailableAddToHome(appId, ref Available, ref IsFirstRunned);
+            AppsCommonFunction.IsAvailableAddToHome(appId, out Available, out IsFirstRunned);
             AppsCommonLogger.Debug("IsNeedDisplayAddToHome :" + Available);
 
             return Available;

@@ -15,10 +15,9 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.AppsCommon;
 using Tizen.TV.Service.AppsTab;
 using Tizen.Applications;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.Service.AppsCommon.DBClient;
 
 namespace Tizen.Tv.App.CoBA.Components
 {
@@ -210,7 +209,7 @@ namespace Tizen.Tv.App.CoBA.Components
                     }
 
                     //sleep 10ms
-                    System.Threading.Thread.Sleep(10);
+                    global::System.Threading.Thread.Sleep(10);
                 }
 
                 JsonObject dataJson = JsonNode.Parse(elemData).AsObject();

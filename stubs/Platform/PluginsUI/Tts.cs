@@ -1,5 +1,5 @@
-// Stand-in for the text-to-speech client's states and events (Tizen.Uix.Tts): the client is ready at once and
-// speaks at once (Store/Tts.cs prints what it speaks as `tts <text>`), so it stays Ready and raises no event.
+// Stand-in for more of the text-to-speech client (Tizen.Uix.Tts): its states and modes, the events that tell of
+// them, and its text limit.
 using System;
 
 namespace Tizen.Uix.Tts
@@ -34,7 +34,7 @@ namespace Tizen.Uix.Tts
 
     public partial class TtsClient : IDisposable
     {
-        public State CurrentState => State.Ready;
+        public State CurrentState { get; private set; } = State.Created;
 
         public Mode CurrentMode { get; set; }
 
@@ -44,7 +44,14 @@ namespace Tizen.Uix.Tts
 
         public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred;
 
-        public void Unprepare() { }
+        private void SetState(State state)
+        {
+            State previous = CurrentState;
+            CurrentState = state;
+            StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state });
+        }
+
+        public void Unprepare() => SetState(State.Created);
 
         public void Dispose() { }
     }
