@@ -2,8 +2,10 @@
 // messages), and the device-status, feature-gate and pinyin rules it rests on.
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Platform;
 using Stub;
 using Tizen.TV.Service.CNCapsule;
@@ -90,12 +92,12 @@ namespace Program.Tests.CNCapsule
             string output = Run(
                 "message cnvoice_ui_port uidata={\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"False\"},{\"id\":\"2\",\"bMultiCp\":\"True\"}]}\n" +
                 select(1) + select(2) + select(3) +
-                "message cnvoice_ui_port uidata={\"bSourcePicker\":\"True\",\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"True\"}]}\n" + select(1));
+                "message cnvoice_ui_port uidata={\"bSourcePicker\":\"True\",\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"True\"}]}\n" + select(1) +
+                "message cnvoice_ui_port data={\"type\":\"1000\",\"sSessionState\":{\"state\":\"finished\"}}\n" + select(7));
 
-            Assert.Contains("Selection text=\"1 False\"", output);
-            Assert.Contains("Selection text=\"2 True\"", output);
-            Assert.Contains("Selection text=\"3 True\"", output);
-            Assert.EndsWith("Selection text=\"1 False\"", output.TrimEnd());
+            // In range, on a multi-provider entry, out of range, on a source picker, after the session finished.
+            Assert.Equal(new[] { "1 False", "2 True", "3 True", "1 False", "7 False" },
+                Regex.Matches(output, "Selection text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
         }
 
         [Fact]
