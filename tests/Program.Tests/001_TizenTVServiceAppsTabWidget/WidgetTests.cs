@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using Platform;
+using Program.Tests.AppsCommon;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using Xunit;
+
+namespace Program.Tests.AppsTabWidget
+{
+    /// <summary>001's popups, shown by the commands that 008, 010 and 021 send through the home framework.</summary>
+    [Collection("Host")]
+    public class WidgetTests
+    {
+        private static Apps Start(string device = "{}")
+        {
+            TestHost.Start(device);
+            var apps = new Apps();
+            apps.Call("AppsTabWidget", "Alloc");
+            return apps;
+        }
+
+        private static void Invoke(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback reply = null) =>
+            Singleton<ServiceManager>.GetInstance().InvokeService(command, values, reply);
+
+        [Fact]
+        public void TheToastShowsItsTextForThreeSeconds()
+        {
+            Start();
+            Invoke("AppsTabToastPopupInfo", new Dictionary<string, string> { ["content"] = "Update finished", ["type"] = "3" });
+            Assert.Contains("PopupToast", Host.Dump());
+            Assert.Contains("TextBox name=Message text=\"Update finished\"", Host.Dump());
+            Host.Wait(3000);
+            Assert.DoesNotContain("Update finished", Host.Dump());
+        }
+
+        [Fact]
+        public void TheAgeLockPopupPicksAnAgeAndRepliesWithTheButtonAndTheAgesIndex()
+        {
+            Apps apps = Start("{\"vconf\": {\"db/comss/countrycode\": \"BR\", \"db/appstore/ratingvalue\": \"16+\", \"db/smarthub/reset/apps\": 1}}");
+            apps.Get("AppsDeviceInfo", "Instance").Init("");
+            Dictionary<string, string> reply = null;
+            Invoke("AppsTabBRSetLockAgePopupInfo", new Dictionary<string, string> { ["command"] = "AppsTabBRSetLockAgePopupInfo", ["callbackId"] = "7" },
+                data => reply = (Dictionary<string, string>)data);
+            Assert.Contains("ButtonDropDown name=ageLockDropdownBt text=\"16+\" focused", Host.Dump());
+
+            Host.Execute("key Return");
+            Assert.Contains("TextBox text=\"16+\" focused", Host.Dump());
+            Host.Execute("key Down");
+            Host.Execute("key Return");
+            Assert.Contains("ButtonDropDown name=ageLockDropdownBt text=\"14+\" focused", Host.Dump());
+            Assert.DoesNotContain("ListOption", Host.Dump());
+
+            Host.Execute("key Down");
+            Host.Execute("key Return");
+            Assert.DoesNotContain("PopupBottom", Host.Dump());
+            Assert.Equal(0, (int)JsonNode.Parse(reply["button_clicked"])["buttonIdx"]);
+            Assert.Equal(3, (int)JsonNode.Parse(reply["button_clicked"])["defaultSelectedIndex"]);
+            Assert.Equal("7", reply["callbackId"]);
+        }
+
+        [Fact]
+        public void TheAgeLockPopupClosesOnBackWithoutAReply()
+        {
+            Apps apps = Start("{\"vconf\": {\"db/comss/countrycode\": \"BR\", \"db/smarthub/reset/apps\": 1}}");
+            apps.Get("AppsDeviceInfo", "Instance").Init("");
+            bool replied = false;
+            Invoke("AppsTabBRSetLockAgePopupInfo", new Dictionary<string, string>(), data => replied = true);
+            Host.Execute("key Return");
+            Host.Execute("key XF86Back");
+            Assert.Contains("ButtonDropDown name=ageLockDropdownBt text=\"COM_TV_SID_OFF_UPPER_FEMALEID\" focused", Host.Dump());
+            Host.Execute("key XF86Back");
+            Assert.DoesNotContain("PopupBottom", Host.Dump());
+            Assert.False(replied);
+        }
+
+        [Fact]
+        public void EachMessageBoxTypeHasItsTextsAndButtons()
+        {
+            Apps apps = Start();
+            dynamic provider = apps.Get("AppsTabMsgBoxInfoProvider", "Instance");
+            Type type = apps.Type("Tizen.TV.Service.AppsCommon.AppsCommonDefine+MsgBoxType".Replace("Tizen.TV.Service.AppsCommon.", ""));
+            JsonObject delete = provider.GetMsgBoxInfo((dynamic)Enum.ToObject(type, 12), new JsonObject { ["app_title"] = "App One" });
+            Assert.Equal(12, (int)delete["popupType"]);
+            Assert.Equal(2, (int)delete["buttonNum"]);
+            Assert.Equal("COM_SID_DELETE", (string)delete["button0Text"]);
+            JsonObject unknown = provider.GetMsgBoxInfo((dynamic)Enum.ToObject(type, 99), null);
+            Assert.Equal(1, (int)unknown["buttonNum"]);
+        }
+    }
+}
