@@ -77,12 +77,13 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class PopupBase : Component
     {
+        /// <summary>The parts spell these several ways; each spelling of a click (or highlight) is one value.</summary>
         public enum EventTypes
         {
-            Clicked,
-            BodyClicked,
             OnButtonClicked,
             OnHighlighted,
+            Clicked = OnButtonClicked,
+            BodyClicked = OnHighlighted,
         }
 
         public partial class ButtonEventArgs : EventArgs
