@@ -16,11 +16,11 @@ namespace Program.Tests.AppsCommon
 
         public void Dispose() => server.Dispose();
 
-        private string Device(string vconf = "", string was = "") =>
+        private string Device(string vconf = "", string was = "", string settings = "") =>
             "{\"vconf\": {\"db/comss/modelid\": \"M1\", \"db/comss/countrycode\": \"GB\", \"db/menu_widget/language\": \"en_US.UTF-8\", "
             + "\"db/smarthub/reset/apps\": 1, \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\", \"rtc/db/comss/gpmurl/store\": \"" + server.Address + "\", "
             + "\"db/eden/launcher/list\": \"{\\\"app_layer\\\":{\\\"list\\\":[{\\\"id\\\":\\\"L1\\\"}]}}\"" + vconf + "}, "
-            + "\"network\": {\"gateway\": true}, \"systemSettings\": {\"InfoLinkVersion\": \"T-INFOLINK\"}, "
+            + "\"network\": {\"gateway\": true}, \"systemSettings\": {\"InfoLinkVersion\": \"T-INFOLINK\"" + settings + "}, "
             + "\"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"Category\": \"GAME\"}, {\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}]" + was + "}}";
 
         [Fact]
@@ -47,6 +47,23 @@ namespace Program.Tests.AppsCommon
             Assert.Equal("Editor's choice", (string)rows["EDITORSCHOICE"].sectionTitle0);
             Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Apps.Ids((object)rows["POPULAR_THIS_WEEK"]));
             Assert.Contains(server.Requests, r => r.StartsWith("GET /apps/marketplace/v3/categories/home?modelid=M1&countrycode=GB&vdlangcode=en_US"));
+        }
+
+        [Fact]
+        public void InRetailModeWithoutTheTermsOnlyTheDownloadedRowIsReadyAndNothingIsRequested()
+        {
+            TestHost.Start(Device(settings: ", \"TizenInformationSetupFactoryConfigSettings\": 1"));
+            var apps = new Apps();
+            dynamic home = apps.Get("AppsHomeDataManager", "Instance");
+            bool ready = false;
+            Apps.On((object)home, "OnHomeDataReadyEvent", () => ready = true);
+            home.FetchAppsHomeData();
+            Assert.True(ready);
+            dynamic rows = apps.Get("AppsHomeData", "Instance").AppsData;
+            Assert.Equal(new[] { "DOWNLOADED" }, ((IEnumerable<string>)rows.Keys).ToArray());
+            Assert.Equal(new[] { "A2", "A1" }, Apps.Ids((object)rows["DOWNLOADED"]));
+            Host.Wait(100);
+            Assert.Empty(server.Requests);
         }
     }
 }
