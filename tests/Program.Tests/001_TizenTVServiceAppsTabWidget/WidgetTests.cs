@@ -76,6 +76,30 @@ namespace Program.Tests.AppsTabWidget
         }
 
         [Fact]
+        public void TheMessageBoxShowsItsDialogAndRepliesWithTheButtonAndTheCallersParameters()
+        {
+            Start();
+            Dictionary<string, string> reply = null;
+            Invoke("AppsTabMessageBoxPopupInfo", new Dictionary<string, string>
+            {
+                ["command"] = "AppsTabMessageBoxPopupInfo",
+                ["type"] = "12",
+                ["extraParams"] = "{\"app_title\": \"App One\", \"app_id\": \"A1\"}",
+            }, data => reply = (Dictionary<string, string>)data);
+            string screen = Host.Dump();
+            Assert.Contains("TextBox name=Title text=\"COM_SID_DELETE\"", screen);
+            Assert.Contains("TextBox name=Button1 text=\"COM_SID_CANCEL\" focused", screen);
+
+            Host.Execute("key Left");
+            Host.Execute("key Return");
+            Assert.DoesNotContain("COM_SID_CANCEL", Host.Dump());
+            JsonNode clicked = JsonNode.Parse(reply["button_clicked"]);
+            Assert.Equal(0, (int)clicked["buttonIdx"]);
+            Assert.Equal("A1", (string)clicked["param"]["app_id"]);
+            Assert.Equal("false", reply["KeepCB"]);
+        }
+
+        [Fact]
         public void EachMessageBoxTypeHasItsTextsAndButtons()
         {
             Apps apps = Start();
