@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.AppsCommon
         public Dictionary<string, string> BuiltInAppDictionary = new Dictionary<string, string>();
         private BetaTestDataManager()
         {
-
+            VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_WAS_BTGID, OnWasAppChanged, null);
         }
 
         /// <summary>

@@ -116,6 +116,11 @@ namespace Program.Tests.AppsCommon
             Assert.Equal("org.b9", (string)beta.GetNativeAppPackageName("B9"));
             Assert.False((bool)apps.Call("AppsCommonFunction", "CheckAppRemovable", "B9"));
             Assert.True((bool)apps.Call("AppsCommonFunction", "CheckAppRemovable", "A1"));
+
+            Vconf.SetString("db/was/btgid", "B9:TG");
+            Assert.True((bool)beta.IsBetaTestApp("B9"));
+            Vconf.SetString("db/was/btgid", "");
+            Assert.False((bool)beta.IsBetaTestApp("B9"));
         }
 
         [Fact]
