@@ -394,6 +394,7 @@ namespace Tizen.NUI
         Finished,
         Interrupted,
         Leave,
+        Started = Down,
     }
 
     public partial class Touch

@@ -92,6 +92,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public static string ComponentID(string classId, string instanceId) => classId + "@" + instanceId;
 
+        /// <summary>Allocates the component that a component ID names, by its registered class ID.</summary>
         public static Component Create(Component parent, string componentId)
         {
             int at = componentId?.IndexOf('@') ?? -1;
