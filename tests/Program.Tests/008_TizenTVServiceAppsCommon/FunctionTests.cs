@@ -44,6 +44,25 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void TextsComeFromTheStoresTextResourcesAndAnUnknownIdStaysItself()
+        {
+            TestHost.Start("{\"vconf\": {\"db/menu_widget/language\": \"en_US\"}}");
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln")))
+            {
+                built = Path.GetDirectoryName(built.TrimEnd('/'));
+            }
+            string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", "StoreTextResources.dll");
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(Path.Combine(built, "out", "apps", "com.quavilor.tv.store", "shared", "res", "StoreTextResources.dll"), target, true);
+            var apps = new Apps();
+            Assert.Equal("COM_SID_CANCEL", (string)apps.Call("AppsLanguageResources", "GetText", "COM_SID_CANCEL"));
+            apps.Call("AppsLanguageResources", "LoadAppsLanguageResource");
+            Assert.Equal("Cancel", (string)apps.Call("AppsLanguageResources", "GetText", "COM_SID_CANCEL"));
+            Assert.Equal("NO_SUCH_SID", (string)apps.Call("AppsLanguageResources", "GetText", "NO_SUCH_SID"));
+        }
+
+        [Fact]
         public void OptionsFollowTheAppAndDeviceRules()
         {
             TestHost.Start("{\"vconf\": {\"db/menu/security/parental-lock\": true}, " + Apps2 + "}");
