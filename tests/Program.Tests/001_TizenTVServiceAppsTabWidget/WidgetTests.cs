@@ -13,9 +13,11 @@ namespace Program.Tests.AppsTabWidget
     [Collection("Host")]
     public class WidgetTests
     {
-        private static Apps Start(string device = "{}")
+        private System.IO.StringWriter output;
+
+        private Apps Start(string device = "{}")
         {
-            TestHost.Start(device);
+            output = TestHost.Start(device);
             var apps = new Apps();
             apps.Call("AppsTabWidget", "Alloc");
             return apps;
@@ -76,9 +78,10 @@ namespace Program.Tests.AppsTabWidget
         }
 
         [Fact]
-        public void TheMessageBoxShowsItsDialogAndRepliesWithTheButtonAndTheCallersParameters()
+        public void TheMessageBoxShowsItsDialogReadsItAloudAndRepliesWithTheButtonAndTheCallersParameters()
         {
-            Start();
+            Apps apps = Start("{\"vconf\": {\"db/setting/accessibility/tts\": true, \"db/smarthub/reset/apps\": 1}}");
+            apps.Get("AppsDeviceInfo", "Instance").Init("");
             Dictionary<string, string> reply = null;
             Invoke("AppsTabMessageBoxPopupInfo", new Dictionary<string, string>
             {
@@ -89,6 +92,7 @@ namespace Program.Tests.AppsTabWidget
             string screen = Host.Dump();
             Assert.Contains("TextBox name=Title text=\"COM_SID_DELETE\"", screen);
             Assert.Contains("TextBox name=Button1 text=\"COM_SID_CANCEL\" focused", screen);
+            Assert.Contains("tts COM_TV_SID_MIX_WANT_TO_DLELTE_KR_ITEM,COM_SID_CANCEL TV_SID_BUTTON", output.ToString());
 
             Host.Execute("key Left");
             Host.Execute("key Return");
