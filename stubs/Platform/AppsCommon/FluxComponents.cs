@@ -85,6 +85,7 @@ namespace Tizen.TV.FLUX.Component
             Click = Clicked,
             OnButtonClicked = Clicked,
             ButtonSelected = Clicked,
+            Selected = Clicked,
             FocusChanged = 1,
             Focus = FocusChanged,
             OnHighlighted = FocusChanged,

@@ -118,11 +118,11 @@ namespace Tizen.TV.Service.CoBA.Common
 
     public partial class FSConfigAdapter
     {
-        public enum StrKey { CURRENT_PAGE }
+        public enum StrKey { CURRENT_PAGE, MODEL_TYPE }
 
         public void GetConfigStr(StrKey key, out string value)
         {
-            value = (string)Platform.Host.Section("coba")?["currentPage"] ?? "";
+            value = (string)Platform.Host.Section("coba")?[key == StrKey.MODEL_TYPE ? "modelType" : "currentPage"] ?? "";
         }
     }
 
