@@ -16,7 +16,7 @@ namespace Tizen.TV.Service.CNCapsule
             Logger.I("start");
             base.OnCreate();
             DataManager.Instance.Init();
-            TVStatusGetter.Instance.UpdateInfoFromVconf();
+            Logger.I("default assistant: " + TVStatusGetter.Instance.GetDefaultVaAppId());
             EventMediator.AddListener(Events.IOT_VOICE_NAVIGATION, data => ViewManager.Instance.ShowSelection(0, (string)data));
             EventMediator.AddListener(Events.IOT_VOICE_SELECTION, data => ViewManager.Instance.ShowSelection(int.Parse((string)data), "iot"));
             MessagePortManager.Instance.Init();

@@ -123,7 +123,14 @@ namespace Program.Tests.CNCapsule
         [Fact]
         public void AnotherDefaultAssistantEndsTheApp()
         {
-            string output = Run("vconf db/multi-assistant/default_assistant_appid com.other.assistant\ndump\n");
+            // The start's TVStatusGetter.Instance watches the key from the first launch in a process; this shared test
+            // process made it for an earlier test, before the host was reset, so the test makes one as that launch would.
+            MethodInfo main = typeof(PinYinConverter).Assembly.EntryPoint;
+            string output = TestHost.Run(() =>
+            {
+                new TVStatusGetter();
+                main.Invoke(null, new object[] { new string[0] });
+            }, Device, "vconf db/multi-assistant/default_assistant_appid com.other.assistant\ndump\n");
 
             Assert.DoesNotContain("Layer", output);
         }
