@@ -70,7 +70,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextTileSingleLine : Component
     {
-        public TextTileSingleLine(string style = null, bool hasSwitch = false) : base(style) { }
+        public TextTileSingleLine(string style = null, bool focusable = false) : base(style) { Focusable = focusable; }
     }
 
     public partial class OpenView : Layout
