@@ -3,7 +3,8 @@
 // host loop (PLAN.md). Each row of the tab is a line of tiles under its title; a component whose UIJson names a
 // tile type is drawn by that tile. Keys move through a row (Left/Right) and between rows (Up/Down); Return
 // selects the focused tile. Beside the host loop's commands: `show` and `hide` (the page's BPI events), `menu`
-// (opens the focused tile's long-press menu and lists it) and `menu N` (selects its item N).
+// (opens the focused tile's long-press menu and lists it), `menu N` (selects its item N) and `move FROM TO`
+// (moves a tile of the focused tile's row, as the home's edit mode does).
 //   TZ_SYS_RW_APP=/opt/usr/apps TV_DEVICE=device.json dotnet out/HomeShell.dll < commands
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,11 @@ namespace HomeShell
             Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
             Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
             Host.Commands["menu"] = Menu;
+            Host.Commands["move"] = words =>
+            {
+                Component tile = Tiles(tab).FirstOrDefault(c => c.InstanceID == lastTile);
+                tile?.Parent?.OnMove(int.Parse(words[0]), int.Parse(words[1]));
+            };
             Host.Loop(Host.In);
             tab.OnExit();
         }

@@ -97,5 +97,15 @@ namespace Program.Tests.AppsTab
             Assert.Contains("menu 4: ", output);
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=A1", output);
         }
+
+        [Fact]
+        public void MovingADownloadedAppReordersTheRowAndStoresTheOrder()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "move 0 1\nwait 1000\ndump\n");
+
+            Assert.True(output.IndexOf("DOWNLOADED-0-A1") < output.IndexOf("DOWNLOADED-0-A2"));
+            // The cache keeps the new order, last first.
+            Assert.Equal("A2,A1", Tizen.TV.System.Vconf.GetString("db/appstore/apps_cache"));
+        }
     }
 }
