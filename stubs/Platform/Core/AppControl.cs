@@ -62,6 +62,11 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             Host.PrintLaunch(launchRequest.ApplicationId, launchRequest.Operation, launchRequest.ExtraData.Pairs());
+            if (replyAfterLaunching != null)
+            {
+                // The launched app is not here: it ends at once without a reply, so the caller hears Canceled.
+                Host.Post(() => replyAfterLaunching(launchRequest, new AppControl(), AppControlReplyResult.Canceled));
+            }
         }
 
         public static Task<AppControlResult> SendLaunchRequestAsync(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)

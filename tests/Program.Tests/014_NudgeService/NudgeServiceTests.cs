@@ -52,11 +52,12 @@ namespace Program.Tests.NudgeService
         [Fact]
         public void SignInAndCreateLaunchTheAccountAppAndLogTheButton()
         {
-            string signIn = Run("key Return\n", "caller=com.quavilor.tv.home", "NUDGE_COUNT_FOR_BUNDLE=3");
+            string signIn = Run("key Return\ndump\n", "caller=com.quavilor.tv.home", "NUDGE_COUNT_FOR_BUNDLE=3");
             string create = Run("key Right\nkey Return\n");
 
             Assert.Contains("eventlog sso PG_LOGIN_NUDGE PG061 {do_not_show=N;button_name=SI;nudge_no=3;from=com.quavilor.tv.home;fromtype=TV_SETUP}", signIn);
             Assert.Contains("launch org.tizen.sso http://tizen.org/appcontrol/operation/default caller=com.quavilor.tv.AccountNudgeService page=98 LAUNCH_TYPE=RemoteLoginQR_Signin", signIn);
+            Assert.DoesNotContain("SignInButton", signIn);
             Assert.Contains("button_name=SU", create);
             Assert.Contains("LAUNCH_TYPE=RemoteLoginQR_Create", create);
         }
