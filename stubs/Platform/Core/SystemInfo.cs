@@ -5,7 +5,7 @@ using Platform;
 
 namespace Tizen.TV.System.Config
 {
-    public enum SystemInfoKeye
+    public enum SystemInfoKeye : uint
     {
         Build_Model_Name,
         DTV_TYPE,

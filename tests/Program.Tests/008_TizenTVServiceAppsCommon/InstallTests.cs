@@ -83,6 +83,23 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void TheDownloadedRowHidesNetflixWhereTheHotelSaysSo()
+        {
+            const string netflix = "{\"StoreId\": \"3201907018807\", \"Title\": \"Netflix\"}";
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + ", {\"StoreId\": \"A1\", \"Title\": \"App One\"}]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": false}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "A1" }, Apps.Ids((object)list.downloadedCategory));
+
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + "]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": true}}");
+            list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "3201907018807" }, Apps.Ids((object)list.downloadedCategory));
+        }
+
+        [Fact]
         public void ThePresentationProcessTracksAStartedInstallAndTellsItsTiles()
         {
             TestHost.Start(Device + "}}");
