@@ -42,6 +42,8 @@ namespace Program.Tests.AppsCommon
             Assert.Equal(new[] { "A2", "A1" }, Apps.Ids((object)rows["DOWNLOADED"]));
             Assert.Equal(new[] { "R1" }, Apps.Ids((object)rows["RECOMMENDED"]));
             Assert.Equal("Basic apps", (string)rows["RECOMMENDED"].sectionTitle1);
+            Assert.Equal("B1", (string)rows["RECOMMENDED"].sectionData1[0].extra_app_id);
+            Assert.Equal(1, (int)rows["RECOMMENDED"].sectionData1.Count);
             Assert.Equal(20, Apps.Ids((object)rows["EDITORSCHOICE"]).Length);
             Assert.Equal("E1", Apps.Ids((object)rows["EDITORSCHOICE"])[0]);
             Assert.Equal("Editor's choice", (string)rows["EDITORSCHOICE"].sectionTitle0);
