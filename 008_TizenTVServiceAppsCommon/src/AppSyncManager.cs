@@ -93,7 +93,7 @@ namespace Tizen.TV.Service.AppsCommon
                         appinfo["app_id"] = appid;
                         appinfo["app_title"] = EventArgs.AppsList[i].Title;
                         appinfo["app_icon_path"] = EventArgs.AppsList[i].AppIcon;
-                        appinfo["panel_icon"] = EventArgs.AppsList[i].AppPanelIcon;
+                        appinfo["app_panel_icon_path"] = EventArgs.AppsList[i].AppPanelIcon;
 
                         string appIcon = AppsCommonFunction.Instance.GetDownloadAppThumbnail(appinfo);
                         AppsCommonLogger.Debug("AppSync appId = " + appid + ", appIcon = "+ appIcon);

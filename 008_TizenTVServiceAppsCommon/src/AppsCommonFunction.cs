@@ -323,15 +323,15 @@ namespace Tizen.TV.Service.AppsCommon
 
                 string iconpath = "";
                 string tempPath = "";
-                // app_icon_path takes priority over panel_icon. Only a non-empty value is used.
+                // app_icon_path takes priority over app_panel_icon_path. Only a non-empty value is used.
                 if (jData["app_icon_path"] != null && jData["app_icon_path"].ToString().Length > 0)
                 {
                     tempPath = jData["app_icon_path"].ToString();
                     AppsCommonLogger.Debug("GetDownloadAppThumbnail app_icon_path = " + tempPath);
                 }
-                else if (jData["panel_icon"] != null && jData["panel_icon"].ToString().Length > 0)
+                else if (jData["app_panel_icon_path"] != null && jData["app_panel_icon_path"].ToString().Length > 0)
                 {
-                    tempPath = jData["panel_icon"].ToString();
+                    tempPath = jData["app_panel_icon_path"].ToString();
                     AppsCommonLogger.Debug("GetDownloadAppThumbnail panel_icon = " + tempPath);
                 }
 

@@ -515,7 +515,7 @@ namespace Tizen.TV.Service.AppsCommon
             /* Display iconPath on Built-in App */
             if (BetaTestDataManager.Instance.IsBuiltInApp(tileData.extra_app_id))
             {
-                tileData.focused_icon = jsonObj["iconPath"]?.ToString();
+                tileData.focused_icon = jsonObj["app_icon_path"]?.ToString();
             }
             else
             {

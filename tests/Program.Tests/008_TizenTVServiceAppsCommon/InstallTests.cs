@@ -100,6 +100,24 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void TilesShowTheIconsThatWasGivesForTheApp()
+        {
+            string panel = TestHost.Folder("panel") + "/";
+            System.IO.File.WriteAllText(panel + "304x304.png", "");
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1, \"db/appstore/apps_cache\": \"A1\"}, \"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"AppsPanelIconPath\": \"" + panel + "\"}, "
+                + "{\"StoreId\": \"B9\", \"Title\": \"Beta\", \"IsBuiltIn\": true, \"IconPath\": \"/icons/b9.png\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\"}]}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            var icons = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (dynamic tile in list.downloadedCategory.sectionData0)
+            {
+                icons[(string)tile.extra_app_id] = (string)tile.focused_icon;
+            }
+            Assert.Equal(panel + "304x304.png", icons["A1"]);
+            Assert.Equal("/icons/b9.png", icons["B9"]);
+        }
+
+        [Fact]
         public void ThePresentationProcessTracksAStartedInstallAndTellsItsTiles()
         {
             TestHost.Start(Device + "}}");
