@@ -187,7 +187,7 @@ namespace Tizen.TV.FLUX.Component
 
     public static partial class Constant
     {
-        public const float T16 = 16, T24 = 24, T32 = 32;
+        public const int T16 = 16, T24 = 24, T32 = 32;
     }
 
     public partial class ProgressCircle : Component
