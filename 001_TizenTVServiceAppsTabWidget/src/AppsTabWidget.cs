@@ -16,7 +16,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
         private AppsTabWidget()
         {
             AppsCommonLogger.Debug("");
-            AppsTabWidgetInfo[] infos = { AppsTabMessageBoxPopupInfo.GetInstance(), AppsTabToastPopupInfo.GetInstance(), AppsTabBRSetLockAgePopupInfo.GetInstance() };
+            AppsTabWidgetInfo[] infos = { AppsTabMessageBoxPopupInfo.GetInstance(), AppsTabToastPopupInfo.GetInstance(), AppsTabBRSetLockAgePopupInfo.GetInstance(), AppsTabPinPopupInfo.GetInstance() };
             foreach (AppsTabWidgetInfo info in infos)
             {
                 widgets[info.Command] = info;

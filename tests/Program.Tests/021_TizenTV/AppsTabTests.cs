@@ -107,5 +107,15 @@ namespace Program.Tests.AppsTab
             // The cache keeps the new order, last first.
             Assert.Equal("A2,A1", Tizen.TV.System.Vconf.GetString("db/appstore/apps_cache"));
         }
+
+        [Fact]
+        public void LockingAnAppAsksForThePinAndPublishesTheLock()
+        {
+            string output = Shell.Run(Shell.Device(server.Address, vconf: ", \"db/menu/system/change_pin\": \"1234\""),
+                Shell.Enter + "menu 2\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\n");
+
+            Assert.Contains("PopupBottom name=PinPopup", output);
+            Assert.Equal("{\"LockApp\":[{\"appLock\":true,\"appId\":\"A2\"}]}", Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon"));
+        }
     }
 }
