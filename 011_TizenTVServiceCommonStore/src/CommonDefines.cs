@@ -379,6 +379,10 @@ namespace Tizen.TV.Service.CommonStore
             eMsgBoxTypeGroupEmpty,
             eMsgBoxTypeEUUserCount,
             eMsgBoxTypeBetaTestError,
+            eMsgBoxTypeNetworkErrorKeepApp,
+            eMsgBoxTypeSingleText,
+            DownloadError = eMsgBoxTypeFailDownload,
+            TYPE_EXIT_APP = eMsgBoxTypePressReturnButton,
             /// <summary>
             /// Pinned at 100 rather than one past the last member, so it is an upper bound and not
             /// a count. Members appended just above it take 50 onward and stay below it up to 99.
@@ -428,7 +432,42 @@ namespace Tizen.TV.Service.CommonStore
             SettingActivationPopup,
             SmartHubInfoPopup,
             MAX,
+            MSG_POPUP = MessageBox,
         };
+
+        /// <summary>
+        /// The message boxes that callers name by what they show; each is the MsgBoxType that
+        /// MsgBoxInfoProvider builds its texts for.
+        /// </summary>
+        public enum MessageBoxType
+        {
+            AppNotSupported = (int)MsgBoxType.eMsgBoxTypeAppNotSupport,
+            CannotdeletedOption = (int)MsgBoxType.eMsgBoxTypeAppCanNotDelete,
+            DeleteMyAppsOption = (int)MsgBoxType.eMsgBoxTypeDeleteMyApps,
+            NotSupportAddHome1 = (int)MsgBoxType.eMsgBoxTypeFunctionNotSupport,
+            NotSupportAddHome2 = (int)MsgBoxType.eMsgBoxTypeFailAddToHome,
+            ReInstallFailedByCapacityMessage = (int)MsgBoxType.eMsgBoxTypeInsufficientToDownload,
+            ReachMaxToAddHome = (int)MsgBoxType.eMsgBoxTypeRechedMaxximumItemAllowed,
+            ServerNotReady = (int)MsgBoxType.eMsgBoxTypeServerErrorGuide,
+            SingleTextOption = (int)MsgBoxType.eMsgBoxTypeSingleText,
+            UninstallFailOption = (int)MsgBoxType.eMsgBoxTypeFailToUninstall,
+        }
+
+        public enum MATContentTypes
+        {
+            PRESS_RETURN_FOR_EXIT = (int)MsgBoxType.eMsgBoxTypePressReturnButton,
+        }
+
+        public enum APP_SERVICE_STATE
+        {
+            STATE_NORMAL = (int)Tizen.TV.Service.Flux.SAF.AppController.AppState.Stat_Active,
+        }
+
+        public enum APP_LOCK_STATE
+        {
+            UNLOCK = 0,
+            LOCK = 1,
+        }
 
         /// <summary>
         /// An unset SyncEvent is 0, which reads as InstallButtonClicked.

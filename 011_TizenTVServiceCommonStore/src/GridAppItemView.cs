@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.CommonStore
     using View = Tizen.NUI.BaseComponents.View;
     using CoBA = Tizen.TV.Service.CoBA.Common;
     using static Tizen.TV.Service.CoBA.Common.FSDownloadManager;
-    using Tizen.Applications.PackageManager;
+    using static Tizen.Applications.PackageManager;
     using Tizen.NUI.Accessibility;
     using Tizen.Uix.VoiceControl;
     using static Tizen.TV.Service.CoBA.Common.FSDataUtils;

@@ -602,6 +602,17 @@ namespace Tizen.TV.Service.CommonStore
                         unitInfo["defaultFocus"] = 0;
                         break;
                     }
+                case CommonDefines.MsgBoxType.eMsgBoxTypeSingleText:
+                    {
+                        // The caller gives the title and the text; one OK button.
+                        unitInfo["popupType"] = Convert.ToInt32(CommonDefines.MsgBoxType.eMsgBoxTypeSingleText);
+                        unitInfo["title"] = jsonParam?["title"]?.ToString() ?? "";
+                        unitInfo["message"] = jsonParam?["contentText"]?.ToString() ?? "";
+                        unitInfo["button0Text"] = StoreResources.GetText("SID_OK");
+                        unitInfo["buttonNum"] = 1;
+                        unitInfo["defaultFocus"] = 0;
+                        break;
+                    }
                 default:
                     {
                         AppsLogger.Log("There is not such MsgBoxType: " + msgBoxType.ToString());

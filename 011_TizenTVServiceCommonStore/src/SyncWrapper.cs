@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Tizen.TV.DownloadableApplications;
+using static Tizen.TV.DownloadableApplications.AppManager;
 using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonStore

@@ -1,0 +1,26 @@
+namespace Tizen.TV.Service.CommonStore
+{
+    public static class Constants
+    {
+        /// <summary>The options of an installed app, as CommonOperation.CheckOptionAvailable numbers them (OptionListItems' order).</summary>
+        public enum AVIALABLE_OPTION_TYPE
+        {
+            ADD_TO_HOME = 0,
+            DELETE,
+            LOCK,
+            MOVE,
+            REINSTALL,
+            VIEW_DETAILS,
+            OPEN_WITH_INSPECTOR,
+            LEAVE,
+        }
+    }
+
+    public static class PopupDefines
+    {
+        public enum MessageBoxType
+        {
+            MESSAGE_BOX_TYPE_PRESS_RETURN = (int)CommonDefines.MsgBoxType.eMsgBoxTypePressReturnButton,
+        }
+    }
+}
