@@ -10,7 +10,7 @@ using LitJson;
 using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
 using static Tizen.TV.DownloadableApplications.AppManager;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 
 
 namespace Tizen.TV.Service.CommonStore {

@@ -1,7 +1,7 @@
 using Tizen.TV.Service.Flux.SAF;
 using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 using System.Collections.Generic;
 using System.Globalization;
 using System;

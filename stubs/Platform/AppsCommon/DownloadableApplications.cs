@@ -17,12 +17,18 @@ namespace Tizen.TV.DownloadableApplications
     {
         ALL = 0,
         DOWNLOADABLE_APP = 1,
+        All = ALL,
+        Installed = 2,
+        QUAVILOR_OFFICIAL = 3,
     }
 
     public enum APPViewMode
     {
         VIEW_FEATURED = 0,
         AppListViewMode = 1,
+        TizenApp = 2,
+        Normal = 3,
+        SORT = 4,
     }
 
     public enum WASDBSyncState

@@ -83,6 +83,8 @@ namespace Tizen.TV.FLUX.Component
             BodyClicked,
             OnButtonClicked,
             OnHighlighted,
+            ButtonClicked,
+            ButtonFocusChanged,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -220,6 +222,11 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            FocusChanged,
+            ItemFocused,
+            ListBottomReached,
+            ListKeyDispatchClear,
+            ListKeyEvent,
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -317,11 +324,13 @@ namespace Tizen.TV.FLUX.Component
         {
             Down,
             Up,
+            Top,
         }
 
         public enum ListOptionTypes
         {
             List,
+            Vertical,
         }
 
         private readonly ListOption listOption;

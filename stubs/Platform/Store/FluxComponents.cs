@@ -44,6 +44,7 @@ namespace Tizen.TV.FLUX.Component
             Left,
             Center,
             Right,
+            Up,
         }
     }
 
@@ -139,7 +140,7 @@ namespace Tizen.TV.FLUX.Component
         public ListOption(string style = null) : base(style) { }
     }
 
-    public abstract partial class ItemBaseView
+    public abstract partial class ItemBaseView : Component
     {
         public enum ItemType
         {
@@ -221,6 +222,7 @@ namespace Tizen.TV.FLUX.Component
         {
             COMPLETED,
             Failed,
+            COMPLETED_FAILURE,
         }
     }
 

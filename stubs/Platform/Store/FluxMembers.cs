@@ -1,0 +1,241 @@
+// Stand-in for more of the FLUX UI toolkit's members that the store's screens use (Tizen.TV.FLUX.Component):
+// sizes in units, tooltips, icons, progress, list focus and scrolling, bridges that hand a list its data; values are
+// kept, lists keep their focused index, nothing is drawn or scrolled.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        public string Text { get; set; }
+
+        public string ThemeBackgroundColorChip { get; set; }
+
+        public string ThemeBackgroundColorPreset { get; set; }
+
+        public UnitSize MaximumUnitSize { get; set; }
+
+        public Dictionary<string, ThemeColorItem> ThemeColor { get; } = new Dictionary<string, ThemeColorItem>
+        {
+            ["PlaneColorInternal"] = new ThemeColorItem(),
+        };
+
+        public int UnitSizeWidth
+        {
+            get => UnitSize.Width;
+            set => UnitSize = new UnitSize(value, UnitSize.Height);
+        }
+
+        public int UnitSizeHeight
+        {
+            get => UnitSize.Height;
+            set => UnitSize = new UnitSize(UnitSize.Width, value);
+        }
+
+        public bool IsOnWindow => GetParent() != null;
+
+        public event EventHandler Relayout;
+
+        /// <summary>A named part of the component: its child of that name.</summary>
+        public View GetElement(string name) => FindChildByName(name);
+    }
+
+    public partial class ThemeColorItem
+    {
+        public string ColorPreset { get; set; }
+    }
+
+    public partial class FluxLayoutParam
+    {
+        public Extents Padding { get; set; } = new Extents(0, 0, 0, 0);
+
+        public float Weight { get; set; }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class Component
+    {
+        public bool Disabled { get; set; }
+
+        public string PointingBehavior { get; set; }
+    }
+
+    public partial class Layout
+    {
+        public void Insert(int index, View child)
+        {
+            Add(child);
+            if (index >= 0 && index < children.Count - 1)
+            {
+                children.Remove(child);
+                children.Insert(index, child);
+            }
+        }
+    }
+
+    public partial class ButtonBasicIcon
+    {
+        public string IconResourceURL { get; set; }
+
+        public UnitSize IconSize { get; set; }
+
+        public Tooltip AttachedTooltip { get; private set; }
+
+        public void AttachTooltip(Tooltip tooltip, Tooltip.ArrowImagePosition position) => AttachedTooltip = tooltip;
+
+        public void DettachTooltip(Tooltip tooltip) => AttachedTooltip = null;
+    }
+
+    public partial class ButtonDropDown
+    {
+        public void UpdateListOptionData(object itemData) { }
+    }
+
+    public partial class TextBox
+    {
+        public bool EnableMarkup { get; set; }
+
+        public HorizontalAlignment HorizontalAlign { get; set; }
+
+        public VerticalAlignment VerticalAlign { get; set; }
+
+        public Color TextColor { get; set; }
+    }
+
+    public partial class Header
+    {
+        public Layout ComponentArea { get; set; } = new Layout();
+
+        public bool ExpandBgWidthToUIArea { get; set; }
+
+        public string MainIcon { get; set; }
+    }
+
+    public partial class ImageBox
+    {
+        public string ResourceUrl { get; set; }
+    }
+
+    public partial class ImageTileBasic
+    {
+        public string MainImageResourceURL { get; set; }
+
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
+    }
+
+    public partial class ProgressCircle
+    {
+        public float CurrentValue { get; set; }
+
+        public string CurrentValueText { get; set; }
+
+        public bool Playing { get; private set; }
+
+        public void Play() => Playing = true;
+
+        public void Stop() => Playing = false;
+    }
+
+    public partial class ScrollView
+    {
+        public void RequestChildOnScreen(View child, bool animate) { }
+    }
+
+    public partial class MainRoot
+    {
+        public void CheckAngleChange() { }
+    }
+
+    public partial class ListBase
+    {
+        private int focusedGroup;
+        private int focusedItem = -1;
+
+        public partial class ItemClickEventArgs
+        {
+            public string Type { get; set; }
+        }
+
+        public partial class ListEventArgs
+        {
+            public object data { get; set; }
+        }
+
+        public partial class Item
+        {
+            public int GroupIndex { get; set; }
+
+            public int ItemIndex { get; set; }
+
+            public View ItemView { get; set; }
+        }
+
+        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
+
+        public int ColumnGap { get; set; }
+
+        public int RowGap { get; set; }
+
+        public bool PressFeedbackEnabled { get; set; }
+
+        public bool BounceBackEnabled { get; set; }
+
+        public bool ScrollBarEnable { get; set; }
+
+        public string SubtitleMotionType { get; set; }
+
+        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
+        {
+            groupIndex = focusedGroup;
+            itemIndex = focusedItem;
+        }
+
+        public void SetFocusedItemIndex(int groupIndex, int itemIndex)
+        {
+            focusedGroup = groupIndex;
+            focusedItem = itemIndex;
+        }
+
+        public void ScrollTo(int groupIndex, int itemIndex) => SetFocusedItemIndex(groupIndex, itemIndex);
+
+        protected void RaiseItemClick(ItemClickEventArgs e) => ItemClickEvent?.Invoke(this, e);
+    }
+}
+
+namespace Tizen.NUI
+{
+    public partial class Layer
+    {
+        public uint GetChildCount() => ChildCount;
+    }
+}
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        public uint GetChildCount() => ChildCount;
+
+        /// <summary>This view or the first of its descendants with that name, or null.</summary>
+        public View FindChildByName(string name)
+        {
+            if (Name == name)
+            {
+                return this;
+            }
+            foreach (View child in Children)
+            {
+                if (child.FindChildByName(name) is View found)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+}
