@@ -17,6 +17,7 @@ namespace Tizen.TV.Service.CommonStore
     using Tizen.NUI.BaseComponents;
     using Tizen.NUI.Components;
     using Tizen.TV.FLUX;
+    using Tizen.TV.FLUX.Component;
     using Tizen.TV.UIFW.UIConfig;
     using View = Tizen.NUI.BaseComponents.View;
     using CoBA = Tizen.TV.Service.CoBA.Common;

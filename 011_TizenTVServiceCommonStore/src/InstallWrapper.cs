@@ -414,14 +414,14 @@ namespace Tizen.TV.Service.CommonStore
                 {
                     AppsLogger.Log("Install Beta Test was app.");
                 }
-                _ = WasWrapper.InstallApp(appControl, RegisterWasEventNotify);
+                WasWrapper.InstallApp(appControl, RegisterWasEventNotify);
             }
             else if (BetaTestDataManager.Instance.BuiltInAppDictionary.ContainsKey(appID))
             {
                 AppsLogger.Log("reinstall built in app.");
                 appControl.ExtraData?.Add("built_in_app", "true");
                 appControl.ExtraData?.Add("install_now", "true");
-                _ = WasWrapper.InstallApp(appControl,  RegisterWasEventNotify);
+                WasWrapper.InstallApp(appControl,  RegisterWasEventNotify);
             }
             else
             {
@@ -430,7 +430,7 @@ namespace Tizen.TV.Service.CommonStore
                 {
                     appControl.ExtraData?.Add("install_path", path);
                 }
-                _ = WasWrapper.InstallApp(appControl, RegisterWasEventNotify);
+                WasWrapper.InstallApp(appControl, RegisterWasEventNotify);
             }
             // set reinstall flag if already installed
             if (WasWrapper.IsInstalledApp(appID))
@@ -511,7 +511,7 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             InstallControl installControl = new InstallControl(appID);
-            _ = WasWrapper.UpdateApp(installControl, RegisterWasEventNotify);
+            WasWrapper.UpdateApp(installControl, RegisterWasEventNotify);
             AppsLogger.Log("UpdateApp");
             // Updates record an empty icon.
             SaveInstalledAppIcon(appID, "");
@@ -569,7 +569,7 @@ namespace Tizen.TV.Service.CommonStore
                     return;
                 }
 
-                _ = WasWrapper.CancelInstallApp(new InstallControl(appID), RegisterWasEventNotify);
+                WasWrapper.CancelInstallApp(new InstallControl(appID), RegisterWasEventNotify);
                 AppsLogger.Log("CancelInstallApp() ");
             }
         }

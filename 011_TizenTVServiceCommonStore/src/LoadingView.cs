@@ -1,4 +1,5 @@
 using Tizen.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.Service.CommonStore

@@ -107,8 +107,8 @@ namespace Tizen.TV.Service.CommonStore
         public const int MAIN_HEADER_COMPONENTAREA_W = 300;
         public const int MAIN_HEADER_H = 120;
         public const int MAIN_HEADER_IMAGEICON_H = 120;
-        public const int Multi_SCREEN_H = 540;
-        public const int Multi_SCREEN_W = 960;
+        public static int Multi_SCREEN_H = 540;
+        public static int Multi_SCREEN_W = 960;
         public const int PIN_POPUP_H = 540;
         public const int PIN_POPUP_W = 960;
         public const int PROGRESS_CIRCLE_W = 300;

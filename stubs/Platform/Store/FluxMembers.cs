@@ -40,7 +40,7 @@ namespace Tizen.TV.FLUX
         public event EventHandler Relayout;
 
         /// <summary>A named part of the component: its child of that name.</summary>
-        public View GetElement(string name) => FindChildByName(name);
+        public FluxView GetElement(string name) => FindChildByName(name) as FluxView;
     }
 
     public partial class ThemeColorItem
@@ -209,6 +209,21 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.NUI
 {
+    public partial class Extents
+    {
+        public ushort Left
+        {
+            get => Start;
+            set => Start = value;
+        }
+
+        public ushort Right
+        {
+            get => End;
+            set => End = value;
+        }
+    }
+
     public partial class Layer
     {
         public uint GetChildCount() => ChildCount;
@@ -236,6 +251,58 @@ namespace Tizen.NUI.BaseComponents
                 }
             }
             return null;
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A list item's thumbnail, texts and info-tray icons; an image "fails" where its file is not there.</summary>
+    public abstract partial class ItemBaseView
+    {
+        private string mainImage;
+        private string subImage;
+
+        public string MainImageResourceURL
+        {
+            get => mainImage;
+            set
+            {
+                mainImage = value;
+                IsMainImageLoadFail = string.IsNullOrEmpty(value) || !global::System.IO.File.Exists(value);
+                MainImageReceivedLoadingState?.Invoke(this, IsMainImageLoadFail ? ImageBox.LoadingStatusTypes.COMPLETED_FAILURE : ImageBox.LoadingStatusTypes.COMPLETED);
+            }
+        }
+
+        public string SubImageResourceURL
+        {
+            get => subImage;
+            set
+            {
+                subImage = value;
+                IsSubImageLoadFail = string.IsNullOrEmpty(value) || !global::System.IO.File.Exists(value);
+            }
+        }
+
+        public bool IsMainImageLoadFail { get; set; }
+
+        public bool IsSubImageLoadFail { get; set; }
+
+        public string MainText
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        public string SubText1 { get; set; }
+
+        public List<string> InfoTrayResourceURLList { get; set; }
+
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
+
+        public virtual void DestroyView()
+        {
+            Unparent();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.Flux.SAF
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected bool SetProperty<T>(ref T field, T value, string propertyName)
+        protected bool SetProperty<T>(ref T field, T value, [global::System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             field = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName, value));
@@ -68,6 +68,15 @@ namespace Tizen.TV.Service.Flux.SAF
         }
 
         public void RemoveModel(object model) => dataList.Remove(model);
+
+        /// <summary>Removes count models from index on.</summary>
+        public void RemoveModel(int index, bool notify, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                RemoveModel(index);
+            }
+        }
 
         public object GetModel(int index) => index >= 0 && index < dataList.Count ? dataList[index] : null;
 
