@@ -36,7 +36,9 @@ namespace Tizen.TV.DownloadableApplications
         NONE,
         DONE,
         Complete = DONE,
+        Completed = DONE,
         ERROR,
+        Unknown,
     }
 
     public enum AppLock

@@ -10,6 +10,7 @@ namespace Tizen.TV.System.Information
     public enum SystemSettingsKey
     {
         InfoLinkVersion,
+        LocaleLanguage,
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,

@@ -7,6 +7,7 @@ namespace Tizen.TV.UIFW.UIConfig
         {
             Rc,
             Pointer,
+            MouseAndKeyPad,
         }
 
         public static PointingMode SupportPointingMode { get; set; }

@@ -306,3 +306,22 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 }
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>The window frame of a flip product: its header and footer layouts, kept; nothing is drawn.</summary>
+    public partial class DesktopWindow : IDisposable
+    {
+        public bool KeepRatio { get; set; }
+
+        public UnitSize MinimumUnitSize { get; set; }
+
+        public Layout Header { get; set; }
+
+        public Layout Footer { get; set; }
+
+        public void UpdateLayout() { }
+
+        public void Dispose() { }
+    }
+}
