@@ -62,7 +62,14 @@ namespace Tizen.TV.FLUX.Component
     {
         public bool Disabled { get; set; }
 
-        public string PointingBehavior { get; set; }
+        public PointingBehaviorMode PointingBehavior { get; set; }
+    }
+
+    public enum PointingBehaviorMode
+    {
+        Normal,
+        PointingOnly,
+        OnlyPointer,
     }
 
     public partial class Layout
