@@ -1,8 +1,20 @@
-using Tizen.TV.FLUX.Component;
-
 namespace Tizen.TV.Service.CommonStore
 {
-    public class GridViewEx : ListBase
+    /// <summary>The store's grid of apps, SpanCount a row: one app item a model.</summary>
+    public class GridViewEx : StoreListView
     {
+        public GridViewEx(CommonDefines.GridType type, string preset) : base(preset)
+        {
+            GridType = type;
+            Vertical = true;
+            SpanCount = 5;
+        }
+
+        public CommonDefines.GridType GridType { get; }
+
+        public void CreateBridge(bool isGamerPack, string name)
+        {
+            SetBridge(new GridBridge(DataList, isGamerPack, name));
+        }
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.FLUX
 {
@@ -18,10 +19,7 @@ namespace Tizen.TV.FLUX
 
         public UnitSize MaximumUnitSize { get; set; }
 
-        public Dictionary<string, ThemeColorItem> ThemeColor { get; } = new Dictionary<string, ThemeColorItem>
-        {
-            ["PlaneColorInternal"] = new ThemeColorItem(),
-        };
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
 
         public int UnitSizeWidth
         {
@@ -41,11 +39,6 @@ namespace Tizen.TV.FLUX
 
         /// <summary>A named part of the component: its child of that name.</summary>
         public FluxView GetElement(string name) => FindChildByName(name) as FluxView;
-    }
-
-    public partial class ThemeColorItem
-    {
-        public string ColorPreset { get; set; }
     }
 
     public partial class FluxLayoutParam
@@ -158,8 +151,34 @@ namespace Tizen.TV.FLUX.Component
         public void CheckAngleChange() { }
     }
 
+    /// <summary>
+    /// Hands a list its data: how many groups and items there are, the data of each item and a loaded view for it.
+    /// </summary>
+    public partial class Bridge
+    {
+        public ListBase List { get; internal set; }
+
+        public virtual int GetGroupCount() => 1;
+
+        public virtual int GetItemCount(int groupIndex) => 0;
+
+        public virtual object GetData(int groupIndex, int itemIndex) => null;
+
+        /// <summary>A new view for the item, loaded with its data.</summary>
+        public virtual View GetItemView(int groupIndex, int itemIndex) => null;
+
+        /// <summary>The list makes its item views again from the data.</summary>
+        public void NotifyDataSetChanged() => List?.Reload();
+    }
+
+    /// <summary>
+    /// A list of item views made by its bridge, in order. The focused item moves with the direction keys of the
+    /// list's orientation (both for a grid, SpanCount a row); Return clicks it. Focus changes and clicks are raised.
+    /// </summary>
     public partial class ListBase
     {
+        private readonly List<Item> items = new List<Item>();
+        private Bridge bridge;
         private int focusedGroup;
         private int focusedItem = -1;
 
@@ -184,6 +203,10 @@ namespace Tizen.TV.FLUX.Component
 
         public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
+        public bool Vertical { get; set; }
+
+        public int SpanCount { get; set; } = 1;
+
         public int ColumnGap { get; set; }
 
         public int RowGap { get; set; }
@@ -196,21 +219,123 @@ namespace Tizen.TV.FLUX.Component
 
         public string SubtitleMotionType { get; set; }
 
+        public Bridge Bridge => bridge;
+
+        public Bridge GetBridge() => bridge;
+
+        public void SetBridge(Bridge newBridge)
+        {
+            bridge = newBridge;
+            if (bridge != null)
+            {
+                bridge.List = this;
+            }
+            Reload();
+        }
+
+        /// <summary>Unloads the item views and makes them again from the bridge.</summary>
+        public void Reload()
+        {
+            foreach (Item item in items)
+            {
+                (item.ItemView as ItemBaseView)?.UnloadItem();
+                item.ItemView.Unparent();
+            }
+            items.Clear();
+            for (int g = 0; bridge != null && g < bridge.GetGroupCount(); g++)
+            {
+                for (int i = 0; i < bridge.GetItemCount(g); i++)
+                {
+                    View view = bridge.GetItemView(g, i);
+                    if (view == null)
+                    {
+                        continue;
+                    }
+                    view.Focusable = true;
+                    items.Add(new Item { GroupIndex = g, ItemIndex = i, ItemView = view });
+                    Add(view);
+                }
+            }
+            if (focusedItem >= items.Count)
+            {
+                focusedItem = items.Count - 1;
+            }
+        }
+
+        public List<Item> GetLoadedItems() => new List<Item>(items);
+
+        public View GetLoadedItemView(int groupIndex, int itemIndex) =>
+            items.Find(i => i.GroupIndex == groupIndex && i.ItemIndex == itemIndex)?.ItemView;
+
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
         {
             groupIndex = focusedGroup;
             itemIndex = focusedItem;
         }
 
+        /// <summary>Moves the focus to that item, where the list has it.</summary>
         public void SetFocusedItemIndex(int groupIndex, int itemIndex)
         {
+            int previous = focusedItem;
             focusedGroup = groupIndex;
             focusedItem = itemIndex;
+            View view = GetLoadedItemView(groupIndex, itemIndex);
+            if (view != null)
+            {
+                FocusManager.Instance.SetCurrentFocusView(view);
+                RaiseListEvent(new ListEventArgs { EventType = ListEventType.FocusChanged, param = new[] { groupIndex, previous, groupIndex, itemIndex } });
+                RaiseListEvent(new ListEventArgs { EventType = ListEventType.ItemFocused, param = new[] { groupIndex, itemIndex } });
+            }
         }
 
         public void ScrollTo(int groupIndex, int itemIndex) => SetFocusedItemIndex(groupIndex, itemIndex);
 
-        protected void RaiseItemClick(ItemClickEventArgs e) => ItemClickEvent?.Invoke(this, e);
+        /// <summary>The focus goes to the list's focused item, else its first.</summary>
+        public override void OnFocusGained()
+        {
+            if (items.Count > 0)
+            {
+                Item item = items.Find(i => i.GroupIndex == focusedGroup && i.ItemIndex == focusedItem) ?? items[0];
+                SetFocusedItemIndex(item.GroupIndex, item.ItemIndex);
+            }
+        }
+
+        public override bool OnKey(Key key)
+        {
+            if (bridge == null || key.State != Key.StateType.Down || items.Count == 0)
+            {
+                return false;
+            }
+            int index = items.FindIndex(i => i.GroupIndex == focusedGroup && i.ItemIndex == focusedItem);
+            int step = key.KeyPressedName switch
+            {
+                "Right" when !Vertical || SpanCount > 1 => 1,
+                "Left" when !Vertical || SpanCount > 1 => -1,
+                "Down" when Vertical => Math.Max(1, SpanCount),
+                "Up" when Vertical => -Math.Max(1, SpanCount),
+                _ => 0,
+            };
+            if (key.KeyPressedName == "Return" && index >= 0)
+            {
+                ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = items[index].GroupIndex, ItemIndex = items[index].ItemIndex, ItemView = items[index].ItemView });
+                return true;
+            }
+            if (step == 0 || index < 0)
+            {
+                return false;
+            }
+            int next = index + step;
+            if (next < 0 || next >= items.Count)
+            {
+                if (next >= items.Count)
+                {
+                    RaiseListEvent(new ListEventArgs { EventType = ListEventType.ListBottomReached, param = new[] { focusedGroup, focusedItem } });
+                }
+                return false;
+            }
+            SetFocusedItemIndex(items[next].GroupIndex, items[next].ItemIndex);
+            return true;
+        }
     }
 }
 

@@ -58,16 +58,39 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public List<object> GetDataList() => dataList;
 
-        public void AddModel(object model) => dataList.Add(model);
+        /// <summary>Raised after a model is added, inserted or removed, or the collection is cleared.</summary>
+        public event EventHandler CollectionChanged;
 
-        public void InsertModel(int index, object model) => dataList.Insert(Math.Max(0, Math.Min(index, dataList.Count)), model);
+        private void Changed() => CollectionChanged?.Invoke(this, EventArgs.Empty);
+
+        public void AddModel(object model)
+        {
+            dataList.Add(model);
+            Changed();
+        }
+
+        public void InsertModel(int index, object model)
+        {
+            dataList.Insert(Math.Max(0, Math.Min(index, dataList.Count)), model);
+            Changed();
+        }
 
         public void RemoveModel(int index)
         {
-            if (index >= 0 && index < dataList.Count) dataList.RemoveAt(index);
+            if (index >= 0 && index < dataList.Count)
+            {
+                dataList.RemoveAt(index);
+                Changed();
+            }
         }
 
-        public void RemoveModel(object model) => dataList.Remove(model);
+        public void RemoveModel(object model)
+        {
+            if (dataList.Remove(model))
+            {
+                Changed();
+            }
+        }
 
         /// <summary>Removes count models from index on.</summary>
         public void RemoveModel(int index, bool notify, int count)
@@ -80,6 +103,10 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public object GetModel(int index) => index >= 0 && index < dataList.Count ? dataList[index] : null;
 
-        public void Clear() => dataList.Clear();
+        public void Clear()
+        {
+            dataList.Clear();
+            Changed();
+        }
     }
 }

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.Flux.SAF;
+
+namespace Tizen.TV.Service.CommonStore
+{
+    /// <summary>
+    /// What the store's lists share: the data list their bridge shows, fed by a bound view model property or a
+    /// bound collection; a change there makes the item views again.
+    /// </summary>
+    public abstract class StoreListView : ListBase
+    {
+        public enum BindPropertyType
+        {
+            DATA_LIST,
+        }
+
+        private ViewModelBase boundModel;
+        private string boundProperty;
+        private BaseCollection boundCollection;
+
+        protected StoreListView(string preset) : base(preset)
+        {
+        }
+
+        public List<object> DataList { get; set; } = new List<object>();
+
+        public void BindProperty(BindPropertyType type, ViewModelBase model, string propertyName)
+        {
+            UnBindProperty(type);
+            boundModel = model;
+            boundProperty = propertyName;
+            model.PropertyChanged += OnBoundPropertyChanged;
+        }
+
+        public void UnBindProperty(BindPropertyType type)
+        {
+            if (boundModel != null)
+            {
+                boundModel.PropertyChanged -= OnBoundPropertyChanged;
+                boundModel = null;
+            }
+        }
+
+        /// <summary>The list shows the collection's models and follows its changes.</summary>
+        public void BindCollection(BaseCollection collection)
+        {
+            if (boundCollection != null)
+            {
+                boundCollection.CollectionChanged -= OnCollectionChanged;
+            }
+            boundCollection = collection;
+            collection.CollectionChanged += OnCollectionChanged;
+            OnCollectionChanged(collection, null);
+        }
+
+        private void OnCollectionChanged(object sender, global::System.EventArgs e)
+        {
+            SetData(new List<object>(boundCollection.DataList));
+        }
+
+        private void OnBoundPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == boundProperty && e.Value is List<object> list)
+            {
+                SetData(list);
+            }
+        }
+
+        private void SetData(List<object> list)
+        {
+            DataList = list;
+            (GetBridge() as StoreListBridge)?.ResetData(list);
+        }
+    }
+}
