@@ -43,6 +43,10 @@ namespace Tizen.TV.System.Information
         TERMS_AND_CONDITION,
         UniversalGuideInterfaceAction,
         UniversalGuideInterfaceStep,
+        AccountAtoken,
+        EmulBin,
+        MenuFirstScreenType,
+        MenuSmartHubHomedatacontrolDefaultdisclaimeragree,
     }
 
     public static partial class SystemSettings
