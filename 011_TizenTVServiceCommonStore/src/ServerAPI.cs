@@ -1,0 +1,128 @@
+using System;
+using LitJson;
+using Tizen.TV.Service.Flux.SAF;
+using Tizen.TV.Service.SAFSdk;
+
+namespace Tizen.TV.Service.CommonStore
+{
+    /// <summary>
+    /// The store server's requests through the REST plug-in (SAFRestPlugin), which finds the server of a path's
+    /// first part ("apps") in the device's settings. Each answer is raised as the event of its request, with the
+    /// plug-in's reply ({id, status, data}); an answer to a cancelled request is dropped.
+    /// </summary>
+    public class ServerAPI
+    {
+        private static readonly ServerAPI instance = new ServerAPI();
+        private string detailRestID = "";
+        private string iapRestID = "";
+        private string gradeRestID = "";
+        private string groupRestID = "";
+
+        public static ServerAPI GetInstance() => instance;
+
+        public void GetDetailData(string appId)
+        {
+            detailRestID = SendRequest("apps/marketplace/v3/apps/" + appId + "?" + CombineHeaderParm(), "GET");
+        }
+
+        public void GetAppIAP(string appId)
+        {
+            iapRestID = SendRequest("apps/marketplace/v1/apps/" + appId + "/iap?" + CombineHeaderParm(), "GET");
+        }
+
+        public void PutGradePoint(string appId, int gradePoint)
+        {
+            gradeRestID = SendRequest("apps/marketplace/v1/apps/" + appId + "/grade?" + CombineHeaderParm() + "&grade=" + gradePoint, "PUT");
+        }
+
+        /// <summary>One page of a category's apps.</summary>
+        public void GetGroupData(string categoryId, int page, int perPage)
+        {
+            groupRestID = SendRequest("apps/marketplace/v2/dynamic/" + categoryId + "/apps?" + CombineHeaderParm() + "&page=" + page + "&perpage=" + perPage, "GET");
+        }
+
+        public void CancelRequest(CommonDefines.ViewType viewType)
+        {
+            switch (viewType)
+            {
+                case CommonDefines.ViewType.eDetailView:
+                    detailRestID = iapRestID = gradeRestID = "";
+                    break;
+                case CommonDefines.ViewType.eGroupView:
+                    groupRestID = "";
+                    break;
+            }
+        }
+
+        private static string CombineHeaderParm()
+        {
+            return "modelid=" + DeviceInfo.Instance.Modelid + "&countrycode=" + DeviceInfo.Instance.Countrycode + "&vdlangcode=" + DeviceInfo.Instance.GetLanguageCode() + "&firmcode=" + DeviceInfo.Instance.Firmcode;
+        }
+
+        private string SendRequest(string url, string type)
+        {
+            try
+            {
+                IUtilityPlugInBase restPlugin = UtilityPlugInFactory.Instance.CreateUtilityPlugIn("SAFRestPlugin");
+                if (restPlugin == null)
+                {
+                    AppsLogger.Log("no REST plug-in", AppsLogger.LogLevel.LOG_ERROR);
+                    return "";
+                }
+                restPlugin.CallAPI("Init");
+                restPlugin.CallAPI("SetTimeout", 10000, 3);
+                restPlugin.CallAPI("SetHeader", "X-VD-Caller", CommonDefines.AppsPackageName);
+                return restPlugin.CallAPI("SendRequestAsync", url, type, new UIPlugInEventHandler(RestReceive))?.ToString() ?? "";
+            }
+            catch (Exception e)
+            {
+                AppsLogger.Log("SendRequest exception = " + e.Message, AppsLogger.LogLevel.LOG_ERROR);
+                return "";
+            }
+        }
+
+        private void RestReceive(object sender, object obj)
+        {
+            JsonData rspObj;
+            try
+            {
+                rspObj = JsonMapper.ToObject(obj?.ToString());
+            }
+            catch (Exception e)
+            {
+                AppsLogger.Log("bad reply: " + e.Message, AppsLogger.LogLevel.LOG_ERROR);
+                return;
+            }
+            string id = rspObj?["id"]?.ToString();
+            if (string.IsNullOrEmpty(id))
+            {
+                return;
+            }
+            bool failed = rspObj["status"] != null && rspObj["status"].ToString() != "200";
+            if (id == detailRestID)
+            {
+                EventMediator.Trigger("EVENT_DETAIL_DATA_READY", failed ? null : rspObj);
+                if (failed)
+                {
+                    CommonOperation.ShowSeverErrorMsgBox(rspObj["status"].ToString());
+                }
+            }
+            else if (id == iapRestID)
+            {
+                EventMediator.Trigger("EVENT_IAP_DATA_READY", rspObj);
+            }
+            else if (id == gradeRestID)
+            {
+                EventMediator.Trigger("EVENT_GRADE_POINT_RESULT_READY", rspObj);
+            }
+            else if (id == groupRestID)
+            {
+                EventMediator.Trigger("EVENT_GROUP_DATA_READY", failed ? null : rspObj);
+                if (failed)
+                {
+                    EventMediator.Trigger(CommonDefines.EVENT_SERVER_ERROR_HANDLER_ON_GROUPVIEW, rspObj["status"].ToString());
+                }
+            }
+        }
+    }
+}
