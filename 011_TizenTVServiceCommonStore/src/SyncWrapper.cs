@@ -25,8 +25,8 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             bInit = true;
-            wasAppManager.AppSyncListNotify += AppSyncListCB;
-            wasAppManager.AppSyncResultNotify += AppSyncResultCB;
+            wasAppManager.SyncListNotify += AppSyncListCB;
+            wasAppManager.SyncResultNotify += AppSyncResultCB;
         }
 
         public static void StartSync()
@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.CommonStore
             Init();
             try
             {
-                wasAppManager.StartAppSync(IntPtr.Zero);
+                wasAppManager.AppSync(IntPtr.Zero);
             }
             catch (Exception e)
             {
@@ -81,11 +81,11 @@ namespace Tizen.TV.Service.CommonStore
             }, UITaskSchedulerService.Instance.GetUITaskScheduler());
         }
 
-        private static void AppSyncResultCB(object sender, AppManager.AppSyncResultEventArgs eventArgs)
+        private static void AppSyncResultCB(object sender, AppManager.SyncResultEventArgs eventArgs)
         {
             Task.Factory.StartNew(() => { }).ContinueWith((t) =>
             {
-                AppsLogger.Log("App sync result = " + eventArgs?.Status, AppsLogger.LogLevel.LOG_ERROR);
+                AppsLogger.Log("App sync result = " + eventArgs?.Result, AppsLogger.LogLevel.LOG_ERROR);
                 appSyncDict.Clear();
                 EventMediator.Trigger("EVENT_APP_SYNC_COMPLETED", null);
             }, UITaskSchedulerService.Instance.GetUITaskScheduler());

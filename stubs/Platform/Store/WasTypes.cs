@@ -1,7 +1,10 @@
-// Stand-in for the TV's installed-apps service "WAS" (Tizen.TV.DownloadableApplications): the apps come from the
-// device file's "apps" section; installs and removals report through the handlers the caller gives.
+// More of the stand-in for the TV's installed-apps service "WAS" (Tizen.TV.DownloadableApplications) that the store
+// uses: auto update, multi-uninstall, ratings and storage need, on the state of stubs/Platform/AppsCommon's WAS.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Platform;
 
 namespace Tizen.TV.DownloadableApplications
 {
@@ -112,11 +115,15 @@ namespace Tizen.TV.DownloadableApplications
             WAS_ERROR_NOT_FOUND,
         }
 
+        /// <summary>Where the last auto-update round stands: not run, running, complete, failed, failed for lack of room.</summary>
         public enum AutoUpdateStatus
         {
-            Unknown,
-            On,
-            Off,
+            Unknown = -1,
+            Init = 0,
+            Start = 1,
+            Complete = 2,
+            FailedOther = 3,
+            FailedMemoryFull = 4,
         }
 
         public enum AutoUpdateResult
@@ -136,6 +143,116 @@ namespace Tizen.TV.DownloadableApplications
         public partial class AppSyncResultEventArgs : EventArgs
         {
             public AppSyncStatus Status { get; set; }
+        }
+
+        public enum NeedMemoryType
+        {
+            Install = 0,
+            AutoUpdate = 1,
+        }
+
+        public partial class DeviceNeedMemory
+        {
+            public string DevicePath { get; set; }
+
+            public long NeedMemory { get; set; }
+        }
+
+        public event EventHandler<AutoUpdateResultEventArgs> AutoUpdateResultNotify;
+
+        public event EventHandler<MgrListEventArgs> AutoUpdateListNotify;
+
+        private static readonly Queue<string> multiUninstall = new Queue<string>();
+
+        /// <summary>
+        /// One auto-update round: the installed apps that need an update are announced, then updated one by one on
+        /// the host loop; the round ends AllAppFinished (status Complete).
+        /// </summary>
+        public void MonitorAppAutoUpdate(IntPtr userData)
+        {
+            var apps = WasState.Apps.Where(a => a.IsNeedUpdate).ToList();
+            WasState.Set("autoUpdateStatus", AutoUpdateStatus.Start.ToString());
+            AutoUpdateListNotify?.Invoke(this, new MgrListEventArgs
+            {
+                AppsList = apps.Select(a => new SyncApp { StoreId = a.StoreId, Title = a.Title, State = (int)AppInterface.AppState.Updateable }).ToList(),
+            });
+            foreach (DownloadableApp app in apps)
+            {
+                Update(new InstallControl(app.StoreId), null);
+            }
+            Host.Post(() =>
+            {
+                WasState.Set("autoUpdateStatus", AutoUpdateStatus.Complete.ToString());
+                AutoUpdateResultNotify?.Invoke(this, new AutoUpdateResultEventArgs { Result = AutoUpdateResult.AllAppFinished });
+            });
+        }
+
+        public void GetAppAutoUpdateStatus(out AutoUpdateStatus status)
+        {
+            status = Enum.TryParse(WasState.Value("autoUpdateStatus"), out AutoUpdateStatus value) ? value : AutoUpdateStatus.Init;
+        }
+
+        /// <summary>The storage devices short of room for that operation: the device file's was.needMemory list.</summary>
+        public void GetDeviceNeedMemoryForOperation(NeedMemoryType type, ref List<DeviceNeedMemory> list, ref int count)
+        {
+            list = WasState.Array("needMemory").Select(d => d.ToObject<DeviceNeedMemory>()).ToList();
+            count = list.Count;
+        }
+
+        /// <summary>Uninstalls the apps one after another; a cancel stops those not yet begun.</summary>
+        public void MultiUninstall(string[] storeIds, int count, InstallEventHandler handler, IntPtr userData)
+        {
+            foreach (string id in storeIds.Take(count))
+            {
+                multiUninstall.Enqueue(id);
+            }
+            NextUninstall(handler);
+        }
+
+        public void CancelMultiUninstall(InstallEventHandler handler)
+        {
+            while (multiUninstall.Count > 0)
+            {
+                string id = multiUninstall.Dequeue();
+                Host.Post(() => handler?.Invoke(id, CallBackEventType.WAS_EVENT_UNINSTALL_CANCEL, 0, ErrorCodeEnum.WAS_ERROR_NONE, IntPtr.Zero));
+            }
+        }
+
+        private void NextUninstall(InstallEventHandler handler)
+        {
+            Host.Post(() =>
+            {
+                if (multiUninstall.Count == 0)
+                {
+                    return;
+                }
+                string id = multiUninstall.Dequeue();
+                Uninstall(new InstallControl(id), (storeId, type, progress, error, data) =>
+                {
+                    handler?.Invoke(storeId, type, progress, error, data);
+                    if (type != CallBackEventType.WAS_EVENT_UNINSTALL_START)
+                    {
+                        NextUninstall(handler);
+                    }
+                });
+            });
+        }
+    }
+
+    public partial class AppDB
+    {
+        /// <summary>The user's rating of the app (its record's Rating), 0 where there is none.</summary>
+        public void GetAppRating(string storeId, out int rating)
+        {
+            rating = (int?)WasState.Find("apps", storeId)?["Rating"] ?? 0;
+        }
+
+        public void SetAppRating(string storeId, int rating)
+        {
+            if (WasState.Find("apps", storeId) is JObject app)
+            {
+                app["Rating"] = rating;
+            }
         }
     }
 
