@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonStore
 {

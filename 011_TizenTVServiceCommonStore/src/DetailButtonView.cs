@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using System.Collections.Generic;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;

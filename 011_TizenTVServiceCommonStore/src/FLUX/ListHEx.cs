@@ -13,9 +13,9 @@ namespace Tizen.TV.Service.CommonStore
         public CommonDefines.LinearType LinearType { get; }
 
         /// <summary>A bridge for the given data, else for the list's own DataList.</summary>
-        public void CreateBridge(List<object> data, int groupIndex, string name)
+        public void CreateBridge(List<List<object>> data, int groupIndex, string name)
         {
-            SetBridge(new ListHBridge(data ?? DataList, LinearType, "", groupIndex, name));
+            SetBridge(new ListHBridge(data ?? new List<List<object>> { DataList }, LinearType, "", groupIndex, name));
         }
     }
 }

@@ -12,60 +12,82 @@ namespace Tizen.TV.Service.CommonStore
     /// </summary>
     public abstract class StoreListBridge : Bridge
     {
-        protected List<object> dataList;
+        protected List<List<object>> groups;
 
-        protected StoreListBridge(List<object> data, string name)
+        protected StoreListBridge(List<List<object>> data, string name)
         {
-            dataList = data ?? new List<object>();
+            groups = data ?? new List<List<object>>();
             Name = name;
         }
 
         public string Name { get; }
 
-        public override int GetItemCount(int groupIndex) => groupIndex == 0 ? dataList.Count : 0;
+        public override int GetGroupCount() => groups.Count;
 
-        public override object GetData(int groupIndex, int itemIndex) =>
-            groupIndex == 0 && itemIndex >= 0 && itemIndex < dataList.Count ? dataList[itemIndex] : null;
+        public override int GetItemCount(int groupIndex) => Group(groupIndex)?.Count ?? 0;
+
+        public override object GetData(int groupIndex, int itemIndex)
+        {
+            List<object> group = Group(groupIndex);
+            return group != null && itemIndex >= 0 && itemIndex < group.Count ? group[itemIndex] : null;
+        }
 
         public override View GetItemView(int groupIndex, int itemIndex)
         {
             View view = CreateItemView(GetData(groupIndex, itemIndex), groupIndex, itemIndex);
             if (view != null)
             {
-                view.Name = Name + ".Item" + itemIndex;
+                view.Name = Name + ".Item" + (groupIndex > 0 ? groupIndex + "." : "") + itemIndex;
             }
             return view;
         }
 
         protected abstract View CreateItemView(object data, int groupIndex, int itemIndex);
 
+        private List<object> Group(int groupIndex) => groupIndex >= 0 && groupIndex < groups.Count ? groups[groupIndex] : null;
+
+        private List<object> GroupToChange(int groupIndex)
+        {
+            while (groups.Count <= groupIndex)
+            {
+                groups.Add(new List<object>());
+            }
+            return groups[groupIndex];
+        }
+
+        public void ResetData(List<List<object>> data)
+        {
+            groups = data ?? new List<List<object>>();
+            NotifyDataSetChanged();
+        }
+
         public void ResetData(List<object> data)
         {
-            dataList = data ?? new List<object>();
-            NotifyDataSetChanged();
+            ResetData(new List<List<object>> { data ?? new List<object>() });
         }
 
         public void AddData(int groupIndex, List<object> data)
         {
-            dataList.AddRange(data);
+            GroupToChange(groupIndex).AddRange(data);
             NotifyDataSetChanged();
         }
 
         public void InsertData(int groupIndex, object model)
         {
-            dataList.Insert(0, model);
+            GroupToChange(groupIndex).Insert(0, model);
             NotifyDataSetChanged();
         }
 
         public void MoveData(int groupIndex, int fromIndex, int toIndex)
         {
-            if (fromIndex < 0 || fromIndex >= dataList.Count || toIndex < 0 || toIndex >= dataList.Count)
+            List<object> group = Group(groupIndex);
+            if (group == null || fromIndex < 0 || fromIndex >= group.Count || toIndex < 0 || toIndex >= group.Count)
             {
                 return;
             }
-            object model = dataList[fromIndex];
-            dataList.RemoveAt(fromIndex);
-            dataList.Insert(toIndex, model);
+            object model = group[fromIndex];
+            group.RemoveAt(fromIndex);
+            group.Insert(toIndex, model);
             NotifyDataSetChanged();
         }
     }
@@ -75,7 +97,7 @@ namespace Tizen.TV.Service.CommonStore
     {
         private readonly CommonDefines.LinearType linearType;
 
-        public ListHBridge(List<object> data, CommonDefines.LinearType type, string title, int groupIndex, string name) : base(data, name)
+        public ListHBridge(List<List<object>> data, CommonDefines.LinearType type, string title, int groupIndex, string name) : base(data, name)
         {
             linearType = type;
             Title = title;
@@ -106,7 +128,7 @@ namespace Tizen.TV.Service.CommonStore
     /// <summary>The grid of a category's apps.</summary>
     public class GridBridge : StoreListBridge
     {
-        public GridBridge(List<object> data, bool isGamerPack, string name) : base(data, name)
+        public GridBridge(List<object> data, bool isGamerPack, string name) : base(new List<List<object>> { data }, name)
         {
             IsGamerPack = isGamerPack;
         }
@@ -129,7 +151,7 @@ namespace Tizen.TV.Service.CommonStore
     {
         private readonly CommonDefines.ListType listType;
 
-        public ListVBridge(List<object> data, CommonDefines.ListType type, string name) : base(data, name)
+        public ListVBridge(List<object> data, CommonDefines.ListType type, string name) : base(new List<List<object>> { data }, name)
         {
             listType = type;
         }

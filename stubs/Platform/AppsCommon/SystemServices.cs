@@ -11,6 +11,9 @@ namespace Tizen.TV.System.Information
     {
         InfoLinkVersion,
         LocaleLanguage,
+        SDK_EMULATOR,
+        DEVELOPMENT_STATUS,
+        RETAIL_MODE,
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,

@@ -74,7 +74,7 @@ namespace Tizen.Applications
         {
             private readonly List<KeyValuePair<string, object>> items = new List<KeyValuePair<string, object>>();
 
-            public int Count => items.Count;
+            public int Count() => items.Count;
 
             public void Add(string key, string value) => Set(key, value);
 

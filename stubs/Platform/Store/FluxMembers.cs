@@ -51,9 +51,53 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
+    public enum UnitCornerRadiusSizeTypes
+    {
+        None,
+        Small,
+        Medium,
+        Large,
+    }
+
+    public static partial class TextWidget
+    {
+        public enum OverflowOptions
+        {
+            None,
+            Ellpsis,
+        }
+    }
+
+    public partial struct OverflowOptionValue
+    {
+        public static implicit operator OverflowOptionValue(TextWidget.OverflowOptions value) => new OverflowOptionValue { Value = (int)value };
+    }
+
+    public partial class TextTileDoubleLine : Component
+    {
+        public TextTileDoubleLine(string style = null) : base(style) { }
+    }
+
+    public partial class ListV : ListBase
+    {
+        public ListV(string style = null) : base(style)
+        {
+            Vertical = true;
+        }
+    }
+
+    public partial class PopupRight : PopupBase
+    {
+        public PopupRight(string preset) : base(preset) { }
+    }
+
     public partial class Component
     {
         public bool Disabled { get; set; }
+
+        public bool RoundCornerEnabled { get; set; }
+
+        public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
 
         public PointingBehaviorMode PointingBehavior { get; set; }
     }
@@ -264,8 +308,8 @@ namespace Tizen.TV.FLUX.Component
 
         public List<Item> GetLoadedItems() => new List<Item>(items);
 
-        public View GetLoadedItemView(int groupIndex, int itemIndex) =>
-            items.Find(i => i.GroupIndex == groupIndex && i.ItemIndex == itemIndex)?.ItemView;
+        public Component GetLoadedItemView(int groupIndex, int itemIndex) =>
+            items.Find(i => i.GroupIndex == groupIndex && i.ItemIndex == itemIndex)?.ItemView as Component;
 
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
         {

@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.Flux.SAF
             public string ViewID { get; set; }
             public ViewType ViewType { get; set; } = ViewType.NORMAL;
             public object Parameter { get; set; }
-            public Tizen.NUI.BaseComponents.View ParentView { get; set; }
+            public FluxView ParentView { get; set; }
             public bool IsDestroyView { get; set; }
         }
 
@@ -159,6 +159,30 @@ namespace Tizen.TV.Service.Flux.SAF
         public bool bContentExist = true;
 
         public FluxView noContentButton;
+
+        private Tizen.TV.FLUX.Component.Layout emptyView;
+
+        public bool BContentExist
+        {
+            get => bContentExist;
+            set => bContentExist = value;
+        }
+
+        /// <summary>The page's "no content" view in that parent: a layout with one focusable button.</summary>
+        public void RenderEmptyView(Tizen.NUI.BaseComponents.View parent)
+        {
+            if (emptyView == null)
+            {
+                emptyView = new Tizen.TV.FLUX.Component.Layout { Name = ViewName + ".EmptyView" };
+                noContentButton = new Tizen.TV.FLUX.Component.ButtonBasicText(null, "") { Name = ViewName + ".NoContent", Focusable = true };
+                emptyView.Add(noContentButton);
+            }
+            parent?.Add(emptyView);
+        }
+
+        public void ShowEmptyView() => emptyView?.Show();
+
+        public void HideEmptyView() => emptyView?.Hide();
 
         public virtual void RenderView(ViewInfo viewInfo = null) { }
         public virtual void ShowView(ViewInfo viewInfo = null) { }
