@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.CommonStore
                 SetProgressValue(ba.InstallProgress);
                 UpdateItemContents(true);
             }
-            else if (ba.InstallStatus == AppModel.AppInstallStatus.Status_NoInstalled)
+            else if (ba.InstallStatus == AppModel.AppInstallStatus.Status_None)
             {
                 HideProgress();
                 UpdateItemContents(false);

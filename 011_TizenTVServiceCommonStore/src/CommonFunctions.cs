@@ -6,6 +6,7 @@ using System.Text;
 using NUIG = Tizen.NUI;
 using System.IO;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.Flux.SAF;
 using System.Reflection;
 using LitJson;
 using Tizen.TV.System.Config;
@@ -749,7 +750,7 @@ namespace Tizen.TV.Service.CommonStore
         /// <summary>
         /// A null argument clears the stored list.
         /// </summary>
-        public static void SetResponseRepeatKeyObject(ListBase listBase)
+        public static void SetResponseRepeatKeyObject(ListBase listBase = null)
         {
             AppsLogger.Log("listBase = " + listBase?.Name);
             repeatKeyObject = listBase;

@@ -807,7 +807,7 @@ namespace Tizen.TV.Service.CommonStore
             // fetched.
             SyncWrapper.StartSync();
             AutoUpdateWrapper.MonitorAppAutoUpdate();
-            InstallWrapper.GetInstallingApps();
+            InstallWrapper.GetInstallingApps(null);
         }
         public static void OnCheckYoutubeUpdate()
         {

@@ -17,6 +17,8 @@ namespace Tizen.TV.Service.CommonStore
         private string iapRestID = "";
         private string gradeRestID = "";
         private string groupRestID = "";
+        private string copyRightRestID = "";
+        private string userCountRestID = "";
 
         public static ServerAPI GetInstance() => instance;
 
@@ -39,6 +41,18 @@ namespace Tizen.TV.Service.CommonStore
         public void GetGroupData(string categoryId, int page, int perPage)
         {
             groupRestID = SendRequest("apps/marketplace/v2/dynamic/" + categoryId + "/apps?" + CombineHeaderParm() + "&page=" + page + "&perpage=" + perPage, "GET");
+        }
+
+        /// <summary>The store's copyright notice (shown in the US).</summary>
+        public void GetCopyRightData()
+        {
+            copyRightRestID = SendRequest("apps/marketplace/v1/copyright?" + CombineHeaderParm(), "GET");
+        }
+
+        /// <summary>The EU user-count notice of the settings page.</summary>
+        public void GetEUUserCountData()
+        {
+            userCountRestID = SendRequest("apps/marketplace/v1/usercount?" + CombineHeaderParm(), "GET");
         }
 
         public void CancelRequest(CommonDefines.ViewType viewType)
@@ -114,6 +128,14 @@ namespace Tizen.TV.Service.CommonStore
             else if (id == gradeRestID)
             {
                 EventMediator.Trigger("EVENT_GRADE_POINT_RESULT_READY", rspObj);
+            }
+            else if (id == copyRightRestID)
+            {
+                EventMediator.Trigger(CommonDefines.EVENT_COPYRIGHT_DATA_READY, failed ? null : rspObj);
+            }
+            else if (id == userCountRestID)
+            {
+                EventMediator.Trigger(CommonDefines.EVENT_EU_USERCOUNT_DATA_READY, failed ? null : rspObj);
             }
             else if (id == groupRestID)
             {
