@@ -17,10 +17,17 @@ namespace Tizen.TV.Service.CommonStore
         private string iapRestID = "";
         private string gradeRestID = "";
         private string groupRestID = "";
+        private string mainRestID = "";
         private string copyRightRestID = "";
         private string userCountRestID = "";
 
         public static ServerAPI GetInstance() => instance;
+
+        /// <summary>The main page's categories.</summary>
+        public void GetMainData()
+        {
+            mainRestID = SendRequest("apps/marketplace/v3/categories/home?" + CombineHeaderParm() + "&start=1&rows=20", "GET");
+        }
 
         public void GetDetailData(string appId)
         {
@@ -59,6 +66,9 @@ namespace Tizen.TV.Service.CommonStore
         {
             switch (viewType)
             {
+                case CommonDefines.ViewType.eMainView:
+                    mainRestID = "";
+                    break;
                 case CommonDefines.ViewType.eDetailView:
                     detailRestID = iapRestID = gradeRestID = "";
                     break;
@@ -113,7 +123,11 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             bool failed = rspObj["status"] != null && rspObj["status"].ToString() != "200";
-            if (id == detailRestID)
+            if (id == mainRestID)
+            {
+                EventMediator.Trigger("EVENT_MAIN_DATA_READY", failed ? null : rspObj);
+            }
+            else if (id == detailRestID)
             {
                 EventMediator.Trigger("EVENT_DETAIL_DATA_READY", failed ? null : rspObj);
                 if (failed)
