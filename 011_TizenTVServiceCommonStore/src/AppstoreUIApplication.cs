@@ -2,6 +2,7 @@ using System;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.CommonStore
 {
@@ -43,8 +44,15 @@ namespace Tizen.TV.Service.CommonStore
         {
         }
 
+        /// <summary>The store's pages and popups by the names it navigates to, and the view model of each page.</summary>
         private static void RegisterViews()
         {
+            Router.RegisterView("MainView", typeof(MainView));
+            Router.RegisterView("DetailView", typeof(DetailView));
+            Router.RegisterView("MainGroupView", typeof(MainGroupView));
+            ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
+            ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
+            ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));
         }
     }
 }

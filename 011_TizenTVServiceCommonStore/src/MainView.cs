@@ -70,6 +70,7 @@ namespace Tizen.TV.Service.CommonStore
             EventMediator.On("EVENT_MAIN_DATA_READY", OnMainData);
             MyAppsCollection.Instance.CollectionChanged += OnMyAppsChanged;
             UpdateAppLists();
+            LoadingView.Instance.HideLoading();
             if (IsNotifyNavi)
             {
                 IsNotifyNavi = false;

@@ -43,7 +43,7 @@ namespace Tizen.Applications
             };
             System.Threading.SynchronizationContext.SetSynchronizationContext(Host.Context);
             OnCreate();
-            Host.RunPosted();
+            // As on the TV, the launch's app control is delivered right after create; idle work runs after it.
             OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(launch)));
             Host.Loop(Host.In);
             OnTerminate();

@@ -18,7 +18,6 @@ namespace Tizen.TV.FLUX.Component
 
         public string Style { get; set; }
 
-        public string Text { get; set; }
 
         public partial class ExecuteEventArgs : EventArgs
         {

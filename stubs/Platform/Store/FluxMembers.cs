@@ -13,6 +13,8 @@ namespace Tizen.TV.FLUX
     {
         public string Text { get; set; }
 
+        public override string DumpText => Text;
+
         public string ThemeBackgroundColorChip { get; set; }
 
         public string ThemeBackgroundColorPreset { get; set; }
@@ -76,6 +78,10 @@ namespace Tizen.TV.FLUX.Component
     public partial class TextTileDoubleLine : Component
     {
         public TextTileDoubleLine(string style = null) : base(style) { }
+
+        public bool ImageBoxVisibility { get; set; }
+
+        public bool MainImageStrokeEnabled { get; set; }
     }
 
     public partial class ListV : ListBase
@@ -192,7 +198,8 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class MainRoot
     {
-        public void CheckAngleChange() { }
+        /// <summary>Whether the screen turned since the last check: a TV's screen does not turn here.</summary>
+        public bool CheckAngleChange() => false;
     }
 
     /// <summary>

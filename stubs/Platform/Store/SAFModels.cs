@@ -103,6 +103,8 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public object GetModel(int index) => index >= 0 && index < dataList.Count ? dataList[index] : null;
 
+        public void ClearAll() => Clear();
+
         public void Clear()
         {
             dataList.Clear();

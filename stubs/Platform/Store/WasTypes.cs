@@ -209,7 +209,7 @@ namespace Tizen.TV.DownloadableApplications
             NextUninstall(handler);
         }
 
-        public void CancelMultiUninstall(InstallEventHandler handler)
+        public void CancelMultiUninstall(InstallEventHandler handler, IntPtr userData)
         {
             while (multiUninstall.Count > 0)
             {

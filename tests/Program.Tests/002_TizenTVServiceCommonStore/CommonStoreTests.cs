@@ -1,0 +1,63 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.CommonStore
+{
+    /// <summary>
+    /// The store as the README starts it: its own process on a device file, with a command script on its input;
+    /// the store server is stubs/Server on this machine, which the device's settings point at.
+    /// </summary>
+    [Collection("Host")]
+    public class CommonStoreTests : IDisposable
+    {
+        private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "002_TizenTVServiceCommonStore", "data");
+        private readonly StubServer server = new StubServer(Data).Start();
+
+        public void Dispose() => server.Dispose();
+
+        private const string Apps = "\"was\": {\"apps\": [{\"StoreId\": \"111\", \"Title\": \"Weather\", \"AppId\": \"weather.app\"},"
+            + " {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\"}]}";
+
+        private string Device(string more = "") =>
+            "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, " + Apps + more + "}";
+
+        /// <summary>Runs the store with these arguments and script; returns what it printed.</summary>
+        private static string Run(string device, string script, string args = "")
+        {
+            string folder = TestHost.Folder("store");
+            File.WriteAllText(Path.Combine(folder, "device.json"), device);
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "CommonStore.dll") + "\" " + args)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.Environment["TV_DEVICE"] = Path.Combine(folder, "device.json");
+            start.Environment["TV_ROOT"] = folder;
+            using Process store = Process.Start(start);
+            store.ErrorDataReceived += (sender, e) => { };
+            store.BeginErrorReadLine();
+            store.StandardInput.Write(script + "quit\n");
+            store.StandardInput.Close();
+            string output = store.StandardOutput.ReadToEnd();
+            Assert.True(store.WaitForExit(60000));
+            return output;
+        }
+
+        [Fact]
+        public void TheMainPageShowsTheInstalledAppsAndTheServersCategories()
+        {
+            string output = Run(Device(), "wait 1000\nkey Down\ndump\n");
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\"", output);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item1 text=\"Weather\"", output);
+            Assert.Contains("GridAppItemView name=MainView.CategoryList.Item0 text=\"Games\"", output);
+            Assert.Contains("GridAppItemView name=MainView.CategoryList.Item1 text=\"Videos\"", output);
+            // Down from the installed apps skips the empty download row to the categories.
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", output);
+        }
+    }
+}
