@@ -6,7 +6,6 @@ namespace Tizen.TV.Service.CommonStore
         public GridViewEx(CommonDefines.GridType type, string preset) : base(preset)
         {
             GridType = type;
-            Vertical = true;
             SpanCount = 5;
         }
 

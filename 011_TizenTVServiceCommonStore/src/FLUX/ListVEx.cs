@@ -6,7 +6,6 @@ namespace Tizen.TV.Service.CommonStore
         public ListVEx(CommonDefines.ListType type, string preset) : base(preset)
         {
             ListType = type;
-            Vertical = true;
         }
 
         public CommonDefines.ListType ListType { get; }

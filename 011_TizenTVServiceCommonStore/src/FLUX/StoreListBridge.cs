@@ -32,17 +32,20 @@ namespace Tizen.TV.Service.CommonStore
             return group != null && itemIndex >= 0 && itemIndex < group.Count ? group[itemIndex] : null;
         }
 
-        public override View GetItemView(int groupIndex, int itemIndex)
+        public override Component OnCreateItemView(string viewType) => CreateItemView();
+
+        public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
         {
-            View view = CreateItemView(GetData(groupIndex, itemIndex), groupIndex, itemIndex);
-            if (view != null)
-            {
-                view.Name = Name + ".Item" + (groupIndex > 0 ? groupIndex + "." : "") + itemIndex;
-            }
-            return view;
+            itemView.Name = Name + ".Item" + (groupIndex > 0 ? groupIndex + "." : "") + itemIndex;
+            LoadItem(itemView, GetData(groupIndex, itemIndex), groupIndex, itemIndex);
         }
 
-        protected abstract View CreateItemView(object data, int groupIndex, int itemIndex);
+        protected abstract Component CreateItemView();
+
+        protected abstract void LoadItem(Component itemView, object data, int groupIndex, int itemIndex);
+
+        /// <summary>The list makes its item views again from the data.</summary>
+        protected void NotifyDataSetChanged() => NotifyDataReset(false);
 
         private List<object> Group(int groupIndex) => groupIndex >= 0 && groupIndex < groups.Count ? groups[groupIndex] : null;
 
@@ -105,23 +108,24 @@ namespace Tizen.TV.Service.CommonStore
 
         public string Title { get; }
 
-        protected override View CreateItemView(object data, int groupIndex, int itemIndex)
+        protected override Component CreateItemView()
         {
             switch (linearType)
             {
                 case CommonDefines.LinearType.eLinearDetailScreenShot:
-                    var screenshot = new DetailListView.DetailListScreenshotItemView();
-                    screenshot.LoadItem(data, groupIndex, itemIndex);
-                    return screenshot;
+                    return new DetailListView.DetailListScreenshotItemView();
                 case CommonDefines.LinearType.eLinearDetail:
-                    var related = new DetailListView.DetailListRelatedAppsItemView();
-                    related.LoadItem(data, groupIndex, itemIndex);
-                    return related;
+                    return new DetailListView.DetailListRelatedAppsItemView();
                 default:
-                    var app = new GridAppItemView();
-                    app.LoadItem(data);
-                    return app;
+                    return new GridAppItemView();
             }
+        }
+
+        protected override void LoadItem(Component itemView, object data, int groupIndex, int itemIndex)
+        {
+            (itemView as DetailListView.DetailListScreenshotItemView)?.LoadItem(data, groupIndex, itemIndex);
+            (itemView as DetailListView.DetailListRelatedAppsItemView)?.LoadItem(data, groupIndex, itemIndex);
+            (itemView as GridAppItemView)?.LoadItem(data);
         }
     }
 
@@ -135,12 +139,9 @@ namespace Tizen.TV.Service.CommonStore
 
         public bool IsGamerPack { get; }
 
-        protected override View CreateItemView(object data, int groupIndex, int itemIndex)
-        {
-            var app = new GridAppItemView();
-            app.LoadItem(data);
-            return app;
-        }
+        protected override Component CreateItemView() => new GridAppItemView();
+
+        protected override void LoadItem(Component itemView, object data, int groupIndex, int itemIndex) => (itemView as GridAppItemView)?.LoadItem(data);
     }
 }
 
@@ -156,11 +157,8 @@ namespace Tizen.TV.Service.CommonStore
             listType = type;
         }
 
-        protected override Tizen.NUI.BaseComponents.View CreateItemView(object data, int groupIndex, int itemIndex)
-        {
-            var app = new GridAppItemView();
-            app.LoadItem(data);
-            return app;
-        }
+        protected override Component CreateItemView() => new GridAppItemView();
+
+        protected override void LoadItem(Component itemView, object data, int groupIndex, int itemIndex) => (itemView as GridAppItemView)?.LoadItem(data);
     }
 }

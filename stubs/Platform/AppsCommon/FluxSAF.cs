@@ -1,8 +1,6 @@
-// Stand-in for the SAF client library's helpers (Tizen.TV.Service.Flux.SAF): the event mediator that parts of one
-// program use to talk by event name, JSON helpers (handed on to Newtonsoft.Json) and the wrapper of the
-// network-util plug-in (SAFNetworkUtilPlugin, loaded by the SAF plug-in factory).
-using System;
-using System.Collections.Generic;
+// Stand-in for the SAF client library's helpers (Tizen.TV.Service.Flux.SAF): JSON helpers (handed on to
+// Newtonsoft.Json) and the wrapper of the network-util plug-in (SAFNetworkUtilPlugin, loaded by the SAF plug-in
+// factory).
 using Newtonsoft.Json;
 using Tizen.TV.Service.SAFSdk;
 

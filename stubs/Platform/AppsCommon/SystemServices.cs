@@ -10,14 +10,18 @@ namespace Tizen.TV.System.Information
     public enum SystemSettingsKey
     {
         InfoLinkVersion,
-        LocaleLanguage,
         SDK_EMULATOR,
         DEVELOPMENT_STATUS,
         RETAIL_MODE,
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,
+        AccountAtoken,
+        EmulBin,
         LocaleCountry,
+        LocaleLanguage,
+        MenuFirstScreenType,
+        MenuSmartHubHomedatacontrolDefaultdisclaimeragree,
         REGIONALINFO_LANGUAGE,
         SYSTEM_SETTINGS_KEY_ATOKEN,
         SYSTEM_SETTINGS_KEY_CHANNEL_INFO,
@@ -46,10 +50,6 @@ namespace Tizen.TV.System.Information
         TERMS_AND_CONDITION,
         UniversalGuideInterfaceAction,
         UniversalGuideInterfaceStep,
-        AccountAtoken,
-        EmulBin,
-        MenuFirstScreenType,
-        MenuSmartHubHomedatacontrolDefaultdisclaimeragree,
     }
 
     public static partial class SystemSettings
@@ -84,10 +84,10 @@ namespace Tizen.TV.Logger
 {
     public static partial class Logger
     {
-        /// <summary>Sends a usage event to the TV's log service; here it is logged under KPI.</summary>
+        /// <summary>Sends a usage event to the TV's log service; here it is printed as `kpi SERVICE NAME CATEGORY DETAIL`.</summary>
         public static void AddEventLogAsync(string service, string eventName, string category, string description, object callback, IntPtr userData)
         {
-            Host.Log("I", "KPI", service + " " + eventName + " " + category + " " + description);
+            Host.Print("kpi " + service + " " + eventName + " " + category + " " + description);
         }
     }
 }

@@ -17,50 +17,21 @@ namespace Tizen.TV.FLUX
 
         public string ThemeBackgroundColorChip { get; set; }
 
-        public string ThemeBackgroundColorPreset { get; set; }
-
         public UnitSize MaximumUnitSize { get; set; }
-
-        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
-
-        public int UnitSizeWidth
-        {
-            get => UnitSize.Width;
-            set => UnitSize = new UnitSize(value, UnitSize.Height);
-        }
-
-        public int UnitSizeHeight
-        {
-            get => UnitSize.Height;
-            set => UnitSize = new UnitSize(UnitSize.Width, value);
-        }
 
         public bool IsOnWindow => GetParent() != null;
 
         public event EventHandler Relayout;
-
-        /// <summary>A named part of the component: its child of that name.</summary>
-        public FluxView GetElement(string name) => FindChildByName(name) as FluxView;
     }
 
     public partial class FluxLayoutParam
     {
-        public Extents Padding { get; set; } = new Extents(0, 0, 0, 0);
-
         public float Weight { get; set; }
     }
 }
 
 namespace Tizen.TV.FLUX.Component
 {
-    public enum UnitCornerRadiusSizeTypes
-    {
-        None,
-        Small,
-        Medium,
-        Large,
-    }
-
     public static partial class TextWidget
     {
         public enum OverflowOptions
@@ -81,15 +52,11 @@ namespace Tizen.TV.FLUX.Component
 
         public bool ImageBoxVisibility { get; set; }
 
-        public bool MainImageStrokeEnabled { get; set; }
     }
 
     public partial class ListV : ListBase
     {
-        public ListV(string style = null) : base(style)
-        {
-            Vertical = true;
-        }
+        public ListV(string style = null) : base(style) { }
     }
 
     public partial class PopupRight : PopupBase
@@ -101,9 +68,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public bool Disabled { get; set; }
 
-        public bool RoundCornerEnabled { get; set; }
-
-        public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
 
         public PointingBehaviorMode PointingBehavior { get; set; }
     }
@@ -150,10 +114,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public bool EnableMarkup { get; set; }
 
-        public HorizontalAlignment HorizontalAlign { get; set; }
-
-        public VerticalAlignment VerticalAlign { get; set; }
-
         public Color TextColor { get; set; }
     }
 
@@ -166,11 +126,6 @@ namespace Tizen.TV.FLUX.Component
         public string MainIcon { get; set; }
     }
 
-    public partial class ImageBox
-    {
-        public string ResourceUrl { get; set; }
-    }
-
     public partial class ImageTileBasic
     {
         public string MainImageResourceURL { get; set; }
@@ -180,10 +135,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ProgressCircle
     {
-        public float CurrentValue { get; set; }
-
-        public string CurrentValueText { get; set; }
-
         public bool Playing { get; private set; }
 
         public void Play() => Playing = true;
@@ -202,35 +153,18 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckAngleChange() => false;
     }
 
-    /// <summary>
-    /// Hands a list its data: how many groups and items there are, the data of each item and a loaded view for it.
-    /// </summary>
     public partial class Bridge
     {
-        public ListBase List { get; internal set; }
-
-        public virtual int GetGroupCount() => 1;
-
-        public virtual int GetItemCount(int groupIndex) => 0;
-
+        /// <summary>The data of that item, where the bridge keeps data.</summary>
         public virtual object GetData(int groupIndex, int itemIndex) => null;
-
-        /// <summary>A new view for the item, loaded with its data.</summary>
-        public virtual View GetItemView(int groupIndex, int itemIndex) => null;
-
-        /// <summary>The list makes its item views again from the data.</summary>
-        public void NotifyDataSetChanged() => List?.Reload();
     }
 
     /// <summary>
-    /// A list of item views made by its bridge, in order. The focused item moves with the direction keys of the
-    /// list's orientation (both for a grid, SpanCount a row); Return clicks it. Focus changes and clicks are raised.
+    /// More of the FLUX list (the one of stubs/Platform/Quick): its bridge and loaded items, the focused item kept
+    /// by index, focus handed to an item when the list gets it; sizes and scrolling flags are kept.
     /// </summary>
     public partial class ListBase
     {
-        private readonly List<Item> items = new List<Item>();
-        private Bridge bridge;
-        private int focusedGroup;
         private int focusedItem = -1;
 
         public partial class ItemClickEventArgs
@@ -252,19 +186,11 @@ namespace Tizen.TV.FLUX.Component
             public View ItemView { get; set; }
         }
 
-        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
-
-        public bool Vertical { get; set; }
-
         public int SpanCount { get; set; } = 1;
-
-        public int ColumnGap { get; set; }
 
         public int RowGap { get; set; }
 
         public bool PressFeedbackEnabled { get; set; }
-
-        public bool BounceBackEnabled { get; set; }
 
         public bool ScrollBarEnable { get; set; }
 
@@ -274,118 +200,33 @@ namespace Tizen.TV.FLUX.Component
 
         public Bridge GetBridge() => bridge;
 
-        public void SetBridge(Bridge newBridge)
-        {
-            bridge = newBridge;
-            if (bridge != null)
-            {
-                bridge.List = this;
-            }
-            Reload();
-        }
-
-        /// <summary>Unloads the item views and makes them again from the bridge.</summary>
-        public void Reload()
-        {
-            foreach (Item item in items)
-            {
-                (item.ItemView as ItemBaseView)?.UnloadItem();
-                item.ItemView.Unparent();
-            }
-            items.Clear();
-            for (int g = 0; bridge != null && g < bridge.GetGroupCount(); g++)
-            {
-                for (int i = 0; i < bridge.GetItemCount(g); i++)
-                {
-                    View view = bridge.GetItemView(g, i);
-                    if (view == null)
-                    {
-                        continue;
-                    }
-                    view.Focusable = true;
-                    items.Add(new Item { GroupIndex = g, ItemIndex = i, ItemView = view });
-                    Add(view);
-                }
-            }
-            if (focusedItem >= items.Count)
-            {
-                focusedItem = items.Count - 1;
-            }
-        }
-
-        public List<Item> GetLoadedItems() => new List<Item>(items);
+        public List<Item> GetLoadedItems() => items.ConvertAll(view => new Item { GroupIndex = 0, ItemIndex = items.IndexOf(view), ItemView = view });
 
         public Component GetLoadedItemView(int groupIndex, int itemIndex) =>
-            items.Find(i => i.GroupIndex == groupIndex && i.ItemIndex == itemIndex)?.ItemView as Component;
+            groupIndex == 0 && itemIndex >= 0 && itemIndex < items.Count ? items[itemIndex] : null;
 
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
         {
-            groupIndex = focusedGroup;
-            itemIndex = focusedItem;
+            int focused = items.IndexOf(FocusManager.Instance.GetCurrentFocusView() as Component);
+            groupIndex = 0;
+            itemIndex = focused >= 0 ? focused : focusedItem;
         }
 
-        /// <summary>Moves the focus to that item, where the list has it.</summary>
         public void SetFocusedItemIndex(int groupIndex, int itemIndex)
         {
-            int previous = focusedItem;
-            focusedGroup = groupIndex;
             focusedItem = itemIndex;
-            View view = GetLoadedItemView(groupIndex, itemIndex);
-            if (view != null)
-            {
-                FocusManager.Instance.SetCurrentFocusView(view);
-                RaiseListEvent(new ListEventArgs { EventType = ListEventType.FocusChanged, param = new[] { groupIndex, previous, groupIndex, itemIndex } });
-                RaiseListEvent(new ListEventArgs { EventType = ListEventType.ItemFocused, param = new[] { groupIndex, itemIndex } });
-            }
+            SetFocusTo(groupIndex, itemIndex);
         }
 
         public void ScrollTo(int groupIndex, int itemIndex) => SetFocusedItemIndex(groupIndex, itemIndex);
 
-        /// <summary>The focus goes to the list's focused item, else its first.</summary>
+        /// <summary>The focus goes on to the list's focused item, else its first.</summary>
         public override void OnFocusGained()
         {
             if (items.Count > 0)
             {
-                Item item = items.Find(i => i.GroupIndex == focusedGroup && i.ItemIndex == focusedItem) ?? items[0];
-                SetFocusedItemIndex(item.GroupIndex, item.ItemIndex);
+                SetFocusTo(0, focusedItem >= 0 && focusedItem < items.Count ? focusedItem : 0);
             }
-        }
-
-        public override bool OnKey(Key key)
-        {
-            if (bridge == null || key.State != Key.StateType.Down || items.Count == 0)
-            {
-                return false;
-            }
-            int index = items.FindIndex(i => i.GroupIndex == focusedGroup && i.ItemIndex == focusedItem);
-            int step = key.KeyPressedName switch
-            {
-                "Right" when !Vertical || SpanCount > 1 => 1,
-                "Left" when !Vertical || SpanCount > 1 => -1,
-                "Down" when Vertical => Math.Max(1, SpanCount),
-                "Up" when Vertical => -Math.Max(1, SpanCount),
-                _ => 0,
-            };
-            if (key.KeyPressedName == "Return" && index >= 0)
-            {
-                ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = items[index].GroupIndex, ItemIndex = items[index].ItemIndex, ItemView = items[index].ItemView });
-                return true;
-            }
-            if (step == 0 || index < 0)
-            {
-                return false;
-            }
-            int next = index + step;
-            if (next < 0 || next >= items.Count)
-            {
-                if (next >= items.Count)
-                {
-                    RaiseListEvent(new ListEventArgs { EventType = ListEventType.ListBottomReached, param = new[] { focusedGroup, focusedItem } });
-                }
-                return false;
-            }
-            SetFocusedItemIndex(items[next].GroupIndex, items[next].ItemIndex);
-            return true;
         }
     }
 }

@@ -24,12 +24,26 @@ namespace Program.Tests.CommonStore
         private string Device(string more = "") =>
             "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, " + Apps + more + "}";
 
+        /// <summary>The store program in the build's out/ folder, beside the plug-ins and resources it loads.</summary>
+        private static string Program()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string path = Path.Combine(dir.FullName, "out", "CommonStore.dll");
+                if (File.Exists(path))
+                {
+                    return path;
+                }
+            }
+            throw new FileNotFoundException("out/CommonStore.dll");
+        }
+
         /// <summary>Runs the store with these arguments and script; returns what it printed.</summary>
         private static string Run(string device, string script, string args = "")
         {
             string folder = TestHost.Folder("store");
             File.WriteAllText(Path.Combine(folder, "device.json"), device);
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "CommonStore.dll") + "\" " + args)
+            var start = new ProcessStartInfo("dotnet", "\"" + Program() + "\" " + args)
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

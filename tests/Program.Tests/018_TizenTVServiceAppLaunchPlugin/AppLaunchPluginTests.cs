@@ -40,14 +40,19 @@ namespace Program.Tests.AppLaunch
         {
             output = TestHost.Start(Device(country));
             Directory.CreateDirectory("/opt/usr/apps/");
-            string res = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res");
+            string store = Path.Combine("apps", "com.quavilor.tv.store", "shared", "res");
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln")))
+            {
+                built = Path.GetDirectoryName(built.TrimEnd('/'));
+            }
             foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
             {
-                string target = Path.Combine(res, file);
+                string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", file);
                 if (!File.Exists(target))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(Path.Combine(AppContext.BaseDirectory, file), target);
+                    File.Copy(Path.Combine(built, "out", store, file), target);
                 }
             }
             plugin = UtilityPlugInFactory.Instance.CreateUtilityPlugIn("SAFAppLaunchPlugin");
@@ -82,8 +87,13 @@ namespace Program.Tests.AppLaunch
         {
             Start();
             Launch("3201");
-            Assert.Equal(new[] { 151, 150 }, Codes);
-            Assert.Equal(new[] { "launch 3201  CallerId=home Operation=default RelocateBelowApp=home" }, Launches);
+            Launch("3201", "force");
+            Assert.Equal(new[] { 151, 150, 152, 154 }, Codes);
+            Assert.Equal(new[]
+            {
+                "launch 3201  CallerId=home Operation=default RelocateBelowApp=home",
+                "launch 3201  CallerId=home Operation=ForceLaunch RelocateBelowApp=home",
+            }, Launches);
         }
 
         [Fact]
@@ -123,6 +133,19 @@ namespace Program.Tests.AppLaunch
             results.Clear();
             Launch("3206");
             Assert.Equal(new[] { -1 }, Codes);
+        }
+
+        [Fact]
+        public void TheAgeCheckLaunchesForAnAccountOfAgeAndStopsAYoungerOne()
+        {
+            Start();
+            Tizen.TV.Service.Sso.Sso.SignIn("adult", "{\"birth_date\": 19800101}");
+            Launch("3206");
+            Assert.Equal(new[] { 151, 150 }, Codes);
+            Tizen.TV.Service.Sso.Sso.SignIn("young", "{\"birth_date\": " + (DateTime.UtcNow.Year - 10) + "0101}");
+            Launch("3206");
+            Assert.Equal(new[] { 151, 150, -1 }, Codes);
+            Assert.Single(Launches);
         }
 
         [Fact]
