@@ -40,7 +40,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 return false;
             }
-            PlugIn.CallAPI("LaunchApp", "store", appId, param, callback, null);
+            PlugIn.CallAPI("LaunchApp", "store", appId, param, callback, StoreFocusController.GetFocus());
             return true;
         }
 

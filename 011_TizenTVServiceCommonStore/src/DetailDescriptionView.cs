@@ -30,7 +30,7 @@ namespace Tizen.TV.Service.CommonStore
             versionText = new TextBox("P_TextBox_Version") { Name = "DetailView.Version" };
             PrivilegeView = new TextBox("P_TextBox_Privilege") { Name = "DetailView.Privilege" };
             lineView = new TextBox("P_Line") { Name = "DetailView.DescriptionLine" };
-            MoreButton = new ButtonBasicText("P_ButtonBasicText_More", StoreResources.GetText("COM_SID_MORE")) { Name = "DetailView.More", Focusable = true };
+            MoreButton = new ButtonBasicText("P_ButtonBasicText_More", StoreResources.GetText("COM_TV_SID_MORE")) { Name = "DetailView.More", Focusable = true };
             MoreButton.Execute += OnMoreExecute;
             descLayout.Add(descriptionText);
             descLayout.Add(versionText);
@@ -74,7 +74,7 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
             versionText.Text = StoreResources.GetText("COM_SID_VERSION") + " " + model.version + ", " + StoreResources.GetText("COM_SID_SIZE") + " " + model.size
-                + ", " + StoreResources.GetText("COM_SID_UPDATED") + " " + model.updated;
+                + ", " + StoreResources.GetText("COM_TV_UPDATED_KR_NALJA") + " " + model.updated;
         }
 
         /// <summary>The line is shown only under privileges that are shown.</summary>

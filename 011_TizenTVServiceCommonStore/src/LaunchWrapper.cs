@@ -31,7 +31,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 return;
             }
-            string para = param ?? "";
+            string para = string.IsNullOrEmpty(param) ? "{}" : param;
             if (!string.IsNullOrEmpty(contentId))
             {
                 JsonData data = new JsonData();

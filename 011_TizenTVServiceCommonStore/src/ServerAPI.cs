@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using LitJson;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.SAFSdk;
@@ -105,7 +107,13 @@ namespace Tizen.TV.Service.CommonStore
             }
         }
 
+        /// <summary>The plug-in answers on a worker thread: the answer is handled on the UI thread.</summary>
         private void RestReceive(object sender, object obj)
+        {
+            Task.Factory.StartNew(() => HandleReply(obj), CancellationToken.None, TaskCreationOptions.None, UITaskSchedulerService.Instance.GetUITaskScheduler());
+        }
+
+        private void HandleReply(object obj)
         {
             JsonData rspObj;
             try

@@ -168,16 +168,16 @@ namespace Tizen.TV.DownloadableApplications
             return WasState.Apps.Where(a => !a.IsBuiltIn && (feature == APPFeature.ALL || a.Featured != DownloadableApp.AppsFeature.PRELOADED)).ToList();
         }
 
-        /// <summary>The installed app with that store id, null where there is none.</summary>
+        /// <summary>The installed app with that store id; an id with none throws DownLoadableAppException, as WAS does.</summary>
         public DownloadableApp GetDownloadableApp(string storeId)
         {
-            return WasState.Apps.FirstOrDefault(a => a.StoreId == storeId);
+            return WasState.Apps.FirstOrDefault(a => a.StoreId == storeId) ?? throw new DownLoadableAppException("no installed app " + storeId);
         }
 
         public string GetDownloadableAppJson(string storeId)
         {
             var info = new JArray();
-            DownloadableApp app = GetDownloadableApp(storeId);
+            DownloadableApp app = WasState.Apps.FirstOrDefault(a => a.StoreId == storeId);
             if (app != null)
             {
                 info.Add(new JObject { ["app_id"] = app.StoreId, ["title"] = app.Title, ["app_category"] = app.Category ?? "" });
@@ -425,7 +425,9 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     old.Remove();
                 }
-                WasState.Array("apps").Add(entry.DeepClone());
+                JToken installed = entry.DeepClone();
+                installed["InstallState"] = 3;
+                WasState.Array("apps").Add(installed);
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_PROGRESS, 100);
                 Tizen.TV.System.Vconf.SetString("memory/was/app_install", id);
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_SUCCESS, 100);

@@ -108,6 +108,9 @@ namespace Tizen.TV.FLUX.Component
     public partial class ButtonDropDown
     {
         public void UpdateListOptionData(object itemData) { }
+
+        /// <summary>The button's parts: its icon, else a text.</summary>
+        protected override Component CreateElement(string name) => name == "Icon" ? new ImageBox() : new TextBox();
     }
 
     public partial class TextBox
@@ -292,9 +295,15 @@ namespace Tizen.TV.FLUX.Component
             get => mainImage;
             set
             {
+                if (value == mainImage)
+                {
+                    return;
+                }
                 mainImage = value;
                 IsMainImageLoadFail = string.IsNullOrEmpty(value) || !global::System.IO.File.Exists(value);
-                MainImageReceivedLoadingState?.Invoke(this, IsMainImageLoadFail ? ImageBox.LoadingStatusTypes.COMPLETED_FAILURE : ImageBox.LoadingStatusTypes.COMPLETED);
+                bool failed = IsMainImageLoadFail;
+                // The image loads on its own and reports once it is done.
+                Platform.Host.Post(() => MainImageReceivedLoadingState?.Invoke(this, failed ? ImageBox.LoadingStatusTypes.COMPLETED_FAILURE : ImageBox.LoadingStatusTypes.COMPLETED));
             }
         }
 

@@ -65,18 +65,15 @@ namespace Tizen.TV.DownloadableApplications
 {
     public partial class AppManager
     {
+        /// <summary>
+        /// The service's install events. The store names them by their older names: EVENT_INSTALL_* for the
+        /// download, EVENT_SYNC_COMPLETED for the installed app; those have the values of the WAS_EVENT_* ones.
+        /// </summary>
         public enum CallBackEventType
         {
-            EVENT_INSTALL_CANCELED,
+            EVENT_INSTALL_COMPLETED,
             EVENT_INSTALL_CANCELED_DOWNLOAD,
             EVENT_INSTALL_CANCELING,
-            EVENT_INSTALL_COMPLETED,
-            EVENT_INSTALL_FAILED,
-            EVENT_INSTALL_PROGRESS,
-            EVENT_INSTALL_REMOVED,
-            EVENT_INSTALL_REMOVING,
-            EVENT_INSTALL_START,
-            EVENT_SYNC_COMPLETED,
             EVENT_SYNC_FAILED,
             EVENT_SYNC_NO_ACTION,
             EVENT_SYNC_REMOVED,
@@ -107,6 +104,13 @@ namespace Tizen.TV.DownloadableApplications
             WAS_EVENT_UNINSTALL_FAIL,
             WAS_EVENT_UNINSTALL_START,
             WAS_EVENT_UNINSTALL_SUCCESS,
+            EVENT_INSTALL_CANCELED = WAS_EVENT_INSTALL_CANCEL,
+            EVENT_SYNC_COMPLETED = WAS_EVENT_INSTALL_SUCCESS,
+            EVENT_INSTALL_FAILED = WAS_EVENT_INSTALL_FAIL,
+            EVENT_INSTALL_PROGRESS = WAS_EVENT_INSTALL_PROGRESS,
+            EVENT_INSTALL_REMOVED = WAS_EVENT_UNINSTALL_SUCCESS,
+            EVENT_INSTALL_REMOVING = WAS_EVENT_UNINSTALL_START,
+            EVENT_INSTALL_START = WAS_EVENT_INSTALL_START,
         }
 
         public enum ErrorCodeEnum
@@ -237,6 +241,12 @@ namespace Tizen.TV.DownloadableApplications
                 });
             });
         }
+    }
+
+    /// <summary>WAS's error for an app it does not hold.</summary>
+    public partial class DownLoadableAppException : Exception
+    {
+        public DownLoadableAppException(string message) : base(message) { }
     }
 
     public partial class AppDB
