@@ -18,11 +18,14 @@ namespace Program.Tests.CommonStore
 
         public void Dispose() => server.Dispose();
 
-        private const string Apps = "\"was\": {\"apps\": [{\"StoreId\": \"111\", \"Title\": \"Weather\", \"AppId\": \"weather.app\"},"
-            + " {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\"}]}";
+        private const string Apps = "\"was\": {\"apps\": [{\"StoreId\": \"111\", \"Title\": \"Weather\", \"AppId\": \"weather.app\", \"InstallState\": 3},"
+            + " {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\", \"InstallState\": 3}],"
+            + " \"catalog\": [{\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\"}]}";
 
+        /// <summary>A US TV on the network, its store server this machine's stub server.</summary>
         private string Device(string more = "") =>
-            "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, " + Apps + more + "}";
+            "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, "
+            + "\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, " + Apps + more + "}";
 
         /// <summary>The store program in the build's out/ folder, beside the plug-ins and resources it loads.</summary>
         private static string Program()
@@ -52,6 +55,14 @@ namespace Program.Tests.CommonStore
             };
             start.Environment["TV_DEVICE"] = Path.Combine(folder, "device.json");
             start.Environment["TV_ROOT"] = folder;
+            // The store package's shared resources (its texts, which the launch plug-in reads) as the build lays them out.
+            string res = Path.Combine(Path.GetDirectoryName(Program()), "apps", "com.quavilor.tv.store", "shared", "res");
+            foreach (string file in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(folder, "com.quavilor.tv.store", "shared", "res", Path.GetRelativePath(res, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
             using Process store = Process.Start(start);
             store.ErrorDataReceived += (sender, e) => { };
             store.BeginErrorReadLine();
@@ -72,6 +83,21 @@ namespace Program.Tests.CommonStore
             Assert.Contains("GridAppItemView name=MainView.CategoryList.Item1 text=\"Videos\"", output);
             // Down from the installed apps skips the empty download row to the categories.
             Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", output);
+        }
+    
+
+        [Fact]
+        public void TheDetailDeepLinkShowsTheAppAndItsButtonInstallsThenOpensIt()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 1000\ndump\nkey Return\nwait 1000\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Install\" focused", screens[1]);
+            Assert.Contains("TextBox name=DetailView.Description text=\"Play chess.\"", screens[1]);
+            // Installed: the button opens the app, and the app can be added to the home screen.
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[2]);
+            Assert.Contains("ButtonBasicText name=DetailView.AddToHome", screens[2]);
+            Assert.Contains("launch 333", output);
         }
     }
 }

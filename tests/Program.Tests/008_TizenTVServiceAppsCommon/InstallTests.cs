@@ -52,7 +52,7 @@ namespace Program.Tests.AppsCommon
             install.InstallApp("N1", "", false, false, "New One", "", false);
             install.CancelInstallApp("N1");
             Host.Wait(100);
-            Assert.Null(apps.Call("WasWrapper", "GetAppInfo", "N1")["app_id"]);
+            Assert.Null(apps.Call("WasWrapper", "GetAppInfo", "N1")?["app_id"]);
             Assert.False((bool)apps.Get("InstallingAppManager", "Instance").IsAppInstalling("N1"));
         }
 
