@@ -44,6 +44,25 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void TextsComeFromTheStoresTextResourcesAndAnUnknownIdStaysItself()
+        {
+            TestHost.Start("{\"vconf\": {\"db/menu_widget/language\": \"en_US\"}}");
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln")))
+            {
+                built = Path.GetDirectoryName(built.TrimEnd('/'));
+            }
+            string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", "StoreTextResources.dll");
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(Path.Combine(built, "out", "apps", "com.quavilor.tv.store", "shared", "res", "StoreTextResources.dll"), target, true);
+            var apps = new Apps();
+            Assert.Equal("COM_SID_CANCEL", (string)apps.Call("AppsLanguageResources", "GetText", "COM_SID_CANCEL"));
+            apps.Call("AppsLanguageResources", "LoadAppsLanguageResource");
+            Assert.Equal("Cancel", (string)apps.Call("AppsLanguageResources", "GetText", "COM_SID_CANCEL"));
+            Assert.Equal("NO_SUCH_SID", (string)apps.Call("AppsLanguageResources", "GetText", "NO_SUCH_SID"));
+        }
+
+        [Fact]
         public void OptionsFollowTheAppAndDeviceRules()
         {
             TestHost.Start("{\"vconf\": {\"db/menu/security/parental-lock\": true}, " + Apps2 + "}");
@@ -116,6 +135,11 @@ namespace Program.Tests.AppsCommon
             Assert.Equal("org.b9", (string)beta.GetNativeAppPackageName("B9"));
             Assert.False((bool)apps.Call("AppsCommonFunction", "CheckAppRemovable", "B9"));
             Assert.True((bool)apps.Call("AppsCommonFunction", "CheckAppRemovable", "A1"));
+
+            Vconf.SetString("db/was/btgid", "B9:TG");
+            Assert.True((bool)beta.IsBetaTestApp("B9"));
+            Vconf.SetString("db/was/btgid", "");
+            Assert.False((bool)beta.IsBetaTestApp("B9"));
         }
 
         [Fact]

@@ -83,6 +83,41 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void TheDownloadedRowHidesNetflixWhereTheHotelSaysSo()
+        {
+            const string netflix = "{\"StoreId\": \"3201907018807\", \"Title\": \"Netflix\"}";
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + ", {\"StoreId\": \"A1\", \"Title\": \"App One\"}]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": false}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "A1" }, Apps.Ids((object)list.downloadedCategory));
+
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + "]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": true}}");
+            list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "3201907018807" }, Apps.Ids((object)list.downloadedCategory));
+        }
+
+        [Fact]
+        public void TilesShowTheIconsThatWasGivesForTheApp()
+        {
+            string panel = TestHost.Folder("panel") + "/";
+            System.IO.File.WriteAllText(panel + "304x304.png", "");
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1, \"db/appstore/apps_cache\": \"A1\"}, \"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"AppsPanelIconPath\": \"" + panel + "\"}, "
+                + "{\"StoreId\": \"B9\", \"Title\": \"Beta\", \"IsBuiltIn\": true, \"IconPath\": \"/icons/b9.png\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\"}]}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            var icons = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (dynamic tile in list.downloadedCategory.sectionData0)
+            {
+                icons[(string)tile.extra_app_id] = (string)tile.focused_icon;
+            }
+            Assert.Equal(panel + "304x304.png", icons["A1"]);
+            Assert.Equal("/icons/b9.png", icons["B9"]);
+        }
+
+        [Fact]
         public void ThePresentationProcessTracksAStartedInstallAndTellsItsTiles()
         {
             TestHost.Start(Device + "}}");
