@@ -231,6 +231,11 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            FocusChanged,
+            ItemFocused,
+            ListBottomReached,
+            ListKeyDispatchClear,
+            ListKeyEvent,
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -328,11 +333,13 @@ namespace Tizen.TV.FLUX.Component
         {
             Down,
             Up,
+            Top,
         }
 
         public enum ListOptionTypes
         {
             List,
+            Vertical,
         }
 
         private readonly ListOption listOption;
