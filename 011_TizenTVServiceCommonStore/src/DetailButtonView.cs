@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using System.Collections.Generic;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
@@ -10,7 +11,7 @@ using LitJson;
 using static Tizen.TV.System.Vconf;
 using Tizen.TV.DownloadableApplications;
 using static Tizen.TV.DownloadableApplications.AppManager;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 
 
 namespace Tizen.TV.Service.CommonStore {

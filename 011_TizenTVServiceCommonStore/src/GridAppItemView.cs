@@ -17,11 +17,12 @@ namespace Tizen.TV.Service.CommonStore
     using Tizen.NUI.BaseComponents;
     using Tizen.NUI.Components;
     using Tizen.TV.FLUX;
+    using Tizen.TV.FLUX.Component;
     using Tizen.TV.UIFW.UIConfig;
     using View = Tizen.NUI.BaseComponents.View;
     using CoBA = Tizen.TV.Service.CoBA.Common;
     using static Tizen.TV.Service.CoBA.Common.FSDownloadManager;
-    using Tizen.Applications.PackageManager;
+    using static Tizen.Applications.PackageManager;
     using Tizen.NUI.Accessibility;
     using Tizen.Uix.VoiceControl;
     using static Tizen.TV.Service.CoBA.Common.FSDataUtils;

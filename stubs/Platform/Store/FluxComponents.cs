@@ -18,7 +18,6 @@ namespace Tizen.TV.FLUX.Component
 
         public string Style { get; set; }
 
-        public string Text { get; set; }
 
         public partial class ExecuteEventArgs : EventArgs
         {
@@ -44,6 +43,7 @@ namespace Tizen.TV.FLUX.Component
             Left,
             Center,
             Right,
+            Up,
         }
     }
 
@@ -129,7 +129,7 @@ namespace Tizen.TV.FLUX.Component
         public ListOption(string style = null) : base(style) { }
     }
 
-    public abstract partial class ItemBaseView
+    public abstract partial class ItemBaseView : Component
     {
         public enum ItemType
         {
@@ -211,6 +211,7 @@ namespace Tizen.TV.FLUX.Component
         {
             COMPLETED,
             Failed,
+            COMPLETED_FAILURE,
         }
     }
 

@@ -1,0 +1,353 @@
+// Stand-in for more of the FLUX UI toolkit's members that the store's screens use (Tizen.TV.FLUX.Component):
+// sizes in units, tooltips, icons, progress, list focus and scrolling, bridges that hand a list its data; values are
+// kept, lists keep their focused index, nothing is drawn or scrolled.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component;
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        public string Text { get; set; }
+
+        public override string DumpText => Text;
+
+        public string ThemeBackgroundColorChip { get; set; }
+
+        public bool IsOnWindow => GetParent() != null;
+
+        public event EventHandler Relayout;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public static partial class TextWidget
+    {
+        public enum OverflowOptions
+        {
+            None,
+            Ellpsis,
+        }
+    }
+
+    public partial struct OverflowOptionValue
+    {
+        public static implicit operator OverflowOptionValue(TextWidget.OverflowOptions value) => new OverflowOptionValue { Value = (int)value };
+    }
+
+    public partial class TextTileDoubleLine : Component
+    {
+        public TextTileDoubleLine(string style = null) : base(style) { }
+
+        public bool ImageBoxVisibility { get; set; }
+
+    }
+
+    public partial class ListV : ListBase
+    {
+        public ListV(string style = null) : base(style) { }
+    }
+
+    public partial class PopupRight : PopupBase
+    {
+        public PopupRight(string preset) : base(preset) { }
+    }
+
+    public partial class Component
+    {
+        public bool Disabled { get; set; }
+
+
+        public PointingBehaviorMode PointingBehavior { get; set; }
+    }
+
+    public enum PointingBehaviorMode
+    {
+        Normal,
+        PointingOnly,
+        OnlyPointer,
+    }
+
+    public partial class Layout
+    {
+        public void Insert(int index, View child)
+        {
+            Add(child);
+            if (index >= 0 && index < children.Count - 1)
+            {
+                children.Remove(child);
+                children.Insert(index, child);
+            }
+        }
+    }
+
+    public partial class ButtonBasicIcon
+    {
+        public string IconResourceURL { get; set; }
+
+        public UnitSize IconSize { get; set; }
+
+        public Tooltip AttachedTooltip { get; private set; }
+
+        public void AttachTooltip(Tooltip tooltip, Tooltip.ArrowImagePosition position) => AttachedTooltip = tooltip;
+
+        public void DettachTooltip(Tooltip tooltip) => AttachedTooltip = null;
+    }
+
+    public partial class ButtonDropDown
+    {
+        public void UpdateListOptionData(object itemData) { }
+
+        /// <summary>The button's parts: its icon, else a text.</summary>
+        protected override Component CreateElement(string name) => name == "Icon" ? new ImageBox() : new TextBox();
+    }
+
+    public partial class TextBox
+    {
+        public bool EnableMarkup { get; set; }
+
+        public Color TextColor { get; set; }
+    }
+
+    public partial class Header
+    {
+        public Layout ComponentArea { get; set; } = new Layout();
+
+        public bool ExpandBgWidthToUIArea { get; set; }
+
+        public string MainIcon { get; set; }
+    }
+
+    public partial class ImageTileBasic
+    {
+        public string MainImageResourceURL { get; set; }
+
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
+    }
+
+    public partial class ProgressCircle
+    {
+        public bool Playing { get; private set; }
+
+        public void Play() => Playing = true;
+
+        public void Stop() => Playing = false;
+    }
+
+    public partial class ScrollView
+    {
+        public void RequestChildOnScreen(View child, bool animate) { }
+    }
+
+    public partial class MainRoot
+    {
+        /// <summary>Whether the screen turned since the last check: a TV's screen does not turn here.</summary>
+        public bool CheckAngleChange() => false;
+    }
+
+    public partial class Bridge
+    {
+        /// <summary>The data of that item, where the bridge keeps data.</summary>
+        public virtual object GetData(int groupIndex, int itemIndex) => null;
+    }
+
+    /// <summary>
+    /// More of the FLUX list (the one of stubs/Platform/Quick): its bridge and loaded items, the focused item kept
+    /// by index, focus handed to an item when the list gets it; sizes and scrolling flags are kept.
+    /// </summary>
+    public partial class ListBase
+    {
+        private int focusedItem = -1;
+
+        public partial class ItemClickEventArgs
+        {
+            public string Type { get; set; }
+        }
+
+        public partial class ListEventArgs
+        {
+            public object data { get; set; }
+        }
+
+        public partial class Item
+        {
+            public int GroupIndex { get; set; }
+
+            public int ItemIndex { get; set; }
+
+            public View ItemView { get; set; }
+        }
+
+        public int SpanCount { get; set; } = 1;
+
+        public int RowGap { get; set; }
+
+        public bool PressFeedbackEnabled { get; set; }
+
+        public bool ScrollBarEnable { get; set; }
+
+        public string SubtitleMotionType { get; set; }
+
+        public Bridge Bridge => bridge;
+
+        public Bridge GetBridge() => bridge;
+
+        public List<Item> GetLoadedItems() => items.ConvertAll(view => new Item { GroupIndex = 0, ItemIndex = items.IndexOf(view), ItemView = view });
+
+        public Component GetLoadedItemView(int groupIndex, int itemIndex) =>
+            groupIndex == 0 && itemIndex >= 0 && itemIndex < items.Count ? items[itemIndex] : null;
+
+        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
+        {
+            int focused = items.IndexOf(FocusManager.Instance.GetCurrentFocusView() as Component);
+            groupIndex = 0;
+            itemIndex = focused >= 0 ? focused : focusedItem;
+        }
+
+        public void SetFocusedItemIndex(int groupIndex, int itemIndex)
+        {
+            focusedItem = itemIndex;
+            SetFocusTo(groupIndex, itemIndex);
+        }
+
+        public void ScrollTo(int groupIndex, int itemIndex) => SetFocusedItemIndex(groupIndex, itemIndex);
+
+        /// <summary>The focus goes on to the list's focused item, else its first.</summary>
+        public override void OnFocusGained()
+        {
+            if (items.Count > 0)
+            {
+                SetFocusTo(0, focusedItem >= 0 && focusedItem < items.Count ? focusedItem : 0);
+            }
+        }
+    }
+}
+
+namespace Tizen.NUI
+{
+    public partial class Extents
+    {
+        public ushort Left
+        {
+            get => Start;
+            set => Start = value;
+        }
+
+        public ushort Right
+        {
+            get => End;
+            set => End = value;
+        }
+    }
+
+    public partial class Layer
+    {
+        public uint GetChildCount() => ChildCount;
+    }
+}
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        public uint GetChildCount() => ChildCount;
+
+        /// <summary>This view or the first of its descendants with that name, or null.</summary>
+        public View FindChildByName(string name)
+        {
+            if (Name == name)
+            {
+                return this;
+            }
+            foreach (View child in Children)
+            {
+                if (child.FindChildByName(name) is View found)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A list item's thumbnail, texts and info-tray icons; an image "fails" where its file is not there.</summary>
+    public abstract partial class ItemBaseView
+    {
+        private string mainImage;
+        private string subImage;
+
+        public string MainImageResourceURL
+        {
+            get => mainImage;
+            set
+            {
+                if (value == mainImage)
+                {
+                    return;
+                }
+                mainImage = value;
+                IsMainImageLoadFail = string.IsNullOrEmpty(value) || !global::System.IO.File.Exists(value);
+                bool failed = IsMainImageLoadFail;
+                // The image loads on its own and reports once it is done.
+                Platform.Host.Post(() => MainImageReceivedLoadingState?.Invoke(this, failed ? ImageBox.LoadingStatusTypes.COMPLETED_FAILURE : ImageBox.LoadingStatusTypes.COMPLETED));
+            }
+        }
+
+        public string SubImageResourceURL
+        {
+            get => subImage;
+            set
+            {
+                subImage = value;
+                IsSubImageLoadFail = string.IsNullOrEmpty(value) || !global::System.IO.File.Exists(value);
+            }
+        }
+
+        public bool IsMainImageLoadFail { get; set; }
+
+        public bool IsSubImageLoadFail { get; set; }
+
+        public string MainText
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        public string SubText1 { get; set; }
+
+        public List<string> InfoTrayResourceURLList { get; set; }
+
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
+
+        public virtual void DestroyView()
+        {
+            Unparent();
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>The window frame of a flip product: its header and footer layouts, kept; nothing is drawn.</summary>
+    public partial class DesktopWindow : IDisposable
+    {
+        public bool KeepRatio { get; set; }
+
+        public UnitSize MinimumUnitSize { get; set; }
+
+        public Layout Header { get; set; }
+
+        public Layout Footer { get; set; }
+
+        public void UpdateLayout() { }
+
+        public void Dispose() { }
+    }
+}
