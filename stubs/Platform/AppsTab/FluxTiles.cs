@@ -201,8 +201,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonBasicText
     {
-        public UnitSize MaximumUnitSize { get; set; }
-
         public void SetFocus() => FocusManager.Instance.SetCurrentFocusView(this);
 
         public void KillFocus()
