@@ -124,8 +124,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageTileBasic
     {
-        public string MainImageResourceURL { get; set; }
-
         public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
     }
 
