@@ -117,5 +117,16 @@ namespace Program.Tests.AppsTab
             Assert.Contains("PopupBottom name=PinPopup", output);
             Assert.Equal("{\"LockApp\":[{\"appLock\":true,\"appId\":\"A2\"}]}", Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon"));
         }
+
+        [Fact]
+        public void TheTabLogsTheSelectedAppAndTheListsShownWhenTheViewerLeaves()
+        {
+            string output = Shell.Run(Shell.Device(server.Address, vconf: ", \"memory/data-service/ready\": 1"),
+                Shell.Enter + "key Down\nkey Down\nkey Return\nvconf memory/eden/current_tab d/media.category\n");
+
+            Assert.Contains("kpi 24_apps APPLISTCLICK EV002 {appid=E1;appposition=1;categoryname=Editor's choice;categoryposition=3}", output);
+            string leave = output.Split('\n').Single(l => l.StartsWith("kpi 24_apps P01_MAIN PG001 "));
+            Assert.Contains(";da_onoff=true;da_sum=2;", leave);
+        }
     }
 }
