@@ -391,6 +391,14 @@ namespace Tizen.TV.Service.AppsTab.Widget
                     param.Add(RESULT_CLICKED_BUTTON, buttonIndex.ToString());
                     InvokeReplyCB(param);
                     break;
+                // Sign In opens the account view; once signed in, the saved command is replayed.
+                case AppsCommonDefine.MsgBoxType.eMsgBoxTypeNeedSignInSso:
+                case AppsCommonDefine.MsgBoxType.eMsgBoxTypeQuavilorAccountLogInReminderSso:
+                    if (buttonIndex == 0)
+                    {
+                        Sso.Sso.ShowAccountView(AppsCommonDefine.AppsPackageName, LaunchSSOCallback);
+                    }
+                    break;
             }
         }
 

@@ -1441,5 +1441,59 @@ namespace StoreTextResources.TVResources {
                 return GetStringValueFromSID("TV_SID_APPS_MIX_CCSEP_CONNECT_GAMEPAD_ENJOY_APP", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Downloaded Apps.
+        /// </summary>
+        public static string COM_SID_APPS_SERVICE_DOWNLOADED_APP {
+            get {
+                return GetStringValueFromSID("COM_SID_APPS_SERVICE_DOWNLOADED_APP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sign in to your Quavilor account.
+        /// </summary>
+        public static string COM_SID_SIGN_IN_QUAVILOR_ACCOUNT_SIGN_IN_KR_EDEN {
+            get {
+                return GetStringValueFromSID("COM_SID_SIGN_IN_QUAVILOR_ACCOUNT_SIGN_IN_KR_EDEN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You can lock apps that require the guidance of a guardian.
+        /// </summary>
+        public static string TV_SID_APPS_CDDEC_YOU_CAN_LOCK_APPS_THAT_REQUIRE_THE_GUIDANCE_OF_A_GUARDIAN {
+            get {
+                return GetStringValueFromSID("TV_SID_APPS_CDDEC_YOU_CAN_LOCK_APPS_THAT_REQUIRE_THE_GUIDANCE_OF_A_GUARDIAN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This feature is currently unavailable. Try again later.
+        /// </summary>
+        public static string TV_SID_FEATURE_CURRENTLY_UNAVAIL_TRY_AGAIN {
+            get {
+                return GetStringValueFromSID("TV_SID_FEATURE_CURRENTLY_UNAVAIL_TRY_AGAIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Recommended.
+        /// </summary>
+        public static string TV_SID_RECOMMENDED_ABBR_W9 {
+            get {
+                return GetStringValueFromSID("TV_SID_RECOMMENDED_ABBR_W9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to App Lock Settings.
+        /// </summary>
+        public static string TV_SID_SETTINGS_CBJUL_APP_LOCK_SETTINGS {
+            get {
+                return GetStringValueFromSID("TV_SID_SETTINGS_CBJUL_APP_LOCK_SETTINGS", resourceCulture);
+            }
+        }
     }
 }

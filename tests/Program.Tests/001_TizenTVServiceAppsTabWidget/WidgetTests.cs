@@ -104,6 +104,27 @@ namespace Program.Tests.AppsTabWidget
         }
 
         [Fact]
+        public void SigningInFromTheSignInBoxReplaysTheCommandItCarries()
+        {
+            Start();
+            var values = new Dictionary<string, string> { ["command"] = "AppsTabToastPopupInfo", ["type"] = "37", ["content"] = "Welcome back" };
+            Invoke("AppsTabMessageBoxPopupInfo", values);
+            Assert.Contains("TextBox name=Title text=\"COM_TV_SID_LOGIN_SIGN_IN\"", Host.Dump());
+            Host.Execute("key Return");
+            Assert.Contains("launch account-view", output.ToString());
+            Host.Wait(1000);
+            Assert.DoesNotContain("Welcome back", Host.Dump());
+
+            // The account view (another app) signs the user in this time.
+            Invoke("AppsTabMessageBoxPopupInfo", values);
+            Tizen.TV.Service.Sso.Sso.SignIn("user@example.com");
+            Host.Execute("key Return");
+            Assert.DoesNotContain("Welcome back", Host.Dump());
+            Host.Wait(1000);
+            Assert.Contains("TextBox name=Message text=\"Welcome back\"", Host.Dump());
+        }
+
+        [Fact]
         public void EachMessageBoxTypeHasItsTextsAndButtons()
         {
             Apps apps = Start();
