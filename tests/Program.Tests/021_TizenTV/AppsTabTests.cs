@@ -27,7 +27,7 @@ namespace Program.Tests.AppsTab
             string output = Shell.Run(Shell.Device(server.Address, agreed: false), Shell.Settle + "dump\nkey Return\n");
 
             Assert.Contains("FluxView name=ATLIVETVBANNER-0Tile-0 focused", output);
-            Assert.Contains("COM_SID_SIGN_IN_QUAVILOR_ACCOUNT_SIGN_IN_KR_EDEN", output);
+            Assert.Contains("Sign in to your Quavilor account.", output);
             Assert.DoesNotContain("DOWNLOADED", output);
             Assert.Contains("launch disclaimer FullScreen", output);
             Assert.Empty(server.Requests.Where(r => r.Contains("/categories/home")).Skip(1));
