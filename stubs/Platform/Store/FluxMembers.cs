@@ -17,16 +17,9 @@ namespace Tizen.TV.FLUX
 
         public string ThemeBackgroundColorChip { get; set; }
 
-        public UnitSize MaximumUnitSize { get; set; }
-
         public bool IsOnWindow => GetParent() != null;
 
         public event EventHandler Relayout;
-    }
-
-    public partial class FluxLayoutParam
-    {
-        public float Weight { get; set; }
     }
 }
 
