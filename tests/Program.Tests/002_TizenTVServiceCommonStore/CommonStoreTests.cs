@@ -99,5 +99,31 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ButtonBasicText name=DetailView.AddToHome", screens[2]);
             Assert.Contains("launch 333", output);
         }
+    
+
+        [Fact]
+        public void TheGroupDeepLinkListsTheCategorysAppsAndOpensTheDetailOfOne()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 1000\ndump\n", "Sub_Menu=group category_id=G1");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("Header name=GroupHeader text=\"Games\"", screens[1]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item0 text=\"Chess\" focused", screens[1]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item1 text=\"Cards\"", screens[1]);
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", screens[2]);
+            Assert.Contains("GridViewEx name=MainGroupView.GridList hidden", screens[2]);
+        }
+
+        [Fact]
+        public void APreviewOfAnInstalledAppLaunchesItAndTheStoreEnds_AnotherOpensItsDetailPage()
+        {
+            string installed = Run(Device(), "dump\n", "PayLoad={\"values\":{\"PreviewAppId\":\"111\"}}");
+            Assert.StartsWith("launch 111", installed);
+            // The store exits instead of showing a page.
+            Assert.DoesNotContain("Layer DefaultLayer", installed);
+
+            string other = Run(Device(), "wait 1000\ndump\n", "PayLoad={\"values\":{\"PreviewAppId\":\"333\"}}");
+            Assert.DoesNotContain("launch 333", other);
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", other);
+        }
     }
 }
