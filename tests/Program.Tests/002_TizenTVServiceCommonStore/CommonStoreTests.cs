@@ -22,10 +22,10 @@ namespace Program.Tests.CommonStore
             + " {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\", \"InstallState\": 3}],"
             + " \"catalog\": [{\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\"}]}";
 
-        /// <summary>A US TV on the network, its store server this machine's stub server.</summary>
-        private string Device(string more = "") =>
-            "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, "
-            + "\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, " + Apps + more + "}";
+        /// <summary>A US TV on the network, its store server this machine's stub server (none with server false).</summary>
+        private string Device(string vconf = "", bool server = true) =>
+            "{\"vconf\": {\"db/comss/countrycode\": \"US\"" + (server ? ", \"rtc/db/comss/gpmurl/apps\": \"" + this.server.Address + "\"" : "") + vconf + "}, "
+            + "\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, " + Apps + "}";
 
         /// <summary>The store program in the build's out/ folder, beside the plug-ins and resources it loads.</summary>
         private static string Program()
@@ -42,9 +42,9 @@ namespace Program.Tests.CommonStore
         }
 
         /// <summary>Runs the store with these arguments and script; returns what it printed.</summary>
-        private static string Run(string device, string script, string args = "")
+        private static string Run(string device, string script, string args = "", string folder = null)
         {
-            string folder = TestHost.Folder("store");
+            folder ??= TestHost.Folder("store");
             File.WriteAllText(Path.Combine(folder, "device.json"), device);
             var start = new ProcessStartInfo("dotnet", "\"" + Program() + "\" " + args)
             {
@@ -61,7 +61,7 @@ namespace Program.Tests.CommonStore
             {
                 string target = Path.Combine(folder, "com.quavilor.tv.store", "shared", "res", Path.GetRelativePath(res, file));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
+                File.Copy(file, target, true);
             }
             using Process store = Process.Start(start);
             store.ErrorDataReceived += (sender, e) => { };
@@ -124,6 +124,21 @@ namespace Program.Tests.CommonStore
             string other = Run(Device(), "wait 1000\ndump\n", "PayLoad={\"values\":{\"PreviewAppId\":\"333\"}}");
             Assert.DoesNotContain("launch 333", other);
             Assert.Contains("TextBox name=AppTitle text=\"Chess\"", other);
+        }
+    
+
+        [Fact]
+        public void TheMainPageKeepsTheServersCategoriesUntilSmartHubIsReset()
+        {
+            string folder = TestHost.Folder("store");
+            const string Kept = ", \"db/smarthub/reset/apps\": 1";
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\"", Run(Device(Kept), "wait 1000\ndump\n", "", folder));
+            // Without the server the categories come from the store's cache.
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\"", Run(Device(Kept, server: false), "wait 1000\ndump\n", "", folder));
+            // A Smart Hub reset (reset flag 0) empties the cache.
+            string reset = Run(Device(", \"db/smarthub/reset/apps\": 0", server: false), "wait 1000\ndump\n", "", folder);
+            Assert.Contains("ListHEx name=MainView.CategoryList hidden", reset);
+            Assert.DoesNotContain("text=\"Games\"", reset);
         }
     }
 }
