@@ -20,6 +20,7 @@ namespace Tizen.TV.Service.CommonStore
         private string appAge = "";
         public string appID = "";
         protected AppModel ba;
+        protected AppModel AppItem => ba;
 
         public int listIndex = -1;
 

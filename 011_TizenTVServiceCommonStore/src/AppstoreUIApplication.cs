@@ -50,6 +50,7 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("MainView", typeof(MainView));
             Router.RegisterView("DetailView", typeof(DetailView));
             Router.RegisterView("MainGroupView", typeof(MainGroupView));
+            Router.RegisterView("SettingView", typeof(SettingView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

@@ -11,8 +11,8 @@ namespace Tizen.TV.Service.CommonStore
             MOVE,
             REINSTALL,
             VIEW_DETAILS,
-            OPEN_WITH_INSPECTOR,
-            LEAVE,
+            SMART_TAG,
+            LEAVE_EB_TEST,
         }
     }
 

@@ -685,7 +685,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 AppsLogger.Log($"focusScreenPos:  {pos.X}, {pos.Y} ....");
                 // guidebox 上下左右边有一个像素的空白，但是父层catagory是clip off的，而list组件因为mask会切黑边一像素
-                focusScreenPosition = pos.X + 1;
+                focusScreenPosition = (int)pos.X + 1;
             }
         }
 

@@ -9,6 +9,7 @@ using Tizen.NUI.Components;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service;
 using Component = Tizen.TV.FLUX.Component;
 using flux = Tizen.TV.Service.Flux.SAF;

@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.CommonStore
         {
             try
             {
-                string sharedRes = Tizen.Applications.Application.Current?.DirectoryInfo?.SharedResource ?? "";
+                string sharedRes = CommonOperation.GetPkgSharedResPath(CommonDefines.AppsPackageName) ?? "";
                 string dllPath = Path.Combine(sharedRes, "StoreTextResources.dll");
                 if (!File.Exists(dllPath))
                 {

@@ -10,12 +10,20 @@ namespace Tizen.TV.Service.CommonStore
             LinearType = type;
         }
 
+        public List<List<object>> DataList { get; set; } = new List<List<object>>();
+
+        protected override void SetData(List<List<object>> groups)
+        {
+            DataList = groups;
+            base.SetData(groups);
+        }
+
         public CommonDefines.LinearType LinearType { get; }
 
         /// <summary>A bridge for the given data, else for the list's own DataList.</summary>
         public void CreateBridge(List<List<object>> data, int groupIndex, string name)
         {
-            SetBridge(new ListHBridge(data ?? new List<List<object>> { DataList }, LinearType, "", groupIndex, name));
+            SetBridge(new ListHBridge(data ?? DataList, LinearType, "", groupIndex, name));
         }
     }
 }

@@ -116,6 +116,8 @@ namespace Tizen.TV.Service.CommonStore
                     return new DetailListView.DetailListScreenshotItemView();
                 case CommonDefines.LinearType.eLinearDetail:
                     return new DetailListView.DetailListRelatedAppsItemView();
+                case CommonDefines.LinearType.eLinearSetting:
+                    return new SettingListView.SettingListItemView();
                 default:
                     return new GridAppItemView();
             }
@@ -126,6 +128,7 @@ namespace Tizen.TV.Service.CommonStore
             (itemView as DetailListView.DetailListScreenshotItemView)?.LoadItem(data, groupIndex, itemIndex);
             (itemView as DetailListView.DetailListRelatedAppsItemView)?.LoadItem(data, groupIndex, itemIndex);
             (itemView as GridAppItemView)?.LoadItem(data);
+            (itemView as SettingListView.SettingListItemView)?.LoadItem(data);
         }
     }
 
@@ -152,7 +155,7 @@ namespace Tizen.TV.Service.CommonStore
     {
         private readonly CommonDefines.ListType listType;
 
-        public ListVBridge(List<object> data, CommonDefines.ListType type, string name) : base(new List<List<object>> { data }, name)
+        public ListVBridge(List<List<object>> data, CommonDefines.ListType type, string name) : base(data, name)
         {
             listType = type;
         }

@@ -23,8 +23,6 @@ namespace Tizen.TV.Service.CommonStore
         {
         }
 
-        public List<object> DataList { get; set; } = new List<object>();
-
         public void BindProperty(BindPropertyType type, ViewModelBase model, string propertyName)
         {
             UnBindProperty(type);
@@ -56,21 +54,29 @@ namespace Tizen.TV.Service.CommonStore
 
         private void OnCollectionChanged(object sender, global::System.EventArgs e)
         {
-            SetData(new List<object>(boundCollection.DataList));
+            SetData(new List<List<object>> { new List<object>(boundCollection.DataList) });
         }
 
         private void OnBoundPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == boundProperty && e.Value is List<object> list)
+            if (e.PropertyName != boundProperty)
             {
-                SetData(list);
+                return;
+            }
+            if (e.Value is List<List<object>> groups)
+            {
+                SetData(groups);
+            }
+            else if (e.Value is List<object> list)
+            {
+                SetData(new List<List<object>> { list });
             }
         }
 
-        private void SetData(List<object> list)
+        /// <summary>The list's data, group by group; the bridge's views are made again from it.</summary>
+        protected virtual void SetData(List<List<object>> groups)
         {
-            DataList = list;
-            (GetBridge() as StoreListBridge)?.ResetData(list);
+            (GetBridge() as StoreListBridge)?.ResetData(groups);
         }
     }
 }

@@ -236,6 +236,12 @@ namespace Tizen.TV.FLUX.Component
             ListBottomReached,
             ListKeyDispatchClear,
             ListKeyEvent,
+            TouchScrollStarted,
+            TouchScrollFinished,
+            TouchEditExit,
+            FocusMoveToIndex,
+            FocusMoveOut,
+            FocusChange,
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -308,7 +314,14 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Return" when FocusedIndex >= 0:
                     SelectItemIndex = FocusedIndex;
-                    Owner?.RaiseItemClick(FocusedIndex);
+                    if (Owner != null)
+                    {
+                        Owner.RaiseItemClick(FocusedIndex);
+                    }
+                    else
+                    {
+                        RaiseItemClickEvent(FocusedIndex);
+                    }
                     return true;
                 case "Up":
                 case "Down":

@@ -44,6 +44,7 @@ namespace Tizen.TV.FLUX.Component
             Center,
             Right,
             Up,
+            Top,
         }
     }
 
@@ -188,7 +189,7 @@ namespace Tizen.TV.FLUX.Component
         public partial class ItemClickEventArgs : EventArgs
         {
             public int GroupIndex { get; set; }
-            public object ItemView { get; set; }
+            public Component ItemView { get; set; }
         }
 
         public partial class ListEventArgs : EventArgs
@@ -220,6 +221,8 @@ namespace Tizen.TV.FLUX.Component
         public partial class StateChangeEventArgs : EventArgs
         {
             public bool IsOn { get; set; }
+
+            public bool CheckState { get; set; }
         }
     }
 
@@ -243,6 +246,7 @@ namespace Tizen.TV.FLUX.Component
         {
             EventRepeatKeyStart,
             EventRepeatKeyStop,
+            End,
         }
 
         public partial class RepeatKeyEventArgs : EventArgs

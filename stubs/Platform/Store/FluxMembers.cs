@@ -20,6 +20,18 @@ namespace Tizen.TV.FLUX
         public bool IsOnWindow => GetParent() != null;
 
         public event EventHandler Relayout;
+
+        public float UnitPositionX
+        {
+            get => UnitPosition.X;
+            set => UnitPosition = new UnitPosition(value, UnitPosition.Y);
+        }
+
+        public float UnitPositionY
+        {
+            get => UnitPosition.Y;
+            set => UnitPosition = new UnitPosition(UnitPosition.X, value);
+        }
     }
 }
 
@@ -61,6 +73,8 @@ namespace Tizen.TV.FLUX.Component
     {
         public bool Disabled { get; set; }
 
+        public bool Selected { get; set; }
+
 
         public PointingBehaviorMode PointingBehavior { get; set; }
     }
@@ -70,6 +84,89 @@ namespace Tizen.TV.FLUX.Component
         Normal,
         PointingOnly,
         OnlyPointer,
+        Composite,
+        Ripple,
+    }
+
+    /// <summary>An on/off switch: Return turns it over and raises StateChangeEvent.</summary>
+    public partial class Switch
+    {
+        public bool Checked { get; set; }
+
+        public event EventHandler<StateChangeEventArgs> StateChangeEvent;
+
+        public override bool OnKey(Key key)
+        {
+            if (key.State != Key.StateType.Down || key.KeyPressedName != "Return")
+            {
+                return false;
+            }
+            Checked = !Checked;
+            StateChangeEvent?.Invoke(this, new StateChangeEventArgs { IsOn = Checked, CheckState = Checked });
+            return true;
+        }
+
+        public override string DumpText => Checked ? "on" : "off";
+    }
+
+    /// <summary>The storage bar: used, total and their texts.</summary>
+    public partial class ProgressBarStack
+    {
+        public float MinValue { get; set; }
+
+        public float MaxValue { get; set; }
+
+        public float CurrentValue { get; set; }
+
+        public string CurrentValue1Text { get; set; }
+
+        public string CurrentValue2Text { get; set; }
+
+        public string TotalValue1Text { get; set; }
+
+        public string TotalValue2Text { get; set; }
+
+        public override string DumpText => (CurrentValue1Text + " " + TotalValue1Text).Trim();
+    }
+
+    public partial class TextTileSingleLine
+    {
+        public UnitSize ComponentAreaUnitSize { get; set; }
+    }
+
+    /// <summary>The option list's items: added from item data, changed, turned off (not focusable) one by one.</summary>
+    public partial class ListOption
+    {
+        public int NumOfItem => (int)ChildCount;
+
+        public int ItemHeight { get; set; }
+
+        public bool ItemDividerEnabled { get; set; }
+
+        public void AddData(List<ItemData> data)
+        {
+            foreach (ItemData item in data)
+            {
+                Add(new TextBox("ListItem") { Text = item.MainText, Focusable = true });
+            }
+        }
+
+        public void UpdateData(int index, ItemData item)
+        {
+            if (GetChildAt((uint)index) is TextBox text)
+            {
+                text.Text = item.MainText;
+            }
+        }
+
+        public void DisableItem(int index, bool disable)
+        {
+            if (GetChildAt((uint)index) is Component item)
+            {
+                item.Disabled = disable;
+                item.Focusable = !disable;
+            }
+        }
     }
 
     public partial class Layout
@@ -116,6 +213,8 @@ namespace Tizen.TV.FLUX.Component
     public partial class Header
     {
         public Layout ComponentArea { get; set; } = new Layout();
+
+        public Layout FunctionArea { get; set; } = new Layout();
 
         public bool ExpandBgWidthToUIArea { get; set; }
 
@@ -215,6 +314,25 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public void ScrollTo(int groupIndex, int itemIndex) => SetFocusedItemIndex(groupIndex, itemIndex);
+
+        public bool AutoEditModeEnabled { get; set; }
+
+        public bool StateSelectEnabled { get; set; }
+
+        public bool ClippingEnabled { get; set; }
+
+        public int LastGroupIndex { get; set; }
+
+        public int LastItemIndex { get; set; }
+
+        /// <summary>Leaves the move (edit) mode; the new order is kept when commit is true.</summary>
+        public void EditModeExit(bool commit) { }
+
+        /// <summary>Where the item stands, in units: its place in the row (nothing is laid out).</summary>
+        public UnitPosition GetItemScreenPosition(int groupIndex, int itemIndex) => new UnitPosition(itemIndex * Math.Max(1, UnitSize.Height), UnitPositionY);
+
+        protected void RaiseItemClickEvent(int itemIndex) =>
+            ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = 0, ItemIndex = itemIndex, ItemView = GetChildAt((uint)itemIndex) as Component });
 
         /// <summary>The focus goes on to the list's focused item, else its first.</summary>
         public override void OnFocusGained()

@@ -182,6 +182,13 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public void ShowEmptyView() => emptyView?.Show();
 
+        /// <summary>The empty view with its text at that offset from the top.</summary>
+        public void RenderEmptyView(Tizen.NUI.BaseComponents.View parent, int offsetY)
+        {
+            RenderEmptyView(parent);
+            emptyView.UnitPositionY = offsetY;
+        }
+
         public void HideEmptyView() => emptyView?.Hide();
 
         public virtual void RenderView(ViewInfo viewInfo = null) { }
