@@ -140,5 +140,19 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ListHEx name=MainView.CategoryList hidden", reset);
             Assert.DoesNotContain("text=\"Games\"", reset);
         }
+    
+
+        [Fact]
+        public void TheSettingsPageListsTheInstalledAppsWithTheirOptionsAndOpensOne()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 500\n", "Sub_Menu=setting");
+            Assert.Contains("Header name=SettingHeader text=\"Settings\"", output);
+            Assert.Contains("SettingListItemView name=SettingView.List.Item0 focused", output);
+            Assert.Contains("SettingListItemView name=SettingView.List.Item1", output);
+            Assert.Contains("TextBox text=\"Delete\"", output);
+            Assert.Contains("TextBox text=\"Lock\"", output);
+            // The first tile is the app last in WAS's list; Return opens it through the launch plug-in.
+            Assert.Contains("launch 222", output);
+        }
     }
 }
