@@ -77,5 +77,26 @@ namespace Program.Tests.RestPlugin
             Assert.Equal(3, server.Requests.Count);
             Assert.Equal("4103", Tizen.TV.System.Vconf.GetString("db/volt/rest/atoken_state"));
         }
+
+        [Fact]
+        public void AServerThatDoesNotAnswerTimesOutOnEachTryAndGivesStatus22()
+        {
+            // A listener that takes connections and never answers.
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                IUtilityPlugInBase plugin = Plugin();
+                plugin.CallAPI("SetTimeout", 300, 2);
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                JObject reply = Send(plugin, "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/info");
+                Assert.Equal(22, (int)reply["status"]);
+                Assert.InRange(clock.ElapsedMilliseconds, 600, 10000);
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
     }
 }
