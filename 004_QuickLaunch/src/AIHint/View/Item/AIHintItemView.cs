@@ -89,8 +89,8 @@ namespace QuickLaunch.AIHint.View.Item
 
             focusedImage = new ImageBox();
             focusedImage.UnitSizeHeight = 8;
-            focusedImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
-            focusedImage.PivotPoint = Tizen.NUI.PivotPoint.Center;
+            focusedImage.ParentOrigin = ParentOrigin.Center;
+            focusedImage.PivotPoint = PivotPoint.Center;
             focusedImage.PositionUsesPivotPoint = true;
             newLayout.Add(focusedImage);
 
@@ -102,8 +102,8 @@ namespace QuickLaunch.AIHint.View.Item
             mainText.ThemeColor["TextColor"].ColorChip = "CC_Basic1100";
             mainText.HorizontalAlign = HorizontalAlignment.Center;
             mainText.VerticalAlign = VerticalAlignment.Center;
-            mainText.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
-            mainText.PivotPoint = Tizen.NUI.PivotPoint.Center;
+            mainText.ParentOrigin = ParentOrigin.Center;
+            mainText.PivotPoint = PivotPoint.Center;
             mainText.PositionUsesPivotPoint = true;
             rootLayout.Add(mainText);
 
