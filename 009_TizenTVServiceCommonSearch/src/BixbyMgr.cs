@@ -1,5 +1,6 @@
 using System;
 using Tizen.Bixby;
+using static Tizen.TV.Service.CommonSearch.Interop;
 using Tizen.NUI;
 using static Tizen.Tracer;
 using Tizen.TV.Service.Flux.SAF;

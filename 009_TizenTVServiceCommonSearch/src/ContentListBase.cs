@@ -5,7 +5,6 @@ using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
-using Tizen.NUI.Xaml;
 using static Tizen.TV.FLUX.Component.Extension.NList;
 using static Tizen.TV.Service.CommonSearch.CommonDefine;
 using System.Runtime.CompilerServices;

@@ -7,7 +7,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI;
 using Page = Tizen.NUI.BaseComponents.View;
-using Tizen.TV.Application;
 using Tizen.TV.Service.Sso;
 using LitJson;
 namespace Tizen.TV.Service.CommonSearch

@@ -11,7 +11,6 @@ using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.Applications;
 using System.IO;
 using System.Reflection;
-using Tizen.TV.Application;
 using Tizen.TV.Service.VoiceInteraction;
 using Page = Tizen.NUI.BaseComponents.View;
 

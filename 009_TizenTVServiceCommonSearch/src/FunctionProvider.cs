@@ -719,7 +719,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     if (item.sourceType == 53)
                     {
-                        USBData outUsbData;
+                        Tizen.TV.Service.SourceList.USBData outUsbData;
                         Tizen.TV.Service.SourceList.SourceList.GetUsbData(item.uniqueKey, out outUsbData);
                         SearchLogger.Log("outUSBData.devicePath : " + outUsbData.devicePath);
                         SearchLogger.Log("outUSBData.deviceType : " + outUsbData.deviceType);
@@ -778,7 +778,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     if (item.sourceType == 53)
                     {
-                        USBData outUsbData;
+                        Tizen.TV.Service.SourceList.USBData outUsbData;
                         Tizen.TV.Service.SourceList.SourceList.GetUsbData(item.uniqueKey, out outUsbData);
                         SearchLogger.Log("outUSBData.devicePath : " + outUsbData.devicePath);
                         SearchLogger.Log("outUSBData.deviceType : " + outUsbData.deviceType);

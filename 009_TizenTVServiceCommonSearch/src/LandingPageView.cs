@@ -1,9 +1,8 @@
 using System;
-using SearchTextResources.TextResources;
+using TextResources = SearchTextResources.TextResources;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Service.VoiceControl.Common;
 using Tizen.NUI;
 
 namespace Tizen.TV.Service.CommonSearch

@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.CommonSearch
             param["defaultFocus"] = 0;
             param["button0Text"] = SearchTextResources.TextResources.Resources.COM_STR_SETUP;
             param["button1Text"] = SearchTextResources.TextResources.Resources.COM_TV_SID_CANCEL;
-            param["userParam"] = Tizen.Network.Connection.ConnectionManager.CurrentConnection.Type == Tizen.Network.Connection.ConnectionType.WiFi ? "wifi_connect_error" : "network_error";
+            param["userParam"] = Tizen.TV.System.Vconf.GetString("db/menu/network/network_type") == "Wireless" ? "wifi_connect_error" : "network_error";
             MsgBoxPluginWrapper.Instance.ShowMsgBox(popupType, param, bgLayout, callback);
         }
 

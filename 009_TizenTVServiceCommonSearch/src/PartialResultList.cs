@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
-using Tizen.TV.Log;
 using static Tizen.TV.FLUX.Component.Component;
 using ClippingArea = Tizen.TV.FLUX.Component.Extension.ClippingArea;
 using Tizen.TV.Service.Flux.SAF;

@@ -10,7 +10,7 @@ using System.Diagnostics;
 using Tizen.TV.Service.VoiceInteraction;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.Tracer;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 
 namespace Tizen.TV.Service.CommonSearch
 {

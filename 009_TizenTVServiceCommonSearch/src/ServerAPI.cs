@@ -1,5 +1,4 @@
 using System;
-using Tizen.TV.Application;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.System;
 using Tizen.TV.Service.SourceList;
@@ -430,6 +429,36 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.Log("restValue uri : " + resJson.GetValue("requrl").ToString());
             SearchLogger.Log("restValue status : " + resJson.GetValue("status").ToString());
             EventMediator.Trigger(CommonDefine.Event.COMMONSEARCH_BEST_MATCH_RESPONSE, resJson);
+        }
+
+        /// <summary>
+        /// Asks the recommendation (Terra) server for the landing page's rows. Its reply is parsed by the REST
+        /// plug-in, since the rows are read from the reply's "data" object.
+        /// </summary>
+        public void RequestTerraRecommendadData()
+        {
+            try
+            {
+                IUtilityPlugInBase plugin = UtilityPlugInFactory.Instance.CreateUtilityPlugIn(
+                    CommonDefine.RestPlugin.Package,
+                    CommonDefine.RestPlugin.AppId,
+                    CommonDefine.RestPlugin.DllPath,
+                    CommonDefine.RestPlugin.DllName,
+                    CommonDefine.RestPlugin.ClassName);
+                if (plugin == null)
+                {
+                    return;
+                }
+                plugin.CallAPI("Init", null);
+                plugin.CallAPI("SetTimeout", CommonDefine.Server.TIMEOUT, CommonDefine.Server.REPEATCOUNT);
+                plugin.CallAPI("SetHeader", "Content-Type", CommonDefine.Server.CONTENTTYPE);
+                plugin.CallAPI("SetHeader", "Country", SystemSettingsWrapper.Instance.GetCountrycode());
+                plugin.CallAPI("SendRequestAsyncWithoutResponseLog", UG_RECOMMEND_API + "?" + GetCommonParam(), CommonDefine.Server.GET, new UIPlugInEventHandler(MostSearchRecommendadRestReceive));
+            }
+            catch (Exception e)
+            {
+                SearchLogger.E("RequestTerraRecommendadData: " + e.Message);
+            }
         }
 
         private void MostSearchRecommendadRestReceive(object sender, object obj)

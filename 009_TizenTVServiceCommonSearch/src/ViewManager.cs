@@ -7,7 +7,6 @@ namespace Tizen.TV.Service.CommonSearch
     using Tizen.Applications;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using Tizen.TV.Application;
     using Tizen.TV.FLUX.Component;
     using Tizen.TV.Service.Flux.SAF;
     using Tizen.TV.System.Information;

@@ -220,6 +220,10 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            OnInit,
+            OnReset,
+            OnMove,
+            Focus,
         }
 
         public partial class ItemClickEventArgs : EventArgs

@@ -17,10 +17,6 @@ namespace Tizen.TV.FLUX.Component
     {
     }
 
-    public partial class Selection : Component
-    {
-    }
-
     public partial class ListH : ListBase
     {
     }

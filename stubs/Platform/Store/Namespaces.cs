@@ -40,7 +40,6 @@ namespace Tizen.TV.UIFW.ESManager { internal static class StoreNamespaceMarker {
 namespace Tizen.TV.UIFW.UIConfig { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW.Utility { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW { internal static class StoreNamespaceMarker { } }
-namespace Tizen.Uix.VoiceControl { internal static class StoreNamespaceMarker { } }
 namespace WebAPICaller { internal static class StoreNamespaceMarker { } }
 namespace WebAPICallback { internal static class StoreNamespaceMarker { } }
 namespace TVPlatformService { internal static class StoreNamespaceMarker { } }
