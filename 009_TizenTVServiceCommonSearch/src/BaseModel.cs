@@ -129,6 +129,14 @@ namespace Tizen.TV.Service.CommonSearch
         }
 
         /// <summary>
+        /// The poster's address as the tile loads it; the landing page's posters come at the size they are shown.
+        /// </summary>
+        protected string ResziePosterUrl(string url)
+        {
+            return url ?? "";
+        }
+
+        /// <summary>
         /// What the voice guide says for the item.
         /// </summary>
         public virtual string GetTtsText()

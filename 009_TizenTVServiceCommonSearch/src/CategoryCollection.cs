@@ -7,7 +7,6 @@ namespace Tizen.TV.Service.CommonSearch
     /// </summary>
     public class CategoryCollection : DataCollectionBase
     {
-        public int ModelSize => DataList.Count;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Config = Tizen.TV.System.Config;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;

@@ -9,6 +9,7 @@ namespace Tizen.TV.Service.CommonSearch
     public class ProgramModel : UgModel
     {
         public int channelIndex = 0;
+        public string channelName = "";
 
         public ProgramModel(SafeJsonElement model)
             : base(model, CountProviders(model) == 1 ? (int)ItemViewType.UG_MOVIE : (int)ItemViewType.UG_MEDIA)
@@ -16,6 +17,7 @@ namespace Tizen.TV.Service.CommonSearch
             if (CountProviders(model) == 0 && model?["umd_channels"] != null && model["umd_channels"].Count > 0)
             {
                 availableType = model["umd_channels"].Count == 1 ? CommonDefine.ProgramAvailableType.ONE_CHANNEL : CommonDefine.ProgramAvailableType.MORE_CP_OR_CHANNELS;
+                channelName = (string)model["umd_channels"][0]["channel_name"] ?? "";
             }
             else if (CountProviders(model) == 0)
             {

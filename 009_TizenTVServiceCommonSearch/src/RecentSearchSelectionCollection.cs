@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Web;
 using static Tizen.Tracer;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 
 namespace Tizen.TV.Service.CommonSearch
 {

@@ -10,7 +10,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.Flux.SAF;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 using Window = Tizen.NUI.Window;
 
 

@@ -5,7 +5,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using System.Linq;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>

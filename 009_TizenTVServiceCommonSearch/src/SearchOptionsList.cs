@@ -1,7 +1,7 @@
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
 using System;

@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 using Tizen.TV.Service.SourceList;
 using Tizen.NUI.BaseComponents;
 using LitJson;

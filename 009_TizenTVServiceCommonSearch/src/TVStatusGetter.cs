@@ -237,6 +237,11 @@ namespace Tizen.TV.Service.CommonSearch
             return vendorCode;
         }
 
+        /// <summary>
+        /// The product type (feature product.product_type) of a monitor, which gets the BD model group.
+        /// </summary>
+        public const int DEVICE_TYPE_MONITOR = 2;
+
         public int GetProductType()
         {
             try

@@ -12,4 +12,24 @@ namespace Tizen.TV.Service.CommonSearch
             TYPE_16_9
         }
     }
+
+    /// <summary>
+    /// The high contrast setting (SystemSettingsWrapper.GetHighContrast).
+    /// </summary>
+    public enum HighContrast
+    {
+        HIGH_CONTRAST_OFF = 0,
+        HIGH_CONTRAST_ON = 1,
+    }
+
+    /// <summary>
+    /// The pillarbox resolution of the screen (TVStatusGetter.GetScreenResolution).
+    /// </summary>
+    public enum ScreenResourceType
+    {
+        TYPE_NONE = 0,
+        TYPE_1920x1080 = 1,
+        TYPE_2560x1080 = 2,
+        TYPE_3840x2160 = 3,
+    }
 }

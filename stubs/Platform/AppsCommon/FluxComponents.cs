@@ -30,17 +30,18 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextComponent : Component
     {
-        public enum Overflow
+        /// <summary>The overflow options; the toolkit takes them as numbers (OverflowOption).</summary>
+        public static class Overflow
         {
-            None,
-            Ellipsis,
+            public const int None = 0;
+            public const int Ellipsis = 1;
         }
 
         public string Text { get; set; }
 
         public float PointSize { get; set; }
 
-        public Overflow OverflowOption { get; set; }
+        public int OverflowOption { get; set; }
 
         public string TextWeight { get; set; }
 
@@ -83,6 +84,8 @@ namespace Tizen.TV.FLUX.Component
             BodyClicked,
             OnButtonClicked,
             OnHighlighted,
+            ButtonSelected,
+            GotFocus,
         }
 
         public partial class ButtonEventArgs : EventArgs

@@ -12,16 +12,14 @@ using Tizen.TV.FLUX.Component.Extension;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public enum BridgeDataUpdateType
-    {
-        ITEM_UPDATE,
-        ITEM_INSERT,
-        ITEM_REMOVE,
-    }
+    public delegate void ItemSizeChangedHandler(Component itemView);
 
     public partial class Bridge
     {
         internal readonly List<IBridgeList> Lists = new List<IBridgeList>();
+
+        /// <summary>Called by the bridge when an item view changed its size.</summary>
+        public ItemSizeChangedHandler SizeChanged;
 
         public virtual int GetGroupCount() => 1;
 
@@ -188,6 +186,13 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
+    public enum BridgeDataUpdateType
+    {
+        ITEM_UPDATE,
+        ITEM_INSERT,
+        ITEM_REMOVE,
+    }
+
     public enum ScrollTypes
     {
         Normal,
@@ -201,6 +206,12 @@ namespace Tizen.TV.FLUX.Component.Extension
 
     public partial class NListBridge : Bridge
     {
+        public partial class ListInformation
+        {
+            public bool FixedFocus { get; set; }
+        }
+
+        public ListInformation ListInfo { get; } = new ListInformation();
     }
 
     /// <summary>The bridge of a scroll view: its items are made by OnCreateItem and bound by OnBindItem.</summary>

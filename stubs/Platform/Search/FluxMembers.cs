@@ -1,0 +1,411 @@
+// Stand-in for the FLUX component properties and events that the search plug-in sets and hooks (Tizen.TV.FLUX,
+// Tizen.TV.FLUX.Component): sizes and positions in units, theme colour names, text alignment, images, buttons,
+// tiles, switches, the input field and the list settings. Properties keep their values; an input field's text
+// change, a switch's toggle (Return) and an image's resource (set at once, "ready") raise their events; nothing
+// is drawn.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX.Component.Extension;
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        public int UnitSizeWidth
+        {
+            get => UnitSize.Width;
+            set => UnitSize = new UnitSize(value, UnitSize.Height);
+        }
+
+        public int UnitSizeHeight
+        {
+            get => UnitSize.Height;
+            set => UnitSize = new UnitSize(UnitSize.Width, value);
+        }
+
+        public float UnitPositionX
+        {
+            get => UnitPosition.X;
+            set => UnitPosition = new UnitPosition(value, UnitPosition.Y);
+        }
+
+        public float UnitPositionY
+        {
+            get => UnitPosition.Y;
+            set => UnitPosition = new UnitPosition(UnitPosition.X, value);
+        }
+
+        public UnitSize MaximumUnitSize { get; set; }
+
+        public Extents UnitPadding { get; set; }
+
+        public string ThemeBackgroundColorChip { get; set; }
+
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
+
+        /// <summary>Takes the focus away from this view or the item of it that has it.</summary>
+        public void KillFocus()
+        {
+            for (View v = FocusManager.Instance.GetCurrentFocusView(); v != null; v = v.Parent)
+            {
+                if (v == this)
+                {
+                    FocusManager.Instance.ClearFocus();
+                    return;
+                }
+            }
+        }
+    }
+
+    public partial class FluxLayoutParam
+    {
+        public Extents Padding { get; set; }
+    }
+}
+
+namespace Tizen.NUI
+{
+    public enum ColorMode
+    {
+        UseOwnColor,
+        UseParentColor,
+        UseOwnMultiplyParentColor,
+    }
+
+    public partial class Position
+    {
+        public static Position Center => new Position(0.5f, 0.5f, 0.5f);
+    }
+}
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        public ColorMode ColorMode { get; private set; }
+
+        /// <summary>Where the view is on the screen; nothing is laid out here, so it is its position.</summary>
+        public Position ScreenPosition => Position;
+
+        public void SetColorMode(ColorMode mode) => ColorMode = mode;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class ThemeColorInfo
+    {
+        public string ColorChip { get; set; }
+    }
+
+    public partial class TextBox
+    {
+        public HorizontalAlignment HorizontalAlign { get; set; }
+
+        public VerticalAlignment VerticalAlign { get; set; }
+
+        public bool MultiLine { get; set; }
+
+        public bool EnableMarkup { get; set; }
+
+        public event EventHandler Relayout;
+    }
+
+    public partial class Layout
+    {
+        public bool BackgroundEnabled { get; set; } = true;
+    }
+
+    public partial class RootLayout
+    {
+        public void ClearBackground()
+        {
+            BackgroundImage = null;
+            BackgroundEnabled = false;
+        }
+    }
+
+    public enum UnitCornerRadiusSizeTypes
+    {
+        PIXEL_5_6,
+        PIXEL_8_9,
+    }
+
+    public partial class ImageBox
+    {
+        public enum ScaleTypes
+        {
+            Fill,
+            FitCenter,
+            FitXY,
+            CenterCrop,
+        }
+
+        private string resourceUrl;
+
+        public string ResourceUrl
+        {
+            get => resourceUrl;
+            set
+            {
+                resourceUrl = value;
+                LoadingStatus = string.IsNullOrEmpty(value) ? LoadingStatusTypes.Failed : LoadingStatusTypes.COMPLETED;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    ResourceReady?.Invoke(this, new ResourceReadyEventArgs { Status = LoadingStatus });
+                }
+            }
+        }
+
+        public LoadingStatusTypes LoadingStatus { get; private set; }
+
+        public event EventHandler<ResourceReadyEventArgs> ResourceReady;
+
+        public ScaleTypes ScaleType { get; set; }
+
+        public bool UseOverlayColor { get; set; }
+
+        public bool RoundCornerEnabled { get; set; }
+
+        public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
+    }
+
+    public partial class ButtonBase : Component
+    {
+        public enum CapsuleTypes
+        {
+            None,
+            RoundCorner,
+        }
+    }
+
+    public partial class ButtonBasicText
+    {
+        public ButtonBasicText(string style, string text, ButtonBase.CapsuleTypes capsuleType) : this(style, text) { }
+    }
+
+    public partial class ButtonBasicIcon
+    {
+        public string IconResourceURL { get; set; }
+
+        private readonly Dictionary<string, object> stateProperties = new Dictionary<string, object>();
+
+        /// <summary>A property's value in a state (Focused ...): kept, nothing is drawn.</summary>
+        public void UpdateStateProperty(string state, string property, object value) => stateProperties[state + "/" + property] = value;
+    }
+
+    public static partial class StateUtility
+    {
+        public const string Normal = "Normal";
+        public const string Focused = "Focused";
+        public const string Selected = "Selected";
+        public const string Disabled = "Disabled";
+        public const string Pressed = "Pressed";
+    }
+
+    public partial class TextTileSingleLine
+    {
+        public string ID { get; set; }
+
+        public string MainText
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        public UnitSize ComponentAreaUnitSize { get; set; }
+
+        public bool ImageBoxVisibility { get; set; } = true;
+
+        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
+
+        /// <summary>The tile's part of that name (its "Switch" ...), made on first request.</summary>
+        public View GetElement(string name)
+        {
+            if (!elements.TryGetValue(name, out View element))
+            {
+                element = name == "Switch" ? new Switch() : new View { Name = name };
+                elements[name] = element;
+            }
+            return element;
+        }
+    }
+
+    public partial class Switch
+    {
+        public partial class StateChangeEventArgs : EventArgs
+        {
+            public bool CheckState { get; set; }
+        }
+
+        private bool isChecked;
+
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value) return;
+                isChecked = value;
+                StateChangeEvent?.Invoke(this, new StateChangeEventArgs { CheckState = value });
+            }
+        }
+
+        public event EventHandler<StateChangeEventArgs> StateChangeEvent;
+    }
+
+    public partial class Selection
+    {
+        public partial class StateChangeEventArgs
+        {
+            public bool CheckState { get; set; }
+        }
+    }
+
+    public partial class Tooltip
+    {
+        public int MultiLineMaxWidth { get; set; }
+    }
+
+    public partial class UIPlate : Component
+    {
+        public string PlateType { get; set; }
+
+        public float CornerRadius { get; set; }
+    }
+
+    public partial class PopupBase
+    {
+        public partial class ButtonEventArgs
+        {
+        }
+    }
+
+    public partial class PopupBottom
+    {
+        public int FocusedButtonIndex { get; set; }
+    }
+
+    public partial class ListBase
+    {
+        public partial class ListEventArgs
+        {
+            public object[] data { get; set; } = new object[0];
+        }
+    }
+
+    /// <summary>A horizontal list of a bridge's items.</summary>
+    public partial class ListH : ListBase, IBridgeList
+    {
+        private BridgeListCore core;
+
+        private BridgeListCore Core => core ??= new BridgeListCore(this);
+
+        void IBridgeList.Rebuild() => Core.Rebuild();
+
+        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
+
+        public bool BounceBackEnabled { get; set; }
+
+        public bool ClippingEnabled { get; set; }
+
+        public bool PressFeedbackEnabled { get; set; }
+
+        public int ColumnGap { get; set; }
+
+        public int TitleGap { get; set; }
+
+        public string SubtitleMotionType { get; set; }
+
+        public void SetBridge(Bridge bridge) => Core.Bind(bridge, this);
+
+        public Bridge GetBridge() => Core.Bridge;
+
+        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex) => Core.GetFocused(out groupIndex, out itemIndex);
+
+        public bool SetFocusTo(int groupIndex, int itemIndex) => Core.SetFocusTo(groupIndex, itemIndex);
+
+        public override bool OnKey(Key key)
+        {
+            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return" && Core.GetFocused(out int group, out int item))
+            {
+                ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = group, ItemIndex = item });
+                return true;
+            }
+            return false;
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component.Extension
+{
+    public enum HorizontalAlignmentType
+    {
+        Left,
+        Center,
+        Right,
+    }
+
+    public enum VerticalAlignmentType
+    {
+        Top,
+        Center,
+        Bottom,
+    }
+
+    public partial class ClippingArea
+    {
+        public string ExpandingType { get; set; }
+
+        public Extents ClippingUnitArea { get; set; }
+    }
+
+    public partial class NList
+    {
+        public partial class ListEventArgs
+        {
+            public object[] data { get; set; } = new object[0];
+        }
+
+        public int ColumnUnitGap { get; set; }
+
+        public int TitleUnitGap { get; set; }
+
+        public float ItemFocusScaleValue { get; set; } = 1;
+
+        public ClippingArea ExpandingClippingArea { get; set; }
+
+        public HorizontalAlignmentType CellHorizontalAlignment { get; set; }
+
+        public VerticalAlignmentType CellVerticalAlignment { get; set; }
+    }
+
+    public delegate void ItemVisibilityChangedHandler(object sender, IList<(int, int)> incomingItemIndex, IList<(int, int)> outgoingItemIndex);
+
+    public partial class NScrollViewV
+    {
+        public event EventHandler<NList.ListEventArgs> ListEvent;
+
+        public event ItemVisibilityChangedHandler ItemVisibilityChanged;
+
+        public int BufferAreaUnitSize { get; set; }
+
+        public int ColumnUnitGap { get; set; }
+
+        public int GroupDividerUnitSize { get; set; }
+
+        public int GroupUnitGap { get; set; }
+
+        public bool ScrollBarEnabled { get; set; }
+
+        public bool UseVisibilityChange { get; set; }
+
+        public void ScrollTo(int groupIndex, int itemIndex) { }
+
+        /// <summary>The focus motion of the focused row; there is no motion here.</summary>
+        public void PlayFocusedItemMorphing(int unitHeight) { }
+    }
+}

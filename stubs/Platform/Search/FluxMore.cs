@@ -1,0 +1,361 @@
+// Stand-in for the rest of the FLUX toolkit that the search plug-in uses (Tizen.TV.FLUX, Tizen.TV.FLUX.Component):
+// colour presets, the input field and its keyboard, the image tile, text sizes, units, the input device and the
+// window's position. Values are kept; the input field's text change and its keyboard's commands are raised when a
+// program or the host acts (the host loop's `type TEXT` types into the focused input field); nothing is drawn.
+using System;
+using System.Collections.Generic;
+using Platform;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    public partial class DisplayMetrics
+    {
+        public static DisplayMetrics Instance { get; } = new DisplayMetrics();
+
+        /// <summary>A FLUX unit is 8 pixels of a 1920 x 1080 screen.</summary>
+        public int PixelToUnit(int pixel) => pixel / 8;
+
+        public int UnitToPixel(int unit) => unit * 8;
+    }
+
+    public static partial class TVWindow
+    {
+        public static UnitPosition GetWindowUnitPosition(Window window) => new UnitPosition(0, 0);
+    }
+
+    public partial class InputDeviceManager
+    {
+        public static InputDeviceManager Instance { get; } = new InputDeviceManager();
+
+        /// <summary>The focus highlight shows while the remote control is the last input device.</summary>
+        public bool FocusEffectEnabled { get; set; } = true;
+    }
+}
+
+namespace Tizen.NUI
+{
+    public partial class Extents
+    {
+        public ushort Left
+        {
+            get => Start;
+            set => Start = value;
+        }
+
+        public ushort Right
+        {
+            get => End;
+            set => End = value;
+        }
+    }
+}
+
+namespace Tizen.TV.UIFW.UIConfig
+{
+    public partial class ColorChipTable
+    {
+        public static ColorChipTable Instance { get; } = new ColorChipTable();
+
+        public string CustomTable { get; private set; }
+
+        public void UpdateColorChipTable(string table) => CustomTable = table;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public static partial class StateUtility
+    {
+        public const string NormalFocused = "NormalFocused";
+        public const string NormalPressed = "NormalPressed";
+        public const string NormalFocusedPressed = "NormalFocusedPressed";
+        public const string NormalChecked = "NormalChecked";
+        public const string NormalFocusedChecked = "NormalFocusedChecked";
+        public const string SelectedFocused = "SelectedFocused";
+        public const string SelectedChecked = "SelectedChecked";
+        public const string SelectedFocusedChecked = "SelectedFocusedChecked";
+        public const string DisabledFocused = "DisabledFocused";
+        public const string DisabledChecked = "DisabledChecked";
+        public const string DisabledFocusedChecked = "DisabledFocusedChecked";
+    }
+
+    /// <summary>A named set of colour chips, one a state.</summary>
+    public partial class ColorPreset
+    {
+        public Dictionary<string, string> ColorPresetSet { get; } = new Dictionary<string, string>();
+    }
+
+    public static partial class ColorPresetManager
+    {
+        private static readonly Dictionary<string, ColorPreset> presets = new Dictionary<string, ColorPreset>();
+
+        public static void RegisterColorPreset(string name, ColorPreset preset) => presets[name] = preset;
+
+        public static ColorPreset GetColorPreset(string name) => presets.TryGetValue(name, out ColorPreset preset) ? preset : null;
+    }
+
+    /// <summary>Text sizes of the toolkit's type scale.</summary>
+    public static partial class Constant
+    {
+        public const int T16 = 16;
+        public const int T20 = 20;
+        public const int T24 = 24;
+        public const int T28 = 28;
+        public const int T36 = 36;
+        public const int T40 = 40;
+    }
+
+    /// <summary>The text overflow options (TextBox.OverflowOption takes them as numbers).</summary>
+    public static partial class OverflowOptionTypes
+    {
+        public const int WrapWithoutEllipsis = 2;
+        public const int WrapWithEllipsis = 3;
+    }
+
+    public static partial class TextBoxOverFlow
+    {
+        public const int MarqueeForever = 4;
+    }
+
+    public static partial class OverflowOptions
+    {
+        public const int ALWAYS_MARQUEE = 4;
+    }
+
+    public partial class ImageBox
+    {
+        public partial class ResourceReadyEventArgs
+        {
+        }
+    }
+
+    public partial class ButtonBasicIcon
+    {
+        public bool Disabled { get; set; }
+    }
+
+    public partial class Component
+    {
+        public bool DefaultFocusMotionEnabled { get; set; } = true;
+
+        public bool DefaultSelectMotionEnabled { get; set; } = true;
+
+        public Tooltip AttachedTooltip { get; private set; }
+
+        public void AttachTooltip(Tooltip tooltip, Tooltip.ArrowImagePosition position) => AttachedTooltip = tooltip;
+    }
+
+    /// <summary>The picture tile: its main image, the icons of its info tray and its title.</summary>
+    public partial class ImageTileBasic
+    {
+        private string mainImageResourceURL;
+
+        public string MainImageResourceURL
+        {
+            get => mainImageResourceURL;
+            set
+            {
+                mainImageResourceURL = value;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    MainImageReceivedLoadingState?.Invoke(this, ImageBox.LoadingStatusTypes.COMPLETED);
+                }
+            }
+        }
+
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
+
+        public List<string> InfoTrayResourceURLList { get; set; } = new List<string>();
+
+        public int TitleIndex { get; private set; } = -1;
+
+        public void NotifyTitleChanged(int index) => TitleIndex = index;
+
+        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
+
+        public View GetElement(string name)
+        {
+            if (!elements.TryGetValue(name, out View element))
+            {
+                element = new View { Name = name };
+                elements[name] = element;
+            }
+            return element;
+        }
+
+        public override string DumpText => Text;
+    }
+
+    /// <summary>The text box inside an input field, and its keyboard settings.</summary>
+    public partial class InputBox : Component
+    {
+        public enum AutoCapitalTypes
+        {
+            None,
+            Word,
+            Sentence,
+        }
+
+        [Flags]
+        public enum InputPanelMetaKey
+        {
+            None = 0,
+            Prev = 1,
+            Next = 2,
+        }
+    }
+
+    /// <summary>
+    /// The keyword field: its text (Text), hint, on-screen keyboard (shown, hidden, its commands) and length
+    /// limit. Typing (the host loop's `type TEXT` into the focused field) sets the text and raises TextChanged;
+    /// Return raises Execute.
+    /// </summary>
+    public partial class InputFieldWide : Component
+    {
+        static InputFieldWide()
+        {
+            Host.Commands["type"] = words =>
+            {
+                if (FocusManager.Instance.GetCurrentFocusView() is InputFieldWide field)
+                {
+                    field.InputText(string.Join(" ", words));
+                }
+            };
+        }
+
+        public InputFieldWide() : this(null) { }
+
+        public InputFieldWide(string style) : base(style)
+        {
+            Focusable = true;
+            elements["InputBox"] = new InputBox { Name = "InputBox" };
+        }
+
+        public string HintText { get; set; }
+
+        public string IconResourceURL { get; set; }
+
+        public UnitSize IconUnitSize { get; set; }
+
+        public InputBox.AutoCapitalTypes AutoCapitalType { get; set; }
+
+        public int MaximumInputtedTextLength { get; set; } = int.MaxValue;
+
+        public bool StateEnableAutoInputPanel { get; set; }
+
+        public bool IsInputPanelShown { get; private set; }
+
+        public InputBox.InputPanelMetaKey EnabledMetaKeys { get; private set; }
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        public event EventHandler<MaxLengthReachedEventArgs> MaxLengthReached;
+
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+
+        public event EventHandler<InputPanelVisibilityChangedEventArgs> InputPanelVisibilityChanged;
+
+        public event EventHandler<InputPanelKeyEventArgs> InputPanelKey;
+
+        public event EventHandler<InputPanelSpecificCommandReceivedEventArgs> InputPanelSpecificCommandReceived;
+
+        public partial class TextChangedEventArgs : EventArgs
+        {
+            public string Text { get; set; }
+        }
+
+        public partial class MaxLengthReachedEventArgs : EventArgs
+        {
+        }
+
+        public partial class FocusChangedEventArgs : EventArgs
+        {
+            public bool Focused { get; set; }
+        }
+
+        public partial class InputPanelVisibilityChangedEventArgs : EventArgs
+        {
+            public bool Visibility { get; set; }
+        }
+
+        public partial class InputPanelKeyEventArgs : EventArgs
+        {
+            public string KeyName { get; set; }
+        }
+
+        public partial class InputPanelSpecificCommandReceivedEventArgs : EventArgs
+        {
+            public string Command { get; set; }
+        }
+
+        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
+
+        /// <summary>The field's part of that name ("InputBox", "InputIcon" ...), or null.</summary>
+        public View GetElement(string name) => elements.TryGetValue(name, out View element) ? element : null;
+
+        public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
+
+        private void InputText(string text)
+        {
+            if (text.Length > MaximumInputtedTextLength)
+            {
+                text = text.Substring(0, MaximumInputtedTextLength);
+                MaxLengthReached?.Invoke(this, new MaxLengthReachedEventArgs());
+            }
+            Text = text;
+            TextChanged?.Invoke(this, new TextChangedEventArgs { Text = text });
+        }
+
+        public void ShowInputPanel()
+        {
+            IsInputPanelShown = true;
+            InputPanelVisibilityChanged?.Invoke(this, new InputPanelVisibilityChangedEventArgs { Visibility = true });
+        }
+
+        public void HideInputPanel()
+        {
+            IsInputPanelShown = false;
+            InputPanelVisibilityChanged?.Invoke(this, new InputPanelVisibilityChangedEventArgs { Visibility = false });
+        }
+
+        public void EnableMetaKeyAtInputPanel(bool enable, InputBox.InputPanelMetaKey keys) =>
+            EnabledMetaKeys = enable ? EnabledMetaKeys | keys : EnabledMetaKeys & ~keys;
+
+        /// <summary>Data for the on-screen keyboard (its suggestions ...); there is no keyboard here to show them.</summary>
+        public void SendSpecificDataToInputPanel(string data) => Host.Log("I", "IME", "specific data " + data);
+    }
+}
+
+namespace Tizen.TV.Service.Flux.SAF
+{
+    public enum UIType
+    {
+        TV,
+        Mouse,
+        Foreground,
+        Background,
+    }
+
+    public static partial class AppContextExtension
+    {
+        public static UIType CurrentUIType { get; private set; }
+
+        public static void SetUIType(UIType type) => CurrentUIType = type;
+    }
+
+    public partial class BaseCollection
+    {
+        public int ModelSize => DataList.Count;
+    }
+
+    public partial class SafeJsonElement
+    {
+        /// <summary>Sets the key of this object to the value.</summary>
+        public void Update(string key, object value)
+        {
+            if (token is Newtonsoft.Json.Linq.JObject obj) obj[key] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull() : Newtonsoft.Json.Linq.JToken.FromObject(value);
+        }
+    }
+}
