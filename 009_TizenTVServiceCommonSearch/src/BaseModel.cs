@@ -59,6 +59,11 @@ namespace Tizen.TV.Service.CommonSearch
         public string hdr10Url = "";
         public string morecount = "";
         public bool isExactMatched;
+        // Where the item is shown (KPI): its row's tag, title and position and its position in the row.
+        public string group_tag = "";
+        public string group_title = "";
+        public string group_pos = "";
+        public string entity_pos = "";
         public List<string> domains = new List<string>();
         protected StringBuilder ttsText = new StringBuilder();
 

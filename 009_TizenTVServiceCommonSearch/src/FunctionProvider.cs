@@ -304,7 +304,7 @@ namespace Tizen.TV.Service.CommonSearch
         /// limit counts flattened characters. Text of 1900 characters or fewer is played in one
         /// call. Longer text is played in pieces, each passed to PlayTts with the same isNeedQueue.
         /// </summary>
-        public void VoiceGuide(string text, bool isNeedQueue)
+        public void VoiceGuide(string text, bool isNeedQueue = false)
         {
             SearchLogger.Log("begin");
             if (!SystemSettingsWrapper.Instance.GetTtsSupport()) ///< Use wrapper to check if tts is support

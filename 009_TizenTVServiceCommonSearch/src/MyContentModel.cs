@@ -17,7 +17,7 @@ namespace Tizen.TV.Service.CommonSearch
             title = csfModel.title ?? "";
             voiceTouchText = title;
             contentpath = csfModel.filePath ?? "";
-            fileName = System.IO.Path.GetFileName(contentpath);
+            fileName = global::System.IO.Path.GetFileName(contentpath);
             imagePath = csfModel.thumbnailPath ?? "";
             rawData = SafeJsonElement.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(new { type, title, CSFData = contentpath }));
         }

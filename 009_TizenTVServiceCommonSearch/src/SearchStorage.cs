@@ -6,8 +6,9 @@ using System.Text.Json;
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>
-    /// The plug-in's persistent key-value store (recent keywords and selections, caches, debug switches),
-    /// kept as a JSON object in the search app's data file local-storage.dat. A missing key reads as "".
+    /// A persistent key-value store kept as a JSON object in a file: the plug-in's own (Instance: recent
+    /// keywords and selections, caches, debug switches, in the search app's local-storage.dat) or another
+    /// (the debug TV information on a USB drive). A missing key reads as "".
     /// </summary>
     public class SearchStorage
     {
@@ -16,6 +17,7 @@ namespace Tizen.TV.Service.CommonSearch
         private static SearchStorage instance;
         private static readonly object instanceLock = new object();
         private readonly Dictionary<string, string> items = new Dictionary<string, string>();
+        private readonly string storagePath;
 
         public static SearchStorage Instance
         {
@@ -23,23 +25,24 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 lock (instanceLock)
                 {
-                    return instance ?? (instance = new SearchStorage());
+                    return instance ?? (instance = new SearchStorage(STORAGE_PATH));
                 }
             }
         }
 
-        private SearchStorage()
+        public SearchStorage(string path)
         {
+            storagePath = path;
             try
             {
-                if (File.Exists(STORAGE_PATH))
+                if (File.Exists(storagePath))
                 {
-                    items = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(STORAGE_PATH)) ?? items;
+                    items = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(storagePath)) ?? items;
                 }
             }
             catch (Exception e)
             {
-                SearchLogger.E("read " + STORAGE_PATH + " failed: " + e.Message);
+                SearchLogger.E("read " + storagePath + " failed: " + e.Message);
             }
         }
 
@@ -75,12 +78,12 @@ namespace Tizen.TV.Service.CommonSearch
         {
             try
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(STORAGE_PATH));
-                File.WriteAllText(STORAGE_PATH, JsonSerializer.Serialize(items));
+                Directory.CreateDirectory(Path.GetDirectoryName(storagePath));
+                File.WriteAllText(storagePath, JsonSerializer.Serialize(items));
             }
             catch (Exception e)
             {
-                SearchLogger.E("write " + STORAGE_PATH + " failed: " + e.Message);
+                SearchLogger.E("write " + storagePath + " failed: " + e.Message);
             }
         }
     }

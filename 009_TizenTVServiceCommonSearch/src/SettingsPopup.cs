@@ -1,3 +1,4 @@
+using Tizen.TV.FLUX;
 using System;
 using System.Text;
 using TextResources = SearchTextResources.TextResources;

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.CommonSearch
         public string rating = "";
         public string morecpNum = "";
 
-        private string programCpName = "";
+        public string programCpName = "";
 
         public UgModel(SafeJsonElement model, int itemViewType, string moreType = "") : base(model)
         {

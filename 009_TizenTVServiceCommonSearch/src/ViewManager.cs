@@ -742,7 +742,7 @@ namespace Tizen.TV.Service.CommonSearch
         /// For home key, prev key, power key
         /// </summary>
         /// <param name="o"></param>
-        public void ShowParentView(object o)
+        public void ShowParentView(object o = null)
         {
             SearchLogger.Log("");
 

@@ -400,8 +400,8 @@ namespace Tizen.TV.Service.CommonSearch
                 Name = "dimLayout",
                 ThemeBackgroundColorChip = "CC_Dim50",
                 PositionUsesPivotPoint = true,
-                ParentOrigin = ParentOrigin.Center,
-                PivotPoint = PivotPoint.Center,
+                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                PivotPoint = Tizen.NUI.PivotPoint.Center,
             };
             dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;

@@ -64,7 +64,7 @@ namespace Tizen.TV.FLUX
 
         public Aligns Align { get; set; }
 
-        public float ItemGap { get; set; }
+        public int ItemGap { get; set; }
 
         public RearrangeRules Rearrange { get; set; }
 
@@ -74,7 +74,7 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class Component : FluxView
+    public partial class Component : ComponentBase
     {
     }
 

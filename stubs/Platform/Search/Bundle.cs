@@ -6,7 +6,7 @@ namespace Tizen.Applications
 {
     public partial class Bundle
     {
-        private readonly List<KeyValuePair<string, string>> items = new List<KeyValuePair<string, string>>();
+        internal readonly List<KeyValuePair<string, string>> items = new List<KeyValuePair<string, string>>();
 
         public IEnumerable<string> Keys => items.Select(i => i.Key).ToList();
 

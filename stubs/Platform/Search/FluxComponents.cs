@@ -13,7 +13,8 @@ namespace Tizen.TV.FLUX.Component
     {
     }
 
-    public partial class ComponentBase : Component
+    /// <summary>The base of every component.</summary>
+    public partial class ComponentBase : FluxView
     {
     }
 
@@ -23,10 +24,12 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Divider : Component
     {
+        public Divider(string style = null) : base(style) { }
     }
 
     public partial class Loading : Component
     {
+        public Loading(string style = null) : base(style) { }
     }
 
     public partial class UIPlate : Component

@@ -12,7 +12,7 @@ using Tizen.TV.FLUX.Component.Extension;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public delegate void ItemSizeChangedHandler(Component itemView);
+    public delegate void ItemSizeChangedHandler(ComponentBase itemView);
 
     public partial class Bridge
     {
@@ -71,6 +71,8 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public void NotifyDataReset(bool reset = false) => Refresh();
+
+        public void NotifyTitleChanged(int groupIndex) => Refresh();
 
         public void NotifyDataInserted(int groupIndex, int itemIndex, int count = 1, bool isPrecreation = false, bool motionEnabled = false) => Refresh();
 
@@ -293,7 +295,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public NList() : this(null) { }
 
-        public NList(string style) : base(style)
+        public NList(string style, string name = null) : base(style)
         {
             core = new BridgeListCore(this);
             FocusManager.Instance.FocusChanged += OnFocusChanged;

@@ -62,7 +62,16 @@ namespace Tizen.TV.FLUX
 
     public partial class FluxLayoutParam
     {
-        public Extents Padding { get; set; }
+        public LayoutPadding Padding { get; } = new LayoutPadding();
+    }
+
+    /// <summary>The padding of a layout's items, in units.</summary>
+    public partial class LayoutPadding
+    {
+        public float Top { get; set; }
+        public float Bottom { get; set; }
+        public float Left { get; set; }
+        public float Right { get; set; }
     }
 }
 
@@ -75,9 +84,27 @@ namespace Tizen.NUI
         UseOwnMultiplyParentColor,
     }
 
-    public partial class Position
+    public partial class Position2D
     {
-        public static Position Center => new Position(0.5f, 0.5f, 0.5f);
+        public static explicit operator Position2D(Vector2 v) => new Position2D((int)v.X, (int)v.Y);
+
+        public static explicit operator Position2D(Position p) => new Position2D((int)p.X, (int)p.Y);
+    }
+
+    public partial class Extents
+    {
+        public Extents(double start, double end, double top, double bottom) : this((ushort)start, (ushort)end, (ushort)top, (ushort)bottom) { }
+    }
+
+    public static partial class InputMethod
+    {
+        public enum ActionButtonTitleType
+        {
+            Default,
+            Done,
+            Go,
+            Search,
+        }
     }
 }
 
@@ -88,9 +115,28 @@ namespace Tizen.NUI.BaseComponents
         public ColorMode ColorMode { get; private set; }
 
         /// <summary>Where the view is on the screen; nothing is laid out here, so it is its position.</summary>
-        public Position ScreenPosition => Position;
+        public Vector2 ScreenPosition => new Vector2(Position.X, Position.Y);
 
         public void SetColorMode(ColorMode mode) => ColorMode = mode;
+
+        /// <summary>The first view of that name among this view's descendants.</summary>
+        public View FindChildByName(string name)
+        {
+            foreach (View child in Children)
+            {
+                if (child.Name == name) return child;
+                View found = child.FindChildByName(name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+    }
+
+    public partial class TextField : View
+    {
+        public string Text { get; set; }
+
+        public override string DumpText => Text;
     }
 }
 
@@ -142,6 +188,8 @@ namespace Tizen.TV.FLUX.Component
             FitCenter,
             FitXY,
             CenterCrop,
+            CENTER,
+            FIT,
         }
 
         private string resourceUrl;
@@ -220,27 +268,10 @@ namespace Tizen.TV.FLUX.Component
 
         public bool ImageBoxVisibility { get; set; } = true;
 
-        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
-
-        /// <summary>The tile's part of that name (its "Switch" ...), made on first request.</summary>
-        public View GetElement(string name)
-        {
-            if (!elements.TryGetValue(name, out View element))
-            {
-                element = name == "Switch" ? new Switch() : new View { Name = name };
-                elements[name] = element;
-            }
-            return element;
-        }
     }
 
     public partial class Switch
     {
-        public partial class StateChangeEventArgs : EventArgs
-        {
-            public bool CheckState { get; set; }
-        }
-
         private bool isChecked;
 
         public bool Checked
@@ -250,11 +281,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 if (isChecked == value) return;
                 isChecked = value;
-                StateChangeEvent?.Invoke(this, new StateChangeEventArgs { CheckState = value });
+                StateChangeEvent?.Invoke(this, new Selection.StateChangeEventArgs { CheckState = value });
             }
         }
 
-        public event EventHandler<StateChangeEventArgs> StateChangeEvent;
+        public event EventHandler<Selection.StateChangeEventArgs> StateChangeEvent;
     }
 
     public partial class Selection
@@ -272,6 +303,8 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class UIPlate : Component
     {
+        public UIPlate(string style = null) : base(style) { }
+
         public string PlateType { get; set; }
 
         public float CornerRadius { get; set; }
@@ -300,6 +333,8 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A horizontal list of a bridge's items.</summary>
     public partial class ListH : ListBase, IBridgeList
     {
+        public ListH(string style = null) : base(style) { }
+
         private BridgeListCore core;
 
         private BridgeListCore Core => core ??= new BridgeListCore(this);

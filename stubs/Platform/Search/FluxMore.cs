@@ -136,8 +136,30 @@ namespace Tizen.TV.FLUX.Component
         public bool Disabled { get; set; }
     }
 
+    public partial class LayoutItemParam : FluxLayoutParam
+    {
+    }
+
+    /// <summary>The icons shown on a tile (lock ...).</summary>
+    public partial class InfoTray : View
+    {
+    }
+
     public partial class Component
     {
+        protected readonly Dictionary<string, View> Elements = new Dictionary<string, View>();
+
+        /// <summary>The component's part of that name ("ComponentArea", "InputBox" ...), made on first request.</summary>
+        public View GetElement(string name)
+        {
+            if (!Elements.TryGetValue(name, out View element))
+            {
+                element = new View { Name = name };
+                Elements[name] = element;
+            }
+            return element;
+        }
+
         public bool DefaultFocusMotionEnabled { get; set; } = true;
 
         public bool DefaultSelectMotionEnabled { get; set; } = true;
@@ -169,21 +191,6 @@ namespace Tizen.TV.FLUX.Component
 
         public List<string> InfoTrayResourceURLList { get; set; } = new List<string>();
 
-        public int TitleIndex { get; private set; } = -1;
-
-        public void NotifyTitleChanged(int index) => TitleIndex = index;
-
-        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
-
-        public View GetElement(string name)
-        {
-            if (!elements.TryGetValue(name, out View element))
-            {
-                element = new View { Name = name };
-                elements[name] = element;
-            }
-            return element;
-        }
 
         public override string DumpText => Text;
     }
@@ -191,6 +198,8 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>The text box inside an input field, and its keyboard settings.</summary>
     public partial class InputBox : Component
     {
+        public bool Ellipsis { get; set; }
+
         public enum AutoCapitalTypes
         {
             None,
@@ -230,7 +239,7 @@ namespace Tizen.TV.FLUX.Component
         public InputFieldWide(string style) : base(style)
         {
             Focusable = true;
-            elements["InputBox"] = new InputBox { Name = "InputBox" };
+            Elements["InputBox"] = new InputBox { Name = "InputBox" };
         }
 
         public string HintText { get; set; }
@@ -249,51 +258,19 @@ namespace Tizen.TV.FLUX.Component
 
         public InputBox.InputPanelMetaKey EnabledMetaKeys { get; private set; }
 
-        public event EventHandler<TextChangedEventArgs> TextChanged;
+        /// <summary>The new text.</summary>
+        public event EventHandler<string> TextChanged;
 
-        public event EventHandler<MaxLengthReachedEventArgs> MaxLengthReached;
+        /// <summary>The text's length when it reached the limit.</summary>
+        public event EventHandler<int> MaxLengthReached;
 
-        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+        public event EventHandler<bool> FocusChanged;
 
-        public event EventHandler<InputPanelVisibilityChangedEventArgs> InputPanelVisibilityChanged;
+        public event EventHandler<bool> InputPanelVisibilityChanged;
 
-        public event EventHandler<InputPanelKeyEventArgs> InputPanelKey;
+        public event EventHandler<string> InputPanelKey;
 
-        public event EventHandler<InputPanelSpecificCommandReceivedEventArgs> InputPanelSpecificCommandReceived;
-
-        public partial class TextChangedEventArgs : EventArgs
-        {
-            public string Text { get; set; }
-        }
-
-        public partial class MaxLengthReachedEventArgs : EventArgs
-        {
-        }
-
-        public partial class FocusChangedEventArgs : EventArgs
-        {
-            public bool Focused { get; set; }
-        }
-
-        public partial class InputPanelVisibilityChangedEventArgs : EventArgs
-        {
-            public bool Visibility { get; set; }
-        }
-
-        public partial class InputPanelKeyEventArgs : EventArgs
-        {
-            public string KeyName { get; set; }
-        }
-
-        public partial class InputPanelSpecificCommandReceivedEventArgs : EventArgs
-        {
-            public string Command { get; set; }
-        }
-
-        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
-
-        /// <summary>The field's part of that name ("InputBox", "InputIcon" ...), or null.</summary>
-        public View GetElement(string name) => elements.TryGetValue(name, out View element) ? element : null;
+        public event EventHandler<string> InputPanelSpecificCommandReceived;
 
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
 
@@ -302,22 +279,22 @@ namespace Tizen.TV.FLUX.Component
             if (text.Length > MaximumInputtedTextLength)
             {
                 text = text.Substring(0, MaximumInputtedTextLength);
-                MaxLengthReached?.Invoke(this, new MaxLengthReachedEventArgs());
+                MaxLengthReached?.Invoke(this, MaximumInputtedTextLength);
             }
             Text = text;
-            TextChanged?.Invoke(this, new TextChangedEventArgs { Text = text });
+            TextChanged?.Invoke(this, text);
         }
 
         public void ShowInputPanel()
         {
             IsInputPanelShown = true;
-            InputPanelVisibilityChanged?.Invoke(this, new InputPanelVisibilityChangedEventArgs { Visibility = true });
+            InputPanelVisibilityChanged?.Invoke(this, true);
         }
 
         public void HideInputPanel()
         {
             IsInputPanelShown = false;
-            InputPanelVisibilityChanged?.Invoke(this, new InputPanelVisibilityChangedEventArgs { Visibility = false });
+            InputPanelVisibilityChanged?.Invoke(this, false);
         }
 
         public void EnableMetaKeyAtInputPanel(bool enable, InputBox.InputPanelMetaKey keys) =>
@@ -352,6 +329,10 @@ namespace Tizen.TV.Service.Flux.SAF
 
     public partial class SafeJsonElement
     {
+        /// <summary>The object's keys and values (objects as dictionaries, arrays as lists).</summary>
+        public global::System.Collections.Generic.Dictionary<string, object> ToDictionary() =>
+            token is Newtonsoft.Json.Linq.JObject obj ? obj.ToObject<global::System.Collections.Generic.Dictionary<string, object>>() : new global::System.Collections.Generic.Dictionary<string, object>();
+
         /// <summary>Sets the key of this object to the value.</summary>
         public void Update(string key, object value)
         {

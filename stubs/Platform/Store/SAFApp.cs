@@ -67,7 +67,7 @@ namespace Tizen.TV.Service.Flux.SAF
         /// <summary>The view that had focus when the app went inactive.</summary>
         public Tizen.NUI.BaseComponents.View DeactiveFocusedView { get; set; }
 
-        public Tizen.NUI.BaseComponents.View GetFocus() => FocusManager.Instance.GetCurrentFocusView();
+        public Tizen.TV.FLUX.FluxView GetFocus() => FocusManager.Instance.GetCurrentFocusView() as Tizen.TV.FLUX.FluxView;
 
         public void SetFocus(Tizen.NUI.BaseComponents.View view)
         {
