@@ -51,7 +51,7 @@ namespace Tizen.TV.FLUX
 
         public UnitSize MinimumUnitSize { get; set; }
 
-        public FluxLayoutParam LayoutParam { get; set; } = new FluxLayoutParam();
+        public FluxLayoutParam LayoutParam { get; set; } = new Tizen.TV.FLUX.Component.LayoutItemParam();
 
         public virtual void UpdateLayout() { }
     }

@@ -23,11 +23,10 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public JToken Token => token;
 
-        /// <summary>The parsed text, or null where it is empty or no JSON.</summary>
+        /// <summary>The parsed text; where it is empty or no JSON, an element of JSON null (whose keys give null).</summary>
         public static SafeJsonElement Parse(string json)
         {
-            JToken parsed = ParseToken(json);
-            return parsed == null ? null : new SafeJsonElement(parsed);
+            return new SafeJsonElement(ParseToken(json));
         }
 
         protected static JToken ParseToken(string json)
@@ -128,8 +127,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public static new SafeJson Parse(string json)
         {
-            JToken parsed = ParseToken(json);
-            return parsed == null ? null : new SafeJson(parsed);
+            return new SafeJson(ParseToken(json));
         }
 
         public static SafeJson Parse(JsonData data) => data == null ? null : Parse(data.ToJson());
