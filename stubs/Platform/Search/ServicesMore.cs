@@ -21,19 +21,6 @@ namespace Tizen.TV.DownloadableApplications
         public string GetAppId(string storeId) => (string)Host.Section("wasApps")[storeId ?? ""]?["AppId"] ?? "";
     }
 
-    public partial class AppLaunch
-    {
-        public delegate void LaunchStatusChangedEventHandler(object eventArgs);
-
-        public static event LaunchStatusChangedEventHandler LaunchStatusChanged;
-
-        /// <summary>Launches a store app through the store's launch service: printed as a launch request.</summary>
-        public void SendLaunchRequest(AppControl request)
-        {
-            AppControl.SendLaunchRequest(request);
-            LaunchStatusChanged?.Invoke("Launched");
-        }
-    }
 }
 
 namespace Tizen.Applications
