@@ -147,6 +147,17 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Component
     {
+        /// <summary>Return on a component that handles Execute (a button, the input field) executes it.</summary>
+        public override bool OnKey(Key key)
+        {
+            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return" && Execute != null)
+            {
+                Execute(this, new ExecuteEventArgs());
+                return true;
+            }
+            return false;
+        }
+
         protected readonly Dictionary<string, View> Elements = new Dictionary<string, View>();
 
         /// <summary>The component's part of that name ("ComponentArea", "InputBox" ...), made on first request.</summary>
@@ -240,6 +251,7 @@ namespace Tizen.TV.FLUX.Component
         {
             Focusable = true;
             Elements["InputBox"] = new InputBox { Name = "InputBox" };
+            Text = "";
         }
 
         public string HintText { get; set; }
@@ -285,14 +297,17 @@ namespace Tizen.TV.FLUX.Component
             TextChanged?.Invoke(this, text);
         }
 
+        /// <summary>Shows the on-screen keyboard; the visibility event fires when it changes.</summary>
         public void ShowInputPanel()
         {
+            if (IsInputPanelShown) return;
             IsInputPanelShown = true;
             InputPanelVisibilityChanged?.Invoke(this, true);
         }
 
         public void HideInputPanel()
         {
+            if (!IsInputPanelShown) return;
             IsInputPanelShown = false;
             InputPanelVisibilityChanged?.Invoke(this, false);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the SAF app framework's JSON helpers (Tizen.TV.Service.Flux.SAF): SafeJsonElement reads a JSON
-// value without throwing (a missing key or index gives null), SafeJson is the parsed document, JsonHelper converts
+// value without throwing (a missing key or index gives an element that equals null, whose own keys are missing
+// too, so a chain of keys never throws), SafeJson is the parsed document, JsonHelper converts
 // between text and LitJson's JsonData, and DictionaryExtension turns dictionaries and lists into elements.
 // Parsing and writing are handed on to Newtonsoft.Json.
 using System;
@@ -45,18 +46,35 @@ namespace Tizen.TV.Service.Flux.SAF
             }
         }
 
-        private static SafeJsonElement Wrap(JToken child) => child == null ? null : new SafeJsonElement(child);
+        private static SafeJsonElement Wrap(JToken child) => new SafeJsonElement(child);
+
+        /// <summary>A missing value or JSON null equals null.</summary>
+        private bool IsMissing => token.Type == JTokenType.Null || token.Type == JTokenType.Undefined;
+
+        public static bool operator ==(SafeJsonElement a, SafeJsonElement b)
+        {
+            bool aNull = a is null || a.IsMissing;
+            bool bNull = b is null || b.IsMissing;
+            if (aNull || bNull) return aNull && bNull;
+            return ReferenceEquals(a, b) || JToken.DeepEquals(a.token, b.token);
+        }
+
+        public static bool operator !=(SafeJsonElement a, SafeJsonElement b) => !(a == b);
+
+        public override bool Equals(object obj) => obj is SafeJsonElement other ? this == other : obj == null && IsMissing;
+
+        public override int GetHashCode() => token.ToString().GetHashCode();
 
         public SafeJsonElement this[string key]
         {
-            get => token is JObject obj ? Wrap(obj[key]) : null;
+            get => Wrap(token is JObject obj ? obj[key] : null);
             set
             {
                 if (token is JObject obj) obj[key] = value?.token ?? JValue.CreateNull();
             }
         }
 
-        public SafeJsonElement this[int index] => token is JArray array && index >= 0 && index < array.Count ? Wrap(array[index]) : null;
+        public SafeJsonElement this[int index] => Wrap(token is JArray array && index >= 0 && index < array.Count ? array[index] : null);
 
         public SafeJsonElement GetValue(string key) => this[key];
 
@@ -77,7 +95,7 @@ namespace Tizen.TV.Service.Flux.SAF
         public bool TryGetValue(string key, out SafeJsonElement value)
         {
             value = this[key];
-            return value != null;
+            return !value.IsMissing;
         }
 
         public string ToJsonString() => token.ToString(Formatting.None);
