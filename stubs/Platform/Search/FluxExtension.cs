@@ -93,11 +93,14 @@ namespace Tizen.TV.FLUX.Component
     internal class BridgeListCore
     {
         private readonly Component owner;
+        private readonly bool focusableItems;
         private readonly List<(int group, int item, View view)> items = new List<(int, int, View)>();
 
-        public BridgeListCore(Component owner)
+        /// <summary>The items of a list take the focus; the rows of a scroll view hold their own focusable items.</summary>
+        public BridgeListCore(Component owner, bool focusableItems = true)
         {
             this.owner = owner;
+            this.focusableItems = focusableItems;
         }
 
         public Bridge Bridge { get; private set; }
@@ -143,7 +146,10 @@ namespace Tizen.TV.FLUX.Component
                     View view = Bridge.CreateItem(g, i);
                     if (view != null)
                     {
-                        view.Focusable = true;
+                        if (focusableItems)
+                        {
+                            view.Focusable = true;
+                        }
                         owner.Add(view);
                         items.Add((g, i, view));
                     }
@@ -377,7 +383,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public NScrollViewV(string style) : base(style)
         {
-            core = new BridgeListCore(this);
+            core = new BridgeListCore(this, false);
         }
 
         void IBridgeList.Rebuild() => core.Rebuild();

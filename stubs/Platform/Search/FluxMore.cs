@@ -147,13 +147,13 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Component
     {
-        /// <summary>Return on a component that handles Execute (a button, the input field) executes it.</summary>
+        /// <summary>Return on a component that handles Execute (a button, the input field) executes it when the key
+        /// is released; the key's handlers see it first.</summary>
         public override bool OnKey(Key key)
         {
-            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return" && Execute != null)
+            if (key.State == Key.StateType.Up && key.KeyPressedName == "Return" && Execute != null)
             {
                 Execute(this, new ExecuteEventArgs());
-                return true;
             }
             return false;
         }
@@ -230,7 +230,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// The keyword field: its text (Text), hint, on-screen keyboard (shown, hidden, its commands) and length
     /// limit. Typing (the host loop's `type TEXT` into the focused field) sets the text and raises TextChanged;
-    /// Return raises Execute.
+    /// a key of the on-screen keyboard (`ime Select`, `ime Cancel`) raises InputPanelKey.
     /// </summary>
     public partial class InputFieldWide : Component
     {
@@ -241,6 +241,13 @@ namespace Tizen.TV.FLUX.Component
                 if (FocusManager.Instance.GetCurrentFocusView() is InputFieldWide field)
                 {
                     field.InputText(string.Join(" ", words));
+                }
+            };
+            Host.Commands["ime"] = words =>
+            {
+                if (FocusManager.Instance.GetCurrentFocusView() is InputFieldWide field && words.Length > 0)
+                {
+                    field.InputPanelKey?.Invoke(field, words[0]);
                 }
             };
         }
