@@ -35,7 +35,8 @@ namespace Tizen.Bixby
         private static Bixby instance;
         private int requests;
 
-        static Bixby()
+        [global::System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterCommand()
         {
             Host.ResetHooks += () => instance = null;
             Host.Commands["bixby"] = words => instance?.Request(words);

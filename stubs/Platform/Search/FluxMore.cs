@@ -258,7 +258,21 @@ namespace Tizen.TV.FLUX.Component
         {
             Focusable = true;
             Elements["InputBox"] = new InputBox { Name = "InputBox" };
-            Text = "";
+        }
+
+        private string text = "";
+
+        /// <summary>The field's text; setting another text raises TextChanged, as typing does.</summary>
+        public new string Text
+        {
+            get => text;
+            set
+            {
+                string newText = value ?? "";
+                if (newText == text) return;
+                text = newText;
+                TextChanged?.Invoke(this, text);
+            }
         }
 
         public string HintText { get; set; }
@@ -301,7 +315,6 @@ namespace Tizen.TV.FLUX.Component
                 MaxLengthReached?.Invoke(this, MaximumInputtedTextLength);
             }
             Text = text;
-            TextChanged?.Invoke(this, text);
         }
 
         /// <summary>Shows the on-screen keyboard; the visibility event fires when it changes.</summary>

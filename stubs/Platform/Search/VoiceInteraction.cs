@@ -49,7 +49,8 @@ namespace Tizen.TV.Service.VoiceInteraction
     {
         public static VoiceInteractionHandler Current { get; private set; }
 
-        static VoiceInteractionHandler()
+        [global::System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterCommand()
         {
             Host.ResetHooks += () => Current = null;
             Host.Commands["voice"] = words => Current?.Deliver(words);

@@ -1,0 +1,146 @@
+// Runs the search app (003 SearchAll, which loads 009 CommonSearch.dll) the way the README starts it: dotnet
+// out/SearchAll.dll with a device file and a command script, against stubs/Server serving data/ as the search
+// server, and reads the screen (`dump`), the launches and the assistant's replies that it prints.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.SearchAll
+{
+    [Collection("Host")]
+    public class SearchAllTests : IDisposable
+    {
+        private const string StoragePath = "/home/owner/apps_rw/com.quavilor.tv.searchall/data/local-storage.dat";
+        private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "003_TizenTVServiceSearchAll", "data");
+        private readonly StubServer server = new StubServer(Data).Start();
+
+        public SearchAllTests()
+        {
+            File.Delete(StoragePath);
+        }
+
+        public void Dispose() => server.Dispose();
+
+        private static string SearchAllDll()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string path = Path.Combine(dir.FullName, "out", "SearchAll.dll");
+                if (File.Exists(path)) return path;
+            }
+            throw new FileNotFoundException("out/SearchAll.dll");
+        }
+
+        private string Device(bool network = true)
+        {
+            var device = new JObject
+            {
+                ["vconf"] = new JObject { ["rtc/db/comss/gpmurl/searchall"] = server.Address },
+                ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1 },
+                ["network"] = new JObject { ["gateway"] = network },
+            };
+            string path = Path.Combine(TestHost.Folder("search"), "device.json");
+            File.WriteAllText(path, device.ToString());
+            return path;
+        }
+
+        /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
+        private string Run(string script, bool network = true, params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(SearchAllDll());
+            foreach (string arg in args) start.ArgumentList.Add(arg);
+            start.Environment["TV_DEVICE"] = Device(network);
+            using Process process = Process.Start(start);
+            process.ErrorDataReceived += (sender, e) => { };
+            process.BeginErrorReadLine();
+            process.StandardInput.Write(script.Replace("\r", ""));
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(120000));
+            return output;
+        }
+
+        private const string Search = "window focus\nkey Up\nkey Return\ntype net\nwait 1000\nime Select\nwait 1000\n";
+
+        [Fact]
+        public void LaunchShowsTheLandingPageWithTheSearchField()
+        {
+            string screen = Run("dump\nquit\n");
+            Assert.Contains("LandingPageView name=landingPageScrollView", screen);
+            Assert.Contains("SearchOptionView name=Settings", screen);
+            Assert.Contains("InputFieldWide name=InputFieldW", screen);
+        }
+
+        [Fact]
+        public void AKeywordIsSearchedOnTheServerAndItsResultsShownByCategory()
+        {
+            string screen = Run(Search + "dump\nquit\n");
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /searchall/service/v7/programs?") && r.Contains("sentence=net"));
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /searchall/service/v7/keywords?"));
+            Assert.Contains("ResultList name=best_match_Layout", screen);
+            Assert.Contains("ResultList name=umd_movie_Layout", screen);
+            Assert.Contains("text=\"Netflix Kids\"", screen);
+            Assert.Contains("AppsThumbView focused", screen);
+        }
+
+        [Fact]
+        public void ChoosingAnAppResultLaunchesIt()
+        {
+            string output = Run(Search + "key Return\nwait 500\nquit\n");
+            Assert.Contains("launch 3201907018807 ", output);
+        }
+
+        [Fact]
+        public void AnotherAppsLaunchWithAKeywordShowsItsResults()
+        {
+            string screen = Run("window focus\nappcontrol keyword=net caller=com.quavilor.tv.store\nwait 1000\ndump\nquit\n");
+            Assert.Contains("InputFieldWide name=InputFieldW text=\"net\"", screen);
+            Assert.Contains("ResultList name=app_Layout", screen);
+        }
+
+        [Fact]
+        public void AServerErrorShowsTheErrorPopup()
+        {
+            server.Status["/searchall/service/v7/programs"] = 500;
+            string screen = Run(Search + "dump\nquit\n");
+            Assert.Contains("PopupBottom name=MessageBoxPopup", screen);
+            Assert.Contains("text=\"Server is under maintenance\"", screen);
+            Assert.DoesNotContain("ResultList", screen);
+        }
+
+        [Fact]
+        public void WithoutNetworkTheSearchAsksToCheckTheNetwork()
+        {
+            string screen = Run(Search + "dump\nquit\n", network: false);
+            Assert.Contains("TextBox name=Message text=\"Internet\"", screen);
+            Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
+        }
+
+        [Fact]
+        public void TheSearchKeyClosesSearch()
+        {
+            string output = Run("window focus\nkey XF86Search\ndump\nquit\n");
+            Assert.DoesNotContain("Layer DefaultLayer", output);
+        }
+
+        [Fact]
+        public void BixbyGetsItsStateAndSearchActionsAnswered()
+        {
+            string output = Run("wait 1000\nwait 1000\nwait 1000\nwait 1000\nbixby state\nbixby TVSearchAll.Search action=search keyword=net\nwait 1000\nquit\n");
+            Assert.Contains("bixby-state SUCCESS", output);
+            Assert.Contains("bixby-reply TVSearchAll.Search#1", output);
+        }
+
+        [Fact]
+        public void TheKeywordOfAChosenResultIsKeptInTheHistory()
+        {
+            Run(Search + "key Return\nwait 500\nquit\n");
+            Assert.Contains("net", File.ReadAllText(StoragePath));
+        }
+    }
+}
