@@ -13,11 +13,17 @@ namespace Tizen.TV.Service.CoBA.Common
     /// <summary>One instance of T, made on first use even where T's constructor is private.</summary>
     public partial class Singleton<T> where T : class
     {
-        private static readonly Lazy<T> instance = new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true));
+        private static T instance;
 
-        public static T GetInstance() => instance.Value;
+        static Singleton()
+        {
+            Host.ResetHooks += () => instance = null;
+        }
 
-        public static T Instance => instance.Value;
+        /// <summary>One instance a type, made on first use and made again when the host starts over.</summary>
+        public static T GetInstance() => instance ??= (T)Activator.CreateInstance(typeof(T), true);
+
+        public static T Instance => GetInstance();
     }
 
     public static partial class FSParallelThread
@@ -79,12 +85,13 @@ namespace Tizen.TV.Service.CoBA.Common
         public enum IntKey
         {
             LOGIN_STATUS,
+            HighContrast,
         }
 
         /// <summary>The sign-in state comes from the sign-in service: signed out unless a test signs in.</summary>
         public bool GetConfigInt(IntKey key, out int value)
         {
-            value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : 0;
+            value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : VconfInt(key);
             return true;
         }
     }
@@ -99,7 +106,7 @@ namespace Tizen.TV.Service.CoBA.Common
         }
     }
 
-    /// <summary>The TV's voice guide: speaks while the TTS setting is on; here the speech goes to the log.</summary>
+    /// <summary>The TV's voice guide: speaks while the TTS setting is on; what it would say is printed as `tts TEXT`.</summary>
     public static partial class TtsPlayer
     {
         public enum ContentPosition
@@ -115,7 +122,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static void Play(string text, ContentPosition position)
         {
-            Host.Log("I", "TTS", text);
+            Host.Print("tts " + text);
         }
     }
 
@@ -179,14 +186,16 @@ namespace Tizen.TV.Service.Sso
             {
                 LoginStatus = 0;
                 EnforceLogin = false;
+                AccountNumber = 0;
+                TemporaryLogout = false;
             };
         }
 
         public static int GetLoginStatus() => LoginStatus;
 
-        public static int GetAccountNumber() => LoginStatus == 1 ? 1 : 0;
+        public static int GetAccountNumber() => LoginStatus == 1 ? 1 : AccountNumber;
 
-        public static bool CheckTemporaryLogoutCondition() => false;
+        public static bool CheckTemporaryLogoutCondition() => TemporaryLogout;
 
         public static bool CheckEnforceLoginCondition() => EnforceLogin;
     }

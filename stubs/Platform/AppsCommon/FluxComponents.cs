@@ -85,6 +85,7 @@ namespace Tizen.TV.FLUX.Component
             Click = Clicked,
             OnButtonClicked = Clicked,
             ButtonSelected = Clicked,
+            Selected = Clicked,
             FocusChanged = 1,
             Focus = FocusChanged,
             OnHighlighted = FocusChanged,
@@ -398,6 +399,7 @@ namespace Tizen.NUI
         Finished,
         Interrupted,
         Leave,
+        Started = Down,
     }
 
     public partial class Touch

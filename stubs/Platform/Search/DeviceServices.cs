@@ -3,7 +3,7 @@
 // StateChanged), the screen's rotation (Tizen.TV.System.DisplayRotator: landscape), the terms-and-conditions
 // agreements (Tizen.TV.Device.Terms, the device file's "terms" section), the source list with its USB sources
 // (Tizen.TV.Service.SourceList, the device file's "usbStorage"), the voice control client (Tizen.Uix.VoiceControl,
-// its language from vconf) and the UI direction (Tizen.TV.FLUX.SystemProperty, right-to-left for Arabic, Hebrew,
+// its language from vconf) and the UI direction (Tizen.TV.UIFW.UIConfig.SystemProperty, right-to-left for Arabic, Hebrew,
 // Persian and Urdu menus).
 using System;
 using System.Collections.Generic;
@@ -59,35 +59,6 @@ namespace Tizen.TV.System.Manager
     }
 }
 
-namespace Tizen.TV.System.DisplayRotator
-{
-    public enum DisplayRotatorOrientation
-    {
-        Landscape,
-        PortraitNormal,
-        PortraitReverse,
-    }
-
-    public enum DisplayRotatorStatus
-    {
-        Succeed,
-        Failed,
-    }
-
-    public partial class DisplayRotatorDataUpdatedEventArgs : EventArgs
-    {
-        public DisplayRotatorStatus Status { get; set; }
-        public DisplayRotatorOrientation Orientation { get; set; }
-    }
-
-    public partial class DisplayRotator
-    {
-        public DisplayRotatorOrientation Orientation => DisplayRotatorOrientation.Landscape;
-
-        public event EventHandler<DisplayRotatorDataUpdatedEventArgs> DataUpdated;
-    }
-}
-
 namespace Tizen.TV.Device.Terms
 {
     public partial class Terms
@@ -109,7 +80,6 @@ namespace Tizen.TV.Service.SourceList
 {
     public partial class SourceItem
     {
-        public int sourceType;
         public string uniqueKey;
     }
 
@@ -120,13 +90,6 @@ namespace Tizen.TV.Service.SourceList
 
     public static partial class SourceList
     {
-        /// <summary>The USB drives of the device file, as sources of type 53.</summary>
-        public static int GetSourceList(out List<SourceItem> items)
-        {
-            items = (Host.Device["usbStorage"] as JArray ?? new JArray()).Select(d => new SourceItem { sourceType = 53, uniqueKey = (string)d["mountPath"] }).ToList();
-            return 0;
-        }
-
         public static int GetUsbData(string uniqueKey, out USBData data)
         {
             data = new USBData { devicePath = uniqueKey };
@@ -153,24 +116,28 @@ namespace Tizen.TV.FLUX
         RTL,
     }
 
-    public partial class SystemProperty
-    {
-        public static SystemProperty Instance { get; } = new SystemProperty();
-
-        public UIDirection UIDirection
-        {
-            get
-            {
-                string language = Tizen.TV.System.Vconf.GetString("db/menu_widget/language") ?? "";
-                return new[] { "ar", "he", "fa", "ur" }.Any(l => language.StartsWith(l)) ? UIDirection.RTL : UIDirection.LTR;
-            }
-        }
-    }
 }
 
 namespace Tizen.TV.FLUX.Component.Internal.Interop
 {
     public static partial class Native
     {
+    }
+}
+
+namespace Tizen.TV.UIFW.UIConfig
+{
+    public partial class SystemProperty
+    {
+        public static SystemProperty Instance { get; } = new SystemProperty();
+
+        public Tizen.TV.FLUX.UIDirection UIDirection
+        {
+            get
+            {
+                string language = Tizen.TV.System.Vconf.GetString("db/menu_widget/language") ?? "";
+                return new[] { "ar", "he", "fa", "ur" }.Any(l => language.StartsWith(l)) ? Tizen.TV.FLUX.UIDirection.RTL : Tizen.TV.FLUX.UIDirection.LTR;
+            }
+        }
     }
 }

@@ -21,17 +21,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Called by the bridge when an item view changed its size.</summary>
         public ItemSizeChangedHandler SizeChanged;
 
-        public virtual int GetGroupCount() => 1;
-
-        public virtual int GetItemCount(int groupIndex) => 0;
-
         public virtual string GetItemViewType(int groupIndex, int itemIndex) => "";
-
-        public virtual Component OnCreateItemView(string viewType) => null;
-
-        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
-
-        public virtual void OnDestroyItemView(Component itemView) => itemView?.Dispose();
 
         public virtual string GetTitleText(int groupIndex) => "";
 
@@ -62,7 +52,7 @@ namespace Tizen.TV.FLUX.Component
 
         internal virtual void DestroyItem(View view) => OnDestroyItemView(view as Component);
 
-        private void Refresh()
+        internal void Refresh()
         {
             foreach (IBridgeList list in Lists.ToList())
             {
@@ -70,15 +60,13 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        public void NotifyDataReset(bool reset = false) => Refresh();
+        public void NotifyDataReset() => Refresh();
 
         public void NotifyTitleChanged(int groupIndex) => Refresh();
 
         public void NotifyDataInserted(int groupIndex, int itemIndex, int count = 1, bool isPrecreation = false, bool motionEnabled = false) => Refresh();
 
         public void NotifyDataRemoved(int groupIndex, int itemIndex, int count = 1, bool motionEnabled = false) => Refresh();
-
-        public void NotifyDataChanged(int groupIndex, int itemIndex, int count = 1) => Refresh();
 
         public void NotifyDataChanged(BridgeDataUpdateType type, int itemIndex, int count = 1) => Refresh();
     }

@@ -14,18 +14,6 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxView
     {
-        public int UnitSizeWidth
-        {
-            get => UnitSize.Width;
-            set => UnitSize = new UnitSize(value, UnitSize.Height);
-        }
-
-        public int UnitSizeHeight
-        {
-            get => UnitSize.Height;
-            set => UnitSize = new UnitSize(UnitSize.Width, value);
-        }
-
         public float UnitPositionX
         {
             get => UnitPosition.X;
@@ -44,8 +32,6 @@ namespace Tizen.TV.FLUX
 
         public string ThemeBackgroundColorChip { get; set; }
 
-        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
-
         /// <summary>Takes the focus away from this view or the item of it that has it.</summary>
         public void KillFocus()
         {
@@ -60,19 +46,7 @@ namespace Tizen.TV.FLUX
         }
     }
 
-    public partial class FluxLayoutParam
-    {
-        public LayoutPadding Padding { get; } = new LayoutPadding();
-    }
 
-    /// <summary>The padding of a layout's items, in units.</summary>
-    public partial class LayoutPadding
-    {
-        public float Top { get; set; }
-        public float Bottom { get; set; }
-        public float Left { get; set; }
-        public float Right { get; set; }
-    }
 }
 
 namespace Tizen.NUI
@@ -142,17 +116,8 @@ namespace Tizen.NUI.BaseComponents
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class ThemeColorInfo
-    {
-        public string ColorChip { get; set; }
-    }
-
     public partial class TextBox
     {
-        public HorizontalAlignment HorizontalAlign { get; set; }
-
-        public VerticalAlignment VerticalAlign { get; set; }
-
         public bool MultiLine { get; set; }
 
         public bool EnableMarkup { get; set; }
@@ -174,51 +139,13 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public enum UnitCornerRadiusSizeTypes
-    {
-        PIXEL_5_6,
-        PIXEL_8_9,
-    }
-
     public partial class ImageBox
     {
-        public enum ScaleTypes
-        {
-            Fill,
-            FitCenter,
-            FitXY,
-            CenterCrop,
-            CENTER,
-            FIT,
-        }
-
-        private string resourceUrl;
-
-        public string ResourceUrl
-        {
-            get => resourceUrl;
-            set
-            {
-                resourceUrl = value;
-                LoadingStatus = string.IsNullOrEmpty(value) ? LoadingStatusTypes.Failed : LoadingStatusTypes.COMPLETED;
-                if (!string.IsNullOrEmpty(value))
-                {
-                    ResourceReady?.Invoke(this, new ResourceReadyEventArgs { Status = LoadingStatus });
-                }
-            }
-        }
-
         public LoadingStatusTypes LoadingStatus { get; private set; }
 
         public event EventHandler<ResourceReadyEventArgs> ResourceReady;
 
-        public ScaleTypes ScaleType { get; set; }
-
         public bool UseOverlayColor { get; set; }
-
-        public bool RoundCornerEnabled { get; set; }
-
-        public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
     }
 
     public partial class ButtonBase : Component
@@ -227,6 +154,7 @@ namespace Tizen.TV.FLUX.Component
         {
             None,
             RoundCorner,
+            LevelUp,
         }
     }
 
@@ -251,7 +179,6 @@ namespace Tizen.TV.FLUX.Component
         public const string Focused = "Focused";
         public const string Selected = "Selected";
         public const string Disabled = "Disabled";
-        public const string Pressed = "Pressed";
     }
 
     public partial class TextTileSingleLine
@@ -317,11 +244,6 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class PopupBottom
-    {
-        public int FocusedButtonIndex { get; set; }
-    }
-
     public partial class ListBase
     {
         public partial class ListEventArgs
@@ -330,47 +252,22 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    /// <summary>A horizontal list of a bridge's items.</summary>
-    public partial class ListH : ListBase, IBridgeList
+    /// <summary>The horizontal list's settings, and which of its items has the focus.</summary>
+    public partial class ListH
     {
-        public ListH(string style = null) : base(style) { }
-
-        private BridgeListCore core;
-
-        private BridgeListCore Core => core ??= new BridgeListCore(this);
-
-        void IBridgeList.Rebuild() => Core.Rebuild();
-
-        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
-
-        public bool BounceBackEnabled { get; set; }
-
         public bool ClippingEnabled { get; set; }
 
         public bool PressFeedbackEnabled { get; set; }
-
-        public int ColumnGap { get; set; }
 
         public int TitleGap { get; set; }
 
         public string SubtitleMotionType { get; set; }
 
-        public void SetBridge(Bridge bridge) => Core.Bind(bridge, this);
-
-        public Bridge GetBridge() => Core.Bridge;
-
-        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex) => Core.GetFocused(out groupIndex, out itemIndex);
-
-        public bool SetFocusTo(int groupIndex, int itemIndex) => Core.SetFocusTo(groupIndex, itemIndex);
-
-        public override bool OnKey(Key key)
+        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
         {
-            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return" && Core.GetFocused(out int group, out int item))
-            {
-                ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = group, ItemIndex = item });
-                return true;
-            }
-            return false;
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+            itemIndex = focused == null ? -1 : Children.IndexOf(focused);
+            groupIndex = itemIndex < 0 ? -1 : 0;
         }
     }
 }

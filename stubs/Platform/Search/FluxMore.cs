@@ -68,7 +68,6 @@ namespace Tizen.TV.FLUX.Component
 {
     public static partial class StateUtility
     {
-        public const string NormalFocused = "NormalFocused";
         public const string NormalPressed = "NormalPressed";
         public const string NormalFocusedPressed = "NormalFocusedPressed";
         public const string NormalChecked = "NormalChecked";
@@ -99,12 +98,9 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>Text sizes of the toolkit's type scale.</summary>
     public static partial class Constant
     {
-        public const int T16 = 16;
-        public const int T20 = 20;
-        public const int T24 = 24;
-        public const int T28 = 28;
-        public const int T36 = 36;
-        public const int T40 = 40;
+        public const float T20 = 20;
+        public const float T36 = 36;
+        public const float T40 = 40;
     }
 
     /// <summary>The text overflow options (TextBox.OverflowOption takes them as numbers).</summary>
@@ -141,35 +137,14 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The icons shown on a tile (lock ...).</summary>
-    public partial class InfoTray : View
+    public partial class InfoTray : Component
     {
     }
 
     public partial class Component
     {
-        /// <summary>Return on a component that handles Execute (a button, the input field) executes it when the key
-        /// is released; the key's handlers see it first.</summary>
-        public override bool OnKey(Key key)
-        {
-            if (key.State == Key.StateType.Up && key.KeyPressedName == "Return" && Execute != null)
-            {
-                Execute(this, new ExecuteEventArgs());
-            }
-            return false;
-        }
-
-        protected readonly Dictionary<string, View> Elements = new Dictionary<string, View>();
-
-        /// <summary>The component's part of that name ("ComponentArea", "InputBox" ...), made on first request.</summary>
-        public View GetElement(string name)
-        {
-            if (!Elements.TryGetValue(name, out View element))
-            {
-                element = new View { Name = name };
-                Elements[name] = element;
-            }
-            return element;
-        }
+        /// <summary>Executes the component (as Return on it does), for the components that raise it themselves.</summary>
+        protected void RaiseExecute() => Execute?.Invoke(this, new ExecuteEventArgs());
 
         public bool DefaultFocusMotionEnabled { get; set; } = true;
 
@@ -257,7 +232,6 @@ namespace Tizen.TV.FLUX.Component
         public InputFieldWide(string style) : base(style)
         {
             Focusable = true;
-            Elements["InputBox"] = new InputBox { Name = "InputBox" };
         }
 
         private string text = "";
@@ -306,6 +280,16 @@ namespace Tizen.TV.FLUX.Component
         public event EventHandler<string> InputPanelSpecificCommandReceived;
 
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
+
+        /// <summary>Return executes the field when the key is released; the key's handlers see it first.</summary>
+        public override bool OnKey(Key key)
+        {
+            if (key.State == Key.StateType.Up && key.KeyPressedName == "Return")
+            {
+                RaiseExecute();
+            }
+            return false;
+        }
 
         private void InputText(string text)
         {

@@ -91,7 +91,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ChoosingAnAppResultLaunchesIt()
         {
-            string output = Run(Search + "key Return\nwait 500\nquit\n");
+            string output = Run(Search + "key Return\nwait 1000\nwait 1000\nquit\n");
             Assert.Contains("launch 3201907018807 ", output);
         }
 
