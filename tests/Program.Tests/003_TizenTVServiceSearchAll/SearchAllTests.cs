@@ -35,13 +35,14 @@ namespace Program.Tests.SearchAll
             throw new FileNotFoundException("out/SearchAll.dll");
         }
 
-        private string Device(bool network = true)
+        private string Device(bool network = true, JArray runningApps = null)
         {
             var device = new JObject
             {
                 ["vconf"] = new JObject { ["rtc/db/comss/gpmurl/searchall"] = server.Address },
                 ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1 },
                 ["network"] = new JObject { ["gateway"] = network },
+                ["runningApps"] = runningApps ?? new JArray(),
             };
             string path = Path.Combine(TestHost.Folder("search"), "device.json");
             File.WriteAllText(path, device.ToString());
@@ -49,12 +50,12 @@ namespace Program.Tests.SearchAll
         }
 
         /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
-        private string Run(string script, bool network = true, params string[] args)
+        private string Run(string script, bool network = true, JArray runningApps = null, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(SearchAllDll());
             foreach (string arg in args) start.ArgumentList.Add(arg);
-            start.Environment["TV_DEVICE"] = Device(network);
+            start.Environment["TV_DEVICE"] = Device(network, runningApps);
             using Process process = Process.Start(start);
             process.ErrorDataReceived += (sender, e) => { };
             process.BeginErrorReadLine();
@@ -116,7 +117,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void WithoutNetworkTheSearchAsksToCheckTheNetwork()
         {
-            string screen = Run(Search + "dump\nquit\n", network: false);
+            string screen = Run(Search + "wait 1000\ndump\nquit\n", network: false);
             Assert.Contains("TextBox name=Message text=\"Internet\"", screen);
             Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
         }
@@ -141,6 +142,33 @@ namespace Program.Tests.SearchAll
         {
             Run(Search + "key Return\nwait 500\nquit\n");
             Assert.Contains("net", File.ReadAllText(StoragePath));
+        }
+    
+        [Fact]
+        public void AVoiceSearchPostsItsQueryAndShowsTheResults()
+        {
+            string screen = Run("window focus\nvoice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\nwait 1000\nwait 1000\ndump\nquit\n");
+            Assert.Contains(server.Requests, r => r.StartsWith("POST /searchall/service/v7/programs?") && r.Contains("\"keyword\":\"net\""));
+            Assert.Contains("InputFieldWide name=InputFieldW text=\"search net\"", screen);
+            Assert.Contains("ResultList name=umd_movie_Layout", screen);
+        }
+
+        [Fact]
+        public void APreloadBuildsNoScreenUntilTheLaunch()
+        {
+            string output = Run("dump\nappcontrol caller=com.quavilor.tv.coba\nwait 200\ndump\nquit\n", args: "preloading=true");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Equal(3, screens.Length);
+            Assert.DoesNotContain("searchRootView", screens[1]);
+            Assert.Contains("LandingPageView name=landingPageScrollView", screens[2]);
+        }
+
+        [Fact]
+        public void ALanguageChangeStopsTheVideoPlayerAndCloses()
+        {
+            string output = Run("language ko_KR\ndump\nquit\n", runningApps: new JArray("org.tizen.mycontent-video-player-tv"));
+            Assert.Contains("terminate org.tizen.mycontent-video-player-tv", output);
+            Assert.DoesNotContain("Layer DefaultLayer", output);
         }
     }
 }
