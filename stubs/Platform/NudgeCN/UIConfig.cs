@@ -8,6 +8,8 @@ namespace Tizen.TV.UIFW.UIConfig
     {
         Normal,
         Reversed,
+        LTR = Normal,
+        RTL = Reversed,
     }
 
     public partial class SystemProperty

@@ -3,8 +3,7 @@
 // StateChanged), the screen's rotation (Tizen.TV.System.DisplayRotator: landscape), the terms-and-conditions
 // agreements (Tizen.TV.Device.Terms, the device file's "terms" section), the source list with its USB sources
 // (Tizen.TV.Service.SourceList, the device file's "usbStorage"), the voice control client (Tizen.Uix.VoiceControl,
-// its language from vconf) and the UI direction (Tizen.TV.UIFW.UIConfig.SystemProperty, right-to-left for Arabic, Hebrew,
-// Persian and Urdu menus).
+// its language from vconf).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,36 +107,9 @@ namespace Tizen.Uix.VoiceControl
     }
 }
 
-namespace Tizen.TV.FLUX
-{
-    public enum UIDirection
-    {
-        LTR,
-        RTL,
-    }
-
-}
-
 namespace Tizen.TV.FLUX.Component.Internal.Interop
 {
     public static partial class Native
     {
-    }
-}
-
-namespace Tizen.TV.UIFW.UIConfig
-{
-    public partial class SystemProperty
-    {
-        public static SystemProperty Instance { get; } = new SystemProperty();
-
-        public Tizen.TV.FLUX.UIDirection UIDirection
-        {
-            get
-            {
-                string language = Tizen.TV.System.Vconf.GetString("db/menu_widget/language") ?? "";
-                return new[] { "ar", "he", "fa", "ur" }.Any(l => language.StartsWith(l)) ? Tizen.TV.FLUX.UIDirection.RTL : Tizen.TV.FLUX.UIDirection.LTR;
-            }
-        }
     }
 }

@@ -26,8 +26,6 @@ namespace Tizen.TV.FLUX
             set => UnitPosition = new UnitPosition(UnitPosition.X, value);
         }
 
-        public UnitSize MaximumUnitSize { get; set; }
-
         public Extents UnitPadding { get; set; }
 
         public string ThemeBackgroundColorChip { get; set; }
@@ -118,8 +116,6 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class TextBox
     {
-        public bool MultiLine { get; set; }
-
         public bool EnableMarkup { get; set; }
 
         public event EventHandler Relayout;
@@ -184,12 +180,6 @@ namespace Tizen.TV.FLUX.Component
     public partial class TextTileSingleLine
     {
         public string ID { get; set; }
-
-        public string MainText
-        {
-            get => Text;
-            set => Text = value;
-        }
 
         public UnitSize ComponentAreaUnitSize { get; set; }
 

@@ -98,7 +98,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>Text sizes of the toolkit's type scale.</summary>
     public static partial class Constant
     {
-        public const float T20 = 20;
         public const float T36 = 36;
         public const float T40 = 40;
     }

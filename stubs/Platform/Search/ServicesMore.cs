@@ -44,13 +44,6 @@ namespace Tizen.TV.Logger
         public LoggerException(string message) : base(message) { }
     }
 
-    public static partial class Logger
-    {
-        public static void AddEventLogSync(string service, string eventName, string category, string description)
-        {
-            Host.Log("I", "KPI", service + " " + eventName + " " + category + " " + description);
-        }
-    }
 }
 
 namespace Tizen.TV.Service.Sso

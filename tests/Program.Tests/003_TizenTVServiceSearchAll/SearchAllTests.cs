@@ -118,7 +118,7 @@ namespace Program.Tests.SearchAll
         public void WithoutNetworkTheSearchAsksToCheckTheNetwork()
         {
             string screen = Run(Search + "wait 1000\ndump\nquit\n", network: false);
-            Assert.Contains("TextBox name=Message text=\"Internet\"", screen);
+            Assert.True(screen.Contains("TextBox name=Message text=\"Internet\""), screen);
             Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
         }
 
