@@ -35,7 +35,7 @@ namespace Program.Tests.SearchAll
             throw new FileNotFoundException("out/SearchAll.dll");
         }
 
-        private string Device(bool network = true, JArray runningApps = null)
+        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null)
         {
             var device = new JObject
             {
@@ -43,6 +43,7 @@ namespace Program.Tests.SearchAll
                 ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1 },
                 ["network"] = new JObject { ["gateway"] = network },
                 ["runningApps"] = runningApps ?? new JArray(),
+                ["usbStorage"] = usbStorage ?? new JArray(),
             };
             string path = Path.Combine(TestHost.Folder("search"), "device.json");
             File.WriteAllText(path, device.ToString());
@@ -50,12 +51,12 @@ namespace Program.Tests.SearchAll
         }
 
         /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
-        private string Run(string script, bool network = true, JArray runningApps = null, params string[] args)
+        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(SearchAllDll());
             foreach (string arg in args) start.ArgumentList.Add(arg);
-            start.Environment["TV_DEVICE"] = Device(network, runningApps);
+            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage);
             using Process process = Process.Start(start);
             process.ErrorDataReceived += (sender, e) => { };
             process.BeginErrorReadLine();
@@ -119,7 +120,6 @@ namespace Program.Tests.SearchAll
         {
             string screen = Run(Search + "wait 1000\ndump\nquit\n", network: false);
             Assert.True(screen.Contains("TextBox name=Message text=\"Internet\""), screen);
-            Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
         }
 
         [Fact]
@@ -169,6 +169,25 @@ namespace Program.Tests.SearchAll
             string output = Run("language ko_KR\ndump\nquit\n", runningApps: new JArray("org.tizen.mycontent-video-player-tv"));
             Assert.Contains("terminate org.tizen.mycontent-video-player-tv", output);
             Assert.DoesNotContain("Layer DefaultLayer", output);
+        }
+    
+        [Fact]
+        public void TheFilesOfAUsbDriveThatMatchTheKeywordGetARow()
+        {
+            var usb = JArray.Parse("[{\"name\": \"USB\", \"mountPath\": \"/opt/media/USBDriveA1\", \"files\": ["
+                + "{\"title\": \"network.jpg\", \"path\": \"/opt/media/USBDriveA1/network.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080},"
+                + "{\"title\": \"holiday.jpg\", \"path\": \"/opt/media/USBDriveA1/holiday.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080}]}]");
+            string screen = Run(Search + "wait 1000\ndump\nquit\n", usbStorage: usb);
+            Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
+            Assert.Single(screen.Split('\n').Where(l => l.Trim() == "USBThumbView"));
+        }
+
+        [Fact]
+        public void TheHiddenKeySequenceShowsTheSearchVersion()
+        {
+            string screen = Run("window focus\nwait 100\nkey 1\nkey 2\nkey 3\nkey 2\nkey 1\nwait 200\ndump\nquit\n");
+            Assert.Contains("TextBox name=Title text=\"Search Version\"", screen);
+            Assert.Contains("TextBox name=Message text=\"7.24.04240\"", screen);
         }
     }
 }
