@@ -231,6 +231,11 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            FocusChanged,
+            ItemFocused,
+            ListBottomReached,
+            ListKeyDispatchClear,
+            ListKeyEvent,
             OnInit,
             OnReset,
             OnMove,
@@ -332,11 +337,13 @@ namespace Tizen.TV.FLUX.Component
         {
             Down,
             Up,
+            Top,
         }
 
         public enum ListOptionTypes
         {
             List,
+            Vertical,
         }
 
         private readonly ListOption listOption;

@@ -28,8 +28,6 @@ namespace Tizen.TV.FLUX
 
         public Extents UnitPadding { get; set; }
 
-        public string ThemeBackgroundColorChip { get; set; }
-
         /// <summary>Takes the focus away from this view or the item of it that has it.</summary>
         public void KillFocus()
         {
@@ -91,17 +89,6 @@ namespace Tizen.NUI.BaseComponents
 
         public void SetColorMode(ColorMode mode) => ColorMode = mode;
 
-        /// <summary>The first view of that name among this view's descendants.</summary>
-        public View FindChildByName(string name)
-        {
-            foreach (View child in Children)
-            {
-                if (child.Name == name) return child;
-                View found = child.FindChildByName(name);
-                if (found != null) return found;
-            }
-            return null;
-        }
     }
 
     public partial class TextField : View
@@ -116,8 +103,6 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class TextBox
     {
-        public bool EnableMarkup { get; set; }
-
         public event EventHandler Relayout;
     }
 
@@ -161,8 +146,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonBasicIcon
     {
-        public string IconResourceURL { get; set; }
-
         private readonly Dictionary<string, object> stateProperties = new Dictionary<string, object>();
 
         /// <summary>A property's value in a state (Focused ...): kept, nothing is drawn.</summary>
@@ -231,14 +214,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public partial class ButtonEventArgs
         {
-        }
-    }
-
-    public partial class ListBase
-    {
-        public partial class ListEventArgs
-        {
-            public object[] data { get; set; } = new object[0];
         }
     }
 

@@ -36,20 +36,6 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.NUI
 {
-    public partial class Extents
-    {
-        public ushort Left
-        {
-            get => Start;
-            set => Start = value;
-        }
-
-        public ushort Right
-        {
-            get => End;
-            set => End = value;
-        }
-    }
 }
 
 namespace Tizen.TV.UIFW.UIConfig
@@ -157,23 +143,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>The picture tile: its main image, the icons of its info tray and its title.</summary>
     public partial class ImageTileBasic
     {
-        private string mainImageResourceURL;
-
-        public string MainImageResourceURL
-        {
-            get => mainImageResourceURL;
-            set
-            {
-                mainImageResourceURL = value;
-                if (!string.IsNullOrEmpty(value))
-                {
-                    MainImageReceivedLoadingState?.Invoke(this, ImageBox.LoadingStatusTypes.COMPLETED);
-                }
-            }
-        }
-
-        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
-
         public List<string> InfoTrayResourceURLList { get; set; } = new List<string>();
 
 

@@ -30,8 +30,6 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public virtual void Dispose() { }
 
-        public void ClearAll() => DataList.Clear();
-
         protected void SendParseFinishEvent(eParseResultType result, object o = null) => parseFinishAction?.Invoke(result, o);
 
         protected void SendSuccessEvent() => SendParseFinishEvent(eParseResultType.TYPE_SUCCESS);

@@ -10,11 +10,6 @@ using Tizen.Applications;
 
 namespace Tizen.TV.DownloadableApplications
 {
-    public partial class DownLoadableAppException : Exception
-    {
-        public DownLoadableAppException(string message) : base(message) { }
-    }
-
     public partial class AppDB
     {
         /// <summary>The app id of a store app (its record's "AppId"), or "".</summary>

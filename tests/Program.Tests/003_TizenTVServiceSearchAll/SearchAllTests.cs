@@ -91,10 +91,10 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void ChoosingAnAppResultLaunchesIt()
+        public void ChoosingAnAppThatIsNotInstalledOpensItInTheStore()
         {
             string output = Run(Search + "key Return\nwait 1000\nwait 1000\nquit\n");
-            Assert.Contains("launch 3201907018807 ", output);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=3201907018807", output);
         }
 
         [Fact]
