@@ -7,7 +7,6 @@ namespace Tizen.TV.Service.CommonSearch
     using Tizen.Applications;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using Tizen.TV.Application;
     using Tizen.TV.FLUX.Component;
     using Tizen.TV.Service.Flux.SAF;
     using Tizen.TV.System.Information;
@@ -743,7 +742,7 @@ namespace Tizen.TV.Service.CommonSearch
         /// For home key, prev key, power key
         /// </summary>
         /// <param name="o"></param>
-        public void ShowParentView(object o)
+        public void ShowParentView(object o = null)
         {
             SearchLogger.Log("");
 

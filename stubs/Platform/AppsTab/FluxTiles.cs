@@ -8,7 +8,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public enum UnitCornerRadiusSizeTypes { Small, Medium, Large }
+    public enum UnitCornerRadiusSizeTypes { Small, Medium, Large, PIXEL_5_6, PIXEL_8_9 }
 
     public partial class Component
     {
@@ -89,7 +89,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageBox
     {
-        public enum ScaleTypes { CenterCrop, FitCenter, FitIgnoreRatio }
+        public enum ScaleTypes { CenterCrop, FitCenter, FitIgnoreRatio, Fill, FitXY, CENTER, FIT }
 
         readonly Dictionary<string, object> stateProperties = new Dictionary<string, object>();
 

@@ -12,6 +12,7 @@ namespace Tizen.TV.System.DisplayRotator
         RotationRequest,
         RotationReady,
         RotationDone,
+        Succeed = RotationDone,
     }
 
     public enum DisplayRotatorOrientation
@@ -21,6 +22,8 @@ namespace Tizen.TV.System.DisplayRotator
         Portrait,
         LandscapeFlipped,
         PortraitFlipped,
+        PortraitNormal = Portrait,
+        PortraitReverse = PortraitFlipped,
     }
 
     public partial class DisplayRotatorDataUpdatedEventArgs : EventArgs
