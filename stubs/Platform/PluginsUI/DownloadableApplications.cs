@@ -46,15 +46,19 @@ namespace Tizen.TV.DownloadableApplications
         {
             string id = appControl.ApplicationId;
             Host.PrintLaunch(id, appControl.Operation, appControl.ExtraData.Pairs());
-            if (WasState.Find("apps", id) == null)
+            var app = WasState.Find("apps", id);
+            if (app == null)
             {
                 LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = LanchedState.Failed });
                 return -1;
             }
-            bool resume = !running.Add(id);
+            // The device file may mark an app that fails to start ("LaunchFails") or to come back ("ResumeFails").
+            bool resume = running.Contains(id);
+            bool fails = (bool?)app[resume ? "ResumeFails" : "LaunchFails"] ?? false;
+            if (!fails) running.Add(id);
             LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = resume ? LanchedState.RequestResume : LanchedState.ToBeLaunch });
-            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = resume ? LanchedState.Showed : LanchedState.Launched });
-            return 0;
+            LaunchStatusChanged?.Invoke(new LaunchStatusChangedEventArgs { StoreId = id, State = resume ? (fails ? LanchedState.ResumeFailed : LanchedState.Showed) : (fails ? LanchedState.Failed : LanchedState.Launched) });
+            return fails ? -1 : 0;
         }
     }
 

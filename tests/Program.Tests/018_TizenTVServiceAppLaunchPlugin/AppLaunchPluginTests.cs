@@ -21,7 +21,9 @@ namespace Program.Tests.AppLaunch
             + "{\"StoreId\": \"3203\", \"Title\": \"Racer\", \"InstallState\": 3, \"IsNeedUpdate\": true, \"Size\": 1000},"
             + "{\"StoreId\": \"3204\", \"Title\": \"Arcade\", \"InstallState\": 3, \"Gamepad\": \"usbgamepad\"},"
             + "{\"StoreId\": \"3205\", \"Title\": \"Shop\", \"InstallState\": 1},"
-            + "{\"StoreId\": \"3206\", \"Title\": \"Casino\", \"InstallState\": 3, \"IsNeedLogin\": true, \"AgeLimit\": 19}]}";
+            + "{\"StoreId\": \"3206\", \"Title\": \"Casino\", \"InstallState\": 3, \"IsNeedLogin\": true, \"AgeLimit\": 19},"
+            + "{\"StoreId\": \"3207\", \"Title\": \"Broken\", \"InstallState\": 3, \"LaunchFails\": true},"
+            + "{\"StoreId\": \"3208\", \"Title\": \"Stuck\", \"InstallState\": 3, \"ResumeFails\": true}]}";
 
         private static string Device(string country) =>
             "{\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\", \"LocaleCountry\": \"" + country + "\", \"MenuFirstScreenType\": \"home\"}, " + Apps + "}";
@@ -94,6 +96,16 @@ namespace Program.Tests.AppLaunch
                 "launch 3201  CallerId=home Operation=default RelocateBelowApp=home",
                 "launch 3201  CallerId=home Operation=ForceLaunch RelocateBelowApp=home",
             }, Launches);
+        }
+
+        [Fact]
+        public void ALaunchOrResumeThatFailsReportsItsFailure()
+        {
+            Start();
+            Launch("3207");
+            Launch("3208");
+            Launch("3208");
+            Assert.Equal(new[] { 151, 155, 151, 150, 152, 153 }, Codes);
         }
 
         [Fact]
