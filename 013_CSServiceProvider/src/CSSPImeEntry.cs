@@ -8,7 +8,10 @@ namespace CSServiceProvider
     public enum InputFieldEventType
     {
         CancelEvent,
-        DoneEvent
+        DoneEvent,
+        EmptyEvent,
+        HideByOthers,
+        RequestRegionList
     }
 
     public class ImeEntryViewArgs : EventArgs

@@ -13,6 +13,7 @@ namespace CSServiceProvider
 		public static SettingViewInfo curSettingViewInfo = new SettingViewInfo();
 		public static SettingViewInfo primarySettingViewInfo = new SettingViewInfo();
 		public static SettingViewInfo secondarySettingViewInfo = new SettingViewInfo();
+		public static Hybridcast.Types.Source secondarySourceId = Hybridcast.Types.Source.Unknown;
 		public static readonly string PKG_ID = "com.quavilor.tv.CSSP";
 		private static string pkg_path = null;
 		public static string PKG_PATH

@@ -8,7 +8,6 @@ using CSServiceProvider.CommonUtil;
 using CSServiceProvider;
 using CSScanChannel;
 using CSScanChannel.CommonUI;
-using Tizen.Log;
 using Tizen.Applications;
 using Tizen.TV.AppControl;
 using Tizen.TV.System;
@@ -19,7 +18,6 @@ using Tizen.Applications.Common;
 using System.ComponentModel;
 using Tizen.NUI.Devel;
 using Tizen.Uix.Tts;
-using Tizen.System;
 using Tizen.NUI.Accessibility;
 using TFView = Tizen.TV.FLUX.FluxView;
 using TFComponent = Tizen.TV.FLUX.Component;
@@ -291,7 +289,7 @@ namespace CSServiceProvider
         public void CreatePage()
         {
             HideNativeLoading(AppPageName.ProviderCompletePage);
-            CreateTemplate(new TemplateParam("StackUp1", 10.0f, 28.0f, 50.0f, 13.0f));
+            CreateTemplate(new TemplateParam("StackUp1", 10, 28, 50, 13));
             // Order matters: neck, body and buttons must all exist before ReadFirstEnterTTS reads
             // their text.
             CreateNeckPart();

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using Tizen.TV.FLUX;
 using Tizen.Applications;
-using static Tizen.System.SystemSettings;
 
 namespace CSServiceProvider
 {

@@ -24,6 +24,7 @@ namespace CSServiceProvider
         /// </summary>
         private static SPLoading fullScreenLoading;
         public PageSupported pageSupport = PageSupported.InvalidStatus;
+        public static readonly ResizePolicyTypes ResizeAll = ResizePolicyTypes.FillToParent;
 
         protected NUI.BaseComponents.View arrowLLayout;
         protected NUI.BaseComponents.View arrowRLayout;

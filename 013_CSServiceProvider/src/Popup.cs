@@ -43,7 +43,7 @@ namespace CSServiceProvider
         public string btnText2;
         public int focusedBtnIdx;
 
-        public PopupInfor(string _titleText, string _message, string _btnText1, string _btnText2, int _focusedBtnIdx, List<TextBox> _textBoxList = null)
+        public PopupInfor(string _titleText, string _message, string _btnText1, string _btnText2 = "", int _focusedBtnIdx = 0, List<TextBox> _textBoxList = null)
         {
             titleText = _titleText;
             message = _message;

@@ -20,7 +20,7 @@ namespace CSServiceProvider
             Log.Info("CSSPLoading");
             layer = new Layer();
             Window.Instance.AddLayer(layer);
-            this.rootLayout = new FluxRootLayout(root: layer, type: LayoutTypes.LINEAR_VERTICAL)
+            this.rootLayout = new FluxRootLayout(layer, LayoutTypes.LINEAR_VERTICAL)
             {
                 Name = "root-loading",
                 ThemeBackgroundColorChip = "CC_Dim50",

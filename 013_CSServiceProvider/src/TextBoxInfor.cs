@@ -34,8 +34,8 @@ namespace CSServiceProvider
                         string _ThemeTextColorChip, 
                         int _PointSize, 
                         string _Text,
-                        ResizePolicyTypes _WidthResizePolicy,
-                        ResizePolicyTypes _HeightResizePolicy)
+                        ResizePolicyTypes _WidthResizePolicy = ResizePolicyTypes.Fixed,
+                        ResizePolicyTypes _HeightResizePolicy = ResizePolicyTypes.Fixed)
         {
             UnitSize = _UnitSize;
             MinimumUnitSize = _MinimumUnitSize;

@@ -1,5 +1,5 @@
 using System;
-using Flux = Tizen.TV.FLUX;
+using Tizen.TV.FLUX;
 using Tizen.NUI.UIComponents;
 using CSServiceProvider.CommonUtil;
 using Tizen.Applications;
@@ -7,7 +7,6 @@ using CSSPTextResources;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using com.quavilor.tv.CSSP.src.view;
-using Tizen.System;
 using CSServiceProvider.Model;
 using CSServiceProvider.CommonAPI;
 using System.ComponentModel;
@@ -23,17 +22,17 @@ namespace CSServiceProvider
     /// in the wizard is driven over the message port.
     /// </summary>
     internal class ZipCodePage:FluxBasePage{
-        protected Flux.Component.Layout bodyLayout = null;
-        protected Flux.Component.Layout layout_1_3 = null;
-        protected Flux.Component.Layout layout_1_3_1 = null;
-        protected Flux.Component.Layout layout_1_3_2 = null;
-        protected Flux.Component.Layout layout_1_3_2_1 = null;
-        protected Flux.Component.Layout inputAreaLayout = null;
-        protected Flux.Component.Layout exampleLayout = null;
-        protected Flux.Component.Layout buttonsLayout = null;
-        protected Flux.Component.Layout checkBoxLayout = null;
-        protected Flux.Component.ButtonBasicText basicButton = null;
-        protected Flux.Component.TextBox example = null;
+        protected Tizen.TV.FLUX.Component.Layout bodyLayout = null;
+        protected Tizen.TV.FLUX.Component.Layout layout_1_3 = null;
+        protected Tizen.TV.FLUX.Component.Layout layout_1_3_1 = null;
+        protected Tizen.TV.FLUX.Component.Layout layout_1_3_2 = null;
+        protected Tizen.TV.FLUX.Component.Layout layout_1_3_2_1 = null;
+        protected Tizen.TV.FLUX.Component.Layout inputAreaLayout = null;
+        protected Tizen.TV.FLUX.Component.Layout exampleLayout = null;
+        protected Tizen.TV.FLUX.Component.Layout buttonsLayout = null;
+        protected Tizen.TV.FLUX.Component.Layout checkBoxLayout = null;
+        protected Tizen.TV.FLUX.Component.ButtonBasicText basicButton = null;
+        protected Tizen.TV.FLUX.Component.TextBox example = null;
         protected Flux.LayoutStyle layoutStyle;
         protected CSSPCheckBox allLocationbox = null;
         protected CSSPInputFieldS csspInputFieldS = null;
@@ -63,73 +62,73 @@ namespace CSServiceProvider
             // so the checkbox only goes into the all-locations layout.
             if (SettingDataProvider.GetProviderDisPlayState() == DisplayState.PROVIDER_DISPLAY_ALL_LOC)
             {
-                bodyLayout = CreateLayout(ref layout_1_3,new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                                (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                bodyLayout = CreateLayout(ref layout_1_3,new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                                (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                 0,
-                                                                (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                new Flux.UnitSize(-1, -1),
-                                                                new Flux.UnitSize(-1, -1),
-                                                                new Flux.UnitSize(-1, -1),
-                                                                 (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
-                                                                (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                                (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                                new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                                new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                                 (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                                (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
                                                                 Flux.Padding.Only(0, 0, 15, 0)));
 
-                layout_1_3_1 = CreateLayout(ref bodyLayout, new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                                 (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                layout_1_3_1 = CreateLayout(ref bodyLayout, new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                                 (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                  0,
-                                                                 (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                 new Flux.UnitSize(15, 1),
-                                                                 new Flux.UnitSize(15, 1),
-                                                                 new Flux.UnitSize(15, 1),
-                                                                (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
-                                                                (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                 (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                 new Tizen.TV.FLUX.UnitSize(15, 1),
+                                                                 new Tizen.TV.FLUX.UnitSize(15, 1),
+                                                                 new Tizen.TV.FLUX.UnitSize(15, 1),
+                                                                (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                 Flux.Padding.Only(0, 0, 0, 0)));
 
                 // In the all-locations layout, this column holds the input row and the example
                 // row. The checkbox shares the input row.
-                layout_1_3_2 = CreateLayout(ref bodyLayout, new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
-                                                                 (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                layout_1_3_2 = CreateLayout(ref bodyLayout, new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
+                                                                 (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                  0,
-                                                                 (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                 new Flux.UnitSize(204, -1),
-                                                                 new Flux.UnitSize(204, -1),
-                                                                 new Flux.UnitSize(104, -1),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
-                                                                (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                                 (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                 new Tizen.TV.FLUX.UnitSize(204, -1),
+                                                                 new Tizen.TV.FLUX.UnitSize(204, -1),
+                                                                 new Tizen.TV.FLUX.UnitSize(104, -1),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
+                                                                (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
                                                                 Flux.Padding.Only(0, 0, 0, 0)));
-                layout_1_3_2_1 = CreateLayout(ref layout_1_3_2, new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
-                                                                  (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                layout_1_3_2_1 = CreateLayout(ref layout_1_3_2, new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
+                                                                  (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                   2,
-                                                                  (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                  new Flux.UnitSize(-1, 17),
-                                                                  new Flux.UnitSize(-1, 17),
-                                                                  new Flux.UnitSize(-1, 17),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                  new Tizen.TV.FLUX.UnitSize(-1, 17),
+                                                                  new Tizen.TV.FLUX.UnitSize(-1, 17),
+                                                                  new Tizen.TV.FLUX.UnitSize(-1, 17),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                   Flux.Padding.Only(0, 0, 0, 0)));
 
-                inputAreaLayout = CreateLayout(ref layout_1_3_2_1, new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                                  (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
+                inputAreaLayout = CreateLayout(ref layout_1_3_2_1, new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                                  (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
                                                                   4,
-                                                                  (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                  new Flux.UnitSize(160, 10),
-                                                                  new Flux.UnitSize(160, 10),
-                                                                  new Flux.UnitSize(104, 10),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                  new Tizen.TV.FLUX.UnitSize(160, 10),
+                                                                  new Tizen.TV.FLUX.UnitSize(160, 10),
+                                                                  new Tizen.TV.FLUX.UnitSize(104, 10),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                   Flux.Padding.Only(0, 0, 0, 0)));
 
                 // layoutStyle is a reused scratch field. After rendering it holds the style built
                 // last in the chosen branch, not any one layout's style.
-                layoutStyle = new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                                  (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
+                layoutStyle = new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                                  (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
                                                                   0,
-                                                                  (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                  new Flux.UnitSize(160, 5),
-                                                                  new Flux.UnitSize(160, 10),
-                                                                  new Flux.UnitSize(104, 5),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                  new Tizen.TV.FLUX.UnitSize(160, 5),
+                                                                  new Tizen.TV.FLUX.UnitSize(160, 10),
+                                                                  new Tizen.TV.FLUX.UnitSize(104, 5),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_NATURAL_SIZE),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                   Flux.Padding.Only(3, 0, 0, 0));
 
                 // The example row is a sibling of inputAreaLayout inside a vertical layout, so the
@@ -138,54 +137,54 @@ namespace CSServiceProvider
             }
             else
             {
-                bodyLayout = CreateLayout(ref layout_1_3, new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                               (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                bodyLayout = CreateLayout(ref layout_1_3, new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                               (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                0,
-                                                               (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                               new Flux.UnitSize(-1, -1),
-                                                               new Flux.UnitSize(-1, -1),
-                                                               new Flux.UnitSize(-1, -1),
-                                                                (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
-                                                               (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                               (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                               new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                               new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                               new Tizen.TV.FLUX.UnitSize(-1, -1),
+                                                                (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
+                                                               (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.WIDTH_FILL),
                                                                Flux.Padding.Only(0, 0, 15, 0)));
 
-                layoutStyle = new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
-                                                                  (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
+                layoutStyle = new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR_VERTICAL)),
+                                                                  (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_CENTER)),
                                                                   2,
-                                                                  (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                  new Flux.UnitSize(118, 17),
-                                                                  new Flux.UnitSize(118, 17),
-                                                                  new Flux.UnitSize(118, 17),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 17),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 17),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 17),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                   Flux.Padding.Only(0, 0, 0, 0));
 
                 // Without the checkbox a single vertical column holds the input row above the
                 // example row.
                 layout_1_3_1 = CreateLayout(ref bodyLayout, layoutStyle);
 
-                layoutStyle = new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                                  (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
+                layoutStyle = new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                                  (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
                                                                   0,
-                                                                  (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                                  new Flux.UnitSize(118, 10),
-                                                                  new Flux.UnitSize(118, 10),
-                                                                  new Flux.UnitSize(118, 10),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
-                                                                  (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 10),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 10),
+                                                                  new Tizen.TV.FLUX.UnitSize(118, 10),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                                  (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                                   Flux.Padding.Only(0, 0, 0, 0));
 
                 inputAreaLayout = CreateLayout(ref layout_1_3_1, layoutStyle);
 
-                layoutStyle = new Flux.LayoutStyle((Flux.Component.LayoutTypes)((System.Int32)(Flux.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
-                                                           (Flux.Component.Aligns)((System.Int32)(Flux.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
+                layoutStyle = new Flux.LayoutStyle((Tizen.TV.FLUX.Component.LayoutTypes)((System.Int32)(Tizen.TV.FLUX.Component.LayoutTypes.LAYOUT_TYPE_LINEAR)),
+                                                           (Tizen.TV.FLUX.Component.Aligns)((System.Int32)(Tizen.TV.FLUX.Component.Aligns.ALIGN_TYPE_VERTICAL_BOTTOM)),
                                                            0,
-                                                           (Flux.Component.RearrangeRules)((System.Int32)(Flux.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
-                                                           new Flux.UnitSize(112, 5),
-                                                           new Flux.UnitSize(112, 5),
-                                                           new Flux.UnitSize(112, 5),
-                                                           (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
-                                                           (Flux.Component.ResizePolicyTypes)((System.Int32)Flux.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                           (Tizen.TV.FLUX.Component.RearrangeRules)((System.Int32)(Tizen.TV.FLUX.Component.RearrangeRules.REARRANGE_RULE_IMAGE_FITTING)),
+                                                           new Tizen.TV.FLUX.UnitSize(112, 5),
+                                                           new Tizen.TV.FLUX.UnitSize(112, 5),
+                                                           new Tizen.TV.FLUX.UnitSize(112, 5),
+                                                           (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
+                                                           (Tizen.TV.FLUX.Component.ResizePolicyTypes)((System.Int32)Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT),
                                                            Flux.Padding.Only(3, 0, 0, 0));
 
                 exampleLayout = CreateLayout(ref layout_1_3_1, layoutStyle);
@@ -193,8 +192,8 @@ namespace CSServiceProvider
 
             // The field accepts only PIN-style digits. The page handles its back, focus and Enter
             // events, and Enter goes to SetCityInfoCB.
-            csspInputFieldS = new CSSPInputFieldS(new Flux.UnitSize(118, 10), new Flux.UnitSize(118, 10), new Flux.UnitSize(67, 10), "", "", Flux.Component.InputBox.InputMethodTypes.IME_PIN_NUMBER, "C_InputFieldS_01");
-            csspInputFieldS.PageBackEventCB += new PageEventHandler<Flux.Component.Component, PageEvent>(PageBackEventCB);
+            csspInputFieldS = new CSSPInputFieldS(new Tizen.TV.FLUX.UnitSize(118, 10), new Tizen.TV.FLUX.UnitSize(118, 10), new Tizen.TV.FLUX.UnitSize(67, 10), "", "", Tizen.TV.FLUX.Component.InputBox.InputMethodTypes.IME_PIN_NUMBER, "C_InputFieldS_01");
+            csspInputFieldS.PageBackEventCB += new PageEventHandler<Tizen.TV.FLUX.Component.Component, PageEvent>(PageBackEventCB);
             csspInputFieldS.FocusGainedEvent += new EventHandler<EventArgs>(InputFieldFocusedCB);
             csspInputFieldS.SetCityInfoEvent += new EventHandler<EventArgs>(SetCityInfoCB);
             inputAreaLayout.Add(csspInputFieldS);
@@ -204,15 +203,15 @@ namespace CSServiceProvider
                 // The checkbox exists only in the all-locations display state and starts from the
                 // current bAllLocSelected. Elsewhere allLocationbox stays null, and several
                 // handlers use that null to choose their branch.
-                allLocationbox = new CSSPCheckBox(new Flux.UnitSize(38, 8), new Flux.UnitSize(38, 8), new Flux.UnitSize(33, 8), TextResources.Resources.TV_SID_ALL_LOCATIONS, CommonData.curSettingViewInfo.bAllLocSelected, "C_TextTileSingleLine_01");
+                allLocationbox = new CSSPCheckBox(new Tizen.TV.FLUX.UnitSize(38, 8), new Tizen.TV.FLUX.UnitSize(38, 8), new Tizen.TV.FLUX.UnitSize(33, 8), TextResources.Resources.TV_SID_ALL_LOCATIONS, CommonData.curSettingViewInfo.bAllLocSelected, "C_TextTileSingleLine_01");
                 inputAreaLayout.Add(allLocationbox);
-                allLocationbox.PageBackEventCB += new PageEventHandler<Flux.Component.Component, PageEvent>(PageBackEventCB);
+                allLocationbox.PageBackEventCB += new PageEventHandler<Tizen.TV.FLUX.Component.Component, PageEvent>(PageBackEventCB);
             }
 
-            example = UIUtil.CreateTextBox(new TextBoxInfor(new Flux.UnitSize(112, 5),
-                                                           new Flux.UnitSize(76, 5),
-                                                           new Flux.UnitSize(112, 5), "QuavilorOneUI_400", "CC_Basic160",
-                Flux.Component.Constant.T24, string.Empty, Flux.Component.ResizePolicyTypes.USE_NATURAL_SIZE, Flux.Component.ResizePolicyTypes.FILL_TO_PARENT), "CTextBoxSingleLine01");
+            example = UIUtil.CreateTextBox(new TextBoxInfor(new Tizen.TV.FLUX.UnitSize(112, 5),
+                                                           new Tizen.TV.FLUX.UnitSize(76, 5),
+                                                           new Tizen.TV.FLUX.UnitSize(112, 5), "QuavilorOneUI_400", "CC_Basic160",
+                Tizen.TV.FLUX.Component.Constant.T24, string.Empty, Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_NATURAL_SIZE, Tizen.TV.FLUX.Component.ResizePolicyTypes.FILL_TO_PARENT), "CTextBoxSingleLine01");
             // exampleLayout is set in both layout branches above.
             exampleLayout?.Add(example);
           
@@ -230,7 +229,7 @@ namespace CSServiceProvider
         /// Click and Enter on the button share this path. OnButtonKeyEvent passes basicButton with
         /// null args. Here the checkbox's own Checked state counts as an all-locations choice.
         /// </summary>
-        protected override void Mouseclick(object sender, Flux.Component.Component.ExecuteEventArgs e)
+        protected override void Mouseclick(object sender, Tizen.TV.FLUX.Component.Component.ExecuteEventArgs e)
         {
             Log.Err("");
             if (sender != null)
@@ -458,7 +457,7 @@ namespace CSServiceProvider
             }
         }
 
-        private void PageBackEventCB(Flux.Component.Component com, PageEvent eventType)
+        private void PageBackEventCB(Tizen.TV.FLUX.Component.Component com, PageEvent eventType)
         {
             try
             {
@@ -543,8 +542,8 @@ namespace CSServiceProvider
                     // Back exits the wizard when it was entered from provider setup or hot plug.
                     // From any other entry it steps back a page.
                     case PageEvent.PagePressReturnKey:
-                        if (CCommonUtil.SettingActiveData.PROVIDER_SETUP_SETTING == CCommonUtil.wizardEntryMode
-                            || CCommonUtil.SettingActiveData.HOT_PLUG_SETTING == CCommonUtil.wizardEntryMode)
+                        if (SettingActiveData.PROVIDER_SETUP_SETTING == CCommonUtil.wizardEntryMode
+                            || SettingActiveData.HOT_PLUG_SETTING == CCommonUtil.wizardEntryMode)
                         {
                             ProcessNextStep(NextStepType.NEXT_STEP_EXIT);
                         }
@@ -972,8 +971,8 @@ namespace CSServiceProvider
             {
                 Log.Err("create button.");
                 buttonsLayout = template.GetAreaLayout("BUTTONS");
-                basicButton = new Flux.Component.ButtonBasicText("C_ButtonBasicText_01");
-                basicButton.UnitSize = new Flux.UnitSize(49, 10);
+                basicButton = new Tizen.TV.FLUX.Component.ButtonBasicText("C_ButtonBasicText_01");
+                basicButton.UnitSize = new Tizen.TV.FLUX.UnitSize(49, 10);
                 basicButton.Focusable = true;
                 
                 basicButton.KeyEvent += OnButtonKeyEvent;

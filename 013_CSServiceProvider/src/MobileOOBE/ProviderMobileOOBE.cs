@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using CSServiceProvider.CommonUtil;
 using static CSServiceProvider.CommonUtil.CCommonUtil;
 
 namespace CSServiceProvider.MobileOOBE

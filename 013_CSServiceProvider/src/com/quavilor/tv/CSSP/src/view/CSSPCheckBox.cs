@@ -1,3 +1,4 @@
+using ActionHandler = CSServiceProvider.ActionHandler;
 using System;
 using CSSPTextResources.TextResources;
 using CSServiceProvider;

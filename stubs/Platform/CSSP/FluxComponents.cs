@@ -1,0 +1,592 @@
+// Stand-in for the FLUX component set used by 013 CSServiceProvider (Tizen.TV.FLUX.Component): templates,
+// text boxes, buttons, images, loading, popups, input fields, tiles and the vertical list with its bridge.
+// Presets are only kept by name; elements of a preset ("Button1", "Message", "Custom", ...) are child views.
+// A popup's buttons take Left/Right to move focus and Return to click; a list builds its items from its bridge
+// and takes Up/Down to move focus and Return to select; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    public partial interface IFluxObject
+    {
+    }
+
+    public partial class DisplayMetrics
+    {
+        public static DisplayMetrics Instance { get; } = new DisplayMetrics();
+
+        /// <summary>1920 pixels are 240 units.</summary>
+        public float UnitToPixel(float unit) => unit * 8;
+
+        public float PixelToUnit(float pixel) => pixel / 8;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial interface ComponentBase : IDisposable
+    {
+    }
+
+    public enum PointingBehaviorMode
+    {
+        None,
+        Mouse,
+        Ripple,
+    }
+
+    public partial class Component : ComponentBase
+    {
+        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
+
+        public Component() { }
+
+        public Component(string preset)
+        {
+            Preset = preset;
+        }
+
+        public string Preset { get; set; }
+
+        public PointingBehaviorMode PointingBehavior { get; set; }
+
+        public string ThemeBackgroundColorChip { get; set; }
+
+        public float UnitSizeWidth { get => UnitSize.Width; set => UnitSize = new UnitSize(value, UnitSize.Height); }
+
+        public float UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
+
+        public UnitSize MaximumUnitSize { get; set; }
+
+        public int Weight { get; set; }
+
+        public event EventHandler<ExecuteEventArgs> Execute;
+
+        public class ExecuteEventArgs : EventArgs
+        {
+        }
+
+        /// <summary>A named part of the preset: a child view kept under that name.</summary>
+        public View GetElement(string name) => elements.TryGetValue(name, out View view) ? view : null;
+
+        protected T SetElement<T>(string name, T view, View parent = null) where T : View
+        {
+            if (elements.TryGetValue(name, out View old)) old.Unparent();
+            elements[name] = view;
+            view.Name ??= name;
+            (parent ?? this).Add(view);
+            return view;
+        }
+
+        /// <summary>A pointer click on the component.</summary>
+        public void RaiseExecute() => Execute?.Invoke(this, new ExecuteEventArgs());
+    }
+
+    public partial class AngleChangeEventArgs : EventArgs
+    {
+        public int Angle { get; set; }
+    }
+
+    public partial class Template : IDisposable
+    {
+        private readonly RootLayout root;
+        private readonly Dictionary<string, Layout> areas = new Dictionary<string, Layout>();
+
+        public Template(Layer layer, string type)
+        {
+            Type = type;
+            root = new RootLayout(layer) { Name = "RootLayout" };
+            foreach (string name in new[] { "TOP", "NECK", "BODY", "BUTTONS" })
+            {
+                var area = new Layout(LayoutTypes.Linear) { Name = name };
+                areas[name] = area;
+                root.Add(area);
+            }
+            areas["RootLayout"] = root;
+        }
+
+        public string Type { get; }
+
+        public bool BackgroundEnabled { get; set; }
+
+        public Layout GetAreaLayout(string area) => areas.TryGetValue(area, out Layout layout) ? layout : null;
+
+        public void AddItem(string area, View item) => GetAreaLayout(area)?.Add(item);
+
+        public void RemoveItem(string area, ComponentBase item)
+        {
+            if (item is View view) GetAreaLayout(area)?.Remove(view);
+        }
+
+        public void Show() => root.Show();
+
+        public void Hide() => root.Hide();
+
+        public void Update() { }
+
+        public void Dispose() => root.Dispose();
+    }
+
+    public partial class TextBox : Component
+    {
+        public TextBox() { }
+
+        public TextBox(string preset) : base(preset) { }
+
+        public string Text { get; set; }
+
+        public string TextWeight { get; set; }
+
+        public string ThemeTextColorChip { get; set; }
+
+        public float PointSize { get; set; }
+
+        public bool EnableMarkup { get; set; }
+
+        public bool MultiLine { get; set; }
+
+        public int OverflowOption { get; set; }
+
+        public HorizontalAlignment HorizontalAlign { get; set; }
+
+        public VerticalAlignment VerticalAlign { get; set; }
+
+        public override string DumpText => Text;
+    }
+
+    public partial class ButtonBasicText : Component
+    {
+        public ButtonBasicText() { Focusable = true; }
+
+        public ButtonBasicText(string preset, string text = null) : base(preset)
+        {
+            Focusable = true;
+            Text = text;
+        }
+
+        public string Text { get; set; }
+
+        public override string DumpText => Text;
+    }
+
+    public partial class ImageBox : Component
+    {
+        public ImageBox() { }
+
+        public ImageBox(string preset) : base(preset) { }
+
+        public string ResourceUrl { get; set; }
+
+        public string[] ThemeColor { get; set; }
+
+        public bool LeaveRequired { get; set; }
+
+        public override string DumpText => ResourceUrl;
+    }
+
+    public partial class Loading : Component
+    {
+        public Loading() { }
+
+        public Loading(string preset) : base(preset) { }
+
+        public bool IsPlaying { get; private set; }
+
+        public void Play() => IsPlaying = true;
+
+        public void Stop() => IsPlaying = false;
+    }
+
+    public partial class PopupBase : Component
+    {
+        private int buttonCount;
+        private readonly Layout buttons = new Layout(LayoutTypes.Linear) { Name = "Buttons" };
+
+        public PopupBase() { }
+
+        public PopupBase(string preset) : base(preset)
+        {
+            SetElement("Title", new TextBox());
+            SetElement("Message", new TextBox());
+            SetElement("Custom", new Layout(LayoutTypes.Linear));
+            Add(buttons);
+        }
+
+        public enum EventTypes
+        {
+            Clicked,
+            Click = Clicked,
+            FocusChanged,
+            Focus = FocusChanged,
+        }
+
+        public class ButtonEventArgs : EventArgs
+        {
+            public int ButtonIndex { get; set; }
+
+            public EventTypes EventType { get; set; }
+        }
+
+        public event EventHandler<ButtonEventArgs> ButtonEvent;
+
+        public string TitleText
+        {
+            get => (GetElement("Title") as TextBox)?.Text;
+            set { if (GetElement("Title") is TextBox t) t.Text = value; }
+        }
+
+        public string MessageText
+        {
+            get => (GetElement("Message") as TextBox)?.Text;
+            set { if (GetElement("Message") is TextBox t) t.Text = value; }
+        }
+
+        public int ButtonCount
+        {
+            get => buttonCount;
+            set
+            {
+                for (int i = buttonCount; i < value; i++)
+                {
+                    int index = i;
+                    var button = SetElement("Button" + (i + 1), new ButtonBasicText("C_ButtonBasicText_01"), buttons);
+                    button.KeyEvent += (o, e) => OnButtonKey(index, e.Key);
+                    button.FocusGained += (o, e) => ButtonEvent?.Invoke(this, new ButtonEventArgs { ButtonIndex = index, EventType = EventTypes.FocusChanged });
+                }
+                for (int i = value; i < buttonCount; i++)
+                {
+                    GetElement("Button" + (i + 1))?.Unparent();
+                }
+                buttonCount = value;
+            }
+        }
+
+        public int FocusedButtonIndex
+        {
+            get
+            {
+                for (int i = 0; i < buttonCount; i++)
+                {
+                    if (GetElement("Button" + (i + 1))?.HasFocus() == true) return i;
+                }
+                return 0;
+            }
+            set
+            {
+                if (GetElement("Button" + (value + 1)) is View button) FocusManager.Instance.SetCurrentFocusView(button);
+            }
+        }
+
+        public void SetButtonText(int index, string text)
+        {
+            if (GetElement("Button" + (index + 1)) is ButtonBasicText button) button.Text = text;
+        }
+
+        public string GetButtonText(int index) => (GetElement("Button" + (index + 1)) as ButtonBasicText)?.Text ?? "";
+
+        public void AddToCustom(View view)
+        {
+            if (view != null) GetElement("Custom")?.Add(view);
+        }
+
+        private bool OnButtonKey(int index, Key key)
+        {
+            if (key.State != Key.StateType.Down) return false;
+            switch (key.KeyPressedName)
+            {
+                case "Return":
+                case "KP_Enter":
+                    ButtonEvent?.Invoke(this, new ButtonEventArgs { ButtonIndex = index, EventType = EventTypes.Clicked });
+                    return true;
+                case "Left":
+                    if (index > 0) FocusedButtonIndex = index - 1;
+                    return true;
+                case "Right":
+                    if (index + 1 < buttonCount) FocusedButtonIndex = index + 1;
+                    return true;
+            }
+            return false;
+        }
+    }
+
+    public partial class PopupBottom : PopupBase
+    {
+        public PopupBottom() { }
+
+        public PopupBottom(string preset) : base(preset) { }
+    }
+
+    public partial class PopupToast : PopupBase
+    {
+        public PopupToast() { }
+
+        public PopupToast(string preset) : base(preset) { }
+    }
+
+    public partial class InputBox
+    {
+        public enum InputMethodTypes
+        {
+            InputPanelTypeIme,
+            IME_PIN_NUMBER,
+            Number,
+        }
+    }
+
+    public partial class InputFieldStack : Component
+    {
+        public InputFieldStack() { Focusable = true; }
+
+        public InputFieldStack(string preset) : base(preset) { Focusable = true; }
+
+        private string text;
+
+        public string Text
+        {
+            get => text;
+            set
+            {
+                text = value;
+                TextChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public string HintText { get; set; }
+
+        public event EventHandler TextChanged;
+
+        public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
+    }
+
+    public partial class InputFieldWide : Component
+    {
+        public InputFieldWide() { Focusable = true; }
+
+        public InputFieldWide(string preset) : base(preset) { Focusable = true; }
+
+        public string Text { get; set; }
+
+        public override string DumpText => Text;
+    }
+
+    public partial class TextTileSingleLine : Component
+    {
+        public TextTileSingleLine() { Focusable = true; }
+
+        public TextTileSingleLine(string preset, bool focusable = true) : base(preset) { Focusable = focusable; }
+
+        public string MainText { get; set; }
+
+        public bool Selected { get; set; }
+
+        public override string DumpText => MainText;
+    }
+
+    public partial class ListBase : Component
+    {
+        public ListBase() { }
+
+        public ListBase(string preset) : base(preset) { }
+
+        public enum ListEventType
+        {
+            ItemSelected,
+            ItemPressed,
+            ItemFocused,
+            ItemFocusChanged,
+            Scroll,
+        }
+
+        public class ListEventArgs : EventArgs
+        {
+            public ListEventType EventType { get; set; }
+
+            public int[] param { get; set; } = new int[2];
+        }
+
+        public class ItemClickEventArgs : EventArgs
+        {
+            public int GroupIndex { get; set; }
+
+            public int ItemIndex { get; set; }
+        }
+
+        public class ClippingArea
+        {
+            public int Top { get; set; }
+
+            public int Bottom { get; set; }
+
+            public int Left { get; set; }
+
+            public int Right { get; set; }
+        }
+
+        public ClippingArea ExpandingClippingArea { get; set; }
+
+        public event EventHandler<ListEventArgs> ListEvent;
+
+        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
+
+        protected void RaiseListEvent(ListEventType type, int group, int item) =>
+            ListEvent?.Invoke(this, new ListEventArgs { EventType = type, param = new[] { group, item } });
+
+        protected void RaiseItemClick(int group, int item) =>
+            ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = group, ItemIndex = item });
+    }
+
+    /// <summary>The list's items come from its bridge: one item view an item, made and bound by the bridge.</summary>
+    public partial class ListV : ListBase
+    {
+        private Bridge bridge;
+        private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
+
+        public ListV() { Focusable = true; }
+
+        public ListV(string preset) : base(preset) { Focusable = true; }
+
+        public void SetBridge(Bridge bridge)
+        {
+            this.bridge = bridge;
+            if (bridge != null) bridge.Owner = this;
+            Reload();
+        }
+
+        public Bridge GetBridge() => bridge;
+
+        internal void Reload()
+        {
+            foreach (View child in Children.ToArray())
+            {
+                Remove(child);
+                if (child is Component c) bridge?.OnDestroyItemView(c);
+            }
+            indexes.Clear();
+            if (bridge == null) return;
+            for (int g = 0; g < bridge.GetGroupCount(); g++)
+            {
+                for (int i = 0; i < bridge.GetItemCount(g); i++)
+                {
+                    Component item = bridge.OnCreateItemView("");
+                    bridge.OnBindItemView(item, g, i);
+                    int group = g, index = i;
+                    item.KeyEvent += (o, e) => OnItemKey(group, index, e.Key);
+                    item.FocusGained += (o, e) => RaiseListEvent(ListEventType.ItemFocusChanged, group, index);
+                    Add(item);
+                    indexes.Add(new KeyValuePair<int, int>(g, i));
+                }
+            }
+        }
+
+        public View GetLoadedItemView(int groupIndex, int itemIndex)
+        {
+            int n = indexes.IndexOf(new KeyValuePair<int, int>(groupIndex, itemIndex));
+            return n >= 0 && n < Children.Count ? Children[n] : null;
+        }
+
+        public void SetFocusTo(int groupIndex, int itemIndex)
+        {
+            if (GetLoadedItemView(groupIndex, itemIndex) is View item) FocusManager.Instance.SetCurrentFocusView(item);
+        }
+
+        private bool OnItemKey(int group, int index, Key key)
+        {
+            if (key.State != Key.StateType.Down) return false;
+            int n = indexes.IndexOf(new KeyValuePair<int, int>(group, index));
+            switch (key.KeyPressedName)
+            {
+                case "Return":
+                case "KP_Enter":
+                    RaiseListEvent(ListEventType.ItemSelected, group, index);
+                    RaiseItemClick(group, index);
+                    return true;
+                case "Up":
+                    if (n > 0)
+                    {
+                        FocusManager.Instance.SetCurrentFocusView(Children[n - 1]);
+                        return true;
+                    }
+                    return false;
+                case "Down":
+                    if (n + 1 < Children.Count)
+                    {
+                        FocusManager.Instance.SetCurrentFocusView(Children[n + 1]);
+                        return true;
+                    }
+                    return false;
+            }
+            return false;
+        }
+    }
+
+    /// <summary>Hands a list its items: counts, item views and their binding.</summary>
+    public abstract partial class Bridge
+    {
+        internal ListV Owner { get; set; }
+
+        public abstract Component OnCreateItemView(string viewType);
+
+        public abstract void OnBindItemView(Component itemView, int groupIndex, int itemIndex);
+
+        public virtual void OnDestroyItemView(Component itemView) { }
+
+        public virtual UnitSize GetItemSize(int groupIndex, int itemIndex, string state) => new UnitSize();
+
+        public abstract int GetGroupCount();
+
+        public abstract int GetItemCount(int groupIndex);
+
+        public virtual void GetTitleTextProperty(int groupIndex, Dictionary<string, object> propertyMap) { }
+
+        public virtual bool IsNeedGroupDivider(int groupIndex) => false;
+
+        public virtual bool IsNeedItemDivider(int groupIndex, int itemIndex) => false;
+
+        public int GetTotalCount()
+        {
+            int total = 0;
+            for (int g = 0; g < GetGroupCount(); g++) total += GetItemCount(g);
+            return total;
+        }
+
+        public void ClearData(bool notify = true)
+        {
+            if (notify) NotifyDataSetChanged();
+        }
+
+        public void NotifyDataSetChanged() => Owner?.Reload();
+
+        public void NotifyDataAdded(int groupIndex, int count) => Owner?.Reload();
+
+        public void NotifyDataRemoved(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+
+        public void NotifyDataChanged(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+
+        public void NotifyDataInserted(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+    }
+
+    public static partial class Constant
+    {
+        public const int T24 = 24;
+        public const int T28 = 28;
+        public const int T32 = 32;
+        public const int T44 = 44;
+        public const int T52 = 52;
+        public const int T60 = 60;
+    }
+
+    public static partial class StateUtility
+    {
+        public const string Selected = "Selected";
+        public const string Normal = "Normal";
+        public const string Focused = "Focused";
+    }
+
+    public partial class Application
+    {
+    }
+}

@@ -1,0 +1,143 @@
+// Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch and hover events,
+// touch-consuming layers, rectangles and the window's orientation. The host loop's `touch NAME` presses and
+// releases the named view (the first on screen with that name).
+using System;
+using System.Linq;
+using Platform;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public enum PointStateType
+    {
+        Started,
+        Down = Started,
+        Finished,
+        Up = Finished,
+        Motion,
+        Leave,
+        Stationary,
+        Interrupted,
+    }
+
+    public partial class Touch
+    {
+        private readonly PointStateType state;
+        private readonly Vector2 position;
+
+        public Touch(PointStateType state, Vector2 position)
+        {
+            this.state = state;
+            this.position = position;
+        }
+
+        public PointStateType GetState(uint point) => state;
+
+        public Vector2 GetLocalPosition(uint point) => position;
+    }
+
+    public partial class Hover
+    {
+        public PointStateType GetState(uint point) => PointStateType.Motion;
+    }
+
+    public partial class Rectangle
+    {
+        public Rectangle() { }
+
+        public Rectangle(int x, int y, int width, int height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public int X { get; set; }
+
+        public int Y { get; set; }
+
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+    }
+
+    public partial class Layer
+    {
+        public bool TouchConsumed { get; private set; }
+
+        public bool HoverConsumed { get; private set; }
+
+        public void SetTouchConsumed(bool consume) => TouchConsumed = consume;
+
+        public void SetHoverConsumed(bool consume) => HoverConsumed = consume;
+    }
+
+    public partial class Window
+    {
+        public enum WindowOrientation
+        {
+            Portrait = 0,
+            Landscape = 90,
+            PortraitInverse = 180,
+            LandscapeInverse = 270,
+        }
+
+        public WindowOrientation GetCurrentOrientation() =>
+            WindowSize.Height > WindowSize.Width ? WindowOrientation.Portrait : WindowOrientation.Landscape;
+    }
+}
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        static View()
+        {
+            Host.Commands["touch"] = words =>
+            {
+                View view = Window.Instance.Layers.SelectMany(l => l.Children).Select(v => Find(v, words[0])).FirstOrDefault(v => v != null);
+                if (view == null) return;
+                view.RaiseTouch(PointStateType.Down);
+                view.RaiseTouch(PointStateType.Up);
+            };
+        }
+
+        private static View Find(View view, string name)
+        {
+            if (view.Name == name && view.IsOnScreen()) return view;
+            return view.Children.Select(c => Find(c, name)).FirstOrDefault(v => v != null);
+        }
+
+        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
+
+        public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
+
+        internal bool RaiseTouch(PointStateType state) =>
+            TouchEvent?.Invoke(this, new TouchEventArgs { Touch = new Touch(state, new Vector2(SizeWidth / 2, SizeHeight / 2)) }) ?? false;
+
+        public partial class TouchEventArgs : EventArgs
+        {
+            public Touch Touch { get; set; }
+        }
+
+        public partial class HoverEventArgs : EventArgs
+        {
+            public Hover Hover { get; set; }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class Padding
+    {
+        public int Left { get; set; }
+
+        public int Right { get; set; }
+
+        public int Top { get; set; }
+
+        public int Bottom { get; set; }
+    }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the TV's application manager extensions (Tizen.TV.Application), window embedding
+// (ApplicationManager.AttachWindow), key grabs (TVWindow) and the package manager. The focused app is the
+// device file's "focusedApp" (this app where there is none); pids are this process's.
+using System;
+using Newtonsoft.Json.Linq;
+using Platform;
+
+namespace Tizen.TV.Application
+{
+    public enum AppStateChangeEvent
+    {
+        OnForeground,
+        OnBackground,
+        OnVisible,
+        OnInvisible,
+    }
+
+    public partial class AppStateChangeEventArgs : EventArgs
+    {
+        public int Pid { get; set; }
+
+        public AppStateChangeEvent State { get; set; }
+    }
+
+    public static partial class AppManagerExtension
+    {
+        public static event EventHandler<AppStateChangeEventArgs> appStateChanged;
+
+        public static int GetLastCallerPid(int pid) => (int?)Host.Device["callerPid"] ?? 0;
+
+        public static void SetProcessGroup(int ownerPid, int childPid) => Host.Log("I", "APPMGR", "process group " + ownerPid + " " + childPid);
+
+        public static string GetFocusedAppId() => (string)Host.Device["focusedApp"] ?? Tizen.Applications.Application.Current?.ApplicationInfo?.ApplicationId ?? "";
+    }
+
+    public enum Priority
+    {
+        Level0,
+        Level1,
+    }
+
+    public static partial class AppContextExtension
+    {
+        public static void SetPriority(Priority priority) => Host.Log("I", "APPMGR", "priority " + priority);
+    }
+
+    public enum TVKeyGrabModes
+    {
+        Exclusive,
+        Shared,
+    }
+
+    public static partial class TVWindow
+    {
+        public static bool GrabKey(Tizen.NUI.Window window, string keyName, TVKeyGrabModes mode) => true;
+    }
+}
+
+namespace Tizen.Applications
+{
+    public static partial class ApplicationManager
+    {
+        /// <summary>Embeds the child app's window in the parent's; the window stays this program's.</summary>
+        public static void AttachWindow(string parentAppId, string childAppId) => Host.Log("I", "APPMGR", "attach " + childAppId + " to " + parentAppId);
+
+        public static void DetachWindow(string childAppId) => Host.Log("I", "APPMGR", "detach " + childAppId);
+    }
+
+    public partial class Package
+    {
+        public string Id { get; set; }
+
+        public string Version { get; set; }
+
+        public string RootPath { get; set; }
+    }
+
+    public static partial class PackageManager
+    {
+        /// <summary>The package of an app in the device file's "apps" list (its id, "version"), rooted under the host's folder.</summary>
+        public static Package GetPackage(string packageId)
+        {
+            JObject app = null;
+            foreach (JToken item in Host.Device["apps"] as JArray ?? new JArray())
+            {
+                if ((string)item["id"] == packageId || (string)item["appId"] == packageId) app = item as JObject;
+            }
+            if (app == null) throw new ArgumentException("package not found: " + packageId);
+            return new Package { Id = packageId, Version = (string)app["version"] ?? "1.0.0", RootPath = global::System.IO.Path.Combine(Host.Root, packageId) };
+        }
+    }
+}
