@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Tizen.TV.Network.Curl;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace CSServiceProvider
 {

@@ -1,4 +1,5 @@
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace CSServiceProvider
 {

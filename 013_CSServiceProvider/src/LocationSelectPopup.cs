@@ -6,6 +6,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Broadcast.Hybridcast.Types;
 using CSSPTextResources;
+using TextResources = CSSPTextResources.TextResources;
 
 namespace CSServiceProvider
 {

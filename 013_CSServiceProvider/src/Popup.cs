@@ -1,5 +1,6 @@
 using CSSPTextResources.TextResources;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;

@@ -6,6 +6,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 using CSSPTextResources;
+using TextResources = CSSPTextResources.TextResources;
 using CSServiceProvider.Model;
 namespace CSServiceProvider
 {

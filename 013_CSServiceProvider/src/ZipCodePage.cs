@@ -4,6 +4,7 @@ using Tizen.NUI.UIComponents;
 using CSServiceProvider.CommonUtil;
 using Tizen.Applications;
 using CSSPTextResources;
+using TextResources = CSSPTextResources.TextResources;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using com.quavilor.tv.CSSP.src.view;

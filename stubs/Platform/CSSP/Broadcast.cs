@@ -323,6 +323,7 @@ namespace Tizen.TV.Broadcast.ServiceProvider
         public string headend_mbr_name;
         public string headend_device_type;
         public string zip_code;
+        public string zip_city_name;
     }
 
     /// <summary>The tuner's provider detection, from the device file's "serviceProvider" section:

@@ -13,6 +13,7 @@ namespace Tizen.TV.FLUX
 {
     public partial interface IFluxObject
     {
+        View this[string name] { get; set; }
     }
 
     public partial class DisplayMetrics
@@ -20,7 +21,7 @@ namespace Tizen.TV.FLUX
         public static DisplayMetrics Instance { get; } = new DisplayMetrics();
 
         /// <summary>1920 pixels are 240 units.</summary>
-        public float UnitToPixel(float unit) => unit * 8;
+        public int UnitToPixel(float unit) => (int)(unit * 8);
 
         public float PixelToUnit(float pixel) => pixel / 8;
     }
@@ -56,9 +57,19 @@ namespace Tizen.TV.FLUX.Component
 
         public string ThemeBackgroundColorChip { get; set; }
 
-        public float UnitSizeWidth { get => UnitSize.Width; set => UnitSize = new UnitSize(value, UnitSize.Height); }
+        public bool Selected { get; set; }
 
-        public float UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
+        public bool Disabled { get; set; }
+
+        public bool TTSEnabled { get; set; } = true;
+
+        public bool EnableChangeStateFromFocusedToSelectedAutomatically { get; set; }
+
+        public void UpdateStateProperty(string state, string property, object value) { }
+
+        public int UnitSizeWidth { get => UnitSize.Width; set => UnitSize = new UnitSize(value, UnitSize.Height); }
+
+        public int UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
 
         public UnitSize MaximumUnitSize { get; set; }
 
@@ -88,7 +99,69 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class AngleChangeEventArgs : EventArgs
     {
+        public Size2D RotatedUnitSize { get; set; } = new Size2D(0, 0);
+
         public int Angle { get; set; }
+    }
+
+    public enum HorizontalAlignmentType
+    {
+        Left,
+        Center,
+        Right,
+    }
+
+    public enum VerticalAlignmentType
+    {
+        Top,
+        Center,
+        Bottom,
+    }
+
+    public static partial class ComponentEntry
+    {
+        public static void Initialize() { }
+
+        public static void CleanUp() { }
+    }
+
+    public partial class Layout
+    {
+        public Layout(string name)
+        {
+            Name = name;
+        }
+
+        public float UnitPositionX => UnitPosition.X;
+
+        public float UnitPositionY => UnitPosition.Y;
+
+        /// <summary>A child by name; setting one adds it under that name (null removes it).</summary>
+        public View this[string name]
+        {
+            get => Children.FirstOrDefault(c => c.Name == name);
+            set
+            {
+                this[name]?.Unparent();
+                if (value != null)
+                {
+                    value.Name = name;
+                    Add(value);
+                }
+            }
+        }
+
+        public void Update() => UpdateLayout();
+    }
+
+    public partial class RootLayout
+    {
+        public RootLayout(Layer layer, LayoutTypes type) : this(layer)
+        {
+            LayoutType = type;
+        }
+
+        public event EventHandler<AngleChangeEventArgs> AngleChangeEventHandler;
     }
 
     public partial class Template : IDisposable
@@ -155,6 +228,14 @@ namespace Tizen.TV.FLUX.Component
 
         public VerticalAlignment VerticalAlign { get; set; }
 
+        public static class Overflow
+        {
+            public const int None = 0;
+            public const int Ellipsis = 1;
+        }
+
+        public string ThemeTextColorPreset { get; set; }
+
         public override string DumpText => Text;
     }
 
@@ -181,7 +262,19 @@ namespace Tizen.TV.FLUX.Component
 
         public string ResourceUrl { get; set; }
 
-        public string[] ThemeColor { get; set; }
+        public ThemeColorSet ThemeColor { get; } = new ThemeColorSet();
+
+        public class ThemeColorItem
+        {
+            public string ColorChip { get; set; }
+        }
+
+        public class ThemeColorSet
+        {
+            private readonly Dictionary<string, ThemeColorItem> items = new Dictionary<string, ThemeColorItem>();
+
+            public ThemeColorItem this[string key] => items.TryGetValue(key, out ThemeColorItem item) ? item : items[key] = new ThemeColorItem();
+        }
 
         public bool LeaveRequired { get; set; }
 
@@ -195,6 +288,12 @@ namespace Tizen.TV.FLUX.Component
         public Loading(string preset) : base(preset) { }
 
         public bool IsPlaying { get; private set; }
+
+        public string Text1 { get; set; }
+
+        public string Text2 { get; set; }
+
+        public override string DumpText => Text1;
 
         public void Play() => IsPlaying = true;
 
@@ -329,6 +428,14 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class InputBox
     {
+        public enum AutoCapitalTypes
+        {
+            None,
+            Word,
+            Sentence,
+            AllCharacter,
+        }
+
         public enum InputMethodTypes
         {
             InputPanelTypeIme,
@@ -351,26 +458,119 @@ namespace Tizen.TV.FLUX.Component
             set
             {
                 text = value;
-                TextChanged?.Invoke(this, EventArgs.Empty);
+                TextChanged?.Invoke(this, value);
             }
         }
 
         public string HintText { get; set; }
 
-        public event EventHandler TextChanged;
+        public bool StateLabelEnabled { get; set; }
+
+        public bool DigitOnly { get; set; }
+
+        public event EventHandler<string> TextChanged;
 
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
     }
 
+    /// <summary>An input field with the on-screen keyboard (input panel): while the panel shows, letter and digit
+    /// keys type into the text, BackSpace deletes, and Return or XF86Back end the entry as the panel's keys.</summary>
     public partial class InputFieldWide : Component
     {
         public InputFieldWide() { Focusable = true; }
 
-        public InputFieldWide(string preset) : base(preset) { Focusable = true; }
+        public InputFieldWide(string preset) : base(preset)
+        {
+            Focusable = true;
+            SetElement("UIPlate", new View());
+            SetElement("InputBox", new View());
+        }
 
-        public string Text { get; set; }
+        public string Text { get; set; } = "";
 
-        public override string DumpText => Text;
+        public string HintText { get; set; }
+
+        public InputBox.InputMethodTypes InputMethodType { get; set; }
+
+        public InputBox.AutoCapitalTypes AutoCapitalType { get; set; }
+
+        public int MaximumInputtedTextLength { get; set; } = int.MaxValue;
+
+        public bool StateEnableAutoInputPanel { get; set; }
+
+        public bool TextPredictionEnabled { get; set; }
+
+        public bool InputPanelShown { get; private set; }
+
+        public string InputPanelData { get; private set; }
+
+        public event EventHandler<Rectangle> InputPanelAreaInfoChanged;
+
+        public event EventHandler<bool> InputPanelVisibilityChanged;
+
+        public event EventHandler<string> TextChanged;
+
+        public event EventHandler<string> InputPanelSpecificCommandReceived;
+
+        public event EventHandler<int> MaxLengthReached;
+
+        public event EventHandler<string> InputPanelKey;
+
+        public event EventHandler<bool> FocusChanged;
+
+        public void ShowInputPanel()
+        {
+            if (InputPanelShown) return;
+            InputPanelShown = true;
+            InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 600, 1920, 480));
+            InputPanelVisibilityChanged?.Invoke(this, true);
+        }
+
+        public void HideInputPanel()
+        {
+            if (!InputPanelShown) return;
+            InputPanelShown = false;
+            InputPanelVisibilityChanged?.Invoke(this, false);
+        }
+
+        public void SendSpecificDataToInputPanel(string data) => InputPanelData = data;
+
+        public override void OnFocusGained() => FocusChanged?.Invoke(this, true);
+
+        public override void OnFocusLost() => FocusChanged?.Invoke(this, false);
+
+        public override bool OnKey(Key key)
+        {
+            if (!InputPanelShown) return false;
+            if (key.State != Key.StateType.Down) return true;
+            string name = key.KeyPressedName;
+            if (name == "Return" || name == "KP_Enter" || name == "Select")
+            {
+                InputPanelKey?.Invoke(this, name);
+            }
+            else if (name == "XF86Back" || name == "Cancel")
+            {
+                InputPanelKey?.Invoke(this, "Cancel");
+            }
+            else if (name == "BackSpace")
+            {
+                if (Text.Length > 0) TextChanged?.Invoke(this, Text.Substring(0, Text.Length - 1));
+            }
+            else if (name.Length == 1 || name.StartsWith("KP_") && name.Length == 4)
+            {
+                if (Text.Length >= MaximumInputtedTextLength)
+                {
+                    MaxLengthReached?.Invoke(this, Text.Length);
+                }
+                else
+                {
+                    TextChanged?.Invoke(this, Text + name.Substring(name.Length - 1));
+                }
+            }
+            return true;
+        }
+
+        public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
     }
 
     public partial class TextTileSingleLine : Component
@@ -381,7 +581,13 @@ namespace Tizen.TV.FLUX.Component
 
         public string MainText { get; set; }
 
-        public bool Selected { get; set; }
+        public bool Checked { get; set; }
+
+        public bool CheckBoxVisibility { get; set; }
+
+        public HorizontalAlignmentType CellHorizontalAlignment { get; set; }
+
+        public VerticalAlignmentType CellVerticalAlignment { get; set; }
 
         public override string DumpText => MainText;
     }
@@ -417,14 +623,18 @@ namespace Tizen.TV.FLUX.Component
 
         public class ClippingArea
         {
-            public int Top { get; set; }
+            public string ExpandingType { get; set; }
 
-            public int Bottom { get; set; }
-
-            public int Left { get; set; }
-
-            public int Right { get; set; }
+            public Extents ClippingUnitArea { get; set; }
         }
+
+        public bool BounceBackWithFocusMovementEnabled { get; set; }
+
+        public int ItemDividerGap { get; set; }
+
+        public bool PressFeedbackEnabled { get; set; }
+
+        public int ScrollbarGap { get; set; }
 
         public ClippingArea ExpandingClippingArea { get; set; }
 
@@ -555,18 +765,16 @@ namespace Tizen.TV.FLUX.Component
 
         public void ClearData(bool notify = true)
         {
-            if (notify) NotifyDataSetChanged();
+            if (notify) Owner?.Reload();
         }
-
-        public void NotifyDataSetChanged() => Owner?.Reload();
 
         public void NotifyDataAdded(int groupIndex, int count) => Owner?.Reload();
 
-        public void NotifyDataRemoved(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+        public void NotifyDataRemoved(int groupIndex, int fromItemIndex, int count) => Owner?.Reload();
 
-        public void NotifyDataChanged(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+        public void NotifyDataInserted(int groupIndex, int fromItemIndex, bool notifyResetViews) => Owner?.Reload();
 
-        public void NotifyDataInserted(int groupIndex, int itemIndex, int count) => Owner?.Reload();
+        public void NotifyDataReset(bool notifyResetViews) => Owner?.Reload();
     }
 
     public static partial class Constant

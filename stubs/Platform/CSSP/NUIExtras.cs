@@ -36,7 +36,7 @@ namespace Tizen.NUI
         public Vector2 GetLocalPosition(uint point) => position;
     }
 
-    public partial class Hover
+    public partial class Hover : BaseHandle
     {
         public PointStateType GetState(uint point) => PointStateType.Motion;
     }
@@ -62,6 +62,13 @@ namespace Tizen.NUI
         public int Height { get; set; }
     }
 
+    public partial class BaseHandle
+    {
+        protected bool disposed => Disposed;
+
+        public static bool operator !(BaseHandle handle) => handle == null || handle.Disposed;
+    }
+
     public partial class Layer
     {
         public bool TouchConsumed { get; private set; }
@@ -78,9 +85,13 @@ namespace Tizen.NUI
         public enum WindowOrientation
         {
             Portrait = 0,
+            Orientation0 = Portrait,
             Landscape = 90,
+            Orientation90 = Landscape,
             PortraitInverse = 180,
+            Orientation180 = PortraitInverse,
             LandscapeInverse = 270,
+            Orientation270 = LandscapeInverse,
         }
 
         public WindowOrientation GetCurrentOrientation() =>
@@ -109,6 +120,8 @@ namespace Tizen.NUI.BaseComponents
             return view.Children.Select(c => Find(c, name)).FirstOrDefault(v => v != null);
         }
 
+        public bool InheritScale { get; set; } = true;
+
         public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
 
         public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
@@ -125,6 +138,16 @@ namespace Tizen.NUI.BaseComponents
         {
             public Hover Hover { get; set; }
         }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxLayoutParam
+    {
+        public Tizen.TV.FLUX.Component.Padding Padding { get; set; }
+
+        public int Weight { get; set; }
     }
 }
 

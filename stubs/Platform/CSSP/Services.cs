@@ -155,29 +155,29 @@ namespace Tizen.TV.Service.Bnr
             return ErrorCode.None;
         }
 
-        public static ErrorCode SubscribeTrigger(string clientKey, TriggerCallback callback, IntPtr userData, ref IntPtr handle)
+        public static ErrorCode SubscribeTrigger(string clientKey, TriggerCallback callback, IntPtr userData, ref int handle)
         {
             if (!clients.Contains(clientKey)) return ErrorCode.NotInitialized;
             triggers[clientKey] = callback;
-            handle = (IntPtr)1;
+            handle = 1;
             return ErrorCode.None;
         }
 
-        public static ErrorCode UnsubscribeTrigger(IntPtr handle)
+        public static ErrorCode UnsubscribeTrigger(int handle)
         {
             triggers.Clear();
             return ErrorCode.None;
         }
 
-        public static ErrorCode SubscribeResponse(string clientKey, ResponseCallback callback, IntPtr userData, ref IntPtr handle)
+        public static ErrorCode SubscribeResponse(string clientKey, ResponseCallback callback, IntPtr userData, ref int handle)
         {
             if (!clients.Contains(clientKey)) return ErrorCode.NotInitialized;
             responses[clientKey] = callback;
-            handle = (IntPtr)2;
+            handle = 2;
             return ErrorCode.None;
         }
 
-        public static ErrorCode UnsubscribeResponse(IntPtr handle)
+        public static ErrorCode UnsubscribeResponse(int handle)
         {
             responses.Clear();
             return ErrorCode.None;
