@@ -9,7 +9,6 @@ using CSServiceProvider;
 using CSScanChannel;
 using CSScanChannel.CommonUI;
 using Tizen.Applications;
-using Tizen.TV.AppControl;
 using Tizen.TV.System;
 using Tizen.TV;
 using Tizen.TV.Application;

@@ -83,6 +83,9 @@ namespace Tizen.TV.FLUX.Component
             BodyClicked,
             OnButtonClicked,
             OnHighlighted,
+            Click = Clicked,
+            FocusChanged = OnHighlighted,
+            Focus = OnHighlighted,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -94,7 +97,7 @@ namespace Tizen.TV.FLUX.Component
 
         private readonly TextBox title = new TextBox("Title") { Name = "Title" };
         private readonly TextBox message = new TextBox("Message") { Name = "Message" };
-        private readonly Layout custom = new Layout { Name = "CustomArea" };
+        private readonly Layout custom = new Layout { Name = "Custom" };
         private readonly Layout buttons = new Layout { Name = "Buttons" };
 
         public PopupBase(string preset = null)
@@ -137,21 +140,18 @@ namespace Tizen.TV.FLUX.Component
                 }
                 while (buttons.ChildCount < value)
                 {
-                    buttons.Add(new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true });
+                    buttons.Add(new ButtonBasicText("Button") { Name = "Button" + (buttons.ChildCount + 1), Focusable = true });
                 }
             }
         }
 
-        public void SetButtonText(int index, string text) => ((TextBox)buttons.Children[index]).Text = text;
+        public void SetButtonText(int index, string text) => ((ButtonBasicText)buttons.Children[index]).Text = text;
 
-        public string GetButtonText(int index) => ((TextBox)buttons.Children[index]).Text;
+        public string GetButtonText(int index) => ((ButtonBasicText)buttons.Children[index]).Text;
 
         public void DisableButton(int index, bool disabled) => buttons.Children[index].Focusable = !disabled;
 
         public void AddToCustom(View view) => custom.Add(view);
-
-        /// <summary>A part of the popup by its name ("Title", "Message").</summary>
-        public View GetElement(string name) => Children.FirstOrDefault(v => v.Name == name);
 
         public override bool OnKey(Key key)
         {
@@ -169,6 +169,12 @@ namespace Tizen.TV.FLUX.Component
                     return FocusManager.Instance.SetCurrentFocusView(buttons.Children.First(b => b.Focusable));
                 case "Up" when index >= 0:
                     return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
+                case "Left" when index > 0:
+                case "Right" when index >= 0 && index + 1 < buttons.ChildCount:
+                    int next = index + (key.KeyPressedName == "Left" ? -1 : 1);
+                    FocusManager.Instance.SetCurrentFocusView(buttons.Children[next]);
+                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.FocusChanged, ButtonIndex = next });
+                    return true;
                 default:
                     return false;
             }
@@ -220,6 +226,11 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            ItemSelected,
+            ItemPressed,
+            ItemFocused,
+            ItemFocusChanged,
+            Scroll,
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -381,6 +392,8 @@ namespace Tizen.NUI
         Down,
         Up,
         Motion,
+        Leave,
+        Interrupted,
     }
 
     public partial class Touch

@@ -13,6 +13,12 @@ namespace Tizen.TV.System.Information
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,
+        LocaleLanguage,
+        InternalSettingsCountryInfo,
+        WizardTermsCountryCode,
+        InMarketSerialNumberAccepted,
+        NetworkState,
+        WizardTermsDisclaimerAgreed,
     }
 
     public static partial class SystemSettings

@@ -42,17 +42,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Component : ComponentBase
     {
-        private readonly Dictionary<string, View> elements = new Dictionary<string, View>();
-
-        public Component() { }
-
-        public Component(string preset)
-        {
-            Preset = preset;
-        }
-
-        public string Preset { get; set; }
-
         public PointingBehaviorMode PointingBehavior { get; set; }
 
         public string ThemeBackgroundColorChip { get; set; }
@@ -75,26 +64,18 @@ namespace Tizen.TV.FLUX.Component
 
         public int Weight { get; set; }
 
-        public event EventHandler<ExecuteEventArgs> Execute;
+        /// <summary>A named part of the preset: the first view below with that name.</summary>
+        public View GetElement(string name) => FindElement(this, name);
 
-        public class ExecuteEventArgs : EventArgs
+        internal static View FindElement(View view, string name)
         {
+            foreach (View child in view.Children)
+            {
+                View found = child.Name == name ? child : FindElement(child, name);
+                if (found != null) return found;
+            }
+            return null;
         }
-
-        /// <summary>A named part of the preset: a child view kept under that name.</summary>
-        public View GetElement(string name) => elements.TryGetValue(name, out View view) ? view : null;
-
-        protected T SetElement<T>(string name, T view, View parent = null) where T : View
-        {
-            if (elements.TryGetValue(name, out View old)) old.Unparent();
-            elements[name] = view;
-            view.Name ??= name;
-            (parent ?? this).Add(view);
-            return view;
-        }
-
-        /// <summary>A pointer click on the component.</summary>
-        public void RaiseExecute() => Execute?.Invoke(this, new ExecuteEventArgs());
     }
 
     public partial class AngleChangeEventArgs : EventArgs
@@ -156,11 +137,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class RootLayout
     {
-        public RootLayout(Layer layer, LayoutTypes type) : this(layer)
-        {
-            LayoutType = type;
-        }
-
         public event EventHandler<AngleChangeEventArgs> AngleChangeEventHandler;
     }
 
@@ -204,87 +180,54 @@ namespace Tizen.TV.FLUX.Component
         public void Dispose() => root.Dispose();
     }
 
-    public partial class TextBox : Component
+    public partial class TextBox
     {
-        public TextBox() { }
-
-        public TextBox(string preset) : base(preset) { }
-
-        public string Text { get; set; }
-
-        public string TextWeight { get; set; }
-
-        public string ThemeTextColorChip { get; set; }
-
-        public float PointSize { get; set; }
-
         public bool EnableMarkup { get; set; }
 
         public bool MultiLine { get; set; }
-
-        public int OverflowOption { get; set; }
 
         public HorizontalAlignment HorizontalAlign { get; set; }
 
         public VerticalAlignment VerticalAlign { get; set; }
 
-        public static class Overflow
-        {
-            public const int None = 0;
-            public const int Ellipsis = 1;
-        }
-
         public string ThemeTextColorPreset { get; set; }
 
-        public override string DumpText => Text;
-    }
+        /// <summary>The overflow option, set as a number or as one of Overflow's names.</summary>
+        public new OverflowValue OverflowOption { get; set; }
 
-    public partial class ButtonBasicText : Component
-    {
-        public ButtonBasicText() { Focusable = true; }
-
-        public ButtonBasicText(string preset, string text = null) : base(preset)
+        public struct OverflowValue
         {
-            Focusable = true;
-            Text = text;
+            public int Value;
+
+            public static implicit operator OverflowValue(int value) => new OverflowValue { Value = value };
+
+            public static implicit operator OverflowValue(TextComponent.Overflow value) => new OverflowValue { Value = (int)value };
         }
+    }
 
-        public string Text { get; set; }
-
+    public partial class ButtonBasicText
+    {
         public override string DumpText => Text;
     }
 
-    public partial class ImageBox : Component
+    public partial class ImageBox
     {
-        public ImageBox() { }
-
-        public ImageBox(string preset) : base(preset) { }
-
         public string ResourceUrl { get; set; }
 
-        public ThemeColorSet ThemeColor { get; } = new ThemeColorSet();
-
-        public class ThemeColorItem
-        {
-            public string ColorChip { get; set; }
-        }
-
-        public class ThemeColorSet
-        {
-            private readonly Dictionary<string, ThemeColorItem> items = new Dictionary<string, ThemeColorItem>();
-
-            public ThemeColorItem this[string key] => items.TryGetValue(key, out ThemeColorItem item) ? item : items[key] = new ThemeColorItem();
-        }
+        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
 
         public bool LeaveRequired { get; set; }
 
         public override string DumpText => ResourceUrl;
     }
 
+    public partial class ThemeColorInfo
+    {
+        public string ColorChip { get; set; }
+    }
+
     public partial class Loading : Component
     {
-        public Loading() { }
-
         public Loading(string preset) : base(preset) { }
 
         public bool IsPlaying { get; private set; }
@@ -300,130 +243,16 @@ namespace Tizen.TV.FLUX.Component
         public void Stop() => IsPlaying = false;
     }
 
-    public partial class PopupBase : Component
+    public partial class PopupBase
     {
-        private int buttonCount;
-        private readonly Layout buttons = new Layout(LayoutTypes.Linear) { Name = "Buttons" };
-
-        public PopupBase() { }
-
-        public PopupBase(string preset) : base(preset)
-        {
-            SetElement("Title", new TextBox());
-            SetElement("Message", new TextBox());
-            SetElement("Custom", new Layout(LayoutTypes.Linear));
-            Add(buttons);
-        }
-
-        public enum EventTypes
-        {
-            Clicked,
-            Click = Clicked,
-            FocusChanged,
-            Focus = FocusChanged,
-        }
-
-        public class ButtonEventArgs : EventArgs
-        {
-            public int ButtonIndex { get; set; }
-
-            public EventTypes EventType { get; set; }
-        }
-
-        public event EventHandler<ButtonEventArgs> ButtonEvent;
-
-        public string TitleText
-        {
-            get => (GetElement("Title") as TextBox)?.Text;
-            set { if (GetElement("Title") is TextBox t) t.Text = value; }
-        }
-
-        public string MessageText
-        {
-            get => (GetElement("Message") as TextBox)?.Text;
-            set { if (GetElement("Message") is TextBox t) t.Text = value; }
-        }
-
-        public int ButtonCount
-        {
-            get => buttonCount;
-            set
-            {
-                for (int i = buttonCount; i < value; i++)
-                {
-                    int index = i;
-                    var button = SetElement("Button" + (i + 1), new ButtonBasicText("C_ButtonBasicText_01"), buttons);
-                    button.KeyEvent += (o, e) => OnButtonKey(index, e.Key);
-                    button.FocusGained += (o, e) => ButtonEvent?.Invoke(this, new ButtonEventArgs { ButtonIndex = index, EventType = EventTypes.FocusChanged });
-                }
-                for (int i = value; i < buttonCount; i++)
-                {
-                    GetElement("Button" + (i + 1))?.Unparent();
-                }
-                buttonCount = value;
-            }
-        }
-
         public int FocusedButtonIndex
         {
-            get
-            {
-                for (int i = 0; i < buttonCount; i++)
-                {
-                    if (GetElement("Button" + (i + 1))?.HasFocus() == true) return i;
-                }
-                return 0;
-            }
+            get => Math.Max(0, buttons.Children.IndexOf(FocusManager.Instance.GetCurrentFocusView()));
             set
             {
-                if (GetElement("Button" + (value + 1)) is View button) FocusManager.Instance.SetCurrentFocusView(button);
+                if (value >= 0 && value < buttons.ChildCount) FocusManager.Instance.SetCurrentFocusView(buttons.Children[value]);
             }
         }
-
-        public void SetButtonText(int index, string text)
-        {
-            if (GetElement("Button" + (index + 1)) is ButtonBasicText button) button.Text = text;
-        }
-
-        public string GetButtonText(int index) => (GetElement("Button" + (index + 1)) as ButtonBasicText)?.Text ?? "";
-
-        public void AddToCustom(View view)
-        {
-            if (view != null) GetElement("Custom")?.Add(view);
-        }
-
-        private bool OnButtonKey(int index, Key key)
-        {
-            if (key.State != Key.StateType.Down) return false;
-            switch (key.KeyPressedName)
-            {
-                case "Return":
-                case "KP_Enter":
-                    ButtonEvent?.Invoke(this, new ButtonEventArgs { ButtonIndex = index, EventType = EventTypes.Clicked });
-                    return true;
-                case "Left":
-                    if (index > 0) FocusedButtonIndex = index - 1;
-                    return true;
-                case "Right":
-                    if (index + 1 < buttonCount) FocusedButtonIndex = index + 1;
-                    return true;
-            }
-            return false;
-        }
-    }
-
-    public partial class PopupBottom : PopupBase
-    {
-        public PopupBottom() { }
-
-        public PopupBottom(string preset) : base(preset) { }
-    }
-
-    public partial class PopupToast : PopupBase
-    {
-        public PopupToast() { }
-
-        public PopupToast(string preset) : base(preset) { }
     }
 
     public partial class InputBox
@@ -446,8 +275,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class InputFieldStack : Component
     {
-        public InputFieldStack() { Focusable = true; }
-
         public InputFieldStack(string preset) : base(preset) { Focusable = true; }
 
         private string text;
@@ -477,16 +304,13 @@ namespace Tizen.TV.FLUX.Component
     /// keys type into the text, BackSpace deletes, and Return or XF86Back end the entry as the panel's keys.</summary>
     public partial class InputFieldWide : Component
     {
-        public InputFieldWide() { Focusable = true; }
-
         public InputFieldWide(string preset) : base(preset)
         {
             Focusable = true;
-            SetElement("UIPlate", new View());
-            SetElement("InputBox", new View());
+            Text = "";
+            Add(new View { Name = "UIPlate" });
+            Add(new View { Name = "InputBox" });
         }
-
-        public string Text { get; set; } = "";
 
         public string HintText { get; set; }
 
@@ -573,12 +397,8 @@ namespace Tizen.TV.FLUX.Component
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
     }
 
-    public partial class TextTileSingleLine : Component
+    public partial class TextTileSingleLine
     {
-        public TextTileSingleLine() { Focusable = true; }
-
-        public TextTileSingleLine(string preset, bool focusable = true) : base(preset) { Focusable = focusable; }
-
         public string MainText { get; set; }
 
         public bool Checked { get; set; }
@@ -592,35 +412,8 @@ namespace Tizen.TV.FLUX.Component
         public override string DumpText => MainText;
     }
 
-    public partial class ListBase : Component
+    public partial class ListBase
     {
-        public ListBase() { }
-
-        public ListBase(string preset) : base(preset) { }
-
-        public enum ListEventType
-        {
-            ItemSelected,
-            ItemPressed,
-            ItemFocused,
-            ItemFocusChanged,
-            Scroll,
-        }
-
-        public class ListEventArgs : EventArgs
-        {
-            public ListEventType EventType { get; set; }
-
-            public int[] param { get; set; } = new int[2];
-        }
-
-        public class ItemClickEventArgs : EventArgs
-        {
-            public int GroupIndex { get; set; }
-
-            public int ItemIndex { get; set; }
-        }
-
         public class ClippingArea
         {
             public string ExpandingType { get; set; }
@@ -638,12 +431,10 @@ namespace Tizen.TV.FLUX.Component
 
         public ClippingArea ExpandingClippingArea { get; set; }
 
-        public event EventHandler<ListEventArgs> ListEvent;
-
         public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
         protected void RaiseListEvent(ListEventType type, int group, int item) =>
-            ListEvent?.Invoke(this, new ListEventArgs { EventType = type, param = new[] { group, item } });
+            RaiseListEvent(new ListEventArgs { EventType = type, GroupIndex = group, ItemIndex = item, param = new[] { group, item } });
 
         protected void RaiseItemClick(int group, int item) =>
             ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = group, ItemIndex = item });
@@ -654,8 +445,6 @@ namespace Tizen.TV.FLUX.Component
     {
         private Bridge bridge;
         private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
-
-        public ListV() { Focusable = true; }
 
         public ListV(string preset) : base(preset) { Focusable = true; }
 
@@ -686,6 +475,7 @@ namespace Tizen.TV.FLUX.Component
                     int group = g, index = i;
                     item.KeyEvent += (o, e) => OnItemKey(group, index, e.Key);
                     item.FocusGained += (o, e) => RaiseListEvent(ListEventType.ItemFocusChanged, group, index);
+                    item.Focusable = true;
                     Add(item);
                     indexes.Add(new KeyValuePair<int, int>(g, i));
                 }

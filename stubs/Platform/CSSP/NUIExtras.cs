@@ -1,6 +1,6 @@
-// Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch and hover events,
-// touch-consuming layers, rectangles and the window's orientation. The host loop's `touch NAME` presses and
-// releases the named view (the first on screen with that name).
+// Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, hover
+// events, touch-consuming layers, rectangles and the window's orientation. The host loop's `touch NAME` presses
+// the named view (the first on screen with that name).
 using System;
 using System.Linq;
 using Platform;
@@ -8,32 +8,11 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public enum PointStateType
-    {
-        Started,
-        Down = Started,
-        Finished,
-        Up = Finished,
-        Motion,
-        Leave,
-        Stationary,
-        Interrupted,
-    }
-
     public partial class Touch
     {
-        private readonly PointStateType state;
-        private readonly Vector2 position;
+        public Vector2 LocalPosition { get; set; } = new Vector2();
 
-        public Touch(PointStateType state, Vector2 position)
-        {
-            this.state = state;
-            this.position = position;
-        }
-
-        public PointStateType GetState(uint point) => state;
-
-        public Vector2 GetLocalPosition(uint point) => position;
+        public Vector2 GetLocalPosition(uint point) => LocalPosition;
     }
 
     public partial class Hover : BaseHandle
@@ -109,8 +88,7 @@ namespace Tizen.NUI.BaseComponents
             {
                 View view = Window.Instance.Layers.SelectMany(l => l.Children).Select(v => Find(v, words[0])).FirstOrDefault(v => v != null);
                 if (view == null) return;
-                view.RaiseTouch(PointStateType.Down);
-                view.RaiseTouch(PointStateType.Up);
+                view.RaiseTouch();
             };
         }
 
@@ -122,17 +100,11 @@ namespace Tizen.NUI.BaseComponents
 
         public bool InheritScale { get; set; } = true;
 
-        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
-
         public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
 
-        internal bool RaiseTouch(PointStateType state) =>
-            TouchEvent?.Invoke(this, new TouchEventArgs { Touch = new Touch(state, new Vector2(SizeWidth / 2, SizeHeight / 2)) }) ?? false;
-
-        public partial class TouchEventArgs : EventArgs
-        {
-            public Touch Touch { get; set; }
-        }
+        /// <summary>A press in the middle of the view.</summary>
+        internal bool RaiseTouch() =>
+            TouchEvent?.Invoke(this, new TouchEventArgs { Touch = new Touch { LocalPosition = new Vector2(SizeWidth / 2, SizeHeight / 2) } }) ?? false;
 
         public partial class HoverEventArgs : EventArgs
         {

@@ -1,9 +1,8 @@
 // Stand-ins for TV services that 013 CSServiceProvider calls: the universal remote's activities and events
 // (Tizen.TV.System.Mbr), cloud backup and restore (Tizen.TV.Service.Bnr), the server identity and base address
-// (Tizen.TV.Network.Curl), usage logging (Tizen.TV.Logger), the app log (Tizen.TV.Log), text to speech
-// (Tizen.Uix.Tts) and the pointer mode (Tizen.TV.UIFW.UIConfig). Host commands: `mbr JSON` sends a remote
-// event, `bnr restore` and `bnr backup` send the backup service's triggers. Backups, usage logs and speech are
-// printed as `bnr backup JSON`, `kpi ...` and `tts TEXT`.
+// (Tizen.TV.Network.Curl), usage logging (Tizen.TV.Logger), the app log (Tizen.TV.Log) and the pointer mode
+// (Tizen.TV.UIFW.UIConfig). Host commands: `mbr JSON` sends a remote event, `bnr restore` and `bnr backup` send
+// the backup service's triggers. Backups and usage logs are printed as `bnr backup JSON` and `kpi ...`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -300,84 +299,6 @@ namespace Tizen.TV
         public static void Err(string text = "") => Host.Log("E", "CSSP", text);
 
         public static void All(string text = "") => Host.Log("E", "CSSP", text);
-    }
-}
-
-namespace Tizen.Uix.Tts
-{
-    public enum State
-    {
-        Created,
-        Ready,
-        Playing,
-        Paused,
-        Unavailable,
-    }
-
-    public enum Mode
-    {
-        Default,
-        Notification,
-        ScreenReader,
-    }
-
-    public partial class StateChangedEventArgs : EventArgs
-    {
-        public State Previous { get; set; }
-
-        public State Current { get; set; }
-    }
-
-    public partial class ErrorOccurredEventArgs : EventArgs
-    {
-        public string ErrorMessage { get; set; }
-    }
-
-    /// <summary>Speech is printed as `tts TEXT`; Prepare and the end of speech come back as state changes.</summary>
-    public partial class TtsClient : IDisposable
-    {
-        private readonly List<string> texts = new List<string>();
-
-        public State CurrentState { get; private set; } = State.Created;
-
-        public Mode CurrentMode { get; set; }
-
-        public event EventHandler<StateChangedEventArgs> StateChanged;
-
-        public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred;
-
-        private void SetState(State state)
-        {
-            State previous = CurrentState;
-            CurrentState = state;
-            Host.Post(() => StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state }));
-        }
-
-        public void Prepare() => SetState(State.Ready);
-
-        public void Unprepare() => SetState(State.Created);
-
-        public int AddText(string text, string language, int voiceType, int speed)
-        {
-            texts.Add(text);
-            return texts.Count;
-        }
-
-        public void Play()
-        {
-            SetState(State.Playing);
-            foreach (string text in texts) Host.Print("tts " + text);
-            texts.Clear();
-            SetState(State.Ready);
-        }
-
-        public void Stop()
-        {
-            texts.Clear();
-            SetState(State.Ready);
-        }
-
-        public void Dispose() { }
     }
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for the TV's system settings (Tizen.TV.System.Information.SystemSettings): values live in the device
-// file's "systemSettings" section by key name; the host's `setting KEY VALUE` sets one and calls its callback.
+// Stand-in for the change callbacks of the TV's system settings (Tizen.TV.System.Information.SystemSettings): the
+// host's `setting KEY VALUE` sets a value of the device file's "systemSettings" section and calls its callback.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -7,16 +7,6 @@ using Platform;
 
 namespace Tizen.TV.System.Information
 {
-    public enum SystemSettingsKey
-    {
-        LocaleLanguage,
-        InternalSettingsCountryInfo,
-        WizardTermsCountryCode,
-        InMarketSerialNumberAccepted,
-        NetworkState,
-        WizardTermsDisclaimerAgreed,
-    }
-
     public static partial class SystemSettings
     {
         public delegate void SystemSettingsChangedCallback(SystemSettingsKey key, IntPtr userData);
@@ -35,18 +25,6 @@ namespace Tizen.TV.System.Information
         }
 
         private static JObject Values => Host.Section("systemSettings");
-
-        public static int GetValueString(SystemSettingsKey key, out string value)
-        {
-            value = (string)Values[key.ToString()] ?? "";
-            return 0;
-        }
-
-        public static int GetValueInt(SystemSettingsKey key, out int value)
-        {
-            value = int.TryParse((string)Values[key.ToString()], out int v) ? v : -1;
-            return 0;
-        }
 
         public static int SetChangedCb(SystemSettingsKey key, SystemSettingsChangedCallback callback, IntPtr userData)
         {

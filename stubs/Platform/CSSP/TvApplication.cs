@@ -1,5 +1,5 @@
 // Stand-in for the TV's application manager extensions (Tizen.TV.Application), window embedding
-// (ApplicationManager.AttachWindow), key grabs (TVWindow) and the package manager. The focused app is the
+// (ApplicationManager.AttachWindow) and key grabs (TVWindow). The focused app is the
 // device file's "focusedApp" (this app where there is none); pids are this process's.
 using System;
 using Newtonsoft.Json.Linq;
@@ -64,29 +64,5 @@ namespace Tizen.Applications
         public static void AttachWindow(string parentAppId, string childAppId) => Host.Log("I", "APPMGR", "attach " + childAppId + " to " + parentAppId);
 
         public static void DetachWindow(string childAppId) => Host.Log("I", "APPMGR", "detach " + childAppId);
-    }
-
-    public partial class Package
-    {
-        public string Id { get; set; }
-
-        public string Version { get; set; }
-
-        public string RootPath { get; set; }
-    }
-
-    public static partial class PackageManager
-    {
-        /// <summary>The package of an app in the device file's "apps" list (its id, "version"), rooted under the host's folder.</summary>
-        public static Package GetPackage(string packageId)
-        {
-            JObject app = null;
-            foreach (JToken item in Host.Device["apps"] as JArray ?? new JArray())
-            {
-                if ((string)item["id"] == packageId || (string)item["appId"] == packageId) app = item as JObject;
-            }
-            if (app == null) throw new ArgumentException("package not found: " + packageId);
-            return new Package { Id = packageId, Version = (string)app["version"] ?? "1.0.0", RootPath = global::System.IO.Path.Combine(Host.Root, packageId) };
-        }
     }
 }
