@@ -293,9 +293,16 @@ namespace Tizen.TV.FLUX.Component
 
         public bool StateLabelEnabled { get; set; }
 
-        public bool DigitOnly { get; set; }
-
         public event EventHandler<string> TextChanged;
+
+        /// <summary>The field types the digits that the remote or the number pad sends as keys.</summary>
+        public override bool OnKey(Key key)
+        {
+            string name = key.KeyPressedName ?? "";
+            if (name.Length != 1 || !char.IsDigit(name[0])) return false;
+            if (key.State == Key.StateType.Down) Text = (Text ?? "") + name;
+            return true;
+        }
 
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
     }
