@@ -133,6 +133,16 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public void Update() => UpdateLayout();
+
+        /// <summary>As in NUI, disposing a layout leaves its children undisposed: they are only taken off it.</summary>
+        protected override void Dispose(DisposeTypes type)
+        {
+            foreach (View child in Children.ToArray())
+            {
+                Remove(child);
+            }
+            base.Dispose(type);
+        }
     }
 
     public partial class RootLayout
