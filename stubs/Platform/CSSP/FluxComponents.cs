@@ -1,8 +1,8 @@
 // Stand-in for the FLUX component set used by 013 CSServiceProvider (Tizen.TV.FLUX.Component): templates,
 // text boxes, buttons, images, loading, popups, input fields, tiles and the vertical list with its bridge.
-// Presets are only kept by name; elements of a preset ("Button1", "Message", "Custom", ...) are child views.
-// A popup's buttons take Left/Right to move focus and Return to click; a list builds its items from its bridge
-// and takes Up/Down to move focus and Return to select; nothing is drawn.
+// Presets are only kept by name; elements of a preset ("UIPlate", "InputBox", ...) are named child views. A list
+// builds its items from its bridge and takes Up/Down to move focus and Return to select; a focus change carries
+// {group, previous item, group, item}, other list events {group, item}. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -462,6 +462,7 @@ namespace Tizen.TV.FLUX.Component
     {
         private Bridge bridge;
         private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
+        private int focusedItem = -1;
 
         public ListV(string preset) : base(preset) { Focusable = true; }
 
@@ -491,7 +492,11 @@ namespace Tizen.TV.FLUX.Component
                     bridge.OnBindItemView(item, g, i);
                     int group = g, index = i;
                     item.KeyEvent += (o, e) => OnItemKey(group, index, e.Key);
-                    item.FocusGained += (o, e) => RaiseListEvent(ListEventType.ItemFocusChanged, group, index);
+                    item.FocusGained += (o, e) =>
+                    {
+                        RaiseListEvent(new ListEventArgs { EventType = ListEventType.ItemFocusChanged, GroupIndex = group, ItemIndex = index, param = new[] { group, focusedItem, group, index } });
+                        focusedItem = index;
+                    };
                     item.Focusable = true;
                     Add(item);
                     indexes.Add(new KeyValuePair<int, int>(g, i));
