@@ -1,0 +1,169 @@
+// 013 CSServiceProvider as the README starts it: the program in a process of its own (its pages and services are
+// singletons), a device file, the launch arguments of the setup wizard, a command script on standard input, and
+// the provider server's data served by the stub server. What it prints (dump, messages to the wizard, launches,
+// speech, backups, usage logs) is the result.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.CSServiceProvider
+{
+    public class CSServiceProviderTests
+    {
+        private const string Port = "message org.tizen.wizard_CSServiceProvider_MessagePort ";
+        private const string ToWizard = "message org.tizen.wizard org.tizen.wizard_UGProviderSetup_MessagePort ";
+        private const string ShowZip = Port + "Message_Type=Show_Page_Name Show_Page_Name=ZipCodePage First_Showing_Page=ZipCodePage Page_Direction=next Total_Step_Count=3 Current_Step_Num=1\nwait 1000\nwait 1000\n";
+        private const string ShowProvider = Port + "Message_Type=Show_Page_Name Show_Page_Name=ProviderSelPage First_Showing_Page=ZipCodePage Page_Direction=next Total_Step_Count=3 Current_Step_Num=2\nwait 1000\nwait 1000\n";
+        private const string ShowComplete = Port + "Message_Type=Show_Page_Name Show_Page_Name=ProviderCompletePage First_Showing_Page=ZipCodePage Page_Direction=next Total_Step_Count=3 Current_Step_Num=3\nwait 1000\n";
+        private const string NumberPad = "key Return\nvconf memory/function-osd/number_pad_show 1\nkey 1\nkey 0\nkey 0\nkey 0\nkey 1\nvconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\n";
+
+        private static string Data => Path.Combine(AppContext.BaseDirectory, "013_CSServiceProvider", "data");
+
+        private static JObject Device() => JObject.Parse(File.ReadAllText(Path.Combine(Data, "device.json")));
+
+        /// <summary>Runs the program with the wizard's launch arguments (entry type: 6 provider setup, 5 remote
+        /// setup, 7 phone setup) and returns what it printed, then the server's requests.</summary>
+        private static string Run(JObject device, string script, int entryType = 6)
+        {
+            using var server = new StubServer(Path.Combine(Data, "server")).Start();
+            device["server"] = new JObject { ["url"] = server.Address };
+            string folder = TestHost.Folder("cssp");
+            string deviceFile = Path.Combine(folder, "device.json");
+            File.WriteAllText(deviceFile, device.ToString());
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Program.sln"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.ArgumentList.Add(Path.Combine(root, "out", "CSServiceProvider.dll"));
+            foreach (string arg in new[] { "Native_AppID=org.tizen.wizard", "CSharp_AppID=com.quavilor.tv.CSSP", "Wizard_Entry_Type=" + entryType, "Oobe_Restart_Case=0", "Wizard_Step_Visible=1" })
+            {
+                start.ArgumentList.Add(arg);
+            }
+            start.Environment["TV_DEVICE"] = deviceFile;
+            start.Environment["TV_ROOT"] = folder;
+            using Process process = Process.Start(start);
+            process.ErrorDataReceived += (o, e) => { };
+            process.BeginErrorReadLine();
+            process.StandardInput.Write("wait 1000\n" + script);
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+            lock (server.Requests) return output + string.Concat(server.Requests.ConvertAll(r => "server " + r + "\n"));
+        }
+
+        [Fact]
+        public void ZipCodeTypedOnTheNumberPadIsCheckedWithTheServerAndTheWizardGoesOn()
+        {
+            string output = Run(Device(), ShowZip + "dump\n" + NumberPad + "dump\n");
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Support", output);
+            Assert.Contains("TextBox text=\"Find your service provider\"", output);
+            Assert.Contains("launch org.tizen.function-osd  launch_mode=launch_no_toggle skipdone=skip type=NUM_ZIP", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+            Assert.Contains("server GET /meta/v1/US/lineups/10001?lang=en", output);
+        }
+
+        [Fact]
+        public void ProviderChosenFromTheFilteredListIsBackedUpAndShownOnTheCompletePage()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "dump\nkey Down\nkey Return\nwait 1000\n" + ShowComplete + "dump\nkey Return\n");
+            string list = output.Substring(output.IndexOf("ListV name=providerlistV"));
+            Assert.Contains("ProviderListTile text=\"Sat Two Box\"", list);
+            Assert.DoesNotContain("Air Three", list);
+            Assert.Contains("ProviderListTile text=\"I have no provider\"", list);
+            Assert.Contains("kpi 21_tvpnp PROVIDER EV006 {zc=Y;provider=Sat Two Box;device=X;autoselected=N}", output);
+            Assert.Contains("\"lineupid\":\"L12\"", output);
+            Assert.Contains("text=\"Location: 10001\\nService provider: Sat Two Box\\nSource: Cable or satellite box\"", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Next", output);
+        }
+
+        [Fact]
+        public void SkippingTheZipCodeAsksFirstAndThenTellsTheWizardThereIsNoProviderStep()
+        {
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nkey Return\nwait 500\n");
+            Assert.Contains("TextBox name=Message text=\"If you skip this step some broadcast features are not available. Skip?\"", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
+        }
+
+        [Fact]
+        public void ACountryWithoutProviderServiceTakesBothPagesOutOfTheWizard()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "DE";
+            string output = Run(device, "");
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=NotSupport", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport", output);
+        }
+
+        [Fact]
+        public void DisplayOnlySourceWithdrawsTheProviderStepUntilASourceReturns()
+        {
+            string output = Run(Device(), "vconf db/wizard/pnp_source DISPLAY_ONLY\nvconf db/wizard/pnp_source HDMI\n");
+            int notSupport = output.IndexOf(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport");
+            Assert.True(notSupport > 0);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Support", output.Substring(notSupport));
+        }
+
+        [Fact]
+        public void HiddenKeysShowTheVersionAndExitKeyAsksTheWizardToClose()
+        {
+            string output = Run(Device(), "key 0\nkey 0\nkey 1\nkey 1\nkey 4\ndump\nkey XF86Exit\n");
+            Assert.Contains("tts com.quavilor.tv.CSSP:1.2.3", output);
+            Assert.Contains("PopupToast", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page= Message_From_Csharp=Exit_App", output);
+        }
+
+        [Fact]
+        public void AppEndsWhenTheWizardsPortGoesAwayOrItIsToldTo()
+        {
+            Assert.DoesNotContain("Layer", Run(Device(), "port org.tizen.wizard_UGProviderSetup_MessagePort off\ndump\n"));
+            Assert.DoesNotContain("Layer", Run(Device(), Port + "Message_Type=Exit_Csharp_App\ndump\n"));
+        }
+
+        [Fact]
+        public void PhoneSetupSendsTheAddressAndGetsTheProviderList()
+        {
+            string mobile = Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=";
+            string output = Run(Device(),
+                mobile + "ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"submit\":{\"action\":\"setAddress\",\"data\":{\"strZipCode\":\"10001\",\"strCityName\":\"\"}}}\nwait 1000\nwait 1000\n" +
+                mobile + "ProviderSelPage Mobile_Oobe_Setup={\"step\":\"ProviderSelPage\",\"request\":{\"action\":\"getUiData\"}}\nwait 500\n", 7);
+            Assert.Contains("{\"step\":\"ZipCodePage\",\"response\":{\"action\":\"setAddress\",\"data\":\"\",\"status\":\"OK\"", output);
+            Assert.Contains("\"MSO_ID\": \"12\"", output);
+            Assert.Contains("\"DEVICE_DISPLAY_NAME\": \"Sat Two Box\"", output);
+        }
+
+        [Fact]
+        public void RestoredBackupFillsTheZipCodePage()
+        {
+            JObject device = Device();
+            device["bnr"] = new JObject { ["backup"] = "{\"zipcode\":{\"zipcode\":\"10001\",\"cityname\":\"New York\"},\"countrycode\":\"US\",\"source\":{},\"mso\":{}}" };
+            string output = Run(device, "bnr restore\nwait 500\n" + ShowZip + "dump\n");
+            Assert.Contains("TextBox text=\"Is the area you entered correct?\"", output);
+            Assert.Contains("CSSPInputFieldS text=\"10001\"", output);
+        }
+
+        [Fact]
+        public void RemoteSetupFollowsTheBoxToItsNewHdmiSource()
+        {
+            string output = Run(Device(), "mbr {\"EventType\":1,\"OnTVValue\":1,\"SourceType\":14}\nwait 200\n", 5);
+            Assert.Contains("\"source\":{\"etvsource\":14,", output);
+        }
+
+        [Fact]
+        public void KoreanLocationIsPickedFromTheRegionAndCityLists()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "KR";
+            string output = Run(device, ShowZip + "key Return\nwait 500\ndump\nkey Return\nkey Down\nkey Return\nwait 1000\nwait 1000\n");
+            Assert.Contains("LocationPopupListTile text=\"Busan\"", output);
+            Assert.Contains("tts Jung", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+        }
+    }
+}
