@@ -392,8 +392,9 @@ namespace Tizen.NUI
         Down,
         Up,
         Motion,
-        Leave,
+        Finished,
         Interrupted,
+        Leave,
     }
 
     public partial class Touch

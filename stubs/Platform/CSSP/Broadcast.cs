@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Platform;
+using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Broadcast.Hybridcast.Types;
 
 namespace Tizen.TV.Broadcast.Hybridcast.Types
@@ -56,19 +57,25 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
         Normal = 0,
     }
 
-    /// <summary>Live = the primary activity, PictureInPicture = the secondary; the rest are the callers' other names.</summary>
-    public enum LiveContentActivity
+    public partial class LiveMSOConfigAttribute
     {
-        Live = 0,
-        LIVE_CONTENT_ACTIVITY_PRIMARY = Live,
-        PictureInPicture = 1,
-        LIVE_CONTENT_ACTIVITY_SECONDARY = PictureInPicture,
-        None = 2,
-        Normal = 3,
-        Active = 4,
-        Oobe = 5,
-        ServiceMoveGuide = 6,
-        CaptureWithoutTouch = 7,
+        public Source SourceType { get; set; } = Source.Unknown;
+        public AntennaMode AntennaMode { get; set; } = AntennaMode.Unknown;
+        public ServiceMode ServiceMode { get; set; } = ServiceMode.Unknown;
+    }
+}
+
+namespace Tizen.TV.Broadcast.Hybridcast.Live
+{
+    public partial interface ILive
+    {
+        bool SetRemoteContentConfigByActivityID(LiveContentActivity activity, LiveMSOConfigAttribute attribute);
+        bool SetRemoteContentEnv(string country, string language);
+        bool GetRemoteContentEnv(ref string country, ref string language);
+        bool GetActivityIDBySourceID(Source source, ref MBRActivityID activityID);
+        bool AllocateActivityIDBySourceID(Source source, ref MBRActivityID activityID);
+        bool AppendSourceIDIntoActivityID(ref MBRActivityID activityID, ref Source source);
+        bool DeleteActivityID(MBRActivityID activityID);
     }
 }
 
@@ -93,38 +100,21 @@ namespace Tizen.TV.Broadcast.Hybridcast
         public const Source SOURCE_HDMI6 = Source.Hdmi6;
     }
 
-    public partial class LiveMSOConfigAttribute
-    {
-        public string Headend { get; set; } = "";
-        public string ZipCode { get; set; } = "";
-        public Source SourceType { get; set; } = Source.Unknown;
-        public AntennaMode AntennaMode { get; set; } = AntennaMode.Unknown;
-        public ServiceMode ServiceMode { get; set; } = ServiceMode.Unknown;
-        public string DeviceType { get; set; } = "";
-        public string AdditionalInfoWithJsonFormat { get; set; } = "";
-    }
-
-    public partial interface ILive
-    {
-        bool SetRemoteContentConfigByActivityID(LiveContentActivity activity, LiveMSOConfigAttribute attribute);
-        bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute attribute);
-        bool SetRemoteContentEnv(string country, string language);
-        bool GetRemoteContentEnv(ref string country, ref string language);
-        bool GetActivityIDBySourceID(Source source, ref MBRActivityID activityID);
-        bool AllocateActivityIDBySourceID(Source source, ref MBRActivityID activityID);
-        bool AppendSourceIDIntoActivityID(ref MBRActivityID activityID, ref Source source);
-        bool DeleteActivityID(MBRActivityID activityID);
-    }
-
     public static partial class HybridcastAPIFactory
     {
         public static ILive GetLiveAPI() => LiveStandIn.Instance;
     }
 
     /// <summary>The middleware's live-content state: the primary and secondary provider configuration, the
-    /// content environment (country, language) and the MBR activity ids with their sources.</summary>
+    /// content environment (country, language), the MBR activity ids with their sources, and the channels.</summary>
     internal class LiveStandIn : ILive
     {
+        public bool GetChannelList(out List<LiveChannelAttribute> channels)
+        {
+            channels = (HybridcastAPIFactory.Section["channels"] as JArray ?? new JArray()).Select(c => c.ToObject<LiveChannelAttribute>()).ToList();
+            return true;
+        }
+
         internal static readonly LiveStandIn Instance = new LiveStandIn();
         private readonly Dictionary<bool, LiveMSOConfigAttribute> configs = new Dictionary<bool, LiveMSOConfigAttribute>();
         private readonly Dictionary<MBRActivityID, List<Source>> activities = new Dictionary<MBRActivityID, List<Source>>();
@@ -142,22 +132,23 @@ namespace Tizen.TV.Broadcast.Hybridcast
             loaded = true;
             configs.Clear();
             activities.Clear();
-            JObject live = Host.Section("live");
+            JObject live = HybridcastAPIFactory.Section;
             country = (string)live["country"] ?? "";
             language = (string)live["language"] ?? "";
-            if (live["config"] is JObject c)
+            if (live["liveConfig"] is JObject c)
             {
-                configs[true] = new LiveMSOConfigAttribute
-                {
-                    Headend = (string)c["Headend"] ?? "",
-                    ZipCode = (string)c["ZipCode"] ?? "",
-                    SourceType = (Source)((int?)c["SourceType"] ?? (int)Source.Unknown),
-                    AntennaMode = (AntennaMode)((int?)c["AntennaMode"] ?? -1),
-                    DeviceType = (string)c["DeviceType"] ?? "",
-                    AdditionalInfoWithJsonFormat = c["AdditionalInfo"]?.ToString(Newtonsoft.Json.Formatting.None) ?? "",
-                };
+                configs[true] = Empty();
+                configs[true].Headend = (string)c["Headend"] ?? "";
+                configs[true].ZipCode = (string)c["ZipCode"] ?? "";
+                configs[true].SourceType = (Source)((int?)c["SourceType"] ?? (int)Source.Unknown);
+                configs[true].AntennaMode = (AntennaMode)((int?)c["AntennaMode"] ?? -1);
+                configs[true].DeviceType = (string)c["DeviceType"] ?? "";
+                configs[true].AdditionalInfoWithJsonFormat = (string)c["AdditionalInfoWithJsonFormat"] ?? "";
             }
         }
+
+        private static LiveMSOConfigAttribute Empty() =>
+            new LiveMSOConfigAttribute { Headend = "", ZipCode = "", DeviceType = "", AdditionalInfoWithJsonFormat = "" };
 
         private static bool IsPrimary(LiveContentActivity activity) => activity != LiveContentActivity.PictureInPicture;
 
@@ -173,7 +164,7 @@ namespace Tizen.TV.Broadcast.Hybridcast
         {
             Load();
             bool found = configs.TryGetValue(IsPrimary(activity), out attribute);
-            attribute ??= new LiveMSOConfigAttribute();
+            attribute ??= Empty();
             return found;
         }
 

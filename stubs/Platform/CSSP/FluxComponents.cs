@@ -29,10 +29,6 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial interface ComponentBase : IDisposable
-    {
-    }
-
     public enum PointingBehaviorMode
     {
         None,
@@ -40,7 +36,7 @@ namespace Tizen.TV.FLUX.Component
         Ripple,
     }
 
-    public partial class Component : ComponentBase
+    public partial class Component
     {
         public PointingBehaviorMode PointingBehavior { get; set; }
 
@@ -97,13 +93,6 @@ namespace Tizen.TV.FLUX.Component
         Top,
         Center,
         Bottom,
-    }
-
-    public static partial class ComponentEntry
-    {
-        public static void Initialize() { }
-
-        public static void CleanUp() { }
     }
 
     public partial class Layout
@@ -176,10 +165,7 @@ namespace Tizen.TV.FLUX.Component
 
         public void AddItem(string area, View item) => GetAreaLayout(area)?.Add(item);
 
-        public void RemoveItem(string area, ComponentBase item)
-        {
-            if (item is View view) GetAreaLayout(area)?.Remove(view);
-        }
+        public void RemoveItem(string area, View item) => GetAreaLayout(area)?.Remove(item);
 
         public void Show() => root.Show();
 
@@ -546,21 +532,21 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Hands a list its items: counts, item views and their binding.</summary>
-    public abstract partial class Bridge
+    public partial class Bridge
     {
         internal ListV Owner { get; set; }
 
-        public abstract Component OnCreateItemView(string viewType);
+        public virtual Component OnCreateItemView(string viewType) => null;
 
-        public abstract void OnBindItemView(Component itemView, int groupIndex, int itemIndex);
+        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
 
         public virtual void OnDestroyItemView(Component itemView) { }
 
         public virtual UnitSize GetItemSize(int groupIndex, int itemIndex, string state) => new UnitSize();
 
-        public abstract int GetGroupCount();
+        public virtual int GetGroupCount() => 0;
 
-        public abstract int GetItemCount(int groupIndex);
+        public virtual int GetItemCount(int groupIndex) => 0;
 
         public virtual void GetTitleTextProperty(int groupIndex, Dictionary<string, object> propertyMap) { }
 

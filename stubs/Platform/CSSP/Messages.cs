@@ -10,19 +10,10 @@ using Platform;
 
 namespace Tizen.Applications
 {
-    public partial class Bundle : IDisposable
+    public partial class Bundle
     {
-        private readonly Dictionary<string, object> items = new Dictionary<string, object>();
-
-        public IEnumerable<string> Keys => items.Keys;
-
-        public void AddItem(string key, string value) => items[key] = value;
-
-        public T GetItem<T>(string key) => (T)items[key];
-
-        public bool Contains(string key) => items.ContainsKey(key);
-
-        public void Dispose() { }
+        /// <summary>The item of that key; a missing key throws, as the platform's does.</summary>
+        public T GetItem<T>(string key) => (T)(object)items.First(i => i.Key == key).Value;
     }
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, hover
-// events, touch-consuming layers, rectangles and the window's orientation. The host loop's `touch NAME` presses
+// Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, touch-consuming
+// layers, rectangles and the window's orientation. The host loop's `touch NAME` presses
 // the named view (the first on screen with that name).
 using System;
 using System.Linq;
@@ -17,7 +17,6 @@ namespace Tizen.NUI
 
     public partial class Hover : BaseHandle
     {
-        public PointStateType GetState(uint point) => PointStateType.Motion;
     }
 
     public partial class Rectangle
@@ -100,16 +99,9 @@ namespace Tizen.NUI.BaseComponents
 
         public bool InheritScale { get; set; } = true;
 
-        public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
-
         /// <summary>A press in the middle of the view.</summary>
         internal bool RaiseTouch() =>
             TouchEvent?.Invoke(this, new TouchEventArgs { Touch = new Touch { LocalPosition = new Vector2(SizeWidth / 2, SizeHeight / 2) } }) ?? false;
-
-        public partial class HoverEventArgs : EventArgs
-        {
-            public Hover Hover { get; set; }
-        }
     }
 }
 

@@ -29,8 +29,3 @@ namespace Tizen.Network.Curl
 {
     internal static class CSSPNamespaceMarker { }
 }
-
-namespace Tizen.TV.Broadcast.Hybridcast.Live
-{
-    internal static class CSSPNamespaceMarker { }
-}

@@ -1,7 +1,7 @@
 // Stand-ins for TV services that 013 CSServiceProvider calls: the universal remote's activities and events
 // (Tizen.TV.System.Mbr), cloud backup and restore (Tizen.TV.Service.Bnr), the server identity and base address
-// (Tizen.TV.Network.Curl), usage logging (Tizen.TV.Logger), the app log (Tizen.TV.Log) and the pointer mode
-// (Tizen.TV.UIFW.UIConfig). Host commands: `mbr JSON` sends a remote event, `bnr restore` and `bnr backup` send
+// (Tizen.TV.Network.Curl), usage logging (Tizen.TV.Logger) and the app log (Tizen.TV.Log).
+// Host commands: `mbr JSON` sends a remote event, `bnr restore` and `bnr backup` send
 // the backup service's triggers. Backups and usage logs are printed as `bnr backup JSON` and `kpi ...`.
 using System;
 using System.Collections.Generic;
@@ -299,19 +299,5 @@ namespace Tizen.TV
         public static void Err(string text = "") => Host.Log("E", "CSSP", text);
 
         public static void All(string text = "") => Host.Log("E", "CSSP", text);
-    }
-}
-
-namespace Tizen.TV.UIFW.UIConfig
-{
-    public static partial class UIConfig
-    {
-        public enum PointingMode
-        {
-            None,
-            MouseMode,
-        }
-
-        public static PointingMode SupportPointingMode { get; set; }
     }
 }
