@@ -109,7 +109,7 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxLayoutParam
     {
-        public Tizen.TV.FLUX.Component.Padding Padding { get; set; }
+        public Tizen.TV.FLUX.Component.Padding Padding { get; set; } = new Tizen.TV.FLUX.Component.Padding();
 
         public int Weight { get; set; }
     }

@@ -165,5 +165,28 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("tts Jung", output);
             Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
         }
+    
+        [Fact]
+        public void PostalCodeWithLettersIsTypedOnTheOnScreenKeyboard()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "CA";
+            string output = Run(device, ShowZip + "key Return\nkey H\nkey 2\nkey X\nkey 1\nkey Y\nkey 4\ndump\nkey Return\nwait 1000\nwait 1000\n");
+            Assert.Contains("InputFieldWide name=C_InputFieldW_01 text=\"H2X1Y4\" focused", output);
+            Assert.Contains("TextBox text=\"6/20\"", output);
+            Assert.Contains("server GET /meta/v1/CA/lineups/H2X1Y4?lang=en", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+        }
+
+        [Theory]
+        [InlineData("00000", "The ZIP code is invalid. Try again.")]
+        [InlineData("55555", "Unable to connect to the server. Check the network. Error code: 1015500")]
+        public void RejectedZipCodeShowsWhyInAPopup(string zipCode, string message)
+        {
+            string keys = string.Concat(Array.ConvertAll(zipCode.ToCharArray(), c => "key " + c + "\n"));
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n");
+            Assert.Contains("TextBox name=Message text=\"" + message + "\"", output);
+            Assert.DoesNotContain("Message_From_Csharp=Goto_Next", output);
+        }
     }
 }
