@@ -5,6 +5,9 @@ using System.Text.Json.Nodes;
 
 namespace Tizen.TV.Service.AppLaunchPlugin
 {
+    // Inside Tizen.TV.Service, Sso names the namespace Tizen.TV.Service.Sso; the calls mean its class.
+    using Sso = Tizen.TV.Service.Sso.Sso;
+
     internal class LaunchPluginSSOWrapper
     {
         /// <summary>
@@ -123,7 +126,12 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             int iCk = -1;
             try
             {
-
+                // The signed-in account's details, its birth date among them, from the account service.
+                if (Sso.GetUserInfo(out string info) == 0)
+                {
+                    userJsonInfo = JsonNode.Parse(info).AsObject();
+                    iCk = 0;
+                }
                 LaunchPluginLogger.Log("result" + iCk.ToString());
             }
             catch (Exception ex)

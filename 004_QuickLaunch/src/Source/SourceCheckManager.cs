@@ -4,7 +4,7 @@ using System.Linq;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Tables.PsiTs.ProgramMap;
-using Tizen.TV.Broadcast.TVService.Types;
+using static Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.SourceList;
 using Tizen.TV.System;

@@ -40,7 +40,7 @@ namespace Tizen.TV.FLUX.Component
 
         public float PointSize { get; set; }
 
-        public Overflow OverflowOption { get; set; }
+        public OverflowOptionValue OverflowOption { get; set; }
 
         public string TextWeight { get; set; }
 
@@ -77,15 +77,21 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class PopupBase : Component
     {
+        /// <summary>The parts name the same two button events several ways; each spelling has the same value.</summary>
         public enum EventTypes
         {
-            Clicked,
-            BodyClicked,
-            OnButtonClicked,
-            OnHighlighted,
+            Clicked = 0,
+            ButtonClicked = Clicked,
             Click = Clicked,
-            FocusChanged = OnHighlighted,
-            Focus = OnHighlighted,
+            OnButtonClicked = Clicked,
+            ButtonSelected = Clicked,
+            Selected = Clicked,
+            FocusChanged = 1,
+            Focus = FocusChanged,
+            OnHighlighted = FocusChanged,
+            GotFocus = FocusChanged,
+            ButtonFocusChanged = FocusChanged,
+            BodyClicked = 2,
         }
 
         public partial class ButtonEventArgs : EventArgs
@@ -140,7 +146,9 @@ namespace Tizen.TV.FLUX.Component
                 }
                 while (buttons.ChildCount < value)
                 {
-                    buttons.Add(new ButtonBasicText("Button") { Name = "Button" + (buttons.ChildCount + 1), Focusable = true });
+                    var button = new ButtonBasicText("Button") { Name = "Button" + (buttons.ChildCount + 1), Focusable = true };
+                    button.FocusGained += OnButtonFocusGained;
+                    buttons.Add(button);
                 }
             }
         }
@@ -170,11 +178,9 @@ namespace Tizen.TV.FLUX.Component
                 case "Up" when index >= 0:
                     return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
                 case "Left" when index > 0:
+                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index - 1]);
                 case "Right" when index >= 0 && index + 1 < buttons.ChildCount:
-                    int next = index + (key.KeyPressedName == "Left" ? -1 : 1);
-                    FocusManager.Instance.SetCurrentFocusView(buttons.Children[next]);
-                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.FocusChanged, ButtonIndex = next });
-                    return true;
+                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index + 1]);
                 default:
                     return false;
             }
@@ -395,6 +401,7 @@ namespace Tizen.NUI
         Finished,
         Interrupted,
         Leave,
+        Started = Down,
     }
 
     public partial class Touch

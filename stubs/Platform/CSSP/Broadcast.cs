@@ -233,12 +233,6 @@ namespace Tizen.TV.Broadcast.Hybridcast
 
 namespace Tizen.TV.Broadcast.TVService
 {
-    public enum Profile
-    {
-        DVB,
-        ATSC,
-    }
-
     public static partial class Types
     {
         /// <summary>The tuner's antenna modes under both of its spellings.</summary>
@@ -263,10 +257,6 @@ namespace Tizen.TV.Broadcast.TVService
 
     public partial class TVServiceAPI
     {
-        private static readonly TVServiceAPI instance = new TVServiceAPI();
-
-        public static TVServiceAPI Instance() => instance;
-
         public API.Interface.IServiceNavigation CreateServiceNavigation(Profile profile) => new ServiceNavigation();
 
         private class ServiceNavigation : API.Interface.IServiceNavigation

@@ -61,8 +61,6 @@ namespace Tizen.TV.FLUX.Component
         public int Weight { get; set; }
 
         /// <summary>A named part of the preset: the first view below with that name.</summary>
-        public View GetElement(string name) => FindElement(this, name);
-
         internal static View FindElement(View view, string name)
         {
             foreach (View child in view.Children)
@@ -182,10 +180,6 @@ namespace Tizen.TV.FLUX.Component
 
         public bool MultiLine { get; set; }
 
-        public HorizontalAlignment HorizontalAlign { get; set; }
-
-        public VerticalAlignment VerticalAlign { get; set; }
-
         public string ThemeTextColorPreset { get; set; }
 
         /// <summary>The overflow option, set as a number or as one of Overflow's names.</summary>
@@ -208,18 +202,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageBox
     {
-        public string ResourceUrl { get; set; }
-
-        public ThemeColorCollection ThemeColor { get; } = new ThemeColorCollection();
-
         public bool LeaveRequired { get; set; }
-
-        public override string DumpText => ResourceUrl;
-    }
-
-    public partial class ThemeColorInfo
-    {
-        public string ColorChip { get; set; }
     }
 
     public partial class Loading : Component
@@ -237,18 +220,6 @@ namespace Tizen.TV.FLUX.Component
         public void Play() => IsPlaying = true;
 
         public void Stop() => IsPlaying = false;
-    }
-
-    public partial class PopupBase
-    {
-        public int FocusedButtonIndex
-        {
-            get => Math.Max(0, buttons.Children.IndexOf(FocusManager.Instance.GetCurrentFocusView()));
-            set
-            {
-                if (value >= 0 && value < buttons.ChildCount) FocusManager.Instance.SetCurrentFocusView(buttons.Children[value]);
-            }
-        }
     }
 
     public partial class InputBox
@@ -311,8 +282,8 @@ namespace Tizen.TV.FLUX.Component
         {
             Focusable = true;
             Text = "";
-            Add(new View { Name = "UIPlate" });
-            Add(new View { Name = "InputBox" });
+            Add(new Component { Name = "UIPlate" });
+            Add(new Component { Name = "InputBox" });
         }
 
         public string HintText { get; set; }
@@ -434,8 +405,6 @@ namespace Tizen.TV.FLUX.Component
 
         public ClippingArea ExpandingClippingArea { get; set; }
 
-        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
-
         protected void RaiseListEvent(ListEventType type, int group, int item) =>
             RaiseListEvent(new ListEventArgs { EventType = type, GroupIndex = group, ItemIndex = item, param = new[] { group, item } });
 
@@ -536,17 +505,7 @@ namespace Tizen.TV.FLUX.Component
     {
         internal ListV Owner { get; set; }
 
-        public virtual Component OnCreateItemView(string viewType) => null;
-
-        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
-
-        public virtual void OnDestroyItemView(Component itemView) { }
-
         public virtual UnitSize GetItemSize(int groupIndex, int itemIndex, string state) => new UnitSize();
-
-        public virtual int GetGroupCount() => 0;
-
-        public virtual int GetItemCount(int groupIndex) => 0;
 
         public virtual void GetTitleTextProperty(int groupIndex, Dictionary<string, object> propertyMap) { }
 
@@ -572,14 +531,10 @@ namespace Tizen.TV.FLUX.Component
 
         public void NotifyDataInserted(int groupIndex, int fromItemIndex, bool notifyResetViews) => Owner?.Reload();
 
-        public void NotifyDataReset(bool notifyResetViews) => Owner?.Reload();
     }
 
     public static partial class Constant
     {
-        public const int T24 = 24;
-        public const int T28 = 28;
-        public const int T32 = 32;
         public const int T44 = 44;
         public const int T52 = 52;
         public const int T60 = 60;
@@ -590,9 +545,5 @@ namespace Tizen.TV.FLUX.Component
         public const string Selected = "Selected";
         public const string Normal = "Normal";
         public const string Focused = "Focused";
-    }
-
-    public partial class Application
-    {
     }
 }

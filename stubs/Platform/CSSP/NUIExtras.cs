@@ -109,8 +109,6 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxLayoutParam
     {
-        public Tizen.TV.FLUX.Component.Padding Padding { get; set; } = new Tizen.TV.FLUX.Component.Padding();
-
         public int Weight { get; set; }
     }
 }
@@ -126,5 +124,8 @@ namespace Tizen.TV.FLUX.Component
         public int Top { get; set; }
 
         public int Bottom { get; set; }
+
+        public static implicit operator LayoutPadding(Padding padding) =>
+            padding == null ? null : new LayoutPadding { Left = padding.Left, Right = padding.Right, Top = padding.Top, Bottom = padding.Bottom };
     }
 }

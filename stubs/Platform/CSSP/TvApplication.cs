@@ -1,5 +1,5 @@
 // Stand-in for the TV's application manager extensions (Tizen.TV.Application), window embedding
-// (ApplicationManager.AttachWindow) and key grabs (TVWindow). The focused app is the
+// (ApplicationManager.AttachWindow). The focused app is the
 // device file's "focusedApp" (this app where there is none); pids are this process's.
 using System;
 using Newtonsoft.Json.Linq;
@@ -44,16 +44,6 @@ namespace Tizen.TV.Application
         public static void SetPriority(Priority priority) => Host.Log("I", "APPMGR", "priority " + priority);
     }
 
-    public enum TVKeyGrabModes
-    {
-        Exclusive,
-        Shared,
-    }
-
-    public static partial class TVWindow
-    {
-        public static bool GrabKey(Tizen.NUI.Window window, string keyName, TVKeyGrabModes mode) => true;
-    }
 }
 
 namespace Tizen.Applications
