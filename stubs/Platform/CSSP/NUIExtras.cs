@@ -1,7 +1,8 @@
 // Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, touch-consuming
-// layers, rectangles and the window's orientation. The host loop's `touch NAME` presses
-// the named view (the first on screen with that name).
+// layers, rectangles and the window's orientation. The host loop's `touch NAME [N]` presses
+// the Nth view on screen (the first by default) with that name or of that type.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Platform;
 using Tizen.NUI.BaseComponents;
@@ -85,16 +86,18 @@ namespace Tizen.NUI.BaseComponents
         {
             Host.Commands["touch"] = words =>
             {
-                View view = Window.Instance.Layers.SelectMany(l => l.Children).Select(v => Find(v, words[0])).FirstOrDefault(v => v != null);
-                if (view == null) return;
-                view.RaiseTouch();
+                var found = new List<View>();
+                foreach (Layer layer in Window.Instance.Layers) foreach (View v in layer.Children) Find(v, words[0], found);
+                int n = words.Length > 1 ? int.Parse(words[1]) : 1;
+                if (n <= found.Count) found[n - 1].RaiseTouch();
             };
         }
 
-        private static View Find(View view, string name)
+        /// <summary>The views on screen with that name or of that type, in the order `dump` shows them.</summary>
+        private static void Find(View view, string name, List<View> found)
         {
-            if (view.Name == name && view.IsOnScreen()) return view;
-            return view.Children.Select(c => Find(c, name)).FirstOrDefault(v => v != null);
+            if ((view.Name == name || view.GetType().Name == name) && view.IsOnScreen()) found.Add(view);
+            foreach (View child in view.Children) Find(child, name, found);
         }
 
         public bool InheritScale { get; set; } = true;

@@ -25,7 +25,7 @@ namespace Program.Tests.CSServiceProvider
         private static JObject Device() => JObject.Parse(File.ReadAllText(Path.Combine(Data, "device.json")));
 
         /// <summary>Runs the program with the wizard's launch arguments (entry type: 6 provider setup, 5 remote
-        /// setup, 7 phone setup) and returns what it printed, then the server's requests.</summary>
+        /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests.</summary>
         private static string Run(JObject device, string script, int entryType = 6)
         {
             using var server = new StubServer(Path.Combine(Data, "server")).Start();
@@ -187,6 +187,25 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n");
             Assert.Contains("TextBox name=Message text=\"" + message + "\"", output);
             Assert.DoesNotContain("Message_From_Csharp=Goto_Next", output);
+        }
+    
+        [Fact]
+        public void StepArrowsTakeTheWizardBackAndOn()
+        {
+            string output = Run(Device(), ShowComplete + "touch ArrowImageBox 1\nwait 200\n" + ShowComplete + "touch ArrowImageBox 2\nwait 200\n");
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Prev\n", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Next\n", output);
+        }
+
+        [Fact]
+        public void TunerRecommendationSetsZipCodeAndProviderWithoutAsking()
+        {
+            JObject device = Device();
+            device["serviceProvider"] = JObject.Parse("{\"selectedPort\": 13, \"status\": \"SUCCESS\", \"providers\": [{\"mso_id\": 41, \"mso_name\": \"Tuner Cable\", \"headend_id\": 410, \"headend_name\": \"Tuner Cable Box\", \"headend_mbr_name\": \"TunerCable\", \"headend_device_type\": \"X\", \"zip_code\": \"10001\", \"zip_city_name\": \"New York\"}]}");
+            string output = Run(device, ShowZip + Port + "Message_Type=Hide_Csharp_App Hide_Page_Name=ZipCodePage\n" + ShowProvider, 8);
+            Assert.Contains("kpi 21_tvpnp INPUTZIP EV082 {fnlzip=10001;input=auto}", output);
+            Assert.Contains("kpi 21_tvpnp PROVIDER EV006 {zc=Y;provider=Tuner Cable Box;device=X;autoselected=Y}", output);
+            Assert.Contains("\"zipcode\":{\"zipcode\":\"10001\",\"cityname\":\"New York\"}", output);
         }
     }
 }
