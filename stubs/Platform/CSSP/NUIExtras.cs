@@ -1,6 +1,7 @@
 // Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, touch-consuming
-// layers, rectangles and the window's orientation. The host loop's `touch NAME [N]` presses
-// the Nth view on screen (the first by default) with that name or of that type.
+// layers, rectangles, the window's orientation and focus. The host loop's `touch NAME [N]` presses the Nth view on
+// screen (the first by default) with that name or of that type; `windowfocus off|on` takes the window's focus
+// away or gives it back.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,6 +74,9 @@ namespace Tizen.NUI
             Orientation270 = LandscapeInverse,
         }
 
+        /// <summary>The window gains or loses the focus (another app's window comes over it, or goes).</summary>
+        internal void RaiseFocusChanged(bool gained) => FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+
         public WindowOrientation GetCurrentOrientation() =>
             WindowSize.Height > WindowSize.Width ? WindowOrientation.Portrait : WindowOrientation.Landscape;
     }
@@ -91,6 +95,7 @@ namespace Tizen.NUI.BaseComponents
                 int n = words.Length > 1 ? int.Parse(words[1]) : 1;
                 if (n <= found.Count) found[n - 1].RaiseTouch();
             };
+            Host.Commands["windowfocus"] = words => Window.Instance.RaiseFocusChanged(words.Length == 0 || words[0] != "off");
         }
 
         /// <summary>The views on screen with that name or of that type, in the order `dump` shows them.</summary>

@@ -207,5 +207,23 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("kpi 21_tvpnp PROVIDER EV006 {zc=Y;provider=Tuner Cable Box;device=X;autoselected=Y}", output);
             Assert.Contains("\"zipcode\":{\"zipcode\":\"10001\",\"cityname\":\"New York\"}", output);
         }
+    
+        [Fact]
+        public void LosingTheWindowFocusClosesThePopupAndRegainingItResumesThePage()
+        {
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nwindowfocus off\ndump\nwindowfocus on\ndump\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("CSSPPopup", screens[1]);
+            Assert.DoesNotContain("CSSPPopup", screens[2]);
+            Assert.DoesNotContain("focused", screens[2]);
+            Assert.Contains("CSSPInputFieldS text=\"Press the Select button.\" focused", screens[3]);
+        }
+
+        [Fact]
+        public void ChangedTermsCountryAsksTheServerForThatCountry()
+        {
+            string output = Run(Device(), "vconf db/comss/countrycode DE\nsetting WizardTermsCountryCode DE\nwait 1000\nwait 1000\n");
+            Assert.Contains("server GET /meta/v1/DE/configuration/2024?lang=en", output);
+        }
     }
 }
