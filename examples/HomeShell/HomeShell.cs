@@ -32,6 +32,7 @@ namespace HomeShell
         private static RootLayout screen;
         private static readonly List<ViewPluginBase> shown = new List<ViewPluginBase>();
         private static bool drawPending;
+        private static string lastTile;
 
         public static void Main(string[] args)
         {
@@ -42,6 +43,8 @@ namespace HomeShell
                 Component.Registry[agent.Key] = agent.Value;
             }
             tiles = (ViewPluginVersionManager)ViewPluginLoader.Invoke(TileDll);
+            // The Apps tab's popups (message box, toast, age lock) are a widget plug-in that serves their commands.
+            BPILoader.Invoke(typeof(IHandleService), System.IO.Path.Combine(AppContext.BaseDirectory, "AppsTabWidget.dll"));
 
             screen = new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "HomeShell" };
             tab = Component.Create(null, Component.ComponentID("d/apps.tab", "d/apps.tab"));
@@ -68,7 +71,7 @@ namespace HomeShell
         private static void Draw()
         {
             drawPending = false;
-            string focused = FocusManager.Instance.GetCurrentFocusView()?.Name;
+            string focused = lastTile;
             foreach (ViewPluginBase tile in shown) tile.Destroy();
             shown.Clear();
             foreach (View old in screen.Children.ToList()) old.Dispose();
@@ -77,7 +80,7 @@ namespace HomeShell
             foreach (Component category in tab.Children.ToList())
             {
                 var row = new Layout { Name = category.InstanceID };
-                row.Add(new TextLabel(category.VoiceName()) { Name = "title" });
+                row.Add(new TextLabel(Field(category, "title")) { Name = "title" });
                 var views = new List<View>();
                 foreach (Component tile in Tiles(category).ToList())
                 {
@@ -113,15 +116,7 @@ namespace HomeShell
 
         private static View DrawTile(Component comp)
         {
-            string type = null;
-            try
-            {
-                type = JsonNode.Parse(comp.CurrentElement?.UIJson ?? "{}")?["type"]?.ToString();
-            }
-            catch (Exception e)
-            {
-                Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
-            }
+            string type = Field(comp, "type");
             if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
             ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
             var view = new FluxView { Name = comp.InstanceID, Focusable = true };
@@ -137,6 +132,7 @@ namespace HomeShell
             }
             view.FocusGained += (s, e) =>
             {
+                lastTile = comp.InstanceID;
                 tile.OnFocused();
                 comp.Parent?.OnChildEvent(Component.ChildEvent.Focused, comp);
             };
@@ -150,11 +146,23 @@ namespace HomeShell
             return view;
         }
 
-        /// <summary>`menu`: the focused tile's long-press menu; `menu N`: selects its item N.</summary>
+        private static string Field(Component comp, string name)
+        {
+            try
+            {
+                return JsonNode.Parse(comp.CurrentElement?.UIJson ?? "{}")?[name]?.ToString();
+            }
+            catch (Exception e)
+            {
+                Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
+                return null;
+            }
+        }
+
+        /// <summary>`menu`: the last focused tile's long-press menu; `menu N`: selects its item N.</summary>
         private static void Menu(string[] words)
         {
-            string id = FocusManager.Instance.GetCurrentFocusView()?.Name;
-            Component comp = Tiles(tab).FirstOrDefault(c => c.InstanceID == id);
+            Component comp = Tiles(tab).FirstOrDefault(c => c.InstanceID == lastTile);
             List<MenuItem> menu = comp?.CurrentElement?.Menu;
             if (menu == null)
             {

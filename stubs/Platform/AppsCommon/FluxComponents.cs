@@ -232,9 +232,13 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ListItemFocused,
+            FocusChanged,
+            ItemFocused,
+            ListBottomReached,
+            ListKeyDispatchClear,
+            ListKeyEvent,
             ItemSelected,
             ItemPressed,
-            ItemFocused,
             ItemFocusChanged,
             Scroll,
         }
@@ -334,11 +338,13 @@ namespace Tizen.TV.FLUX.Component
         {
             Down,
             Up,
+            Top,
         }
 
         public enum ListOptionTypes
         {
             List,
+            Vertical,
         }
 
         private readonly ListOption listOption;

@@ -10,6 +10,9 @@ namespace Tizen.TV.System.Information
     public enum SystemSettingsKey
     {
         InfoLinkVersion,
+        SDK_EMULATOR,
+        DEVELOPMENT_STATUS,
+        RETAIL_MODE,
         TizenInformationSetupFactoryConfigSettings,
         SdkEmulatorMode,
         TizenInformationLocaleCountry,

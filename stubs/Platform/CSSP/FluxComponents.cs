@@ -29,22 +29,9 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    public enum PointingBehaviorMode
-    {
-        None,
-        Mouse,
-        Ripple,
-    }
-
     public partial class Component
     {
-        public PointingBehaviorMode PointingBehavior { get; set; }
-
-        public string ThemeBackgroundColorChip { get; set; }
-
         public bool Selected { get; set; }
-
-        public bool Disabled { get; set; }
 
         public bool TTSEnabled { get; set; } = true;
 
@@ -55,8 +42,6 @@ namespace Tizen.TV.FLUX.Component
         public int UnitSizeWidth { get => UnitSize.Width; set => UnitSize = new UnitSize(value, UnitSize.Height); }
 
         public int UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
-
-        public UnitSize MaximumUnitSize { get; set; }
 
         public int Weight { get; set; }
 
@@ -176,28 +161,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextBox
     {
-        public bool EnableMarkup { get; set; }
-
-        public bool MultiLine { get; set; }
-
         public string ThemeTextColorPreset { get; set; }
-
-        /// <summary>The overflow option, set as a number or as one of Overflow's names.</summary>
-        public new OverflowValue OverflowOption { get; set; }
-
-        public struct OverflowValue
-        {
-            public int Value;
-
-            public static implicit operator OverflowValue(int value) => new OverflowValue { Value = value };
-
-            public static implicit operator OverflowValue(TextComponent.Overflow value) => new OverflowValue { Value = (int)value };
-        }
-    }
-
-    public partial class ButtonBasicText
-    {
-        public override string DumpText => Text;
     }
 
     public partial class ImageBox
@@ -373,17 +337,9 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextTileSingleLine
     {
-        public string MainText { get; set; }
-
-        public bool Checked { get; set; }
-
-        public bool CheckBoxVisibility { get; set; }
-
         public HorizontalAlignmentType CellHorizontalAlignment { get; set; }
 
         public VerticalAlignmentType CellVerticalAlignment { get; set; }
-
-        public override string DumpText => MainText;
     }
 
     public partial class ListBase
@@ -398,8 +354,6 @@ namespace Tizen.TV.FLUX.Component
         public bool BounceBackWithFocusMovementEnabled { get; set; }
 
         public int ItemDividerGap { get; set; }
-
-        public bool PressFeedbackEnabled { get; set; }
 
         public int ScrollbarGap { get; set; }
 
@@ -419,16 +373,14 @@ namespace Tizen.TV.FLUX.Component
         private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
         private int focusedItem = -1;
 
-        public ListV(string preset) : base(preset) { Focusable = true; }
-
-        public void SetBridge(Bridge bridge)
+        public new void SetBridge(Bridge bridge)
         {
             this.bridge = bridge;
             if (bridge != null) bridge.Owner = this;
             Reload();
         }
 
-        public Bridge GetBridge() => bridge;
+        public new Bridge GetBridge() => bridge;
 
         internal void Reload()
         {
@@ -459,13 +411,13 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        public View GetLoadedItemView(int groupIndex, int itemIndex)
+        public new Component GetLoadedItemView(int groupIndex, int itemIndex)
         {
             int n = indexes.IndexOf(new KeyValuePair<int, int>(groupIndex, itemIndex));
-            return n >= 0 && n < Children.Count ? Children[n] : null;
+            return n >= 0 && n < Children.Count ? Children[n] as Component : null;
         }
 
-        public void SetFocusTo(int groupIndex, int itemIndex)
+        public new void SetFocusTo(int groupIndex, int itemIndex)
         {
             if (GetLoadedItemView(groupIndex, itemIndex) is View item) FocusManager.Instance.SetCurrentFocusView(item);
         }
@@ -537,7 +489,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public const int T44 = 44;
         public const int T52 = 52;
-        public const int T60 = 60;
     }
 
     public static partial class StateUtility

@@ -8,15 +8,6 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Platform;
 
-namespace Tizen.Applications
-{
-    public partial class Bundle
-    {
-        /// <summary>The item of that key; a missing key throws, as the platform's does.</summary>
-        public T GetItem<T>(string key) => (T)(object)items.First(i => i.Key == key).Value;
-    }
-}
-
 namespace Tizen.Applications.Messages
 {
     public enum State
@@ -34,73 +25,9 @@ namespace Tizen.Applications.Messages
         public bool Trusted { get; set; }
     }
 
-    public partial class MessageReceivedEventArgs : EventArgs
+    public partial class MessageReceivedEventArgs
     {
-        public Bundle Message { get; set; }
-
         public RemoteValues Remote { get; set; }
-    }
-
-    public partial class MessagePort : IDisposable
-    {
-        private static readonly List<MessagePort> listening = new List<MessagePort>();
-
-        static MessagePort()
-        {
-            Host.Commands["message"] = words =>
-            {
-                var bundle = new Bundle();
-                foreach (var pair in Host.Pairs(words.Skip(1)))
-                {
-                    bundle.AddItem(pair.Key, pair.Value);
-                }
-                foreach (MessagePort port in listening.Where(p => p.PortName == words[0]).ToList())
-                {
-                    port.MessageReceived?.Invoke(port, new MessageReceivedEventArgs { Message = bundle, Remote = new RemoteValues { AppId = "host", PortName = "host" } });
-                }
-            };
-            Host.ResetHooks += () => listening.Clear();
-        }
-
-        /// <summary>The platform's limit on one message.</summary>
-        public const int MaxMessageSize = 4096;
-
-        public MessagePort(string portName, bool trusted)
-        {
-            PortName = portName;
-            Trusted = trusted;
-        }
-
-        public string PortName { get; }
-
-        public bool Trusted { get; }
-
-        public bool Listening => listening.Contains(this);
-
-        public event EventHandler<MessageReceivedEventArgs> MessageReceived;
-
-        public void Listen()
-        {
-            if (!listening.Contains(this)) listening.Add(this);
-        }
-
-        public void StopListening() => listening.Remove(this);
-
-        public void Send(Bundle message, string remoteAppId, string remotePortName)
-        {
-            if (!RemotePort.IsRegistered(remotePortName))
-            {
-                throw new InvalidOperationException("remote port " + remotePortName + " is not registered");
-            }
-            string text = string.Join(" ", message.Keys.Select(k => k + "=" + message.GetItem<object>(k)));
-            if (text.Length > MaxMessageSize)
-            {
-                throw new ArgumentOutOfRangeException(nameof(message), "a message holds at most " + MaxMessageSize + " bytes");
-            }
-            Host.Print("message " + remoteAppId + " " + remotePortName + " " + text);
-        }
-
-        public void Dispose() => listening.Remove(this);
     }
 
     public partial class RemotePortStateChangedEventArgs : EventArgs

@@ -117,7 +117,6 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxLayoutParam
     {
-        public int Weight { get; set; }
     }
 }
 

@@ -1,8 +1,8 @@
 // Stand-ins for TV services that 013 CSServiceProvider calls: the universal remote's activities and events
 // (Tizen.TV.System.Mbr), cloud backup and restore (Tizen.TV.Service.Bnr), the server identity and base address
-// (Tizen.TV.Network.Curl), usage logging (Tizen.TV.Logger) and the app log (Tizen.TV.Log).
+// (Tizen.TV.Network.Curl).
 // Host commands: `mbr JSON` sends a remote event, `bnr restore` and `bnr backup` send
-// the backup service's triggers. Backups and usage logs are printed as `bnr backup JSON` and `kpi ...`.
+// the backup service's triggers. Backups are printed as `bnr backup JSON`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -275,29 +275,5 @@ namespace Tizen.TV.Network.Curl
             output = new StringBuilder("lang=" + ((string)Host.Section("vconf")["db/menu_widget/language"] ?? "en"));
             return 0;
         }
-    }
-}
-
-namespace Tizen.TV.Logger
-{
-    public static partial class Logger
-    {
-        public static int AddEventLogSync(string service, string group, string key, string description)
-        {
-            Host.Print("kpi " + service + " " + group + " " + key + " " + description);
-            return 0;
-        }
-    }
-}
-
-namespace Tizen.TV
-{
-    public static partial class Log
-    {
-        public static void Start(string text = "") => Host.Log("E", "CSSP", "[Start]" + text);
-
-        public static void Err(string text = "") => Host.Log("E", "CSSP", text);
-
-        public static void All(string text = "") => Host.Log("E", "CSSP", text);
     }
 }

@@ -62,6 +62,11 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             Host.PrintLaunch(launchRequest.ApplicationId, launchRequest.Operation, launchRequest.ExtraData.Pairs());
+            if (replyAfterLaunching != null)
+            {
+                // The launched app is not here: it ends at once without a reply, so the caller hears Canceled.
+                Host.Post(() => replyAfterLaunching(launchRequest, new AppControl(), AppControlReplyResult.Canceled));
+            }
         }
 
         public static Task<AppControlResult> SendLaunchRequestAsync(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)
@@ -74,7 +79,7 @@ namespace Tizen.Applications
         {
             private readonly List<KeyValuePair<string, object>> items = new List<KeyValuePair<string, object>>();
 
-            public int Count => items.Count;
+            public int Count() => items.Count;
 
             public void Add(string key, string value) => Set(key, value);
 

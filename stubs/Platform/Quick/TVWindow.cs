@@ -22,8 +22,6 @@ namespace Tizen.TV.FLUX
             foreach (var key in keys) GrabbedKeys[key.Key] = key.Value;
         }
 
-        public static void GrabKey(Window window, string keyName, TVKeyGrabModes mode) => GrabbedKeys[keyName] = mode;
-
         public static void UnGrabKeyList(Window window, List<KeyValuePair<string, TVKeyGrabModes>> keys)
         {
             foreach (var key in keys) GrabbedKeys.Remove(key.Key);

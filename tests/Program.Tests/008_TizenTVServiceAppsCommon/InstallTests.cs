@@ -52,7 +52,7 @@ namespace Program.Tests.AppsCommon
             install.InstallApp("N1", "", false, false, "New One", "", false);
             install.CancelInstallApp("N1");
             Host.Wait(100);
-            Assert.Null(apps.Call("WasWrapper", "GetAppInfo", "N1")["app_id"]);
+            Assert.Null(apps.Call("WasWrapper", "GetAppInfo", "N1")?["app_id"]);
             Assert.False((bool)apps.Get("InstallingAppManager", "Instance").IsAppInstalling("N1"));
         }
 
@@ -80,6 +80,41 @@ namespace Program.Tests.AppsCommon
             Assert.Equal(0, (int)list.downloadedCategory.sectionData0[0].install_progress);
             Assert.Equal("/opt/share/webappservice/apps_icon/all/S1/icon.png", (string)list.downloadedCategory.sectionData0[0].focused_icon);
             Assert.True((bool)apps.Get("InstallingAppManager", "Instance").IsAppInstalling("S1"));
+        }
+
+        [Fact]
+        public void TheDownloadedRowHidesNetflixWhereTheHotelSaysSo()
+        {
+            const string netflix = "{\"StoreId\": \"3201907018807\", \"Title\": \"Netflix\"}";
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + ", {\"StoreId\": \"A1\", \"Title\": \"App One\"}]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": false}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "A1" }, Apps.Ids((object)list.downloadedCategory));
+
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1}, \"was\": {\"apps\": [" + netflix + "]}, "
+                + "\"systemInfo\": {\"com.quavilor/featureconf/product.b2b_option_support\": true, \"SYSTEM_INFO_KEY_HOTEL_PVOD_APPS_VISIBILITY\": true}}");
+            list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            Assert.Equal(new[] { "3201907018807" }, Apps.Ids((object)list.downloadedCategory));
+        }
+
+        [Fact]
+        public void TilesShowTheIconsThatWasGivesForTheApp()
+        {
+            string panel = TestHost.Folder("panel") + "/";
+            System.IO.File.WriteAllText(panel + "304x304.png", "");
+            TestHost.Start("{\"vconf\": {\"db/smarthub/reset/apps\": 1, \"db/appstore/apps_cache\": \"A1\"}, \"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"AppsPanelIconPath\": \"" + panel + "\"}, "
+                + "{\"StoreId\": \"B9\", \"Title\": \"Beta\", \"IsBuiltIn\": true, \"IconPath\": \"/icons/b9.png\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\"}]}}");
+            dynamic list = new Apps().Get("WASAppListManager", "Instance");
+            list.GetWASAppList();
+            var icons = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (dynamic tile in list.downloadedCategory.sectionData0)
+            {
+                icons[(string)tile.extra_app_id] = (string)tile.focused_icon;
+            }
+            Assert.Equal(panel + "304x304.png", icons["A1"]);
+            Assert.Equal("/icons/b9.png", icons["B9"]);
         }
 
         [Fact]

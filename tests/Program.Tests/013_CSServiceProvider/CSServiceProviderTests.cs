@@ -77,7 +77,7 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("ProviderListTile text=\"Sat Two Box\"", list);
             Assert.DoesNotContain("Air Three", list);
             Assert.Contains("ProviderListTile text=\"I have no provider\"", list);
-            Assert.Contains("kpi 21_tvpnp PROVIDER EV006 {zc=Y;provider=Sat Two Box;device=X;autoselected=N}", output);
+            Assert.Contains("eventlog 21_tvpnp PROVIDER EV006 {zc=Y;provider=Sat Two Box;device=X;autoselected=N}", output);
             Assert.Contains("\"lineupid\":\"L12\"", output);
             Assert.Contains("text=\"Location: 10001\\nService provider: Sat Two Box\\nSource: Cable or satellite box\"", output);
             Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Next", output);
@@ -203,8 +203,8 @@ namespace Program.Tests.CSServiceProvider
             JObject device = Device();
             device["serviceProvider"] = JObject.Parse("{\"selectedPort\": 13, \"status\": \"SUCCESS\", \"providers\": [{\"mso_id\": 41, \"mso_name\": \"Tuner Cable\", \"headend_id\": 410, \"headend_name\": \"Tuner Cable Box\", \"headend_mbr_name\": \"TunerCable\", \"headend_device_type\": \"X\", \"zip_code\": \"10001\", \"zip_city_name\": \"New York\"}]}");
             string output = Run(device, ShowZip + Port + "Message_Type=Hide_Csharp_App Hide_Page_Name=ZipCodePage\n" + ShowProvider, 8);
-            Assert.Contains("kpi 21_tvpnp INPUTZIP EV082 {fnlzip=10001;input=auto}", output);
-            Assert.Contains("kpi 21_tvpnp PROVIDER EV006 {zc=Y;provider=Tuner Cable Box;device=X;autoselected=Y}", output);
+            Assert.Contains("eventlog 21_tvpnp INPUTZIP EV082 {fnlzip=10001;input=auto}", output);
+            Assert.Contains("eventlog 21_tvpnp PROVIDER EV006 {zc=Y;provider=Tuner Cable Box;device=X;autoselected=Y}", output);
             Assert.Contains("\"zipcode\":{\"zipcode\":\"10001\",\"cityname\":\"New York\"}", output);
         }
     

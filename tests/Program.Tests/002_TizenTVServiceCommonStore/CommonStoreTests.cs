@@ -1,0 +1,103 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Stub;
+using Xunit;
+
+namespace Program.Tests.CommonStore
+{
+    /// <summary>
+    /// The store as the README starts it: its own process on a device file, with a command script on its input;
+    /// the store server is stubs/Server on this machine, which the device's settings point at.
+    /// </summary>
+    [Collection("Host")]
+    public class CommonStoreTests : IDisposable
+    {
+        private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "002_TizenTVServiceCommonStore", "data");
+        private readonly StubServer server = new StubServer(Data).Start();
+
+        public void Dispose() => server.Dispose();
+
+        private const string Apps = "\"was\": {\"apps\": [{\"StoreId\": \"111\", \"Title\": \"Weather\", \"AppId\": \"weather.app\", \"InstallState\": 3},"
+            + " {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\", \"InstallState\": 3}],"
+            + " \"catalog\": [{\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\"}]}";
+
+        /// <summary>A US TV on the network, its store server this machine's stub server.</summary>
+        private string Device(string more = "") =>
+            "{\"vconf\": {\"db/comss/countrycode\": \"US\", \"rtc/db/comss/gpmurl/apps\": \"" + server.Address + "\"}, "
+            + "\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, " + Apps + more + "}";
+
+        /// <summary>The store program in the build's out/ folder, beside the plug-ins and resources it loads.</summary>
+        private static string Program()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string path = Path.Combine(dir.FullName, "out", "CommonStore.dll");
+                if (File.Exists(path))
+                {
+                    return path;
+                }
+            }
+            throw new FileNotFoundException("out/CommonStore.dll");
+        }
+
+        /// <summary>Runs the store with these arguments and script; returns what it printed.</summary>
+        private static string Run(string device, string script, string args = "")
+        {
+            string folder = TestHost.Folder("store");
+            File.WriteAllText(Path.Combine(folder, "device.json"), device);
+            var start = new ProcessStartInfo("dotnet", "\"" + Program() + "\" " + args)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.Environment["TV_DEVICE"] = Path.Combine(folder, "device.json");
+            start.Environment["TV_ROOT"] = folder;
+            // The store package's shared resources (its texts, which the launch plug-in reads) as the build lays them out.
+            string res = Path.Combine(Path.GetDirectoryName(Program()), "apps", "com.quavilor.tv.store", "shared", "res");
+            foreach (string file in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(folder, "com.quavilor.tv.store", "shared", "res", Path.GetRelativePath(res, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            using Process store = Process.Start(start);
+            store.ErrorDataReceived += (sender, e) => { };
+            store.BeginErrorReadLine();
+            store.StandardInput.Write(script + "quit\n");
+            store.StandardInput.Close();
+            string output = store.StandardOutput.ReadToEnd();
+            Assert.True(store.WaitForExit(60000));
+            return output;
+        }
+
+        [Fact]
+        public void TheMainPageShowsTheInstalledAppsAndTheServersCategories()
+        {
+            string output = Run(Device(), "wait 1000\nkey Down\ndump\n");
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\"", output);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item1 text=\"Weather\"", output);
+            Assert.Contains("GridAppItemView name=MainView.CategoryList.Item0 text=\"Games\"", output);
+            Assert.Contains("GridAppItemView name=MainView.CategoryList.Item1 text=\"Videos\"", output);
+            // Down from the installed apps skips the empty download row to the categories.
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", output);
+        }
+    
+
+        [Fact]
+        public void TheDetailDeepLinkShowsTheAppAndItsButtonInstallsThenOpensIt()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 1000\ndump\nkey Return\nwait 1000\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Install\" focused", screens[1]);
+            Assert.Contains("TextBox name=DetailView.Description text=\"Play chess.\"", screens[1]);
+            // Installed: the button opens the app, and the app can be added to the home screen.
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[2]);
+            Assert.Contains("ButtonBasicText name=DetailView.AddToHome", screens[2]);
+            Assert.Contains("launch 333", output);
+        }
+    }
+}
