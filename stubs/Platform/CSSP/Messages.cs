@@ -1,7 +1,6 @@
-// Stand-in for Tizen.Applications.Messages (message ports between apps). A port that listens gets the host
-// loop's `message PORT key=value ...`; a message sent to another app's port is printed as
-// `message <appid> <port> key=value ...`. A remote port is registered while the device file's "messagePorts"
-// list holds its name; the host's `port PORT off` unregisters it.
+// Stand-in for Tizen.Applications.Messages' remote ports (the message ports are in NudgeCN/MessagePort.cs): a remote
+// port is registered while the device file's "messagePorts" list holds its name; the host's `port PORT off|on`
+// unregisters or registers it and tells its watchers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
