@@ -45,8 +45,10 @@ namespace Tizen.Applications.Messages
             Host.Commands["port"] = words =>
             {
                 bool on = words.Length < 2 || words[1] != "off";
-                JArray ports = Host.Device["messagePorts"] as JArray ?? new JArray();
-                Host.Device["messagePorts"] = ports;
+                if (Host.Device["messagePorts"] is not JArray ports)
+                {
+                    Host.Device["messagePorts"] = ports = new JArray();
+                }
                 if (on == IsRegistered(words[0])) return;
                 if (on) ports.Add(words[0]);
                 else ports.Where(p => (string)p == words[0]).ToList().ForEach(p => p.Remove());

@@ -225,5 +225,14 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(Device(), "vconf db/comss/countrycode DE\nsetting WizardTermsCountryCode DE\nwait 1000\nwait 1000\n");
             Assert.Contains("server GET /meta/v1/DE/configuration/2024?lang=en", output);
         }
+    
+        [Fact]
+        public void MessageToAWizardNotYetListeningIsSentOnceItsPortIsUp()
+        {
+            JObject device = Device();
+            device["messagePorts"] = new JArray();
+            string output = Run(device, "dump\nport org.tizen.wizard_UGProviderSetup_MessagePort on\nwait 1500\n");
+            Assert.StartsWith("Layer DefaultLayer\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Support\n", output);
+        }
     }
 }
