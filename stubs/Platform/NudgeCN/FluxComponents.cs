@@ -5,6 +5,19 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        public UnitSize MaximumUnitSize { get; set; }
+    }
+
+    public partial class FluxLayoutParam
+    {
+        public float Weight { get; set; }
+    }
+}
+
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>Point sizes of the toolkit's text styles.</summary>
