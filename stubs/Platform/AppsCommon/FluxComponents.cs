@@ -237,6 +237,12 @@ namespace Tizen.TV.FLUX.Component
             ListBottomReached,
             ListKeyDispatchClear,
             ListKeyEvent,
+            TouchScrollStarted,
+            TouchScrollFinished,
+            TouchEditExit,
+            FocusMoveToIndex,
+            FocusMoveOut,
+            FocusChange,
             ItemSelected,
             ItemPressed,
             ItemFocusChanged,
@@ -313,7 +319,14 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Return" when FocusedIndex >= 0:
                     SelectItemIndex = FocusedIndex;
-                    Owner?.RaiseItemClick(FocusedIndex);
+                    if (Owner != null)
+                    {
+                        Owner.RaiseItemClick(FocusedIndex);
+                    }
+                    else
+                    {
+                        RaiseItemClickEvent(FocusedIndex);
+                    }
                     return true;
                 case "Up":
                 case "Down":

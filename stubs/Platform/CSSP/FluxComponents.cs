@@ -31,8 +31,6 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class Component
     {
-        public bool Selected { get; set; }
-
         public bool TTSEnabled { get; set; } = true;
 
         public bool EnableChangeStateFromFocusedToSelectedAutomatically { get; set; }
@@ -85,9 +83,17 @@ namespace Tizen.TV.FLUX.Component
             Name = name;
         }
 
-        public float UnitPositionX => UnitPosition.X;
+        public float UnitPositionX
+        {
+            get => UnitPosition.X;
+            set => UnitPosition = new UnitPosition(value, UnitPosition.Y);
+        }
 
-        public float UnitPositionY => UnitPosition.Y;
+        public float UnitPositionY
+        {
+            get => UnitPosition.Y;
+            set => UnitPosition = new UnitPosition(UnitPosition.X, value);
+        }
 
         /// <summary>A child by name; setting one adds it under that name (null removes it).</summary>
         public View this[string name]
