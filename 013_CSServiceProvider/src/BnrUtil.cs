@@ -1,5 +1,4 @@
 using System;
-using Log = Tizen.TV.Log;
 
 namespace CSServiceProvider
 {

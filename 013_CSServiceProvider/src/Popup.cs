@@ -1,5 +1,6 @@
 using CSSPTextResources.TextResources;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
@@ -43,7 +44,7 @@ namespace CSServiceProvider
         public string btnText2;
         public int focusedBtnIdx;
 
-        public PopupInfor(string _titleText, string _message, string _btnText1, string _btnText2, int _focusedBtnIdx, List<TextBox> _textBoxList = null)
+        public PopupInfor(string _titleText, string _message, string _btnText1, string _btnText2 = "", int _focusedBtnIdx = 0, List<TextBox> _textBoxList = null)
         {
             titleText = _titleText;
             message = _message;

@@ -5,7 +5,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Application = Tizen.TV.FLUX.Component.Application;
 using Tizen.NUI.Binding;
 using System.Linq;
 using Tizen.TV.System;

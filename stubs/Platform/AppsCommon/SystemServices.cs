@@ -50,6 +50,11 @@ namespace Tizen.TV.System.Information
         TERMS_AND_CONDITION,
         UniversalGuideInterfaceAction,
         UniversalGuideInterfaceStep,
+        InternalSettingsCountryInfo,
+        WizardTermsCountryCode,
+        InMarketSerialNumberAccepted,
+        NetworkState,
+        WizardTermsDisclaimerAgreed,
     }
 
     public static partial class SystemSettings

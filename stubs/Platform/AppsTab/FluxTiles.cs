@@ -28,7 +28,7 @@ namespace Tizen.TV.FLUX.Component
                 elements[name] = element;
                 Add(element);
             }
-            return element;
+            return element ?? FindElement(this, name) as Component;
         }
 
         protected virtual Component CreateElement(string name) => null;
@@ -228,7 +228,7 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxLayoutParam
     {
-        public Tizen.TV.FLUX.Component.LayoutPadding Padding { get; } = new Tizen.TV.FLUX.Component.LayoutPadding();
+        public Tizen.TV.FLUX.Component.LayoutPadding Padding { get; set; } = new Tizen.TV.FLUX.Component.LayoutPadding();
     }
 }
 

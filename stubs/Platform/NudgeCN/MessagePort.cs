@@ -79,9 +79,23 @@ namespace Tizen.Applications.Messages
             Listening = false;
         }
 
+        /// <summary>The platform's limit on one message.</summary>
+        public const int MaxMessageSize = 4096;
+
+        /// <summary>Fails as the platform's does when the device names its registered ports and this one is not
+        /// among them, or when the message is too long.</summary>
         public void Send(Bundle message, string remoteAppId, string remotePortName)
         {
-            Host.Print("message " + remoteAppId + " " + remotePortName + string.Concat(message.Keys.Select(k => " " + k + "=" + message.GetItem(k))));
+            if (Host.Device["messagePorts"] is Newtonsoft.Json.Linq.JArray && !RemotePort.IsRegistered(remotePortName))
+            {
+                throw new InvalidOperationException("remote port " + remotePortName + " is not registered");
+            }
+            string text = string.Concat(message.Keys.Select(k => " " + k + "=" + message.GetItem(k)));
+            if (text.Length > MaxMessageSize)
+            {
+                throw new ArgumentOutOfRangeException(nameof(message), "a message holds at most " + MaxMessageSize + " bytes");
+            }
+            Host.Print("message " + remoteAppId + " " + remotePortName + text);
         }
 
         public void Dispose() => StopListening();

@@ -48,7 +48,8 @@ namespace Tizen.Uix.Tts
         {
             State previous = CurrentState;
             CurrentState = state;
-            StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state });
+            // The engine answers later, on the loop's thread, as the platform's callbacks do.
+            Platform.Host.Post(() => StateChanged?.Invoke(this, new StateChangedEventArgs { Previous = previous, Current = state }));
         }
 
         public void Unprepare() => SetState(State.Created);

@@ -10,6 +10,7 @@ namespace Tizen.TV.Broadcast.TVService
     public enum Profile
     {
         Main,
+        DVB,
     }
 
     public static partial class Types

@@ -241,20 +241,6 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    public enum HorizontalAlignmentType
-    {
-        Left,
-        Center,
-        Right,
-    }
-
-    public enum VerticalAlignmentType
-    {
-        Top,
-        Center,
-        Bottom,
-    }
-
     public partial class ClippingArea
     {
         public string ExpandingType { get; set; }

@@ -1,5 +1,5 @@
-// Stand-in for the TV's broadcast (Hybridcast) APIs: the live content configuration, the channel list and the TV
-// Plus version come from the device file's "broadcast" section ({"liveConfig": {"DeviceType", "Headend", "ZipCode",
+// Stand-in for the TV's broadcast (Hybridcast) APIs: the live content configuration (its state is in
+// CSSP/Broadcast.cs), the channel list and the TV Plus version come from the device file's "broadcast" section ({"liveConfig": {"DeviceType", "Headend", "ZipCode",
 // "AdditionalInfoWithJsonFormat"}, "channels": [{"ChannelName", "ChannelNumber", ...}], "freesiaVersion"}).
 using System.Collections.Generic;
 using System.Linq;
@@ -15,24 +15,7 @@ namespace Tizen.TV.Broadcast.Hybridcast
     {
         internal static JObject Section => Host.Section("broadcast");
 
-        public static ILive GetLiveAPI() => new LiveAPI();
-
         public static ITVPlus GetTVPlusAPI() => new TVPlusAPI();
-
-        private class LiveAPI : ILive
-        {
-            public bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config)
-            {
-                config = (Section["liveConfig"] as JObject)?.ToObject<LiveMSOConfigAttribute>();
-                return config != null;
-            }
-
-            public bool GetChannelList(out List<LiveChannelAttribute> channels)
-            {
-                channels = (Section["channels"] as JArray ?? new JArray()).Select(c => c.ToObject<LiveChannelAttribute>()).ToList();
-                return true;
-            }
-        }
 
         private class TVPlusAPI : ITVPlus
         {
@@ -68,6 +51,16 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
     public enum LiveContentActivity
     {
         CONTENT_ACTIVITY_HBBTV,
+        Live,
+        LIVE_CONTENT_ACTIVITY_PRIMARY = Live,
+        PictureInPicture,
+        LIVE_CONTENT_ACTIVITY_SECONDARY = PictureInPicture,
+        None,
+        Normal,
+        Active,
+        Oobe,
+        ServiceMoveGuide,
+        CaptureWithoutTouch,
     }
 
     public partial class LiveMSOConfigAttribute

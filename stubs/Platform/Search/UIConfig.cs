@@ -8,6 +8,7 @@ namespace Tizen.TV.UIFW.UIConfig
             Rc,
             Pointer,
             MouseAndKeyPad,
+            MouseMode,
         }
 
         public static PointingMode SupportPointingMode { get; set; }

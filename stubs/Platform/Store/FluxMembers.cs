@@ -72,6 +72,7 @@ namespace Tizen.TV.FLUX.Component
         Normal,
         PointingOnly,
         OnlyPointer,
+        Mouse,
         Composite,
         Ripple,
     }

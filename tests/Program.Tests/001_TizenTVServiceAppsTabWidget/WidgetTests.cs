@@ -91,7 +91,7 @@ namespace Program.Tests.AppsTabWidget
             }, data => reply = (Dictionary<string, string>)data);
             string screen = Host.Dump();
             Assert.Contains("TextBox name=Title text=\"COM_SID_DELETE\"", screen);
-            Assert.Contains("TextBox name=Button1 text=\"COM_SID_CANCEL\" focused", screen);
+            Assert.Contains("ButtonBasicText name=Button2 text=\"COM_SID_CANCEL\" focused", screen);
             Assert.Contains("tts COM_TV_SID_MIX_WANT_TO_DLELTE_KR_ITEM,COM_SID_CANCEL TV_SID_BUTTON", output.ToString());
 
             Host.Execute("key Left");

@@ -128,7 +128,7 @@ namespace Program.Tests.AppLaunch
             string screen = Host.Dump();
             Assert.Contains("TextBox name=Title text=\"Login / Sign In\"", screen);
             Assert.Contains("TextBox name=Message text=\"You need to sign in to your Quavilor account to use this app. Sign in now?\"", screen);
-            Assert.Contains("TextBox name=Button0 text=\"Login / Sign In\" focused", screen);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Login / Sign In\" focused", screen);
             Host.Execute("key Right");
             Host.Execute("key Return");
             Assert.Equal("{\"login\":2}", results.Last()["kpi"].ToJsonString());
