@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 
@@ -71,6 +73,27 @@ namespace Tizen.TV.Service.CommonStore
             {
                 SetData(new List<List<object>> { list });
             }
+        }
+
+        /// <summary>
+        /// Down from an item goes to the shown option list docked under the row (the settings page's), as the
+        /// toolkit's focus finder goes to the nearest view below; the list's key handlers see the key first.
+        /// </summary>
+        public override bool OnKey(Key key)
+        {
+            if (key.State == Key.StateType.Down && key.KeyPressedName == "Down" && Parent != null)
+            {
+                foreach (View view in Parent.Children)
+                {
+                    ListOption option = view as ListOption ?? (view.ChildCount > 0 ? view.GetChildAt(0) as ListOption : null);
+                    if (option != null && option.IsOnScreen() && option.ChildCount > 0)
+                    {
+                        global::Platform.Host.Post(() => option.SetFocusedItemIndex(0, 0));
+                        break;
+                    }
+                }
+            }
+            return base.OnKey(key);
         }
 
         /// <summary>The list's data, group by group; the bridge's views are made again from it.</summary>

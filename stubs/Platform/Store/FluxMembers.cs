@@ -307,6 +307,11 @@ namespace Tizen.TV.FLUX.Component
 
         public void SetFocusedItemIndex(int groupIndex, int itemIndex)
         {
+            if (this is ListOption option)
+            {
+                option.FocusItem(itemIndex);
+                return;
+            }
             focusedItem = itemIndex;
             SetFocusTo(groupIndex, itemIndex);
         }

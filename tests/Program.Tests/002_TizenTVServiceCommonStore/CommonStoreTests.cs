@@ -154,5 +154,17 @@ namespace Program.Tests.CommonStore
             // The first tile is the app last in WAS's list; Return opens it through the launch plug-in.
             Assert.Contains("launch 222", output);
         }
+
+        [Fact]
+        public void DeleteInTheSettingsOptionsAsksThenUninstallsTheApp()
+        {
+            // Down goes from the app's tile to its options; Delete asks, Left and Return pick "Delete".
+            string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Return\nwait 500\ndump\nkey Left\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Do you want to delete", screens[1]);
+            Assert.Contains("SettingListItemView name=SettingView.List.Item1", screens[1]);
+            Assert.DoesNotContain("SettingListItemView name=SettingView.List.Item1", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
     }
 }
