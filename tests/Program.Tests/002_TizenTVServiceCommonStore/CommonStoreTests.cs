@@ -166,5 +166,20 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("SettingListItemView name=SettingView.List.Item1", screens[2]);
             Assert.DoesNotContain("MessageBoxPopup", screens[2]);
         }
+
+        [Fact]
+        public void LockInTheSettingsOptionsTakesTheTvsPinThroughThePinPopup()
+        {
+            // Lock is offered with the parental lock on; the PIN popup (006) checks the TV's PIN.
+            const string Pin = ", \"db/menu/security/parental-lock\": true, \"db/menu/system/change_pin\": \"1234\"";
+            string output = Run(Device(Pin), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\ndump\n"
+                + "key 0\nkey 0\nkey 0\nkey 0\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("Pin1Line text=\"Enter your PIN to lock the selected item.", screens[1]);
+            Assert.Contains("Pin1Line text=\"PIN is incorrect.", screens[2]);
+            Assert.Contains("TextBox text=\"Lock\"", screens[2]);
+            Assert.DoesNotContain("PinPopup", screens[3]);
+            Assert.Contains("TextBox text=\"Unlock\" focused", screens[3]);
+        }
     }
 }
