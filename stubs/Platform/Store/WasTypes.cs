@@ -67,7 +67,8 @@ namespace Tizen.TV.DownloadableApplications
     {
         /// <summary>
         /// The service's install events. The store names them by their older names: EVENT_INSTALL_* for the
-        /// download, EVENT_SYNC_COMPLETED for the installed app; those have the values of the WAS_EVENT_* ones.
+        /// download, EVENT_SYNC_COMPLETED for the installed app; the launch plug-in names an update's by its
+        /// monitor names (TYPE_MONITOR_UPDATE_*); those have the values of the WAS_EVENT_* ones.
         /// </summary>
         public enum CallBackEventType
         {
@@ -80,15 +81,11 @@ namespace Tizen.TV.DownloadableApplications
             EVENT_SYNC_REMOVING,
             EVENT_SYNC_START,
             TYPE_MONITOR_CANCEL_COMPLETE,
-            TYPE_MONITOR_DOWNLOAD_PROGRESS,
             TYPE_MONITOR_GETSIZE_READY,
             TYPE_MONITOR_INSTAIL_CREATE,
             TYPE_MONITOR_INSTAIL_PROGRESS,
             TYPE_MONITOR_PAUSE_STATE,
-            TYPE_MONITOR_UPDATE_COMPLETE,
-            TYPE_MONITOR_UPDATE_CREATE,
             TYPE_MONITOR_UPDATE_CREATE_LOAD,
-            TYPE_MONITOR_UPDATE_ERROR,
             WAS_EVENT_DOWNLOAD_PROGRESS,
             WAS_EVENT_INFO_READY,
             WAS_EVENT_INSTALLED_FAILED_TIMEOUT,
@@ -111,6 +108,10 @@ namespace Tizen.TV.DownloadableApplications
             EVENT_INSTALL_REMOVED = WAS_EVENT_UNINSTALL_SUCCESS,
             EVENT_INSTALL_REMOVING = WAS_EVENT_UNINSTALL_START,
             EVENT_INSTALL_START = WAS_EVENT_INSTALL_START,
+            TYPE_MONITOR_UPDATE_CREATE = WAS_EVENT_INSTALL_START,
+            TYPE_MONITOR_DOWNLOAD_PROGRESS = WAS_EVENT_INSTALL_PROGRESS,
+            TYPE_MONITOR_UPDATE_COMPLETE = WAS_EVENT_INSTALL_SUCCESS,
+            TYPE_MONITOR_UPDATE_ERROR = WAS_EVENT_INSTALL_FAIL,
         }
 
         public enum ErrorCodeEnum

@@ -181,5 +181,15 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("PinPopup", screens[3]);
             Assert.Contains("TextBox text=\"Unlock\" focused", screens[3]);
         }
+
+        [Fact]
+        public void TheDetailPageUpdatesAnInstalledAppThatNeedsIt()
+        {
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],");
+            string output = Run(device, "wait 1000\ndump\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Update\" focused", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[2]);
+        }
     }
 }
