@@ -587,6 +587,7 @@ namespace Tizen.TV.Service.CommonStore
                                     aulEventArgs.LauncherType = value;
                                     break;
                                 case "__K_RELOCATE_BELOW":
+                                case "RelocateBelowApp":
                                     aulEventArgs.RelocateBelow = value;
                                     break;
                                 case "category_id":
