@@ -191,5 +191,31 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Update\" focused", screens[1]);
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[2]);
         }
+
+        [Fact]
+        public void TheInsufficientDeepLinkShowsTheStorageMessageBoxAndCancelClosesIt()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Right\nkey Return\nwait 500\ndump\n", "Sub_Menu=insufficient widget_id=111");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Insufficient storage space\"", screens[1]);
+            Assert.Contains("TextBox name=Button0 text=\"Delete App\" focused", screens[1]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
+
+        [Fact]
+        public void OnceWasIsReadyTheStoreStartsTheAutoUpdateOfTheAppsThatNeedIt()
+        {
+            // The store checks the WAS ready marker, a fixed device path, before it asks for the auto-update round.
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],");
+            File.WriteAllText("/run/was_ready", "");
+            try
+            {
+                Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", Run(device, "wait 2000\ndump\n", "Sub_Menu=detail widget_id=333"));
+            }
+            finally
+            {
+                File.Delete("/run/was_ready");
+            }
+        }
     }
 }
