@@ -217,5 +217,15 @@ namespace Program.Tests.CommonStore
                 File.Delete("/run/was_ready");
             }
         }
+
+        [Fact]
+        public void WithTheVoiceGuideOnTheDetailPageIsReadOut_OffNothingIsSaid()
+        {
+            string on = Run(Device(", \"db/setting/accessibility/tts\": true"), "wait 1000\nkey Right\nwait 300\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("tts Chess,Games,", on);
+            Assert.Contains(",Install,Button,", on);
+            string off = Run(Device(), "wait 1000\nkey Right\nwait 300\n", "Sub_Menu=detail widget_id=333");
+            Assert.DoesNotContain("tts ", off);
+        }
     }
 }
