@@ -51,6 +51,7 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("DetailView", typeof(DetailView));
             Router.RegisterView("MainGroupView", typeof(MainGroupView));
             Router.RegisterView("SettingView", typeof(SettingView));
+            Router.RegisterView("BrazilLockView", typeof(BrazilLockView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

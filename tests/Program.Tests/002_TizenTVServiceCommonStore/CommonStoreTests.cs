@@ -227,5 +227,20 @@ namespace Program.Tests.CommonStore
             string off = Run(Device(), "wait 1000\nkey Right\nwait 300\n", "Sub_Menu=detail widget_id=333");
             Assert.DoesNotContain("tts ", off);
         }
+
+        [Fact]
+        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseShowsTheLockView()
+        {
+            string folder = TestHost.Folder("store");
+            string device = Device(", \"db/smarthub/reset/apps\": 1").Replace("\"US\"", "\"BR\"");
+            Run(device, "wait 500\n", "", folder);
+            // The store keeps the age lock's option in its local storage.
+            string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
+            File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
+            string output = Run(device, "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\n", "", folder);
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.DoesNotContain("LockViewBGLayout", screens[1]);
+            Assert.Contains("Layout name=LockViewBGLayout focused", screens[2]);
+        }
     }
 }
