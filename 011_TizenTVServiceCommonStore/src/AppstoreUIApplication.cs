@@ -52,6 +52,7 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("MainGroupView", typeof(MainGroupView));
             Router.RegisterView("SettingView", typeof(SettingView));
             Router.RegisterView("BrazilLockView", typeof(BrazilLockView));
+            Router.RegisterView("PinPopupView", typeof(PinPopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

@@ -229,18 +229,23 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
-        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseShowsTheLockView()
+        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseIsLockedUntilThePinIsEntered()
         {
             string folder = TestHost.Folder("store");
-            string device = Device(", \"db/smarthub/reset/apps\": 1").Replace("\"US\"", "\"BR\"");
+            string device = Device(", \"db/smarthub/reset/apps\": 1, \"db/menu/system/change_pin\": \"1234\"").Replace("\"US\"", "\"BR\"");
             Run(device, "wait 500\n", "", folder);
             // The store keeps the age lock's option in its local storage.
             string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
             File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
-            string output = Run(device, "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\n", "", folder);
+            string output = Run(device, "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n", "", folder);
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.DoesNotContain("LockViewBGLayout", screens[1]);
-            Assert.Contains("Layout name=LockViewBGLayout focused", screens[2]);
+            // The lock view asks for the TV's PIN through the PIN popup (006); once it is accepted the main page opens.
+            Assert.Contains("Layout name=LockViewBGLayout\n", screens[2]);
+            Assert.Contains("Pin1Line text=\"Enter your PIN", screens[2]);
+            Assert.Contains("Layout name=LockViewBGLayout hidden", screens[3]);
+            Assert.DoesNotContain("PinPopup", screens[3]);
+            Assert.Contains("ButtonBasicText name=MainView.Setting", screens[3]);
         }
     }
 }
