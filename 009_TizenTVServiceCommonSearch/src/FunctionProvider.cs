@@ -1,4 +1,5 @@
 using System;
+using Config = Tizen.TV.System.Config;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -303,7 +304,7 @@ namespace Tizen.TV.Service.CommonSearch
         /// limit counts flattened characters. Text of 1900 characters or fewer is played in one
         /// call. Longer text is played in pieces, each passed to PlayTts with the same isNeedQueue.
         /// </summary>
-        public void VoiceGuide(string text, bool isNeedQueue)
+        public void VoiceGuide(string text, bool isNeedQueue = false)
         {
             SearchLogger.Log("begin");
             if (!SystemSettingsWrapper.Instance.GetTtsSupport()) ///< Use wrapper to check if tts is support
@@ -719,7 +720,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     if (item.sourceType == 53)
                     {
-                        USBData outUsbData;
+                        Tizen.TV.Service.SourceList.USBData outUsbData;
                         Tizen.TV.Service.SourceList.SourceList.GetUsbData(item.uniqueKey, out outUsbData);
                         SearchLogger.Log("outUSBData.devicePath : " + outUsbData.devicePath);
                         SearchLogger.Log("outUSBData.deviceType : " + outUsbData.deviceType);
@@ -778,7 +779,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     if (item.sourceType == 53)
                     {
-                        USBData outUsbData;
+                        Tizen.TV.Service.SourceList.USBData outUsbData;
                         Tizen.TV.Service.SourceList.SourceList.GetUsbData(item.uniqueKey, out outUsbData);
                         SearchLogger.Log("outUSBData.devicePath : " + outUsbData.devicePath);
                         SearchLogger.Log("outUSBData.deviceType : " + outUsbData.deviceType);

@@ -10,7 +10,7 @@ using System.Diagnostics;
 using Tizen.TV.Service.VoiceInteraction;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.Tracer;
-using SearchTextResources;
+using TextResources = SearchTextResources.TextResources;
 
 namespace Tizen.TV.Service.CommonSearch
 {
@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             // Read before the background is created, so it holds the view that had focus beneath
             // the popup.
-            lastFocusedView = SAFFocusMgr.GetInstance().GetFocus();
+            lastFocusedView = SAFFocusMgr.GetInstance().GetFocus() as FLUX.FluxView;
             if (lastFocusedView != null)
             {
                 SearchLogger.Log("lastFocusedView = "+ lastFocusedView.ToString() + " lastFocusedView.Name = " + lastFocusedView.Name);

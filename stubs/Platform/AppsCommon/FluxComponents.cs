@@ -242,6 +242,10 @@ namespace Tizen.TV.FLUX.Component
             FocusMoveToIndex,
             FocusMoveOut,
             FocusChange,
+            OnInit,
+            OnReset,
+            OnMove,
+            Focus,
         }
 
         public partial class ItemClickEventArgs : EventArgs

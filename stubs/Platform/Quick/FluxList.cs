@@ -22,9 +22,17 @@ namespace Tizen.TV.FLUX.Component
 
         public virtual void OnDestroyItemView(Component itemView) { }
 
-        public void NotifyDataReset(bool resetFocus) => List?.ResetItems();
+        public void NotifyDataReset(bool resetFocus)
+        {
+            List?.ResetItems();
+            Refresh();
+        }
 
-        public void NotifyDataChanged(int groupIndex, int itemIndex, int count) => List?.RebindItems(itemIndex, count);
+        public void NotifyDataChanged(int groupIndex, int itemIndex, int count)
+        {
+            List?.RebindItems(itemIndex, count);
+            Refresh();
+        }
     }
 
     public partial class ListBase
@@ -72,7 +80,7 @@ namespace Tizen.TV.FLUX.Component
             int count = bridge.GetItemCount(0);
             for (int i = 0; i < count; i++)
             {
-                Component item = bridge.OnCreateItemView("");
+                Component item = bridge.OnCreateItemView(bridge.GetItemViewType(0, i));
                 Add(item);
                 items.Add(item);
                 bridge.OnBindItemView(item, 0, i);

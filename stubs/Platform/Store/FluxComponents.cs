@@ -87,7 +87,12 @@ namespace Tizen.TV.FLUX.Component
         public Header(string style = null) : base(style) { }
     }
 
-    public partial class Switch : Component
+    public partial class Selection
+    {
+        public Selection(string style = null) : base(style) { }
+    }
+
+    public partial class Switch : Selection
     {
         public Switch(string style = null) : base(style) { }
     }
@@ -216,15 +221,6 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class Switch
-    {
-        public partial class StateChangeEventArgs : EventArgs
-        {
-            public bool IsOn { get; set; }
-
-            public bool CheckState { get; set; }
-        }
-    }
 
     public partial class Tab
     {

@@ -20,18 +20,6 @@ namespace Tizen.TV.FLUX
         public bool IsOnWindow => GetParent() != null;
 
         public event EventHandler Relayout;
-
-        public float UnitPositionX
-        {
-            get => UnitPosition.X;
-            set => UnitPosition = new UnitPosition(value, UnitPosition.Y);
-        }
-
-        public float UnitPositionY
-        {
-            get => UnitPosition.Y;
-            set => UnitPosition = new UnitPosition(UnitPosition.X, value);
-        }
     }
 }
 
@@ -91,10 +79,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>An on/off switch: Return turns it over and raises StateChangeEvent.</summary>
     public partial class Switch
     {
-        public bool Checked { get; set; }
-
-        public event EventHandler<StateChangeEventArgs> StateChangeEvent;
-
         public override bool OnKey(Key key)
         {
             if (key.State != Key.StateType.Down || key.KeyPressedName != "Return")
@@ -102,7 +86,6 @@ namespace Tizen.TV.FLUX.Component
                 return false;
             }
             Checked = !Checked;
-            StateChangeEvent?.Invoke(this, new StateChangeEventArgs { IsOn = Checked, CheckState = Checked });
             return true;
         }
 
@@ -131,7 +114,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextTileSingleLine
     {
-        public UnitSize ComponentAreaUnitSize { get; set; }
     }
 
     /// <summary>The option list's items: added from item data, changed, turned off (not focusable) one by one.</summary>
