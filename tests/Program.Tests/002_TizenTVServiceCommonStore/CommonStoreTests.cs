@@ -154,5 +154,98 @@ namespace Program.Tests.CommonStore
             // The first tile is the app last in WAS's list; Return opens it through the launch plug-in.
             Assert.Contains("launch 222", output);
         }
+
+        [Fact]
+        public void DeleteInTheSettingsOptionsAsksThenUninstallsTheApp()
+        {
+            // Down goes from the app's tile to its options; Delete asks, Left and Return pick "Delete".
+            string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Return\nwait 500\ndump\nkey Left\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Do you want to delete", screens[1]);
+            Assert.Contains("SettingListItemView name=SettingView.List.Item1", screens[1]);
+            Assert.DoesNotContain("SettingListItemView name=SettingView.List.Item1", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
+
+        [Fact]
+        public void LockInTheSettingsOptionsTakesTheTvsPinThroughThePinPopup()
+        {
+            // Lock is offered with the parental lock on; the PIN popup (006) checks the TV's PIN.
+            const string Pin = ", \"db/menu/security/parental-lock\": true, \"db/menu/system/change_pin\": \"1234\"";
+            string output = Run(Device(Pin), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\ndump\n"
+                + "key 0\nkey 0\nkey 0\nkey 0\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("Pin1Line text=\"Enter your PIN to lock the selected item.", screens[1]);
+            Assert.Contains("Pin1Line text=\"PIN is incorrect.", screens[2]);
+            Assert.Contains("TextBox text=\"Lock\"", screens[2]);
+            Assert.DoesNotContain("PinPopup", screens[3]);
+            Assert.Contains("TextBox text=\"Unlock\" focused", screens[3]);
+        }
+
+        [Fact]
+        public void TheDetailPageUpdatesAnInstalledAppThatNeedsIt()
+        {
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],");
+            string output = Run(device, "wait 1000\ndump\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Update\" focused", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[2]);
+        }
+
+        [Fact]
+        public void TheInsufficientDeepLinkShowsTheStorageMessageBoxAndCancelClosesIt()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Right\nkey Return\nwait 500\ndump\n", "Sub_Menu=insufficient widget_id=111");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Insufficient storage space\"", screens[1]);
+            Assert.Contains("TextBox name=Button0 text=\"Delete App\" focused", screens[1]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
+
+        [Fact]
+        public void OnceWasIsReadyTheStoreStartsTheAutoUpdateOfTheAppsThatNeedIt()
+        {
+            // The store checks the WAS ready marker, a fixed device path, before it asks for the auto-update round.
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],");
+            File.WriteAllText("/run/was_ready", "");
+            try
+            {
+                Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", Run(device, "wait 2000\ndump\n", "Sub_Menu=detail widget_id=333"));
+            }
+            finally
+            {
+                File.Delete("/run/was_ready");
+            }
+        }
+
+        [Fact]
+        public void WithTheVoiceGuideOnTheDetailPageIsReadOut_OffNothingIsSaid()
+        {
+            string on = Run(Device(", \"db/setting/accessibility/tts\": true"), "wait 1000\nkey Right\nwait 300\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("tts Chess,Games,", on);
+            Assert.Contains(",Install,Button,", on);
+            string off = Run(Device(), "wait 1000\nkey Right\nwait 300\n", "Sub_Menu=detail widget_id=333");
+            Assert.DoesNotContain("tts ", off);
+        }
+
+        [Fact]
+        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseIsLockedUntilThePinIsEntered()
+        {
+            string folder = TestHost.Folder("store");
+            string device = Device(", \"db/smarthub/reset/apps\": 1, \"db/menu/system/change_pin\": \"1234\"").Replace("\"US\"", "\"BR\"");
+            Run(device, "wait 500\n", "", folder);
+            // The store keeps the age lock's option in its local storage.
+            string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
+            File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
+            string output = Run(device, "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n", "", folder);
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.DoesNotContain("LockViewBGLayout", screens[1]);
+            // The lock view asks for the TV's PIN through the PIN popup (006); once it is accepted the main page opens.
+            Assert.Contains("Layout name=LockViewBGLayout\n", screens[2]);
+            Assert.Contains("Pin1Line text=\"Enter your PIN", screens[2]);
+            Assert.Contains("Layout name=LockViewBGLayout hidden", screens[3]);
+            Assert.DoesNotContain("PinPopup", screens[3]);
+            Assert.Contains("ButtonBasicText name=MainView.Setting", screens[3]);
+        }
     }
 }
