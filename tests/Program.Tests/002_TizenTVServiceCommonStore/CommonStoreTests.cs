@@ -198,7 +198,7 @@ namespace Program.Tests.CommonStore
             string output = Run(Device(), "wait 1000\ndump\nkey Right\nkey Return\nwait 500\ndump\n", "Sub_Menu=insufficient widget_id=111");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Title text=\"Insufficient storage space\"", screens[1]);
-            Assert.Contains("TextBox name=Button0 text=\"Delete App\" focused", screens[1]);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Delete App\" focused", screens[1]);
             Assert.DoesNotContain("MessageBoxPopup", screens[2]);
         }
 
