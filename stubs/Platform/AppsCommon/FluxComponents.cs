@@ -177,12 +177,28 @@ namespace Tizen.TV.FLUX.Component
                     ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Clicked, ButtonIndex = index });
                     return true;
                 case "Down" when index < 0 && buttons.ChildCount > 0:
-                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children.First(b => b.Focusable));
+                    return FocusManager.Instance.SetCurrentFocusView(NextFocusable(custom, FocusManager.Instance.GetCurrentFocusView()) ?? buttons.Children.First(b => b.Focusable));
                 case "Up" when index >= 0:
                     return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
                 default:
                     return false;
             }
+        }
+
+        /// <summary>The focusable view of the custom area after the focused one, in order; null after the last.</summary>
+        private static View NextFocusable(View view, View focused)
+        {
+            var all = new List<View>();
+            void Collect(View v)
+            {
+                foreach (View child in v.Children)
+                {
+                    if (child.Focusable && child.Visibility) all.Add(child); else Collect(child);
+                }
+            }
+            Collect(view);
+            int at = all.IndexOf(focused);
+            return at >= 0 && at + 1 < all.Count ? all[at + 1] : null;
         }
 
         private static View FirstFocusable(View view)

@@ -150,7 +150,7 @@ namespace Tizen.TV.FLUX.Component
 
         public bool Disabled { get; set; }
 
-        protected override Component CreateElement(string name) => name == "SubText1" ? new TextBox() : name == "MainImage" ? new ImageBox() : null;
+        protected override Component CreateElement(string name) => name == "SubText1" ? new TextBox() : name == "MainImage" ? new ImageBox() : name == "ComponentArea" ? new Layout() : null;
 
         public override string DumpText => MainText + (CheckBoxVisibility ? (Checked ? " [x]" : " [ ]") : "");
     }

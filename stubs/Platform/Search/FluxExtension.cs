@@ -173,7 +173,18 @@ namespace Tizen.TV.FLUX.Component
         public bool SetFocusTo(int groupIndex, int itemIndex)
         {
             View view = GetItemView(groupIndex, itemIndex) ?? items.FirstOrDefault().view;
-            return view != null && FocusManager.Instance.SetCurrentFocusView(view);
+            return view != null && FocusManager.Instance.SetCurrentFocusView(view.Focusable ? view : FirstFocusable(view));
+        }
+
+        /// <summary>An item that is a row of its own takes the focus on its first focusable view.</summary>
+        private static View FirstFocusable(View view)
+        {
+            foreach (View child in view.Children)
+            {
+                View found = child.Focusable ? child : FirstFocusable(child);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         public int Count => items.Count;

@@ -162,7 +162,10 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextTileSingleLine
     {
-        public string ID { get; set; }
+        private static uint lastID;
+
+        /// <summary>The view's own number, as each view of the toolkit has one.</summary>
+        public uint ID { get; } = ++lastID;
 
         public UnitSize ComponentAreaUnitSize { get; set; }
 

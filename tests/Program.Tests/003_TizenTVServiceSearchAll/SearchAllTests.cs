@@ -40,7 +40,7 @@ namespace Program.Tests.SearchAll
             var device = new JObject
             {
                 ["vconf"] = new JObject { ["rtc/db/comss/gpmurl/searchall"] = server.Address },
-                ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1 },
+                ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1, ["SYSTEM_SETTING_KEY_SMARTHUB_RESET_SEARCH_ALL"] = 1 },
                 ["network"] = new JObject { ["gateway"] = network },
                 ["runningApps"] = runningApps ?? new JArray(),
                 ["usbStorage"] = usbStorage ?? new JArray(),
@@ -180,6 +180,15 @@ namespace Program.Tests.SearchAll
             string screen = Run(Search + "wait 1000\ndump\nquit\n", usbStorage: usb);
             Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
             Assert.Single(screen.Split('\n').Where(l => l.Trim() == "USBThumbView"));
+        }
+
+        [Fact]
+        public void ThePrivacySettingsSwitchOffSavingRecentSearches()
+        {
+            string screen = Run("window focus\nkey Down\nkey Return\nwait 100\nkey Down\nkey Return\ndump\nquit\n");
+            Assert.Contains("PopupBottom name=Settings", screen);
+            Assert.Contains("TextTileSingleLine text=\"Show recent searches\" focused\n          Layout name=ComponentArea\n            Switch text=\"off\"", screen);
+            Assert.Contains("\\u0022state\\u0022:false,\\u0022keywords", File.ReadAllText(StoragePath));
         }
 
         [Fact]
