@@ -400,6 +400,24 @@ namespace Tizen.TV.FLUX.Component.Extension
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex) => core.GetFocused(out groupIndex, out itemIndex);
 
         public bool SetFocusTo(int groupIndex, int itemIndex) => core.SetFocusTo(groupIndex, itemIndex);
+
+        /// <summary>Up and Down move the focus to the row above or below that can take it.</summary>
+        public override bool OnKey(Key key)
+        {
+            int step = key.KeyPressedName == "Down" ? 1 : key.KeyPressedName == "Up" ? -1 : 0;
+            if (key.State != Key.StateType.Down || step == 0 || !core.GetFocused(out int group, out int item))
+            {
+                return false;
+            }
+            for (int i = item + step; i >= 0 && i < core.Count; i += step)
+            {
+                if (core.GetItemView(group, i) != null && core.SetFocusTo(group, i))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     public partial class ClippingArea : Component

@@ -114,7 +114,14 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonBasicIcon
     {
-        public bool Disabled { get; set; }
+        private bool disabled;
+
+        /// <summary>An enabled button takes the focus, a disabled one does not.</summary>
+        public bool Disabled
+        {
+            get => disabled;
+            set { disabled = value; Focusable = !value; }
+        }
     }
 
     public partial class LayoutItemParam : FluxLayoutParam

@@ -192,6 +192,30 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
+        {
+            Run(Search + "key Return\nwait 500\nquit\n");
+            string screen = Run("window focus\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
+            Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
+            Assert.Contains("RecentSearchSelectionList", screens[2]);
+            Assert.Contains("\\u0022keywords\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
+        public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
+        {
+            Run(Search + "key Return\nwait 500\nquit\n");
+            string screen = Run("window focus\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
+            Assert.DoesNotContain("RecentSearchSelectionList", screens[2]);
+            Assert.Contains("RecentSearchKeywordList", screens[2]);
+            Assert.Contains("\\u0022items\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
         public void TheHiddenKeySequenceShowsTheSearchVersion()
         {
             string screen = Run("window focus\nwait 100\nkey 1\nkey 2\nkey 3\nkey 2\nkey 1\nwait 200\ndump\nquit\n");
