@@ -35,7 +35,7 @@ namespace Program.Tests.SearchAll
             throw new FileNotFoundException("out/SearchAll.dll");
         }
 
-        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null)
+        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false)
         {
             var device = new JObject
             {
@@ -45,18 +45,23 @@ namespace Program.Tests.SearchAll
                 ["runningApps"] = runningApps ?? new JArray(),
                 ["usbStorage"] = usbStorage ?? new JArray(),
             };
+            if (recommendations)
+            {
+                device["vconf"]["rtc/db/comss/gpmurl/terra"] = server.Address;
+                device["systemSettings"]["SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG"] = "{\"SupportUGCountry\":\"true\"}";
+            }
             string path = Path.Combine(TestHost.Folder("search"), "device.json");
             File.WriteAllText(path, device.ToString());
             return path;
         }
 
         /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
-        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, params string[] args)
+        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(SearchAllDll());
             foreach (string arg in args) start.ArgumentList.Add(arg);
-            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage);
+            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage, recommendations);
             using Process process = Process.Start(start);
             process.ErrorDataReceived += (sender, e) => { };
             process.BeginErrorReadLine();
@@ -180,6 +185,16 @@ namespace Program.Tests.SearchAll
             string screen = Run(Search + "wait 1000\ndump\nquit\n", usbStorage: usb);
             Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
             Assert.Single(screen.Split('\n').Where(l => l.Trim() == "USBThumbView"));
+        }
+
+        [Fact]
+        public void TheLandingPageShowsTheRecommendationsAndAChosenOneOpensItsProvider()
+        {
+            string output = Run("window focus\nwait 1000\ndump\nkey Return\nwait 500\nquit\n", recommendations: true);
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /terra/service/v3/rec4search?country=US"));
+            Assert.Contains("UgList name=Popular movies", output);
+            Assert.Contains("UGThumbView focused", output);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111", output);
         }
 
         [Fact]
