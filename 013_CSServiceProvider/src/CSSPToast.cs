@@ -5,7 +5,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Application = Tizen.TV.FLUX.Component.Application;
 using Tizen.NUI.Binding;
 using Color = Tizen.NUI.Color;
 using Newtonsoft.Json;

@@ -80,7 +80,7 @@ namespace CSServiceProvider
         /// Does nothing unless the template and component are non-null and the part name is
         /// non-empty. The component is disposed right after it is removed, so it can't be reused.
         /// </summary>
-        public static void RemoveTemplateItem(ref Template template, string partName, ComponentBase component)
+        public static void RemoveTemplateItem(ref Template template, string partName, Component component)
         {
             Log.Start();
 

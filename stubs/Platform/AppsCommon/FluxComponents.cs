@@ -103,7 +103,7 @@ namespace Tizen.TV.FLUX.Component
 
         private readonly TextBox title = new TextBox("Title") { Name = "Title" };
         private readonly TextBox message = new TextBox("Message") { Name = "Message" };
-        private readonly Layout custom = new Layout { Name = "CustomArea" };
+        private readonly Layout custom = new Layout { Name = "Custom" };
         private readonly Layout buttons = new Layout { Name = "Buttons" };
 
         public PopupBase(string preset = null)
@@ -146,23 +146,20 @@ namespace Tizen.TV.FLUX.Component
                 }
                 while (buttons.ChildCount < value)
                 {
-                    var button = new TextBox("Button") { Name = "Button" + buttons.ChildCount, Focusable = true };
+                    var button = new ButtonBasicText("Button") { Name = "Button" + (buttons.ChildCount + 1), Focusable = true };
                     button.FocusGained += OnButtonFocusGained;
                     buttons.Add(button);
                 }
             }
         }
 
-        public void SetButtonText(int index, string text) => ((TextBox)buttons.Children[index]).Text = text;
+        public void SetButtonText(int index, string text) => ((ButtonBasicText)buttons.Children[index]).Text = text;
 
-        public string GetButtonText(int index) => ((TextBox)buttons.Children[index]).Text;
+        public string GetButtonText(int index) => ((ButtonBasicText)buttons.Children[index]).Text;
 
         public void DisableButton(int index, bool disabled) => buttons.Children[index].Focusable = !disabled;
 
         public void AddToCustom(View view) => custom.Add(view);
-
-        /// <summary>A part of the popup by its name ("Title", "Message").</summary>
-        public View GetElement(string name) => Children.FirstOrDefault(v => v.Name == name);
 
         public override bool OnKey(Key key)
         {
@@ -180,6 +177,10 @@ namespace Tizen.TV.FLUX.Component
                     return FocusManager.Instance.SetCurrentFocusView(NextFocusable(custom, FocusManager.Instance.GetCurrentFocusView()) ?? buttons.Children.First(b => b.Focusable));
                 case "Up" when index >= 0:
                     return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
+                case "Left" when index > 0:
+                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index - 1]);
+                case "Right" when index >= 0 && index + 1 < buttons.ChildCount:
+                    return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index + 1]);
                 default:
                     return false;
             }
@@ -262,6 +263,10 @@ namespace Tizen.TV.FLUX.Component
             OnReset,
             OnMove,
             Focus,
+            ItemSelected,
+            ItemPressed,
+            ItemFocusChanged,
+            Scroll,
         }
 
         public partial class ItemClickEventArgs : EventArgs

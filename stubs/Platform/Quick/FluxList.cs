@@ -22,16 +22,18 @@ namespace Tizen.TV.FLUX.Component
 
         public virtual void OnDestroyItemView(Component itemView) { }
 
-        public void NotifyDataReset(bool resetFocus)
+        public void NotifyDataReset(bool notifyResetViews)
         {
             List?.ResetItems();
             Refresh();
+            Owner?.Reload();
         }
 
         public void NotifyDataChanged(int groupIndex, int itemIndex, int count)
         {
             List?.RebindItems(itemIndex, count);
             Refresh();
+            Owner?.Reload();
         }
     }
 

@@ -38,7 +38,7 @@ namespace Tizen.TV.FLUX.Component
 
     public static partial class Constant
     {
-        public const float T28 = 28;
+        public const int T28 = 28;
     }
 
     public static partial class Utility

@@ -166,6 +166,7 @@ namespace Tizen.TV.FLUX.Component
             None,
             Word,
             Sentence,
+            AllCharacter,
         }
 
         [Flags]
@@ -207,6 +208,8 @@ namespace Tizen.TV.FLUX.Component
         public InputFieldWide(string style) : base(style)
         {
             Focusable = true;
+            Add(new Component { Name = "UIPlate" });
+            Add(new Component { Name = "InputBox" });
         }
 
         private string text = "";
@@ -238,6 +241,13 @@ namespace Tizen.TV.FLUX.Component
 
         public bool IsInputPanelShown { get; private set; }
 
+        public InputBox.InputMethodTypes InputMethodType { get; set; }
+
+        public bool TextPredictionEnabled { get; set; }
+
+        /// <summary>Where the on-screen keyboard stands while it shows.</summary>
+        public event EventHandler<Rectangle> InputPanelAreaInfoChanged;
+
         public InputBox.InputPanelMetaKey EnabledMetaKeys { get; private set; }
 
         /// <summary>The new text.</summary>
@@ -256,9 +266,29 @@ namespace Tizen.TV.FLUX.Component
 
         public override string DumpText => string.IsNullOrEmpty(Text) ? HintText : Text;
 
-        /// <summary>Return executes the field when the key is released; the key's handlers see it first.</summary>
+        public override void OnFocusGained() => FocusChanged?.Invoke(this, true);
+
+        public override void OnFocusLost() => FocusChanged?.Invoke(this, false);
+
+        /// <summary>While the on-screen keyboard shows, letter and digit keys type into the text, BackSpace deletes, and
+        /// Return or XF86Back are the keyboard's own keys. Otherwise Return executes the field when the key is released;
+        /// the key's handlers see it first.</summary>
         public override bool OnKey(Key key)
         {
+            if (IsInputPanelShown && key.DeviceName != "ime")
+            {
+                if (key.State != Key.StateType.Down) return true;
+                string name = key.KeyPressedName;
+                if (name == "Return" || name == "KP_Enter" || name == "Select") InputPanelKey?.Invoke(this, name);
+                else if (name == "XF86Back" || name == "Cancel") InputPanelKey?.Invoke(this, "Cancel");
+                else if (name == "BackSpace") { if (Text.Length > 0) Text = Text.Substring(0, Text.Length - 1); }
+                else if (name.Length == 1 || name.StartsWith("KP_") && name.Length == 4)
+                {
+                    if (Text.Length >= MaximumInputtedTextLength) MaxLengthReached?.Invoke(this, Text.Length);
+                    else Text += name.Substring(name.Length - 1);
+                }
+                return true;
+            }
             if (key.State == Key.StateType.Up && key.KeyPressedName == "Return")
             {
                 RaiseExecute();
@@ -281,6 +311,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (IsInputPanelShown) return;
             IsInputPanelShown = true;
+            InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 600, 1920, 480));
             InputPanelVisibilityChanged?.Invoke(this, true);
         }
 

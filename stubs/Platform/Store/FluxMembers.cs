@@ -72,6 +72,7 @@ namespace Tizen.TV.FLUX.Component
         Normal,
         PointingOnly,
         OnlyPointer,
+        Mouse,
         Composite,
         Ripple,
     }
@@ -289,6 +290,11 @@ namespace Tizen.TV.FLUX.Component
 
         public void SetFocusedItemIndex(int groupIndex, int itemIndex)
         {
+            if (this is ListOption option)
+            {
+                option.FocusItem(itemIndex);
+                return;
+            }
             focusedItem = itemIndex;
             SetFocusTo(groupIndex, itemIndex);
         }

@@ -198,7 +198,7 @@ namespace Program.Tests.QuickLaunch
             string output = Run("key Right\nkey Right\nkey Right\nkey Return\ndump\nkey Return\nnetwork wifi=Connected\nwait 3500\nshow",
                 @"{""network"": {""gateway"": false, ""wifiState"": 0, ""wifiConfigs"": [""home""]}}");
 
-            Assert.Contains("TextBox name=Button0 text=\"Connect\" focused", output);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Connect\" focused", output);
             Assert.Contains("tts No Wi-Fi connection, Wi-Fi is off. Turn on Wi-Fi and connect to a wireless network., Connect", output);
             Assert.Contains("tts Connecting to the Wi-Fi network...", output);
             Assert.Contains("tts Connected.", output);
@@ -224,7 +224,7 @@ namespace Program.Tests.QuickLaunch
             string output = Run("key Right\nkey Right\nkey Right\nkey Return\nkey XF86Back\ndump", @"{""network"": {""gateway"": false}}");
 
             Assert.Empty(Lines(output, "launch org.tizen.smarthub-connection-test"));
-            Assert.DoesNotContain("Button0", output.Substring(output.LastIndexOf("Layer")));
+            Assert.DoesNotContain("Button1", output.Substring(output.LastIndexOf("Layer")));
             Assert.Contains("AppsItemView focused", output.Substring(output.LastIndexOf("Layer")));
         }
 

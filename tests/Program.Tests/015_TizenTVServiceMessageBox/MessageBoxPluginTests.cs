@@ -41,7 +41,7 @@ namespace Program.Tests.MessageBox
             Assert.Contains("PopupBottom name=MessageBoxPopup", screen);
             Assert.Contains("TextBox name=Title text=\"Delete\"", screen);
             Assert.Contains("TextBox name=Message text=\"Delete this app?\"", screen);
-            Assert.Contains("TextBox name=Button1 text=\"Cancel\" focused", screen);
+            Assert.Contains("ButtonBasicText name=Button2 text=\"Cancel\" focused", screen);
 
             Host.Execute("key Left");
             Assert.Equal("event_msgbox_button_focus_changed", (string)Last["eventType"]);
