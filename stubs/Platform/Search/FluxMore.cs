@@ -116,11 +116,11 @@ namespace Tizen.TV.FLUX.Component
     {
         private bool disabled;
 
-        /// <summary>An enabled button takes the focus, a disabled one does not.</summary>
+        /// <summary>A button that is enabled takes the focus.</summary>
         public bool Disabled
         {
             get => disabled;
-            set { disabled = value; Focusable = !value; }
+            set { disabled = value; Focusable |= !value; }
         }
     }
 

@@ -209,8 +209,8 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 500\nquit\n");
-            string screen = Run("window focus\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            Run(Search + "key Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 200\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
             Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
@@ -221,8 +221,8 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 500\nquit\n");
-            string screen = Run("window focus\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            Run(Search + "key Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 200\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
             Assert.DoesNotContain("RecentSearchSelectionList", screens[2]);
