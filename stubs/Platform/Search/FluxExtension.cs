@@ -173,7 +173,18 @@ namespace Tizen.TV.FLUX.Component
         public bool SetFocusTo(int groupIndex, int itemIndex)
         {
             View view = GetItemView(groupIndex, itemIndex) ?? items.FirstOrDefault().view;
-            return view != null && FocusManager.Instance.SetCurrentFocusView(view);
+            return view != null && FocusManager.Instance.SetCurrentFocusView(view.Focusable ? view : FirstFocusable(view));
+        }
+
+        /// <summary>An item that is a row of its own takes the focus on its first focusable view.</summary>
+        private static View FirstFocusable(View view)
+        {
+            foreach (View child in view.Children)
+            {
+                View found = child.Focusable ? child : FirstFocusable(child);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         public int Count => items.Count;
@@ -389,6 +400,24 @@ namespace Tizen.TV.FLUX.Component.Extension
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex) => core.GetFocused(out groupIndex, out itemIndex);
 
         public bool SetFocusTo(int groupIndex, int itemIndex) => core.SetFocusTo(groupIndex, itemIndex);
+
+        /// <summary>Up and Down move the focus to the row above or below that can take it.</summary>
+        public override bool OnKey(Key key)
+        {
+            int step = key.KeyPressedName == "Down" ? 1 : key.KeyPressedName == "Up" ? -1 : 0;
+            if (key.State != Key.StateType.Down || step == 0 || !core.GetFocused(out int group, out int item))
+            {
+                return false;
+            }
+            for (int i = item + step; i >= 0 && i < core.Count; i += step)
+            {
+                if (core.GetItemView(group, i) != null && core.SetFocusTo(group, i))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     public partial class ClippingArea : Component

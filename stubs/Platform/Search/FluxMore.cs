@@ -114,7 +114,14 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonBasicIcon
     {
-        public bool Disabled { get; set; }
+        private bool disabled;
+
+        /// <summary>A button that is enabled takes the focus.</summary>
+        public bool Disabled
+        {
+            get => disabled;
+            set { disabled = value; Focusable |= !value; }
+        }
     }
 
     public partial class LayoutItemParam : FluxLayoutParam

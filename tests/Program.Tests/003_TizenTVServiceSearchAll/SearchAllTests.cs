@@ -35,28 +35,33 @@ namespace Program.Tests.SearchAll
             throw new FileNotFoundException("out/SearchAll.dll");
         }
 
-        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null)
+        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false)
         {
             var device = new JObject
             {
                 ["vconf"] = new JObject { ["rtc/db/comss/gpmurl/searchall"] = server.Address },
-                ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1 },
+                ["systemSettings"] = new JObject { ["LocaleCountry"] = "en_US", ["SYSTEM_SETTINGS_LOCALE_COUNTRY"] = "US", ["SYSTEM_SETTINGS_LOCALE_LANGUAGE"] = "en_US", ["TERMS_AND_CONDITION"] = 1, ["SYSTEM_SETTING_KEY_SMARTHUB_RESET_SEARCH_ALL"] = 1 },
                 ["network"] = new JObject { ["gateway"] = network },
                 ["runningApps"] = runningApps ?? new JArray(),
                 ["usbStorage"] = usbStorage ?? new JArray(),
             };
+            if (recommendations)
+            {
+                device["vconf"]["rtc/db/comss/gpmurl/terra"] = server.Address;
+                device["systemSettings"]["SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG"] = "{\"SupportUGCountry\":\"true\"}";
+            }
             string path = Path.Combine(TestHost.Folder("search"), "device.json");
             File.WriteAllText(path, device.ToString());
             return path;
         }
 
         /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
-        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, params string[] args)
+        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(SearchAllDll());
             foreach (string arg in args) start.ArgumentList.Add(arg);
-            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage);
+            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage, recommendations);
             using Process process = Process.Start(start);
             process.ErrorDataReceived += (sender, e) => { };
             process.BeginErrorReadLine();
@@ -180,6 +185,49 @@ namespace Program.Tests.SearchAll
             string screen = Run(Search + "wait 1000\ndump\nquit\n", usbStorage: usb);
             Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
             Assert.Single(screen.Split('\n').Where(l => l.Trim() == "USBThumbView"));
+        }
+
+        [Fact]
+        public void TheLandingPageShowsTheRecommendationsAndAChosenOneOpensItsProvider()
+        {
+            string output = Run("window focus\nwait 1000\ndump\nkey Return\nwait 500\nquit\n", recommendations: true);
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /terra/service/v3/rec4search?country=US"));
+            Assert.Contains("UgList name=Popular movies", output);
+            Assert.Contains("UGThumbView focused", output);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111", output);
+        }
+
+        [Fact]
+        public void ThePrivacySettingsSwitchOffSavingRecentSearches()
+        {
+            string screen = Run("window focus\nkey Down\nkey Return\nwait 100\nkey Down\nkey Return\ndump\nquit\n");
+            Assert.Contains("PopupBottom name=Settings", screen);
+            Assert.Contains("TextTileSingleLine text=\"Show recent searches\" focused\n          Layout name=ComponentArea\n            Switch text=\"off\"", screen);
+            Assert.Contains("\\u0022state\\u0022:false,\\u0022keywords", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
+        public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
+        {
+            Run(Search + "key Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 200\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
+            Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
+            Assert.Contains("RecentSearchSelectionList", screens[2]);
+            Assert.Contains("\\u0022keywords\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
+        public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
+        {
+            Run(Search + "key Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 200\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
+            Assert.DoesNotContain("RecentSearchSelectionList", screens[2]);
+            Assert.Contains("RecentSearchKeywordList", screens[2]);
+            Assert.Contains("\\u0022items\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
         }
 
         [Fact]
