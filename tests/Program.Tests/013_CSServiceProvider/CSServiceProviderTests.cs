@@ -234,5 +234,38 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(device, "dump\nport org.tizen.wizard_UGProviderSetup_MessagePort on\nwait 1500\n");
             Assert.StartsWith("Layer DefaultLayer\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Support\n", output);
         }
+
+        [Fact]
+        public void SpeechIsSilentUntilTheScreenReaderIsSwitchedOn()
+        {
+            JObject device = Device();
+            device["vconf"]["db/setting/accessibility/tts"] = 0;
+            const string Version = "key 0\nkey 0\nkey 1\nkey 1\nkey 4\nwait 200\n";
+            string output = Run(device, Version + "dump\nvconf db/setting/accessibility/tts 1\nwait 200\n" + Version);
+            Assert.True(output.IndexOf("tts com.quavilor.tv.CSSP:1.2.3") > output.IndexOf("Layer DefaultLayer"));
+        }
+
+        [Fact]
+        public void EachFinishedPageIsLoggedWithHowItEnded()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "key Up\nkey Return\nwait 1000\n");
+            Assert.Matches(@"eventlog 21_tvpnp L01_LOCATION PG024 \{du=\d+;type=menu;terminate=complete\}\n" + ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+            Assert.Matches(@"eventlog 21_tvpnp P02_PROVIDER PG014 \{du=\d+;type=menu;terminate=complete\}", output);
+        }
+
+        [Fact]
+        public void PhoneSetupGetsTheZipCodePageDataAndSetsTheProvider()
+        {
+            string mobile = Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=";
+            string output = Run(Device(),
+                mobile + "ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"request\":{\"action\":\"getUiData\"}}\nwait 1000\nwait 1000\n" +
+                mobile + "ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"submit\":{\"action\":\"setAddress\",\"data\":{\"strZipCode\":\"10001\",\"strCityName\":\"\"}}}\nwait 1000\nwait 1000\n" +
+                mobile + "ProviderSelPage Mobile_Oobe_Setup={\"step\":\"ProviderSelPage\",\"request\":{\"action\":\"getUiData\"}}\nwait 500\n" +
+                mobile + "ProviderSelPage Mobile_Oobe_Setup={\"step\":\"ProviderSelPage\",\"submit\":{\"action\":\"setProvider\",\"data\":{\"index\":0,\"size\":4,\"item\":{\"MSO_ID\":\"11\"}}}}\nwait 500\n", 7);
+            Assert.Contains("\"action\": \"getUiData\",\n    \"data\": {\n      \"pnp_notice_result\"", output);
+            Assert.Contains("\"sample_zipcode\": \"10001\"", output);
+            Assert.Contains("\"lineupid\":\"L11\",\"providername\":\"Cable One Box\"", output);
+            Assert.Contains("{\"step\":\"ProviderSelPage\",\"response\":{\"action\":\"setProvider\",\"data\":\"\",\"status\":\"OK\"", output);
+        }
     }
 }
