@@ -267,5 +267,15 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("\"lineupid\":\"L11\",\"providername\":\"Cable One Box\"", output);
             Assert.Contains("{\"step\":\"ProviderSelPage\",\"response\":{\"action\":\"setProvider\",\"data\":\"\",\"status\":\"OK\"", output);
         }
+
+        [Fact]
+        public void KoreanPhoneSetupGetsTheRegionListAsAFile()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "KR";
+            string output = Run(device, Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"request\":{\"action\":\"getUiData\"}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=Mobile_Oobe_Setup Message_From_Csharp=ReadFromFile:/dev/shm/regionlist.txt", output);
+            Assert.Contains("Busan", File.ReadAllText("/dev/shm/regionlist.txt"));
+        }
     }
 }
