@@ -90,6 +90,21 @@ namespace Program.Tests.AppsTab
         }
 
         [Fact]
+        public void AnAppPutOnTheHomesLauncherListLeavesAddToHomeOutOfItsMenu()
+        {
+            // A2's own category is not on the home, so its tile watches the game list; the media list's change
+            // reaches it only through the launcher-list manager.
+            string device = Shell.Device(server.Address, vconf: ", \"db/eden/category/list\": \"{\\\"categories\\\":[{\\\"id\\\":\\\"d/media.category\\\"}]}\"")
+                .Replace("\"UseCount\": 5", "\"UseCount\": 5, \"WidgetCategory\": \"d/game.category\"");
+            string output = Shell.Run(device, Shell.Enter + "menu\nvconf db/eden/launcher/list {\"app_layer\":{\"list\":[{\"id\":\"A2\"}]}}\nwait 1000\nmenu\n");
+
+            string[] menus = output.Split("menu 0: ");
+            Assert.Equal(3, menus.Length);
+            Assert.StartsWith("Add to Home", menus[1]);
+            Assert.DoesNotContain("Add to Home", menus[2]);
+        }
+
+        [Fact]
         public void TheLongPressMenusViewDetailsOpensTheAppsDetailPage()
         {
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Right\nmenu\nmenu 4\n");

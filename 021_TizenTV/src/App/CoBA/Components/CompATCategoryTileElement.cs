@@ -124,6 +124,8 @@ namespace Tizen.Tv.App.CoBA.Components
                         // A null or empty extraAppId registers no launcher-list listener.
                         AddEdenLauncherListChangeListener(extraAppId);
                         VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_SSO_LOGIN_STATUS, OnSSOLoginStatusChange);
+                        ATEdenLauncherListAppManager.Instance.OnEdenLauncherListAppChangedEvent += OnEdenLauncherListAppChangedEvent;
+                        ATEdenLauncherListAppManager.Instance.Init();
                     }
                 }
             }
