@@ -105,6 +105,15 @@ namespace Program.Tests.AppsTab
         }
 
         [Fact]
+        public void TheLongPressMenusAddToHomeAsksTheHomeToAddTheApp()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "menu\nmenu 0\n");
+
+            Assert.Contains("menu 0: Add to Home", output);
+            Assert.Contains("appId=A2", output.Substring(output.LastIndexOf("launch ")));
+        }
+
+        [Fact]
         public void TheLongPressMenusViewDetailsOpensTheAppsDetailPage()
         {
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Right\nmenu\nmenu 4\n");
