@@ -10,7 +10,14 @@ namespace Tizen.Applications
 {
     public partial class ApplicationInfo : IDisposable
     {
-        public IDictionary<string, string> Metadata { get; set; } = new Dictionary<string, string>();
+        private IDictionary<string, string> metadata;
+
+        /// <summary>The app's metadata from its "applications" record (read when first asked, as the platform does).</summary>
+        public IDictionary<string, string> Metadata
+        {
+            get => metadata ??= Host.Section("applications")[ApplicationId ?? ""]?["Metadata"]?.ToObject<Dictionary<string, string>>() ?? new Dictionary<string, string>();
+            set => metadata = value;
+        }
 
         public string SharedResourcePath => new DirectoryInfo(ApplicationId).SharedResource;
 

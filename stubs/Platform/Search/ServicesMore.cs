@@ -1,9 +1,10 @@
 // Stand-in for the platform services' members that search calls beyond the shared ones: the store app database's
-// app ids and launch service (Tizen.TV.DownloadableApplications, from the device file's "wasApps" records), an
-// app's executable path (Tizen.Applications, the device file's "apps" section), the usage log's synchronous send
+// app ids and launch service (Tizen.TV.DownloadableApplications, from the device file's "was" apps), an
+// app's executable path (Tizen.Applications, the device file's "applications" section), the usage log's synchronous send
 // (Tizen.TV.Logger), the account's id (Tizen.TV.Service.Sso), the trace codes, the source list's fields, the bundle's
 // size, a loaded view's life cycle (SAF) and the UI type of an app.
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Platform;
 using Tizen.Applications;
@@ -13,7 +14,7 @@ namespace Tizen.TV.DownloadableApplications
     public partial class AppDB
     {
         /// <summary>The app id of a store app (its record's "AppId"), or "".</summary>
-        public string GetAppId(string storeId) => (string)Host.Section("wasApps")[storeId ?? ""]?["AppId"] ?? "";
+        public string GetAppId(string storeId) => WasState.Apps.FirstOrDefault(a => a.StoreId == storeId)?.AppId ?? "";
     }
 
 }
@@ -23,7 +24,7 @@ namespace Tizen.Applications
     public partial class ApplicationInfo
     {
         /// <summary>The app's executable: preloaded apps live under /usr/apps, the others under /opt/usr/apps.</summary>
-        public string ExecutablePath => (string)Host.Section("apps")[ApplicationId ?? ""]?["executablePath"] ?? "/opt/usr/apps/" + ApplicationId + "/bin/" + ApplicationId;
+        public string ExecutablePath => (string)Host.Section("applications")[ApplicationId ?? ""]?["executablePath"] ?? "/opt/usr/apps/" + ApplicationId + "/bin/" + ApplicationId;
     }
 
     public partial class Bundle

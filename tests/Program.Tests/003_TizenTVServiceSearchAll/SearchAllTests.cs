@@ -5,6 +5,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
@@ -17,6 +18,7 @@ namespace Program.Tests.SearchAll
         private const string StoragePath = "/home/owner/apps_rw/com.quavilor.tv.searchall/data/local-storage.dat";
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "003_TizenTVServiceSearchAll", "data");
         private readonly StubServer server = new StubServer(Data).Start();
+        private readonly StringBuilder log = new StringBuilder();
 
         public SearchAllTests()
         {
@@ -35,7 +37,7 @@ namespace Program.Tests.SearchAll
             throw new FileNotFoundException("out/SearchAll.dll");
         }
 
-        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false)
+        private string Device(bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false, JObject more = null)
         {
             var device = new JObject
             {
@@ -50,25 +52,27 @@ namespace Program.Tests.SearchAll
                 device["vconf"]["rtc/db/comss/gpmurl/terra"] = server.Address;
                 device["systemSettings"]["SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG"] = "{\"SupportUGCountry\":\"true\"}";
             }
+            if (more != null) device.Merge(more);
             string path = Path.Combine(TestHost.Folder("search"), "device.json");
             File.WriteAllText(path, device.ToString());
             return path;
         }
 
-        /// <summary>Runs SearchAll with the arguments and script; returns what it printed.</summary>
-        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false, params string[] args)
+        /// <summary>Runs SearchAll with the arguments and script; returns what it printed (its log goes to log).</summary>
+        private string Run(string script, bool network = true, JArray runningApps = null, JArray usbStorage = null, bool recommendations = false, JObject more = null, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(SearchAllDll());
             foreach (string arg in args) start.ArgumentList.Add(arg);
-            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage, recommendations);
+            start.Environment["TV_DEVICE"] = Device(network, runningApps, usbStorage, recommendations, more);
             using Process process = Process.Start(start);
-            process.ErrorDataReceived += (sender, e) => { };
+            process.ErrorDataReceived += (sender, e) => { lock (log) log.AppendLine(e.Data); };
             process.BeginErrorReadLine();
             process.StandardInput.Write(script.Replace("\r", ""));
             process.StandardInput.Close();
             string output = process.StandardOutput.ReadToEnd();
             Assert.True(process.WaitForExit(120000));
+            process.WaitForExit();
             return output;
         }
 
@@ -236,6 +240,63 @@ namespace Program.Tests.SearchAll
             string screen = Run("window focus\nwait 100\nkey 1\nkey 2\nkey 3\nkey 2\nkey 1\nwait 200\ndump\nquit\n");
             Assert.Contains("TextBox name=Title text=\"Search Version\"", screen);
             Assert.Contains("TextBox name=Message text=\"7.24.04240\"", screen);
+        }
+
+        [Fact]
+        public void AMovieOfAnInstalledProviderOpensInItsAppWithTheContentAndOtherwiseInTheStore()
+        {
+            string output = Run(Search + "key Down\nkey Return\nwait 1000\nquit\n");
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111", output);
+            var installed = JObject.Parse("{\"was\": {\"apps\": [{\"StoreId\": \"111\", \"AppId\": \"prime.tv\", \"Title\": \"Prime\"}]}, "
+                + "\"applications\": {\"prime.tv\": {\"Metadata\": {\"http://quavilor.com/tv/metadata/search.format\": \"play?id=%%CONTENT_ID%%\"}}}}");
+            output = Run(Search + "key Down\nkey Return\nwait 1000\nquit\n", more: installed);
+            Assert.Contains("launch 111  CallerId=com.quavilor.tv.searchall Operation=DeepLink", output);
+            Assert.Contains("\"values\": \"play?id=m1\"", output);
+        }
+
+        [Fact]
+        public void AChannelOnAirIsTuned()
+        {
+            string output = Run(Search + "key Down\nkey Down\nkey Down\nkey Return\nwait 500\nquit\n");
+            Assert.Contains("launch org.tizen.tv-viewer http://tizen.org/appcontrol/operation/view channel=7 source_id=70", output);
+        }
+
+        [Fact]
+        public void AShowOfSeveralProvidersOpensTheDetailPageWhoseBackButtonClosesIt()
+        {
+            string output = Run(Search + "key Down\nkey Down\nkey Return\nwait 500\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("Layout name=detailRootLayout\n        CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"\n          ButtonBasicText name=Back text=\"Back\" focused", screens[1]);
+            Assert.Contains("Layout name=detailRootLayout hidden", screens[2]);
+            Assert.Contains("AppsThumbView focused", screens[2]);
+        }
+
+        [Fact]
+        public void ARatedMovieAsksForThePinAndOpensOnceItIsEntered()
+        {
+            var locked = JObject.Parse("{\"vconf\": {\"db/menu/broadcasting/parental_rating_age\": 13, \"db/menu/system/change_pin\": \"1234\"}}");
+            string output = Run(Search + "key Down\nkey Return\nwait 200\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\nquit\n", more: locked);
+            int popup = output.IndexOf("PopupBottom name=PinPopup");
+            Assert.True(popup > 0, output);
+            Assert.True(output.IndexOf("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111") > popup, output);
+        }
+
+        [Fact]
+        public void TheKeywordFieldHintsTheServersSearchDomains()
+        {
+            string screen = Run("window focus\nwait 1000\nwait 1000\nwait 1000\nwait 1000\nwait 1000\ndump\nquit\n");
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /searchall/service/v7/domains?country=US"));
+            Assert.Contains("InputFieldWide name=InputFieldW text=\"Movies, TV shows, Apps\"", screen);
+        }
+
+        [Fact]
+        public void ThePauseLiftsTheMenuLocksThatTheResumeSets()
+        {
+            Run("window focus\nresume\nwait 100\npause\nquit\n");
+            string text = log.ToString();
+            int locks = text.IndexOf("I/SETTINGS: com.quavilor.tv.searchall locks picturesize,3d,pip,resetpicture,broadcasting,setup,osd-language,self-diagnosis-reset,sm-zoom-to-fill");
+            Assert.True(locks > 0, text);
+            Assert.True(text.IndexOf("I/SETTINGS: com.quavilor.tv.searchall unlocks its items", text.IndexOf("OnPause", locks)) > 0, text);
         }
     }
 }
