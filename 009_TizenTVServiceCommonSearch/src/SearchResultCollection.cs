@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using LitJson;
 using Tizen.TV.Service.Flux.SAF;
 
@@ -18,14 +20,23 @@ namespace Tizen.TV.Service.CommonSearch
 
         public SearchResultCollection()
         {
-            EventMediator.On(CommonDefine.Event.COMMONSEARCH_BEST_MATCH_RESPONSE, Parse);
+            EventMediator.On(CommonDefine.Event.COMMONSEARCH_BEST_MATCH_RESPONSE, OnBestMatchResponse);
             CSFWrapper.Instance.CSFDataCB = OnCSFData;
         }
 
         public override void Dispose()
         {
-            EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_BEST_MATCH_RESPONSE, Parse);
+            EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_BEST_MATCH_RESPONSE, OnBestMatchResponse);
             CSFWrapper.Instance.CSFDataCB = null;
+        }
+
+        /// <summary>
+        /// The REST plug-in answers on a worker thread: the reply is taken apart on the UI thread, as the
+        /// recommendations are, since the result views are built from the parse.
+        /// </summary>
+        private void OnBestMatchResponse(object o)
+        {
+            Task.Factory.StartNew(() => Parse(o), CancellationToken.None, TaskCreationOptions.None, UITaskSchedulerService.Instance.GetUITaskScheduler());
         }
 
         public override void Parse(object o)
@@ -82,6 +93,7 @@ namespace Tizen.TV.Service.CommonSearch
                             int itemIndex = index > 0 ? index : domainCollection.Index(model.type);
                             if (itemIndex > 0)
                             {
+                                AddDomain(model, itemIndex);
                                 categories[itemIndex].AddModel(model);
                             }
                         }
@@ -94,6 +106,7 @@ namespace Tizen.TV.Service.CommonSearch
                         BaseModel model = CreateModel(item);
                         if (model != null)
                         {
+                            AddDomain(model, 0);
                             categories[0].AddModel(model);
                         }
                     }
@@ -105,6 +118,17 @@ namespace Tizen.TV.Service.CommonSearch
                 found |= category.ModelSize > 0;
             }
             SendParseFinishEvent(found ? eParseResultType.TYPE_SUCCESS : eParseResultType.TYPE_FAIL_NO_RESULTS);
+        }
+
+        /// <summary>
+        /// An item that names no domains of its own is of its row's (the KPI's category of a chosen item).
+        /// </summary>
+        private void AddDomain(BaseModel model, int index)
+        {
+            if (model.domains.Count == 0)
+            {
+                model.domains.Add(domainCollection.GetDomainByIndex(index));
+            }
         }
 
         /// <summary>

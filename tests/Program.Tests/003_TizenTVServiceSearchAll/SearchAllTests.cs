@@ -17,7 +17,7 @@ namespace Program.Tests.SearchAll
     {
         private const string StoragePath = "/home/owner/apps_rw/com.quavilor.tv.searchall/data/local-storage.dat";
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "003_TizenTVServiceSearchAll", "data");
-        private readonly StubServer server = new StubServer(Data).Start();
+        private StubServer server = new StubServer(Data).Start();
         private readonly StringBuilder log = new StringBuilder();
 
         public SearchAllTests()
@@ -214,7 +214,7 @@ namespace Program.Tests.SearchAll
         public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
         {
             Run(Search + "key Return\nwait 1000\nquit\n");
-            string screen = Run("window focus\nwait 200\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string screen = Run("window focus\nwait 1000\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
             Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
@@ -226,7 +226,7 @@ namespace Program.Tests.SearchAll
         public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
         {
             Run(Search + "key Return\nwait 1000\nquit\n");
-            string screen = Run("window focus\nwait 200\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string screen = Run("window focus\nwait 1000\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
             Assert.DoesNotContain("RecentSearchSelectionList", screens[2]);
@@ -297,6 +297,43 @@ namespace Program.Tests.SearchAll
             int locks = text.IndexOf("I/SETTINGS: com.quavilor.tv.searchall locks picturesize,3d,pip,resetpicture,broadcasting,setup,osd-language,self-diagnosis-reset,sm-zoom-to-fill");
             Assert.True(locks > 0, text);
             Assert.True(text.IndexOf("I/SETTINGS: com.quavilor.tv.searchall unlocks its items", text.IndexOf("OnPause", locks)) > 0, text);
+        }
+
+        [Fact]
+        public void AKeywordWithNoResultsShowsTheNoResultPage()
+        {
+            server.Dispose();
+            server = new StubServer(Path.Combine(Data, "noresults")).Start();
+            string screen = Run(Search + "dump\nquit\n");
+            Assert.Contains("SearchNoResult\n            Layout name=noResultSLayout\n              TextBox name=noResultText text=\"No search results found", screen);
+            Assert.DoesNotContain("ResultList", screen);
+        }
+
+        [Fact]
+        public void TheResultsSeenAndTheOneChosenAreLogged()
+        {
+            string output = Run(Search + "key Return\nwait 500\nquit\n");
+            Assert.Contains("eventlog 23_search GROUP_IMPRESSION EV903 {appver=7.24.04240;target_group=;previous_page=na;current_page=FULLSCREEN_RESULT_PAGE;group_tag=search_result_best_match", output);
+            Assert.Contains("eventlog 23_search VW_SELECT EV003_VW {appver=7.24.04240;target_group=;type=app;screen=full;category=Top results;location=1;search_method=ime;title=Netflix;", output);
+        }
+
+        [Fact]
+        public void TheVoiceGuideReadsTheResults()
+        {
+            var tts = JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_TTS_SUPPORT\": true}}");
+            string output = Run(Search + "key Down\nwait 500\nquit\n", more: tts);
+            Assert.Contains("tts Search results, Search keyword, net, Best match for net, Category, 1 item, Netflix,", output);
+            Assert.Contains("tts Movies, Category, 1 item, The Net, Prime, Free, 16,", output);
+        }
+
+        [Fact]
+        public void WithoutTheTermsAgreedTheSearchOffersTheirSetup()
+        {
+            var terms = JObject.Parse("{\"systemSettings\": {\"TERMS_AND_CONDITION\": 0}}");
+            string output = Run(Search + "dump\nkey Return\nwait 200\nquit\n", more: terms);
+            Assert.Contains("TextBox name=Message text=\"Agree to the terms and conditions to use this feature now.\"", output);
+            Assert.Contains("launch org.tizen.wizard  type=SMARTHUB_SETUP launcher=com.quavilor.tv.searchall", output);
+            Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
         }
     }
 }
