@@ -3,7 +3,8 @@ using System.Runtime.CompilerServices;
 namespace Tizen.TV.Service.SearchAll
 {
     /// <summary>
-    /// Both methods write at error level under the same tag, so Log and E differ only in name.
+    /// Every method writes under the same tag: Log and E at error level, so they differ only in name; I at info
+    /// and D at debug level. The search plug-in (CommonSearch) logs through it too.
     /// </summary>
     public class SearchLogger
     {
@@ -23,6 +24,22 @@ namespace Tizen.TV.Service.SearchAll
             [CallerLineNumber] int line = 0)
         {
             InternalLog.Error(TAG, text, file, member, line);
+        }
+
+        public static void I(string text = "",
+            [CallerFilePath] string file = "",
+            [CallerMemberName] string member = "",
+            [CallerLineNumber] int line = 0)
+        {
+            InternalLog.Info(TAG, text, file, member, line);
+        }
+
+        public static void D(string text = "",
+            [CallerFilePath] string file = "",
+            [CallerMemberName] string member = "",
+            [CallerLineNumber] int line = 0)
+        {
+            InternalLog.Debug(TAG, text, file, member, line);
         }
     }
 }
