@@ -164,6 +164,98 @@ namespace Tizen.TV.Service.AppsCommon
 
             return packageName;
         }
+
+        /// <summary>
+        /// True for a beta-test record with a non-empty guide text.
+        /// </summary>
+        public bool IsAppGuideExist(string appID)
+        {
+            if (IsBetaTestApp(appID) && !string.IsNullOrEmpty(betaAppDictionary[appID].betaAppGuide))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Whether a beta-test app also has a released (non-beta) version: the record says so, or the
+        /// app database holds the app.
+        /// </summary>
+        public bool IsNormalAppExistence(string appID)
+        {
+            if (!IsBetaTestApp(appID))
+            {
+                return false;
+            }
+            return betaAppDictionary[appID].NormalAppSupported || WasWrapper.IsNormalAppExist(appID);
+        }
+
+        /// <summary>
+        /// The released version of a beta-test app; "" for an unknown id.
+        /// </summary>
+        public string GetNormalAppVersion(string appID)
+        {
+            if (IsBetaTestApp(appID))
+            {
+                return betaAppDictionary[appID].NormalAppVersion;
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Joins the app's beta group: its tag is added to the comma-separated list in db/was/btgid.
+        /// </summary>
+        public void SaveBTGIDToVconf(string appID)
+        {
+            if (!IsBetaTestApp(appID) || string.IsNullOrEmpty(betaAppDictionary[appID].betaTargetGroupTag))
+            {
+                return;
+            }
+            List<string> btgids = ReadBTGIDs();
+            string btgid = betaAppDictionary[appID].betaTargetGroupTag;
+            AppsCommonLogger.Debug("appID = " + appID + ", btgid = " + btgid);
+            if (!btgids.Contains(btgid))
+            {
+                btgids.Add(btgid);
+                VconfWrapper.SetString(AppsCommonDefine.DB_WAS_BTGID, string.Join(",", btgids));
+            }
+        }
+
+        /// <summary>
+        /// Leaves the app's beta group: its tag is taken out of db/was/btgid.
+        /// </summary>
+        public void RemoveBTGIDFromVconf(string appID)
+        {
+            if (!IsBetaTestApp(appID))
+            {
+                return;
+            }
+            List<string> btgids = ReadBTGIDs();
+            AppsCommonLogger.Debug("appID = " + appID + ", btgid = " + betaAppDictionary[appID].betaTargetGroupTag);
+            if (btgids.Remove(betaAppDictionary[appID].betaTargetGroupTag))
+            {
+                VconfWrapper.SetString(AppsCommonDefine.DB_WAS_BTGID, string.Join(",", btgids));
+            }
+        }
+
+        /// <summary>
+        /// After an install, the installed version of a beta-test app is its beta version, and its
+        /// activation code is used up.
+        /// </summary>
+        public void UpdateActivationStateAfterInstall(string appID)
+        {
+            if (IsBetaTestApp(appID))
+            {
+                betaAppDictionary[appID].IsBetaVersionInstalled = true;
+                betaAppDictionary[appID].activationcode = "";
+            }
+        }
+
+        private static List<string> ReadBTGIDs()
+        {
+            string value = VconfWrapper.GetString(AppsCommonDefine.DB_WAS_BTGID) ?? "";
+            return new List<string>(value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        }
     }
 
     /// <summary>

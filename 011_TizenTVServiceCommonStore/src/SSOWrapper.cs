@@ -1,4 +1,3 @@
-using System;
 using LitJson;
 using Tizen.TV.Service.Flux.SAF;
 
@@ -7,6 +6,7 @@ namespace Tizen.TV.Service.CommonStore
     /// <summary>
     /// The account state for installs that need a signed-in account: the app waiting for the
     /// sign-in is kept, and once the account view reports a signed-in account its install goes on.
+    /// The sign-in state itself is AppsCommon's SSOWrapper's.
     /// </summary>
     public static class SSOWrapper
     {
@@ -17,20 +17,8 @@ namespace Tizen.TV.Service.CommonStore
             pendingApp = null;
         }
 
-        /// <summary>1 when an account is signed in, else 0.</summary>
-        public static int GetSSOLoginState()
-        {
-            try
-            {
-                int ret = Tizen.TV.Service.Sso.Sso.GetLoginStatus();
-                return ret == -1 ? 0 : ret;
-            }
-            catch (Exception e)
-            {
-                AppsLogger.Log("GetSSOLoginState exception = " + e.Message);
-                return 0;
-            }
-        }
+        /// <summary>1 when an account is signed in, else 0: AppsCommon's SSOWrapper asks the account service.</summary>
+        public static int GetSSOLoginState() => Tizen.TV.Service.AppsCommon.SSOWrapper.GetSSOLoginState();
 
         public static void SaveAppInfo(string appId, string icon, string title, string size, bool bUsbInstall, FluxViewEx lastFocus)
         {
