@@ -145,7 +145,8 @@ namespace Tizen.TV.FLUX.Component
             }
             if (focusedItem >= 0 && items.Count > 0)
             {
-                FocusManager.Instance.SetCurrentFocusView(items[Math.Min(focusedItem, items.Count - 1)].view);
+                View view = items[Math.Min(focusedItem, items.Count - 1)].view;
+                FocusManager.Instance.SetCurrentFocusView(view.Focusable ? view : FirstFocusable(view));
             }
         }
 

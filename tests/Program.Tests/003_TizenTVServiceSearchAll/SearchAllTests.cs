@@ -335,5 +335,14 @@ namespace Program.Tests.SearchAll
             Assert.Contains("launch org.tizen.wizard  type=SMARTHUB_SETUP launcher=com.quavilor.tv.searchall", output);
             Assert.DoesNotContain(server.Requests, r => r.Contains("/programs?"));
         }
+
+        [Fact]
+        public void AVoiceOrdinalChoosesTheItemCountedFromTheFocusedOne()
+        {
+            string output = Run("window focus\nvoice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\nwait 1000\nwait 1000\n"
+                + "key Down\nkey Down\nkey Down\nkey Down\nvoice select 2\nwait 1000\nquit\n");
+            Assert.Contains("eventlog 23_search VW_SELECT EV003_VW {appver=7.24.04240;target_group=;type=app;screen=full;category=Apps;location=2;search_method=voice;title=Netflix Kids;", output);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=3201907018808", output);
+        }
     }
 }
