@@ -344,5 +344,15 @@ namespace Program.Tests.SearchAll
             Assert.Contains("eventlog 23_search VW_SELECT EV003_VW {appver=7.24.04240;target_group=;type=app;screen=full;category=Apps;location=2;search_method=voice;title=Netflix Kids;", output);
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=3201907018808", output);
         }
+
+        [Fact]
+        public void AVoiceSearchWhileHiddenShowsThePartialResultsWhichBackCloses()
+        {
+            string output = Run("voice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\n"
+                + "wait 1000\nwait 1000\ndump\nkey XF86Back\ndump\nquit\n", args: "preloading=true");
+            Assert.Contains("launch com.quavilor.tv.utterance-recommender-core  context_hint={\"app_id\":\"com.quavilor.tv.searchall\",\"state_id\":\"partialResultState\"", output);
+            Assert.Contains("PartialResultList name=best_match_Layout", output);
+            Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
+        }
     }
 }
