@@ -53,6 +53,9 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("SettingView", typeof(SettingView));
             Router.RegisterView("BrazilLockView", typeof(BrazilLockView));
             Router.RegisterView("PinPopupView", typeof(PinPopupView));
+            Router.RegisterView("SmartHubView", typeof(SmartHubView));
+            Router.RegisterView("SearchAllView", typeof(SearchAllView));
+            Router.RegisterView("AutoUpdatePopupView", typeof(AutoUpdatePopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

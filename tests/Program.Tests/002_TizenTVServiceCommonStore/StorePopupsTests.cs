@@ -1,0 +1,53 @@
+using System.IO;
+using Xunit;
+
+namespace Program.Tests.CommonStore
+{
+    /// <summary>The store's pages and popups that are opened by name, from the store's start.</summary>
+    public partial class CommonStoreTests
+    {
+        [Fact]
+        public void TheSmartHubInfoDeepLinkShowsSmartHubsStateAndItsButtonEndsTheStore()
+        {
+            string device = Device().Replace("\"catalog\"", "\"debugInfo\": {\"Country\": \"US\", \"ServerType\": \"operating\"}, \"catalog\"");
+            string output = Run(device, "wait 1000\ndump\nkey Return\nwait 500\ndump\n", "Sub_Menu=smartHubInfo");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Information\"", screens[1]);
+            Assert.Contains("[4] country : US", screens[1]);
+            Assert.Contains("[15] server_type : operating", screens[1]);
+            // OK ends the store: the second dump never comes.
+            Assert.Equal(2, screens.Length);
+        }
+
+        [Fact]
+        public void TheSearchDeepLinkHandsTheSearchToTheSearchApp()
+        {
+            string output = Run(Device(), "wait 1000\ndump\n", "Sub_Menu=search");
+            Assert.Contains("launch com.quavilor.tv.searchall  caller=com.quavilor.tv.store", output);
+            Assert.DoesNotContain("MainBgLayout", output);
+        }
+
+        [Fact]
+        public void AnAutoUpdateShortOfStorageShowsTheDevicesThatNeedRoomAndCloseEndsIt()
+        {
+            string device = Device(", \"db/apps/auto_update\": true").Replace("\"InstallState\": 3}", "\"InstallState\": 3, \"IsNeedUpdate\": true}")
+                .Replace("\"catalog\"", "\"needMemory\": [{\"DevicePath\": \"/opt/usr\", \"NeedMemory\": 52428800}], \"catalog\"");
+            File.WriteAllText("/run/was_ready", "");
+            try
+            {
+                string output = Run(device, "wait 2000\ndump\nkey Right\nkey Return\nwait 300\ndump\n");
+                string[] screens = output.Split("Layer DefaultLayer");
+                Assert.Contains("PopupBottom name=AutoUpdatePopupView", screens[1]);
+                Assert.Contains("TextBox name=Message text=\"Automatic update is not complete due to insufficient storage space.\"", screens[1]);
+                Assert.Contains("TextBox text=\"/opt/usr : Needs 52.43MB\"", screens[1]);
+                Assert.Contains("ButtonBasicText name=Button1 text=\"Delete App\" focused", screens[1]);
+                Assert.DoesNotContain("AutoUpdatePopupView", screens[2]);
+                Assert.Contains("MainView.AppList.Item0 text=\"Racer\" focused", screens[2]);
+            }
+            finally
+            {
+                File.Delete("/run/was_ready");
+            }
+        }
+    }
+}
