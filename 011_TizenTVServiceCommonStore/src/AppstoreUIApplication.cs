@@ -56,6 +56,8 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("SmartHubView", typeof(SmartHubView));
             Router.RegisterView("SearchAllView", typeof(SearchAllView));
             Router.RegisterView("AutoUpdatePopupView", typeof(AutoUpdatePopupView));
+            Router.RegisterView("SettingCopyRightPopupView", typeof(SettingCopyRightPopupView));
+            Router.RegisterView("SettingUserCountPopupView", typeof(SettingUserCountPopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

@@ -49,5 +49,20 @@ namespace Program.Tests.CommonStore
                 File.Delete("/run/was_ready");
             }
         }
+
+        [Fact]
+        public void InTheUsTheSettingsHeadersCopyrightShowsTheServersNoticeUntilOk()
+        {
+            // With the only app deleted the focus goes to the header's tiles: Left from Auto Update is Copyright.
+            string device = Device().Replace(", {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\", \"InstallState\": 3}", "");
+            string output = Run(device, "wait 1000\nkey Down\nkey Down\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n"
+                + "key Left\nkey Return\nwait 500\ndump\nkey Return\nwait 300\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Copyright\"", screens[1]);
+            Assert.Contains("TextArea name=SettingCopyRightPopupView.Content text=\"Copyright 2026 Quavilor. All rights reserved.\"", screens[1]);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"OK\" focused", screens[1]);
+            Assert.DoesNotContain("SettingCopyRightPopupView", screens[2]);
+            Assert.Contains("TextTileSingleLine name=SettingView.CopyRight text=\"Copyright\" focused", screens[2]);
+        }
     }
 }
