@@ -273,6 +273,17 @@ namespace Tizen.TV.Service.CommonStore
                 case "XF86Back":
                     EventMediator.Trigger("EVENT_HIDE_APP", null);
                     return true;
+                case "Return":
+                    {
+                        // Return selects a header button as a touch does.
+                        FluxView focus = StoreFocusController.GetFocus();
+                        if (focus?.GetParent() != headerLayout)
+                        {
+                            return false;
+                        }
+                        OnButtonExecute(focus, null);
+                        return true;
+                    }
                 default:
                     QuickKeyController.ProcessKey(e.Key.KeyPressedName, e.Key.Time);
                     return false;

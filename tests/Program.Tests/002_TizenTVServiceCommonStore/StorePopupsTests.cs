@@ -20,11 +20,16 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
-        public void TheSearchDeepLinkHandsTheSearchToTheSearchApp()
+        public void SearchIsHandedToTheSearchApp_FromTheMainPageItStaysThere()
         {
-            string output = Run(Device(), "wait 1000\ndump\n", "Sub_Menu=search");
-            Assert.Contains("launch com.quavilor.tv.searchall  caller=com.quavilor.tv.store", output);
-            Assert.DoesNotContain("MainBgLayout", output);
+            const string Launch = "launch com.quavilor.tv.searchall  caller=com.quavilor.tv.store";
+            string main = Run(Device(), "wait 1000\nkey Up\nkey Return\nwait 300\ndump\n");
+            Assert.Contains(Launch, main);
+            Assert.Contains("ButtonBasicText name=MainView.Search text=\"Search\" focused", main);
+            // Opened by the deep link, the store has no page to go back to: it hides.
+            string deepLink = Run(Device(), "wait 1000\ndump\n", "Sub_Menu=search");
+            Assert.Contains(Launch, deepLink);
+            Assert.DoesNotContain("MainBgLayout", deepLink);
         }
 
         [Fact]
