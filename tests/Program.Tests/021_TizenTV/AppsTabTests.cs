@@ -46,7 +46,7 @@ namespace Program.Tests.AppsTab
             Assert.True(output.IndexOf("DOWNLOADED-0-A2 focused") < output.IndexOf("DOWNLOADED-0-A1"));
             Assert.Contains("FluxView name=RECOMMENDED-0-R1", output);
             Assert.Contains("text=\"Editor 1", output);
-            Assert.Contains("text=\"TV_SID_APPS_CDSEP_APP_SETTINGS\"", output);
+            Assert.Contains("text=\"App Settings\"", output);
             Assert.Contains(server.Requests, r => r.StartsWith("GET /apps/marketplace/v2/dynamic/EDITORSCHOICE/apps?"));
         }
 
