@@ -181,14 +181,16 @@ namespace Program.Tests.SearchAll
         }
     
         [Fact]
-        public void TheFilesOfAUsbDriveThatMatchTheKeywordGetARow()
+        public void TheFilesOfAUsbDriveThatMatchTheKeywordGetARowAndOpenInThePlayer()
         {
             var usb = JArray.Parse("[{\"name\": \"USB\", \"mountPath\": \"/opt/media/USBDriveA1\", \"files\": ["
                 + "{\"title\": \"network.jpg\", \"path\": \"/opt/media/USBDriveA1/network.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080},"
                 + "{\"title\": \"holiday.jpg\", \"path\": \"/opt/media/USBDriveA1/holiday.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080}]}]");
-            string screen = Run(Search + "wait 1000\ndump\nquit\n", usbStorage: usb);
+            string screen = Run(Search + "wait 1000\ndump\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\nquit\n", usbStorage: usb);
             Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
-            Assert.Single(screen.Split('\n').Where(l => l.Trim() == "USBThumbView"));
+            Assert.Single(screen.Split('\n'), l => l.Trim() == "USBThumbView");
+            Assert.Contains("launch org.tizen.mycontent-photo-player-tv  app_id=searchall", screen);
+            Assert.Contains("content_path=/opt/media/USBDriveA1/network.jpg", screen);
         }
 
         [Fact]
