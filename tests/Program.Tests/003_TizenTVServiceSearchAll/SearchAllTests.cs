@@ -356,5 +356,14 @@ namespace Program.Tests.SearchAll
             Assert.Contains("PartialResultList name=best_match_Layout", output);
             Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
         }
+
+        [Fact]
+        public void TheHiddenDebugPopupSwitchesTheTunableCheckOff()
+        {
+            string screen = Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Return\nwait 100\ndump\nquit\n");
+            Assert.Contains("TextBox name=Title text=\"Bixby Debug Popup\"", screen);
+            Assert.Contains("ButtonBasicText name=Menu 1 text=\"1.Tunable check logic: OFF\" focused", screen);
+            Assert.Contains("\"TunableCheck\":\"OFF\"", File.ReadAllText(StoragePath));
+        }
     }
 }
