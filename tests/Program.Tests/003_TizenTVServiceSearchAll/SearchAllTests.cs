@@ -365,5 +365,14 @@ namespace Program.Tests.SearchAll
             Assert.Contains("ButtonBasicText name=Menu 1 text=\"1.Tunable check logic: OFF\" focused", screen);
             Assert.Contains("\"TunableCheck\":\"OFF\"", File.ReadAllText(StoragePath));
         }
+
+        [Fact]
+        public void WhileTheAppListSyncsAChosenAppWaitsWithAMessage()
+        {
+            var syncing = JObject.Parse("{\"was\": {\"dbSyncState\": \"NONE\"}}");
+            string output = Run(Search + "key Return\nwait 500\ndump\nquit\n", more: syncing);
+            Assert.Contains("TextBox name=Message text=\"Smart Hub is being updated. Try again later.\"", output);
+            Assert.DoesNotContain("launch com.quavilor.tv.store", output);
+        }
     }
 }
