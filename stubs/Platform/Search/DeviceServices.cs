@@ -39,7 +39,8 @@ namespace Tizen.TV.System.Manager
 
     public static partial class Deviced
     {
-        static Deviced()
+        [global::System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Register()
         {
             Host.Commands["power"] = words =>
             {

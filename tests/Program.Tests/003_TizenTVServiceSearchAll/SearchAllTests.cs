@@ -374,5 +374,13 @@ namespace Program.Tests.SearchAll
             Assert.Contains("TextBox name=Message text=\"Smart Hub is being updated. Try again later.\"", output);
             Assert.DoesNotContain("launch com.quavilor.tv.store", output);
         }
+
+        [Fact]
+        public void AChoiceMadeWithTheScreenOffAsksTheAOVServiceToOpenNormally()
+        {
+            string output = Run("power ScreenOff\n" + Search + "key Return\nwait 500\nquit\n");
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=3201907018807", output);
+            Assert.Contains("launch com.quavilor.tv.aov-service http://tizen.org/appcontrol/operation/default event=normal_open", output);
+        }
     }
 }
