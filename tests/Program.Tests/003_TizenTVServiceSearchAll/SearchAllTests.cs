@@ -382,5 +382,15 @@ namespace Program.Tests.SearchAll
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=3201907018807", output);
             Assert.Contains("launch com.quavilor.tv.aov-service http://tizen.org/appcontrol/operation/default event=normal_open", output);
         }
+
+        [Fact]
+        public void WithVoiceSupportTheLandingPageSuggestsThingsToSay()
+        {
+            var voice = JObject.Parse("{\"systemInfo\": {\"com.quavilor/featureconf/voice.voice_recognition_support\": true}, \"systemSettings\": {\"REGIONALINFO_LANGUAGE\": \"en_US\"}}");
+            string screen = Run("window focus\nwait 500\ndump\nquit\n", recommendations: true, more: voice);
+            Assert.Contains("TrySayingTextBox name=trySayingText text=\"Try saying\"", screen);
+            Assert.Equal(3, screen.Split('\n').Count(l => l.Contains("HintTextBox name=hintText")));
+            Assert.DoesNotContain("Promotion", screen);
+        }
     }
 }
