@@ -404,5 +404,15 @@ namespace Program.Tests.SearchAll
             Assert.Contains("launch com.quavilor.tv.gaminghub  __K_SPLASH_SCREEN=LA_UI_DEFAULT DeeplinkType=detail DeeplinkId=g9", output);
             Assert.Contains("launch 111299001912  CallerId=com.quavilor.tv.searchall Operation=DeepLink RelocateBelowApp=com.quavilor.tv.searchall PayLoad=watch?v=v42", output);
         }
+
+        [Fact]
+        public void ABixbyTuneTunesOnlyAChannelTheTVReceives()
+        {
+            var channels = JObject.Parse("{\"broadcast\": {\"channels\": [{\"ChannelName\": \"News 7\", \"ChannelNumber\": \"7\"}]}}");
+            string output = Run("wait 1000\nwait 1000\nwait 1000\nwait 1000\nbixby TVSearchAll.Tune type=umd_channel channelnumber=9\nwait 200\n"
+                + "bixby TVSearchAll.Tune type=umd_channel channelnumber=7\nwait 200\nquit\n", more: channels);
+            Assert.Single(output.Split('\n'), l => l.StartsWith("launch org.tizen.tv-viewer"));
+            Assert.Contains("launch org.tizen.tv-viewer http://tizen.org/appcontrol/operation/view channel=7", output);
+        }
     }
 }
