@@ -1,7 +1,8 @@
 // Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, touch-consuming
 // layers, rectangles, the window's orientation and focus. The host loop's `touch NAME [N]` presses the Nth view on
 // screen (the first by default) with that name or of that type; `windowfocus off|on` takes the window's focus
-// away or gives it back.
+// away or gives it back; `resize WIDTH HEIGHT` gives the window a new size (turned on its side when the height
+// is the larger) and raises its Resized.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,6 +78,12 @@ namespace Tizen.NUI
 
         public WindowOrientation GetCurrentOrientation() =>
             WindowSize.Height > WindowSize.Width ? WindowOrientation.Portrait : WindowOrientation.Landscape;
+
+        internal void Resize(int width, int height)
+        {
+            WindowSize = new Size2D(width, height);
+            Resized?.Invoke(this, new ResizedEventArgs { WindowSize = WindowSize });
+        }
     }
 }
 
@@ -94,6 +101,7 @@ namespace Tizen.NUI.BaseComponents
                 if (n <= found.Count) found[n - 1].RaiseTouch();
             };
             Host.Commands["windowfocus"] = words => Window.Instance.RaiseFocusChanged(words.Length == 0 || words[0] != "off");
+            Host.Commands["resize"] = words => Window.Instance.Resize(int.Parse(words[0]), int.Parse(words[1]));
         }
 
         /// <summary>The views on screen with that name or of that type, in the order `dump` shows them.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the TV's application manager extensions (Tizen.TV.Application), window embedding
 // (ApplicationManager.AttachWindow). The focused app is the
-// device file's "focusedApp" (this app where there is none); pids are this process's.
+// device file's "focusedApp" (this app where there is none); pids are this process's. The host loop's
+// `appstate PID STATE` (STATE an AppStateChangeEvent name) tells that another app's state changed.
 using System;
 using Newtonsoft.Json.Linq;
 using Platform;
@@ -24,6 +25,12 @@ namespace Tizen.TV.Application
 
     public static partial class AppManagerExtension
     {
+        static AppManagerExtension()
+        {
+            Host.Commands["appstate"] = words =>
+                appStateChanged?.Invoke(null, new AppStateChangeEventArgs { Pid = int.Parse(words[0]), State = Enum.Parse<AppStateChangeEvent>(words[1]) });
+        }
+
         public static event EventHandler<AppStateChangeEventArgs> appStateChanged;
 
         public static int GetLastCallerPid(int pid) => (int?)Host.Device["callerPid"] ?? 0;

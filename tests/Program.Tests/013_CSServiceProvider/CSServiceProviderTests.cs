@@ -5,6 +5,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
@@ -25,8 +27,9 @@ namespace Program.Tests.CSServiceProvider
         private static JObject Device() => JObject.Parse(File.ReadAllText(Path.Combine(Data, "device.json")));
 
         /// <summary>Runs the program with the wizard's launch arguments (entry type: 6 provider setup, 5 remote
-        /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests.</summary>
-        private static string Run(JObject device, string script, int entryType = 6)
+        /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests;
+        /// its log, where asked for, goes to <paramref name="log"/>.</summary>
+        private static string Run(JObject device, string script, int entryType = 6, StringBuilder log = null)
         {
             using var server = new StubServer(Path.Combine(Data, "server")).Start();
             device["server"] = new JObject { ["url"] = server.Address };
@@ -49,12 +52,13 @@ namespace Program.Tests.CSServiceProvider
             start.Environment["TV_DEVICE"] = deviceFile;
             start.Environment["TV_ROOT"] = folder;
             using Process process = Process.Start(start);
-            process.ErrorDataReceived += (o, e) => { };
+            process.ErrorDataReceived += (o, e) => log?.Append(e.Data).Append('\n');
             process.BeginErrorReadLine();
             process.StandardInput.Write("wait 1000\n" + script);
             process.StandardInput.Close();
             string output = process.StandardOutput.ReadToEnd();
             Assert.True(process.WaitForExit(60000));
+            process.WaitForExit();
             lock (server.Requests) return output + string.Concat(server.Requests.ConvertAll(r => "server " + r + "\n"));
         }
 
@@ -276,6 +280,27 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(device, Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"request\":{\"action\":\"getUiData\"}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
             Assert.Contains(ToWizard + "Current_Csharp_Page=Mobile_Oobe_Setup Message_From_Csharp=ReadFromFile:/dev/shm/regionlist.txt", output);
             Assert.Contains("Busan", File.ReadAllText("/dev/shm/regionlist.txt"));
+        }
+
+        [Fact]
+        public void WizardBecomingVisibleGroupsThisProcessWithItOnce()
+        {
+            JObject device = Device();
+            device["callerPid"] = 4242;
+            var log = new StringBuilder();
+            Run(device, "appstate 4242 OnBackground\nappstate 77 OnVisible\nappstate 4242 OnVisible\nappstate 4242 OnForeground\nresume\nappstate 4242 OnVisible\n", log: log);
+            Assert.Single(Regex.Matches(log.ToString(), "process group 4242 "));
+        }
+
+        [Fact]
+        public void TurningTheScreenLaysTheStepArrowsOutAgain()
+        {
+            var log = new StringBuilder();
+            Run(Device(), ShowComplete + "resize 1280 720\nresize 1080 1920\n", log: log);
+            string[] runs = log.ToString().Split("Window is not rotated");
+            Assert.Equal(2, runs.Length);
+            Assert.Contains("ArrowR Position 1836 36", runs[0]);
+            Assert.Contains("ArrowR Position 996 172", runs[1]);
         }
     }
 }
