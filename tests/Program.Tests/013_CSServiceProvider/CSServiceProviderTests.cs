@@ -28,10 +28,11 @@ namespace Program.Tests.CSServiceProvider
 
         /// <summary>Runs the program with the wizard's launch arguments (entry type: 6 provider setup, 5 remote
         /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests;
-        /// its log, where asked for, goes to <paramref name="log"/>.</summary>
-        private static string Run(JObject device, string script, int entryType = 6, StringBuilder log = null)
+        /// its log, where asked for, goes to <paramref name="log"/>; <paramref name="status"/> is a server path's refusal.</summary>
+        private static string Run(JObject device, string script, int entryType = 6, StringBuilder log = null, (string Path, int Code) status = default)
         {
             using var server = new StubServer(Path.Combine(Data, "server")).Start();
+            if (status.Path != null) server.Status[status.Path] = status.Code;
             device["server"] = new JObject { ["url"] = server.Address };
             string folder = TestHost.Folder("cssp");
             string deviceFile = Path.Combine(folder, "device.json");
@@ -183,12 +184,14 @@ namespace Program.Tests.CSServiceProvider
         }
 
         [Theory]
-        [InlineData("00000", "The ZIP code is invalid. Try again.")]
-        [InlineData("55555", "Unable to connect to the server. Check the network. Error code: 1015500")]
-        public void RejectedZipCodeShowsWhyInAPopup(string zipCode, string message)
+        [InlineData("00000", 200, "The ZIP code is invalid. Try again.")]
+        [InlineData("55555", 200, "Unable to connect to the server. Check the network. Error code: 1015500")]
+        [InlineData("55555", 503, "The server is under maintenance.")]
+        public void RejectedZipCodeShowsWhyInAPopup(string zipCode, int status, string message)
         {
             string keys = string.Concat(Array.ConvertAll(zipCode.ToCharArray(), c => "key " + c + "\n"));
-            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n");
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n",
+                status: ("/meta/v1/US/lineups/" + zipCode, status));
             Assert.Contains("TextBox name=Message text=\"" + message + "\"", output);
             Assert.DoesNotContain("Message_From_Csharp=Goto_Next", output);
         }
@@ -301,6 +304,38 @@ namespace Program.Tests.CSServiceProvider
             Assert.Equal(2, runs.Length);
             Assert.Contains("ArrowR Position 1836 36", runs[0]);
             Assert.Contains("ArrowR Position 996 172", runs[1]);
+        }
+    
+
+        [Fact]
+        public void AllLocationsCheckedAsksForEveryProviderOfTheCountry()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "MX";
+            string output = Run(device, ShowZip + "key Down\nkey Return\nwait 1000\nwait 1000\n" + ShowProvider);
+            Assert.Contains("server GET /meta/v1/MX/lineups?lang=en", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+            Assert.Contains("bnr backup {\"zipcode\":{\"zipcode\":\"all_location_case\"", output);
+            Assert.Contains("eventlog 21_tvpnp PROVIDER EV006 {zc=Y;provider=Cable Mx Box;device=X;autoselected=Y}", output);
+        }
+
+        [Fact]
+        public void SavedProviderIsOfferedForChangeAndKeptWhenTheViewerSaysNoTwice()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "key Down\nkey Return\nwait 1000\n" + ShowZip + "dump\nkey Right\nkey Return\ndump\nkey Return\nwait 500\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox text=\"Current provider: Cable or satellite box, Sat Two Box\"", screens[1]);
+            Assert.Contains("TextBox name=Message text=\"Without a new service provider some device features are not available.\"", screens[2]);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport", screens[2]);
+        }
+
+        [Fact]
+        public void CompletePageWithoutProviderAsksAndCancelGoesBack()
+        {
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\nkey Return\nwait 500\n" + ShowComplete + "dump\nkey Right\nkey Return\nwait 200\n");
+            Assert.Contains("TextBox name=title text=\"No service provider\"", output);
+            Assert.Contains("ButtonBasicText text=\"Cancel\"", output);
+            Assert.EndsWith(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Prev\n", output.Substring(0, output.IndexOf("server ")));
         }
     }
 }
