@@ -337,5 +337,38 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("ButtonBasicText text=\"Cancel\"", output);
             Assert.EndsWith(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Prev\n", output.Substring(0, output.IndexOf("server ")));
         }
+    
+
+        [Fact]
+        public void FirstSetupWithoutNetworkLeavesThePagesOutAndKeepsTheExitKey()
+        {
+            JObject device = Device();
+            device["vconf"]["db/menu/network/internet_status"] = "OFFLINE";
+            device["vconf"]["db/ontv/support_setting"] = "{\"strCountry\":\"US\",\"strProSetting\":\"Yes\"}";
+            var log = new StringBuilder();
+            string output = Run(device, "key XF86Exit\n" + ShowZip, 0, log);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=NotSupport\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
+            Assert.DoesNotContain("Exit_App", output);
+            Assert.DoesNotContain("server ", output);
+            Assert.Contains("priority Level1", log.ToString());
+        }
+
+        [Fact]
+        public void NetworkComingUpAsksForTheConfigurationUntilOneIsStored()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "";
+            string output = Run(device, "vconf db/comss/countrycode US\nsetting NetworkState 1\nwait 1000\nwait 1000\nvconf db/comss/duid duid-2\nwait 1000\n");
+            Assert.Single(Regex.Matches(output, "server GET /meta/v1/US/configuration/2024"));
+        }
+
+        [Theory]
+        [InlineData("", "\"status\":\"FAIL\",\"statusDescription\":\"You need to enter a ZIP code.\"},\"error\":\"100\"}")]
+        [InlineData("00000", "\"status\":\"FAIL\",\"statusDescription\":\"Unable to connect to the server. Check the network. Error code: 1015401\"},\"error\":\"1015401\"}")]
+        public void PhoneSetupRefusesAnAddressWithoutProviders(string zipCode, string answer)
+        {
+            string output = Run(Device(), Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"submit\":{\"action\":\"setAddress\",\"data\":{\"strZipCode\":\"" + zipCode + "\",\"strCityName\":\"\"}}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
+            Assert.Contains("{\"step\":\"ZipCodePage\",\"response\":{\"action\":\"setAddress\",\"data\":\"\"," + answer, output);
+        }
     }
 }
