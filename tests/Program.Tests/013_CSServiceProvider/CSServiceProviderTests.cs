@@ -370,5 +370,42 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(Device(), Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"submit\":{\"action\":\"setAddress\",\"data\":{\"strZipCode\":\"" + zipCode + "\",\"strCityName\":\"\"}}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
             Assert.Contains("{\"step\":\"ZipCodePage\",\"response\":{\"action\":\"setAddress\",\"data\":\"\"," + answer, output);
         }
+    
+
+        /// <summary>A device whose provider is set: a box on HDMI 1 (source 13) with lineup L12 for ZIP code 10001.</summary>
+        private static JObject DeviceWithProvider()
+        {
+            JObject device = Device();
+            device["vconf"]["db/provider_setup/entered_zipcode"] = "10001";
+            device["vconf"]["db/ontv/support_setting"] = "{\"strCountry\":\"US\",\"strProSetting\":\"Yes\"}";
+            device["broadcast"] = JObject.Parse("{\"country\": \"US\", \"liveConfig\": {\"SourceType\": 13, \"Headend\": \"H12\", \"ZipCode\": \"10001\", \"AdditionalInfoWithJsonFormat\": \"{\\\"strLineUpID\\\":\\\"L12\\\"}\"}}");
+            return device;
+        }
+
+        [Theory]
+        [InlineData(1, false)]
+        [InlineData(2, true)]
+        public void ProviderStepWithoutNetworkForgetsABoxWhoseInputIsUnplugged(int hdmiState, bool forgotten)
+        {
+            JObject device = DeviceWithProvider();
+            device["vconf"]["db/menu/network/internet_status"] = "OFFLINE";
+            device["vconf"]["memory/sysman/hdmi1"] = hdmiState;
+            var log = new StringBuilder();
+            string output = Run(device, Port + "Message_Type=Show_Page_Name Show_Page_Name=ProviderSelPage First_Showing_Page=ZipCodePage Page_Direction=next Total_Step_Count=3 Current_Step_Num=2\nwait 1000\n", 0, log);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport", output);
+            Assert.Equal(forgotten, log.ToString().Contains("I/LIVE: config Live Unknown"));
+        }
+
+        [Fact]
+        public void ClosingGivesTheBoxsOtherRemoteActivitiesAnId()
+        {
+            JObject device = DeviceWithProvider();
+            device["mbr"] = JObject.Parse("{\"activities\": [{\"activityName\": \"Box\", \"videoSource\": 13}, {\"activityName\": \"Box\", \"videoSource\": 14}]}");
+            var log = new StringBuilder();
+            Run(device, "", log: log);
+            string closing = log.ToString().Substring(log.ToString().IndexOf("OnTerminate"));
+            Assert.Contains("strActivity2: Box,videoSource: 14", closing);
+            Assert.Contains("AllocateActivityIDBySourceID called !", closing);
+        }
     }
 }
