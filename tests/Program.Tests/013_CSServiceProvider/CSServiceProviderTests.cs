@@ -407,5 +407,40 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("strActivity2: Box,videoSource: 14", closing);
             Assert.Contains("AllocateActivityIDBySourceID called !", closing);
         }
+    
+
+        [Fact]
+        public void WizardHidesThePageItNames()
+        {
+            string output = Run(Device(), ShowZip + Port + "Message_Type=Hide_Csharp_App Hide_Page_Name=ZipCodePage\ndump\n");
+            Assert.EndsWith("Layer DefaultLayer\n", output.Substring(0, output.IndexOf("server ")));
+        }
+
+        [Theory]
+        [InlineData(6, "Exit_App")]
+        [InlineData(5, "Goto_Prev")]
+        public void BackOnTheZipCodePageLeavesTheSetupOnlyWhenItWasStartedForTheProvider(int entryType, string message)
+        {
+            string output = Run(Device(), ShowZip + "key XF86Back\nwait 100\n", entryType);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=" + message, output);
+        }
+
+        [Fact]
+        public void LeftOnTheProviderListGoesBack()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "key Left\nwait 200\n");
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Goto_Prev", output);
+        }
+
+        [Fact]
+        public void EmergencyAlertCountryAsksOnlyForTheZipCode()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "ID";
+            device["systemInfo"]["com.quavilor/featureconf/ewbs_support"] = 1;
+            string output = Run(device, ShowZip + "dump\n");
+            Assert.Contains("TextBox text=\"Enter your ZIP code for emergency alerts.\"", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Support\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
+        }
     }
 }
