@@ -1,8 +1,7 @@
 // Stand-in for the parts of Tizen.NUI that 013 CSServiceProvider uses beyond the core: touch positions, touch-consuming
-// layers, rectangles, the window's orientation and focus. The host loop's `touch NAME [N]` presses the Nth view on
-// screen (the first by default) with that name or of that type; `windowfocus off|on` takes the window's focus
-// away or gives it back; `resize WIDTH HEIGHT` gives the window a new size (turned on its side when the height
-// is the larger) and raises its Resized.
+// layers, rectangles, the window's orientation. The host loop's `touch NAME [N]` presses the Nth view on screen (the
+// first by default) with that name or of that type; `resize WIDTH HEIGHT` gives the window a new size (turned on its
+// side when the height is the larger) and raises its Resized.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,7 +99,6 @@ namespace Tizen.NUI.BaseComponents
                 int n = words.Length > 1 ? int.Parse(words[1]) : 1;
                 if (n <= found.Count) found[n - 1].RaiseTouch();
             };
-            Host.Commands["windowfocus"] = words => Window.Instance.RaiseFocusChanged(words.Length == 0 || words[0] != "off");
             Host.Commands["resize"] = words => Window.Instance.Resize(int.Parse(words[0]), int.Parse(words[1]));
         }
 

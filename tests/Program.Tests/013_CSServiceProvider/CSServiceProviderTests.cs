@@ -218,7 +218,7 @@ namespace Program.Tests.CSServiceProvider
         [Fact]
         public void LosingTheWindowFocusClosesThePopupAndRegainingItResumesThePage()
         {
-            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nwindowfocus off\ndump\nwindowfocus on\ndump\n");
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nwindow unfocus\ndump\nwindow focus\ndump\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("CSSPPopup", screens[1]);
             Assert.DoesNotContain("CSSPPopup", screens[2]);
