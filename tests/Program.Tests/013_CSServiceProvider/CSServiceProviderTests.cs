@@ -442,5 +442,13 @@ namespace Program.Tests.CSServiceProvider
             Assert.Contains("TextBox text=\"Enter your ZIP code for emergency alerts.\"", output);
             Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Support\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
         }
+    
+
+        [Fact]
+        public void MoreKeyOpensTheNumberPadOnce()
+        {
+            string output = Run(Device(), ShowZip + "key XF86More\nkey XF86More\nwait 100\n");
+            Assert.Single(Regex.Matches(output, "launch org.tizen.function-osd  launch_mode=launch_no_toggle skipdone=skip type=NUM_ZIP\n"));
+        }
     }
 }
