@@ -5,6 +5,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
@@ -25,10 +27,12 @@ namespace Program.Tests.CSServiceProvider
         private static JObject Device() => JObject.Parse(File.ReadAllText(Path.Combine(Data, "device.json")));
 
         /// <summary>Runs the program with the wizard's launch arguments (entry type: 6 provider setup, 5 remote
-        /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests.</summary>
-        private static string Run(JObject device, string script, int entryType = 6)
+        /// setup, 7 phone setup, 8 provider recommendation) and returns what it printed, then the server's requests;
+        /// its log, where asked for, goes to <paramref name="log"/>; <paramref name="status"/> is a server path's refusal.</summary>
+        private static string Run(JObject device, string script, int entryType = 6, StringBuilder log = null, (string Path, int Code) status = default)
         {
             using var server = new StubServer(Path.Combine(Data, "server")).Start();
+            if (status.Path != null) server.Status[status.Path] = status.Code;
             device["server"] = new JObject { ["url"] = server.Address };
             string folder = TestHost.Folder("cssp");
             string deviceFile = Path.Combine(folder, "device.json");
@@ -49,12 +53,13 @@ namespace Program.Tests.CSServiceProvider
             start.Environment["TV_DEVICE"] = deviceFile;
             start.Environment["TV_ROOT"] = folder;
             using Process process = Process.Start(start);
-            process.ErrorDataReceived += (o, e) => { };
+            process.ErrorDataReceived += (o, e) => log?.Append(e.Data).Append('\n');
             process.BeginErrorReadLine();
             process.StandardInput.Write("wait 1000\n" + script);
             process.StandardInput.Close();
             string output = process.StandardOutput.ReadToEnd();
             Assert.True(process.WaitForExit(60000));
+            process.WaitForExit();
             lock (server.Requests) return output + string.Concat(server.Requests.ConvertAll(r => "server " + r + "\n"));
         }
 
@@ -179,12 +184,14 @@ namespace Program.Tests.CSServiceProvider
         }
 
         [Theory]
-        [InlineData("00000", "The ZIP code is invalid. Try again.")]
-        [InlineData("55555", "Unable to connect to the server. Check the network. Error code: 1015500")]
-        public void RejectedZipCodeShowsWhyInAPopup(string zipCode, string message)
+        [InlineData("00000", 200, "The ZIP code is invalid. Try again.")]
+        [InlineData("55555", 200, "Unable to connect to the server. Check the network. Error code: 1015500")]
+        [InlineData("55555", 503, "The server is under maintenance.")]
+        public void RejectedZipCodeShowsWhyInAPopup(string zipCode, int status, string message)
         {
             string keys = string.Concat(Array.ConvertAll(zipCode.ToCharArray(), c => "key " + c + "\n"));
-            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n");
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 1\n" + keys + "vconf memory/function-osd/number_pad_show 2\nwait 1000\nwait 1000\ndump\n",
+                status: ("/meta/v1/US/lineups/" + zipCode, status));
             Assert.Contains("TextBox name=Message text=\"" + message + "\"", output);
             Assert.DoesNotContain("Message_From_Csharp=Goto_Next", output);
         }
@@ -211,7 +218,7 @@ namespace Program.Tests.CSServiceProvider
         [Fact]
         public void LosingTheWindowFocusClosesThePopupAndRegainingItResumesThePage()
         {
-            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nwindowfocus off\ndump\nwindowfocus on\ndump\n");
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\ndump\nwindow unfocus\ndump\nwindow focus\ndump\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("CSSPPopup", screens[1]);
             Assert.DoesNotContain("CSSPPopup", screens[2]);
@@ -276,6 +283,172 @@ namespace Program.Tests.CSServiceProvider
             string output = Run(device, Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"request\":{\"action\":\"getUiData\"}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
             Assert.Contains(ToWizard + "Current_Csharp_Page=Mobile_Oobe_Setup Message_From_Csharp=ReadFromFile:/dev/shm/regionlist.txt", output);
             Assert.Contains("Busan", File.ReadAllText("/dev/shm/regionlist.txt"));
+        }
+
+        [Fact]
+        public void WizardBecomingVisibleGroupsThisProcessWithItOnce()
+        {
+            JObject device = Device();
+            device["callerPid"] = 4242;
+            var log = new StringBuilder();
+            Run(device, "appstate 4242 OnBackground\nappstate 77 OnVisible\nappstate 4242 OnVisible\nappstate 4242 OnForeground\nresume\nappstate 4242 OnVisible\n", log: log);
+            Assert.Single(Regex.Matches(log.ToString(), "process group 4242 "));
+        }
+
+        [Fact]
+        public void TurningTheScreenLaysTheStepArrowsOutAgain()
+        {
+            var log = new StringBuilder();
+            Run(Device(), ShowComplete + "resize 1280 720\nresize 1080 1920\n", log: log);
+            string[] runs = log.ToString().Split("Window is not rotated");
+            Assert.Equal(2, runs.Length);
+            Assert.Contains("ArrowR Position 1836 36", runs[0]);
+            Assert.Contains("ArrowR Position 996 172", runs[1]);
+        }
+    
+
+        [Fact]
+        public void AllLocationsCheckedAsksForEveryProviderOfTheCountry()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "MX";
+            string output = Run(device, ShowZip + "key Down\nkey Return\nwait 1000\nwait 1000\n" + ShowProvider);
+            Assert.Contains("server GET /meta/v1/MX/lineups?lang=en", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
+            Assert.Contains("bnr backup {\"zipcode\":{\"zipcode\":\"all_location_case\"", output);
+            Assert.Contains("eventlog 21_tvpnp PROVIDER EV006 {zc=Y;provider=Cable Mx Box;device=X;autoselected=Y}", output);
+        }
+
+        [Fact]
+        public void SavedProviderIsOfferedForChangeAndKeptWhenTheViewerSaysNoTwice()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "key Down\nkey Return\nwait 1000\n" + ShowZip + "dump\nkey Right\nkey Return\ndump\nkey Return\nwait 500\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox text=\"Current provider: Cable or satellite box, Sat Two Box\"", screens[1]);
+            Assert.Contains("TextBox name=Message text=\"Without a new service provider some device features are not available.\"", screens[2]);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport", screens[2]);
+        }
+
+        [Fact]
+        public void CompletePageWithoutProviderAsksAndCancelGoesBack()
+        {
+            string output = Run(Device(), ShowZip + "key Return\nvconf memory/function-osd/number_pad_show 3\nkey Right\nkey Return\nwait 500\n" + ShowComplete + "dump\nkey Right\nkey Return\nwait 200\n");
+            Assert.Contains("TextBox name=title text=\"No service provider\"", output);
+            Assert.Contains("ButtonBasicText text=\"Cancel\"", output);
+            Assert.EndsWith(ToWizard + "Current_Csharp_Page=ProviderCompletePage Message_From_Csharp=Goto_Prev\n", output.Substring(0, output.IndexOf("server ")));
+        }
+    
+
+        [Fact]
+        public void FirstSetupWithoutNetworkLeavesThePagesOutAndKeepsTheExitKey()
+        {
+            JObject device = Device();
+            device["vconf"]["db/menu/network/internet_status"] = "OFFLINE";
+            device["vconf"]["db/ontv/support_setting"] = "{\"strCountry\":\"US\",\"strProSetting\":\"Yes\"}";
+            var log = new StringBuilder();
+            string output = Run(device, "key XF86Exit\n" + ShowZip, 0, log);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=NotSupport\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
+            Assert.DoesNotContain("Exit_App", output);
+            Assert.DoesNotContain("server ", output);
+            Assert.Contains("priority Level1", log.ToString());
+        }
+
+        [Fact]
+        public void NetworkComingUpAsksForTheConfigurationUntilOneIsStored()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "";
+            string output = Run(device, "vconf db/comss/countrycode US\nsetting NetworkState 1\nwait 1000\nwait 1000\nvconf db/comss/duid duid-2\nwait 1000\n");
+            Assert.Single(Regex.Matches(output, "server GET /meta/v1/US/configuration/2024"));
+        }
+
+        [Theory]
+        [InlineData("", "\"status\":\"FAIL\",\"statusDescription\":\"You need to enter a ZIP code.\"},\"error\":\"100\"}")]
+        [InlineData("00000", "\"status\":\"FAIL\",\"statusDescription\":\"Unable to connect to the server. Check the network. Error code: 1015401\"},\"error\":\"1015401\"}")]
+        public void PhoneSetupRefusesAnAddressWithoutProviders(string zipCode, string answer)
+        {
+            string output = Run(Device(), Port + "Message_Type=Mobile_Oobe_Setup Show_Page_Name=ZipCodePage Mobile_Oobe_Setup={\"step\":\"ZipCodePage\",\"submit\":{\"action\":\"setAddress\",\"data\":{\"strZipCode\":\"" + zipCode + "\",\"strCityName\":\"\"}}}\nwait 1000\nwait 1000\nwait 1000\n", 7);
+            Assert.Contains("{\"step\":\"ZipCodePage\",\"response\":{\"action\":\"setAddress\",\"data\":\"\"," + answer, output);
+        }
+    
+
+        /// <summary>A device whose provider is set: a box on HDMI 1 (source 13) with lineup L12 for ZIP code 10001.</summary>
+        private static JObject DeviceWithProvider()
+        {
+            JObject device = Device();
+            device["vconf"]["db/provider_setup/entered_zipcode"] = "10001";
+            device["vconf"]["db/ontv/support_setting"] = "{\"strCountry\":\"US\",\"strProSetting\":\"Yes\"}";
+            device["broadcast"] = JObject.Parse("{\"country\": \"US\", \"liveConfig\": {\"SourceType\": 13, \"Headend\": \"H12\", \"ZipCode\": \"10001\", \"AdditionalInfoWithJsonFormat\": \"{\\\"strLineUpID\\\":\\\"L12\\\"}\"}}");
+            return device;
+        }
+
+        [Theory]
+        [InlineData(1, false)]
+        [InlineData(2, true)]
+        public void ProviderStepWithoutNetworkForgetsABoxWhoseInputIsUnplugged(int hdmiState, bool forgotten)
+        {
+            JObject device = DeviceWithProvider();
+            device["vconf"]["db/menu/network/internet_status"] = "OFFLINE";
+            device["vconf"]["memory/sysman/hdmi1"] = hdmiState;
+            var log = new StringBuilder();
+            string output = Run(device, Port + "Message_Type=Show_Page_Name Show_Page_Name=ProviderSelPage First_Showing_Page=ZipCodePage Page_Direction=next Total_Step_Count=3 Current_Step_Num=2\nwait 1000\n", 0, log);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport", output);
+            Assert.Equal(forgotten, log.ToString().Contains("I/LIVE: config Live Unknown"));
+        }
+
+        [Fact]
+        public void ClosingGivesTheBoxsOtherRemoteActivitiesAnId()
+        {
+            JObject device = DeviceWithProvider();
+            device["mbr"] = JObject.Parse("{\"activities\": [{\"activityName\": \"Box\", \"videoSource\": 13}, {\"activityName\": \"Box\", \"videoSource\": 14}]}");
+            var log = new StringBuilder();
+            Run(device, "", log: log);
+            string closing = log.ToString().Substring(log.ToString().IndexOf("OnTerminate"));
+            Assert.Contains("strActivity2: Box,videoSource: 14", closing);
+            Assert.Contains("AllocateActivityIDBySourceID called !", closing);
+        }
+    
+
+        [Fact]
+        public void WizardHidesThePageItNames()
+        {
+            string output = Run(Device(), ShowZip + Port + "Message_Type=Hide_Csharp_App Hide_Page_Name=ZipCodePage\ndump\n");
+            Assert.EndsWith("Layer DefaultLayer\n", output.Substring(0, output.IndexOf("server ")));
+        }
+
+        [Theory]
+        [InlineData(6, "Exit_App")]
+        [InlineData(5, "Goto_Prev")]
+        public void BackOnTheZipCodePageLeavesTheSetupOnlyWhenItWasStartedForTheProvider(int entryType, string message)
+        {
+            string output = Run(Device(), ShowZip + "key XF86Back\nwait 100\n", entryType);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=" + message, output);
+        }
+
+        [Fact]
+        public void LeftOnTheProviderListGoesBack()
+        {
+            string output = Run(Device(), ShowZip + NumberPad + ShowProvider + "key Left\nwait 200\n");
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Goto_Prev", output);
+        }
+
+        [Fact]
+        public void EmergencyAlertCountryAsksOnlyForTheZipCode()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "ID";
+            device["systemInfo"]["com.quavilor/featureconf/ewbs_support"] = 1;
+            string output = Run(device, ShowZip + "dump\n");
+            Assert.Contains("TextBox text=\"Enter your ZIP code for emergency alerts.\"", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Support\n" + ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=NotSupport\n", output);
+        }
+    
+
+        [Fact]
+        public void MoreKeyOpensTheNumberPadOnce()
+        {
+            string output = Run(Device(), ShowZip + "key XF86More\nkey XF86More\nwait 100\n");
+            Assert.Single(Regex.Matches(output, "launch org.tizen.function-osd  launch_mode=launch_no_toggle skipdone=skip type=NUM_ZIP\n"));
         }
     }
 }
