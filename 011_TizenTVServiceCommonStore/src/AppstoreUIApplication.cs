@@ -53,9 +53,12 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("SettingView", typeof(SettingView));
             Router.RegisterView("BrazilLockView", typeof(BrazilLockView));
             Router.RegisterView("PinPopupView", typeof(PinPopupView));
+            Router.RegisterView("DeleteAppPopupView", typeof(DeleteAppPopupView));
+            Router.RegisterView("DetailMorePopupView", typeof(DetailMorePopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));
+            ViewModelContainer.RegisterViewModel("DeleteAppPopupView", typeof(DeleteAppsViewModel));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 using static Tizen.TV.FLUX.Component.ListBase;
@@ -155,7 +156,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 if (null != viewInfo.currentViewInfo.Parameter)
                 {
-                    var para = viewInfo.currentViewInfo.Parameter as ParameterBundle;
+                    var para = viewInfo.navigateViewInfo.Parameter as BasePopupPara;
                     // A non-null Param means the popup was opened for one app whose ID is read
                     // from "appID". Without it, the low-memory list supplies the needed size per
                     // device.
@@ -924,7 +925,7 @@ namespace Tizen.TV.Service.CommonStore
         private void GetAutoUpdateModelList()
         {
             AppsLogger.Log("", AppsLogger.LogLevel.LOG_ERROR);
-            var collection = new ListItemCollection();
+            var collection = new ListItemCollection(null, "AutoUpdatePopupView");
             collection.SetCollection(viewModel.GetLowMemoryList());
             autoUpdateModelList = new List<ListItemModel>();;
             foreach (ListItemModel item in collection.GetDataList())

@@ -160,8 +160,12 @@ namespace Tizen.TV.Service.CommonStore
             listType = type;
         }
 
-        protected override Component CreateItemView() => new GridAppItemView();
+        protected override Component CreateItemView() => listType == CommonDefines.ListType.eListDeleteApps ? new DeleteAppsItemView() : new GridAppItemView();
 
-        protected override void LoadItem(Component itemView, object data, int groupIndex, int itemIndex) => (itemView as GridAppItemView)?.LoadItem(data);
+        protected override void LoadItem(Component itemView, object data, int groupIndex, int itemIndex)
+        {
+            (itemView as GridAppItemView)?.LoadItem(data);
+            (itemView as DeleteAppsItemView)?.LoadItem(data);
+        }
     }
 }

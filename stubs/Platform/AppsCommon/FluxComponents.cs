@@ -267,6 +267,7 @@ namespace Tizen.TV.FLUX.Component
             ItemPressed,
             ItemFocusChanged,
             Scroll,
+            FocusedItemChanged,
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -378,6 +379,7 @@ namespace Tizen.TV.FLUX.Component
         {
             List,
             Vertical,
+            NON_ANIMATION,
         }
 
         private readonly ListOption listOption;

@@ -3,6 +3,7 @@
 // kept, lists keep their focused index, nothing is drawn or scrolled.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
@@ -20,6 +21,43 @@ namespace Tizen.TV.FLUX
         public bool IsOnWindow => GetParent() != null;
 
         public event EventHandler Relayout;
+
+        private UnitSize laidOutSize;
+
+        /// <summary>
+        /// A layout pass over this view and those inside it: once the loop turns, each one on the window whose size
+        /// differs from the one it last reported (or that never reported one) raises Relayout, as the toolkit does
+        /// after sizing it.
+        /// </summary>
+        protected void PostRelayout()
+        {
+            global::Platform.Host.Post(() => RaiseRelayout(this));
+        }
+
+        private static void RaiseRelayout(View view)
+        {
+            if (view is FluxView flux && flux.Relayout != null && flux.IsOnWindow)
+            {
+                UnitSize size = flux.UnitSize ?? new UnitSize();
+                if (flux.laidOutSize == null || flux.laidOutSize.Width != size.Width || flux.laidOutSize.Height != size.Height)
+                {
+                    flux.laidOutSize = new UnitSize(size.Width, size.Height);
+                    flux.Relayout(flux, EventArgs.Empty);
+                }
+            }
+            foreach (View child in view.Children.ToArray())
+            {
+                RaiseRelayout(child);
+            }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class Layout
+    {
+        public override void UpdateLayout() => PostRelayout();
     }
 }
 
