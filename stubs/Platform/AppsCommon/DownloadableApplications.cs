@@ -263,10 +263,11 @@ namespace Tizen.TV.DownloadableApplications
             Paused,
             STATUS_APPLIST,
             STATUS_INIT,
-            Succeed,
             UNKNOWN,
             WAS_SYNC_READY_TO_UPDATE,
             WAS_SYNC_REQUIRED,
+            // The store's spelling of a finished sync.
+            Succeed = Completed,
         }
 
         public enum SyncResult

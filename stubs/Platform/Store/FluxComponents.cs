@@ -63,8 +63,9 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonDropDown : Component
     {
-        public ButtonDropDown(string style = null, string text = null) : base(style)
+        public ButtonDropDown(string style = null, string text = null) : this(style)
         {
+            Style = style;
             Text = text;
         }
     }

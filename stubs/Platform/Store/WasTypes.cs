@@ -204,7 +204,7 @@ namespace Tizen.TV.DownloadableApplications
             count = list.Count;
         }
 
-        /// <summary>Uninstalls the apps one after another; a cancel stops those not yet begun.</summary>
+        /// <summary>Uninstalls the apps one after another, then moves memory/was/app_change on; a cancel stops those not yet begun.</summary>
         public void MultiUninstall(string[] storeIds, int count, InstallEventHandler handler, IntPtr userData)
         {
             foreach (string id in storeIds.Take(count))
@@ -237,6 +237,11 @@ namespace Tizen.TV.DownloadableApplications
                     handler?.Invoke(storeId, type, progress, error, data);
                     if (type != CallBackEventType.WAS_EVENT_UNINSTALL_START)
                     {
+                        if (multiUninstall.Count == 0)
+                        {
+                            // The batch is done: WAS tells the TV that its app list changed.
+                            new AppDB().SetAppChange();
+                        }
                         NextUninstall(handler);
                     }
                 });

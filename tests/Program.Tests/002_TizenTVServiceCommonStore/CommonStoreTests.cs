@@ -11,7 +11,7 @@ namespace Program.Tests.CommonStore
     /// the store server is stubs/Server on this machine, which the device's settings point at.
     /// </summary>
     [Collection("Host")]
-    public class CommonStoreTests : IDisposable
+    public partial class CommonStoreTests : IDisposable
     {
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "002_TizenTVServiceCommonStore", "data");
         private readonly StubServer server = new StubServer(Data).Start();
