@@ -32,6 +32,7 @@ namespace Tizen.TV.Service.CommonStore
             lineView = new TextBox("P_Line") { Name = "DetailView.DescriptionLine" };
             MoreButton = new ButtonBasicText("P_ButtonBasicText_More", StoreResources.GetText("COM_TV_SID_MORE")) { Name = "DetailView.More", Focusable = true };
             MoreButton.Execute += OnMoreExecute;
+            MoreButton.KeyEvent += OnMoreKeyEvent;
             descLayout.Add(descriptionText);
             descLayout.Add(versionText);
             descLayout.Add(PrivilegeView);
@@ -104,6 +105,7 @@ namespace Tizen.TV.Service.CommonStore
             if (MoreButton != null)
             {
                 MoreButton.Execute -= OnMoreExecute;
+                MoreButton.KeyEvent -= OnMoreKeyEvent;
             }
             foreach (View view in new View[] { descriptionText, versionText, PrivilegeView, lineView, MoreButton })
             {
@@ -112,6 +114,17 @@ namespace Tizen.TV.Service.CommonStore
             }
             MoreButton = null;
             PrivilegeView = null;
+        }
+
+        /// <summary>Return on the More button opens the popup, as a touch does (the page's buttons take both).</summary>
+        private bool OnMoreKeyEvent(object source, View.KeyEventArgs e)
+        {
+            if (e.Key.State == Tizen.NUI.Key.StateType.Down && e.Key.KeyPressedName == "Return")
+            {
+                OnMoreExecute(source, null);
+                return true;
+            }
+            return false;
         }
 
         private void OnMoreExecute(object sender, Component.ExecuteEventArgs e)

@@ -57,7 +57,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 Add(list);
             }
-            var item = new TextTileSingleLine(data.Style, true) { Text = data.Text };
+            var item = new TextTileSingleLine(data.Style, true) { MainText = data.Text };
             item.FocusGained += OnItemFocusGained;
             list.Add(item);
             if (index >= 0 && index < list.ChildCount - 1)

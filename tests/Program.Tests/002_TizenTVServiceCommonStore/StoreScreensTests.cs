@@ -27,5 +27,24 @@ namespace Program.Tests.CommonStore
             // Both apps are gone: the settings page has no installed app to list.
             Assert.Contains("ButtonBasicText name=SettingView.NoContent focused", screens[3]);
         }
+
+        [Fact]
+        public void TheDetailPagesMoreButtonShowsTheAppsInformationAndUpdatesInTwoTabs()
+        {
+            // The device knows the display name of the app's privilege.
+            string device = Device().Replace("{\"vconf\"", "{\"privileges\": {\"internet\": \"Access the Internet\"}, \"vconf\"");
+            string output = Run(device, "wait 1000\nkey Down\nkey Return\nwait 500\ndump\nkey Down\ndump\nkey Right\nkey Return\nwait 300\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"More Information\"", screens[1]);
+            Assert.Contains("TextTileSingleLine text=\"About\" focused", screens[1]);
+            Assert.Contains("\\nPlay chess.\\n", screens[1]);
+            Assert.Contains("\\nAccess the Internet\\n", screens[1]);
+            // Down goes to the Updates tab: the version.
+            Assert.Contains("TextTileSingleLine text=\"Updates\" focused", screens[2]);
+            Assert.Contains("TextArea text=\"• 1.2\"", screens[2]);
+            // OK closes the popup; the focus is back on More.
+            Assert.DoesNotContain("DetailMorePopupView", screens[3]);
+            Assert.Contains("ButtonBasicText name=DetailView.More text=\"More\" focused", screens[3]);
+        }
     }
 }
