@@ -33,6 +33,7 @@ namespace Tizen.TV.Service.CommonStore
         private ListHEx downloadList;
         private ListHEx categoryList;
         private readonly List<object> categories = new List<object>();
+        private MainLongPressMenu longPressMenu;
 
         public MainView()
         {
@@ -91,6 +92,7 @@ namespace Tizen.TV.Service.CommonStore
 
         public override void HideView(ViewInfo viewInfo = null)
         {
+            longPressMenu?.HideView();
             mainBgLayout?.Hide();
             if (mainBgLayout != null)
             {
@@ -108,6 +110,8 @@ namespace Tizen.TV.Service.CommonStore
         public override void DestroyView(ViewInfo viewInfo = null)
         {
             HideView(viewInfo);
+            longPressMenu?.DestroyView();
+            longPressMenu = null;
             mainBgLayout?.Unparent();
             mainBgLayout?.Dispose();
             mainBgLayout = null;
@@ -219,6 +223,14 @@ namespace Tizen.TV.Service.CommonStore
             {
                 return;
             }
+            if (e.Type == "LongPressExecute")
+            {
+                if (list == appList)
+                {
+                    ShowLongPressMenu(model, e.ItemIndex);
+                }
+                return;
+            }
             var viewInfo = new ViewInfo();
             viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
             viewInfo.currentViewInfo.FocusWidget = StoreFocusController.GetFocus();
@@ -235,6 +247,27 @@ namespace Tizen.TV.Service.CommonStore
                 viewInfo.navigateViewInfo.Parameter = new AppsViewInfo { AppID = model.Id };
                 Router.GetInstance().Navigate("DetailView", viewInfo);
             }
+        }
+
+        /// <summary>
+        /// The long-press menu of an installed app (Add to Home, Delete, Reinstall, View Details; Leave for a beta
+        /// app): its rows follow the app's state, it stands beside the item and takes the focus.
+        /// </summary>
+        private void ShowLongPressMenu(ListItemModel model, int itemIndex)
+        {
+            var focus = new FluxViewEx { FocusWidget = StoreFocusController.GetFocus() };
+            if (longPressMenu == null)
+            {
+                longPressMenu = new MainLongPressMenu(focus);
+                longPressMenu.RenderView(appList, model);
+            }
+            longPressMenu.ItemModel = model;
+            longPressMenu.UpdateListText();
+            longPressMenu.UpdatePosition(itemIndex, 1.0f);
+            DimView.Instance.RenderDim(CommonDefines.DimType.eDimLongpress);
+            appList.StateSelectEnabled = true;
+            longPressMenu.ShowView(model, focus);
+            StoreFocusController.SetOptionListFocus(longPressMenu.ContextMenuList, 0);
         }
 
         private void OnButtonExecute(object sender, Component.ExecuteEventArgs e)
