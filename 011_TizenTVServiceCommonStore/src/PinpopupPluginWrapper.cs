@@ -368,6 +368,12 @@ namespace Tizen.TV.Service.CommonStore
             lastFocusWgt = null;
             lastFocusWgtName = null;
 
+            // The Brazil lock view's PIN popup closed without the PIN: the lock view hears it.
+            if (bPinAccepted == false && appId == "ShowBrazilLockView")
+            {
+                EventMediator.Trigger(CommonDefines.EVENT_PIN_HIDE_LOCKVIEW, null);
+            }
+
             //exit directly when back or click cancel button
             if (bPinAccepted == false && BrazilLockController.Instance.BR_DeepLink_Detail && BrazilLockController.Instance.IsNeedShowLockImage(limitAge))
             {

@@ -228,8 +228,8 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("tts ", off);
         }
 
-        [Fact]
-        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseIsLockedUntilThePinIsEntered()
+        /// <summary>Runs the store in Brazil with the age lock's option on (TV PIN 1234) with that script.</summary>
+        private string RunLockedInBrazil(string script)
         {
             string folder = TestHost.Folder("store");
             string device = Device(", \"db/smarthub/reset/apps\": 1, \"db/menu/system/change_pin\": \"1234\"").Replace("\"US\"", "\"BR\"");
@@ -237,7 +237,13 @@ namespace Program.Tests.CommonStore
             // The store keeps the age lock's option in its local storage.
             string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
             File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
-            string output = Run(device, "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n", "", folder);
+            return Run(device, script, "", folder);
+        }
+
+        [Fact]
+        public void InBrazilWithTheAgeLockOnTheStoreReopenedAfterAPauseIsLockedUntilThePinIsEntered()
+        {
+            string output = RunLockedInBrazil("wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.DoesNotContain("LockViewBGLayout", screens[1]);
             // The lock view asks for the TV's PIN through the PIN popup (006); once it is accepted the main page opens.

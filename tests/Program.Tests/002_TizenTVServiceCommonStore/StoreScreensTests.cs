@@ -59,5 +59,15 @@ namespace Program.Tests.CommonStore
             Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Weather\" focused", screens[2]);
             Assert.DoesNotContain("Racer", screens[2]);
         }
+
+        [Fact]
+        public void InBrazilBackOnTheLockViewsPinPopupEndsTheStore()
+        {
+            string output = RunLockedInBrazil("wait 1000\npause\nappcontrol caller_id=home\nwait 500\ndump\nkey XF86Back\nwait 500\ndump\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("Pin1Line text=\"Enter your PIN", screens[1]);
+            // The popup closed without the PIN: the store exits before the second dump.
+            Assert.Equal(2, screens.Length);
+        }
     }
 }
