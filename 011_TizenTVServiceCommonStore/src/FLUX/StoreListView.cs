@@ -93,7 +93,47 @@ namespace Tizen.TV.Service.CommonStore
                     }
                 }
             }
+            if (key.State == Key.StateType.Down && key.KeyPressedName == "Up" && Parent != null
+                && FocusManager.Instance.GetCurrentFocusView() is View item && item.Parent == this && item.UpFocusableView == item)
+            {
+                global::Platform.Host.Post(() =>
+                {
+                    if (FocusManager.Instance.GetCurrentFocusView() == item && !AutoEditModeEnabled && ViewAbove() is View above)
+                    {
+                        FocusManager.Instance.SetCurrentFocusView(above);
+                    }
+                });
+            }
             return base.OnKey(key);
+        }
+
+        /// <summary>
+        /// Up from an item that no one moved goes to the nearest focusable view above the list (the page's header:
+        /// the last one shown before the list), as the toolkit's focus finder does.
+        /// </summary>
+        private View ViewAbove()
+        {
+            View found = null;
+            void Last(View view)
+            {
+                foreach (View child in view.Children)
+                {
+                    if (child.Focusable && child.IsOnScreen())
+                    {
+                        found = child;
+                    }
+                    Last(child);
+                }
+            }
+            foreach (View sibling in Parent.Children)
+            {
+                if (sibling == this)
+                {
+                    break;
+                }
+                Last(sibling);
+            }
+            return found;
         }
 
         /// <summary>The list's data, group by group; the bridge's views are made again from it.</summary>

@@ -85,7 +85,12 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Header : Component
     {
-        public Header(string style = null) : base(style) { }
+        /// <summary>The header holds its component area and its function area.</summary>
+        public Header(string style = null) : base(style)
+        {
+            Add(ComponentArea);
+            Add(FunctionArea);
+        }
     }
 
     public partial class Selection

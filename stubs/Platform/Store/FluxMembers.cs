@@ -233,9 +233,9 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Header
     {
-        public Layout ComponentArea { get; set; } = new Layout();
+        public Layout ComponentArea { get; } = new Layout { Name = "ComponentArea" };
 
-        public Layout FunctionArea { get; set; } = new Layout();
+        public Layout FunctionArea { get; } = new Layout { Name = "FunctionArea" };
 
         public bool ExpandBgWidthToUIArea { get; set; }
 

@@ -69,5 +69,15 @@ namespace Program.Tests.CommonStore
             // The popup closed without the PIN: the store exits before the second dump.
             Assert.Equal(2, screens.Length);
         }
+
+        [Fact]
+        public void UpFromTheSettingsAppsReachesTheHeadersAutoUpdateSwitchWhichReturnTurnsOff()
+        {
+            string output = Run(Device(), "wait 1000\nkey Up\ndump\nkey Return\nwait 300\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine name=SettingView.AutoUpdate text=\"Auto Update : ON\" focused", screens[1]);
+            Assert.Contains("TextTileSingleLine name=SettingView.AutoUpdate text=\"Auto Update : OFF\" focused", screens[2]);
+            Assert.Contains("Switch name=Switcher text=\"off\"", screens[2]);
+        }
     }
 }
