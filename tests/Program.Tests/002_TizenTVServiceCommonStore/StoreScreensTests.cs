@@ -79,5 +79,13 @@ namespace Program.Tests.CommonStore
             Assert.Contains("TextTileSingleLine name=SettingView.AutoUpdate text=\"Auto Update : OFF\" focused", screens[2]);
             Assert.Contains("Switch name=Switcher text=\"off\"", screens[2]);
         }
+
+        [Fact]
+        public void ABixbyDeeplinkActionOpensThePageItNamesAsALaunchRequestWould()
+        {
+            string output = Run(Device(), "wait 1000\nbixby TVAppStore.Deeplink Sub_Menu=detail widget_id=333\nwait 1000\ndump\n");
+            Assert.Contains("bixby-reply TVAppStore.Deeplink#1 success", output);
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", output);
+        }
     }
 }
