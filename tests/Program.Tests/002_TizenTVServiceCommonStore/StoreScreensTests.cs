@@ -12,20 +12,25 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void TheStorageMessageBoxOpensTheDeletePopupWhichDeletesTheSelectedApps()
         {
-            // Delete App in the message box; in the popup Down, Down goes from the app list to the device drop-down,
-            // Right to Select All, then Delete.
-            string output = Run(SizedDevice(), "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Down\nkey Right\nkey Return\nkey Right\ndump\n"
+            // A built-in clock that cannot be deleted stands last, dimmed; Select All leaves it out. Delete App in the
+            // message box; in the popup Down goes through the app list to the device drop-down, Right to Select All,
+            // then Delete.
+            string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"444\", \"Title\": \"Clock\", \"InstallState\": 3, \"InstalledPath\": \"/opt/usr/home/owner/apps_rw\", \"IsRemovable\": false}],");
+            string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Down\nkey Down\nkey Right\nkey Return\nkey Right\ndump\n"
                 + "key Return\nwait 1000\nappcontrol Sub_Menu=setting\nwait 1000\ndump\n", "Sub_Menu=insufficient widget_id=111");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("ButtonDropDown name=DeleteAppPopupView.DropDown text=\"Internal Memory\"", screens[1]);
             Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item0 text=\"[ ] Weather 3MB\" focused", screens[1]);
             Assert.Contains("ButtonBasicText name=Button2 text=\"Delete (disabled)\"", screens[1]);
+            Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item2 text=\"[ ] Clock disabled\"", screens[1]);
             Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item1 text=\"[x] Racer 3MB\"", screens[2]);
             Assert.Contains("TextBox text=\"2 App Selected\"", screens[2]);
             Assert.Contains("ButtonBasicText name=Button1 text=\"Deselect All\"", screens[2]);
             Assert.Contains("ButtonBasicText name=Button2 text=\"Delete\" focused", screens[2]);
-            // Both apps are gone: the settings page has no installed app to list.
-            Assert.Contains("ButtonBasicText name=SettingView.NoContent focused", screens[3]);
+            Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item2 text=\"[ ] Clock disabled\"", screens[2]);
+            // Both apps are gone: the settings page lists the clock alone.
+            Assert.Contains("SettingListItemView name=SettingView.List.Item0", screens[3]);
+            Assert.DoesNotContain("SettingView.List.Item1", screens[3]);
         }
 
         [Fact]
