@@ -34,6 +34,29 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
+        public void TheDeletePopupsDropDownSwitchesToTheAppsOfAUsbStorage()
+        {
+            // A USB storage is mounted under /opt/media; an app installed there is not in the TV's own memory.
+            string usb = "/opt/media/StoreTestUSB";
+            bool made = !System.IO.Directory.Exists("/opt/media");
+            System.IO.Directory.CreateDirectory(usb);
+            try
+            {
+                string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"555\", \"Title\": \"Movies\", \"InstallState\": 3, \"InstalledPath\": \"" + usb + "/movies\", \"Size\": 7000000}],");
+                string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Down\nkey Return\nkey Down\nkey Return\nwait 300\ndump\n", "Sub_Menu=insufficient widget_id=111");
+                string[] screens = output.Split("Layer DefaultLayer");
+                Assert.DoesNotContain("Movies", screens[1]);
+                Assert.Contains("ButtonDropDown name=DeleteAppPopupView.DropDown text=\"StoreTestUSB\" focused", screens[2]);
+                Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item0 text=\"[ ] Movies 7MB\"", screens[2]);
+                Assert.DoesNotContain("Weather", screens[2]);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(made ? "/opt/media" : usb, true);
+            }
+        }
+
+        [Fact]
         public void TheDetailPagesMoreButtonShowsTheAppsInformationAndUpdatesInTwoTabs()
         {
             // The device knows the display name of the app's privilege.
