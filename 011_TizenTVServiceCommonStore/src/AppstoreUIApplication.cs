@@ -58,9 +58,12 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("AutoUpdatePopupView", typeof(AutoUpdatePopupView));
             Router.RegisterView("SettingCopyRightPopupView", typeof(SettingCopyRightPopupView));
             Router.RegisterView("SettingUserCountPopupView", typeof(SettingUserCountPopupView));
+            Router.RegisterView("DeleteAppPopupView", typeof(DeleteAppPopupView));
+            Router.RegisterView("DetailMorePopupView", typeof(DetailMorePopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));
+            ViewModelContainer.RegisterViewModel("DeleteAppPopupView", typeof(DeleteAppsViewModel));
         }
     }
 }
