@@ -7,8 +7,8 @@ namespace Tizen.TV.Service.AppsCommon
     /// <summary>
     /// First stage of the home load: requests the store's home categories and lays out the Apps tab
     /// rows in AppsHomeData in the server's order, the Downloaded row first. The row data itself is
-    /// filled by the later stages. "PROVIDEDBYQUAVILOR" is not a row of its own: its items become
-    /// the second section of the Recommended row.
+    /// filled by the later stages, but for group contents and genres, whose tiles the categories hold.
+    /// "PROVIDEDBYQUAVILOR" is not a row of its own: its items become the second section of the Recommended row.
     /// </summary>
     public class MainCategoryManager
     {
@@ -90,10 +90,37 @@ namespace Tizen.TV.Service.AppsCommon
                     case AppsCommonDefine.CategoryIdType.PopularThisWeek:
                         AddCategory(id, PopularThisWeekDataManager.Instance.PopularThisWeekCategory, title);
                         break;
+                    case AppsCommonDefine.CategoryIdType.GroupContent:
+                        AddCategory(id, ItemsCategory(id, category, AppsCommonDefine.AppsTileType.VPATGroupContentTile), title);
+                        break;
+                    case AppsCommonDefine.CategoryIdType.GenreContent:
+                        AddCategory(id, ItemsCategory(id, category, AppsCommonDefine.AppsTileType.VPATGenreContentTile), title);
+                        break;
                     default:
                         break;
                 }
             }
+        }
+
+        /// <summary>
+        /// A row that the home categories carry whole (group contents, genres): a tile for each of its items, which
+        /// opens that group's store page.
+        /// </summary>
+        private AppsCategoryData ItemsCategory(string id, JsonData category, string tileType)
+        {
+            AppsCategoryData data = new AppsCategoryData { categoryType = tileType, sectionData0 = new List<TileData>() };
+            string row = (AppsHomeData.Instance.AppsData.Count + 1).ToString();
+            foreach (JsonData item in category["items"] ?? new JsonData())
+            {
+                TileData tile = new TileData { type = tileType, extra_app_id = item["id"]?.ToString(), title = item["title"]?.ToString() ?? "" };
+                tile.InstanceID = id + "-0-" + tile.extra_app_id;
+                tile.extension.appicon = item["icon"]?.ToString() ?? "";
+                tile.content_detail.row_title = category["title"]?.ToString() ?? "";
+                tile.content_detail.row_position = row;
+                tile.content_detail.content_position = (data.sectionData0.Count + 1).ToString();
+                data.sectionData0.Add(tile);
+            }
+            return data;
         }
 
         private void AddCategory(string id, AppsCategoryData data, string title)

@@ -57,6 +57,7 @@ namespace HomeShell
             Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
             Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
             Host.Commands["menu"] = Menu;
+            Host.Commands["title"] = words => tab.OnSelected(tab.CurrentElement); // `title`: selects the tab's title
             Host.Commands["move"] = words =>
             {
                 Component tile = Tiles(tab).FirstOrDefault(c => c.InstanceID == lastTile);

@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests.AppsTab
 {
     [Collection("Host")]
-    public class AppsTabTests : IDisposable
+    public partial class AppsTabTests : IDisposable
     {
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "008_TizenTVServiceAppsCommon", "data");
         private readonly StubServer server = new StubServer(Data).Start();

@@ -14,6 +14,15 @@ namespace Program.Tests.AppsTab
         public static string Run(string device, string script)
         {
             Environment.SetEnvironmentVariable("TZ_SYS_RW_APP", AppContext.BaseDirectory);
+            // The tab's texts are the store's text resources in its shared res folder (the build puts them in out/).
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln"))) built = Path.GetDirectoryName(built.TrimEnd('/'));
+            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
+            {
+                string target = Path.Combine(Platform.Host.Root, "com.quavilor.tv.store", "shared", "res", file);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(Path.Combine(built, "out", "apps", "com.quavilor.tv.store", "shared", "res", file), target, true);
+            }
             Assembly shell = new Fresh().LoadFromAssemblyName(new AssemblyName("HomeShell"));
             MethodInfo main = shell.GetType("HomeShell.Program").GetMethod("Main");
             return TestHost.Run(() => main.Invoke(null, new object[] { new string[0] }), device, script);

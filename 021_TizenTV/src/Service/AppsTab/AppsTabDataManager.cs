@@ -674,7 +674,7 @@ namespace Tizen.TV.Service.AppsTab
                     // Notify runs after the removal so the preview drops the row, and the child
                     // list is rebuilt once the row is gone.
                     Singleton<ATPreviewManager>.GetInstance().Notify(cateRowViewModel.CategoryData.InstanceID);
-                    Singleton<ATPreviewManager>.GetInstance().RemoveChildList(cateRowViewModel.CategoryData.InstanceID);
+                    Singleton<ATPreviewManager>.GetInstance().RemoveChildList(cateRowViewModel.CategoryData.ComponentID);
                     Singleton<ATPreviewManager>.GetInstance().UpdateChildList();
                     ATCommonFunction.UpdateCompAppsTab();
                 }
