@@ -36,12 +36,11 @@ namespace Program.Tests.AppsTab
         [Fact]
         public void EnteringTheTabShowsTheRowsBuiltFromTheInstalledAppsAndTheServersLists()
         {
-            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "dump\n");
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "until CategoryID_Content_POPULAR_THIS_WEEK\ndump\n");
 
-            // Popular this week joins when its list is in before the rows are built (a race of the server's replies).
-            string[] rows = output.Split('\n').Where(l => l.Contains("Layout name=CategoryID_Content_") && !l.Contains("POPULAR"))
+            string[] rows = output.Split('\n').Where(l => l.Contains("Layout name=CategoryID_Content_"))
                 .Select(l => l.Trim().Substring("Layout name=CategoryID_Content_".Length)).ToArray();
-            Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "SETTING" }, rows);
+            Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "POPULAR_THIS_WEEK", "SETTING" }, rows);
             // The most used installed app comes first; the focus starts on it.
             Assert.True(output.IndexOf("DOWNLOADED-0-A2 focused") < output.IndexOf("DOWNLOADED-0-A1"));
             Assert.Contains("FluxView name=RECOMMENDED-0-R1", output);

@@ -25,7 +25,11 @@ namespace Program.Tests.AppsTab
             }
             Assembly shell = new Fresh().LoadFromAssemblyName(new AssemblyName("HomeShell"));
             MethodInfo main = shell.GetType("HomeShell.Program").GetMethod("Main");
-            return TestHost.Run(() => main.Invoke(null, new object[] { new string[0] }), device, script);
+            return TestHost.Run(() =>
+            {
+                Platform.Host.In = new Script(script);
+                main.Invoke(null, new object[] { new string[0] });
+            }, device, "");
         }
 
         /// <summary>A device with two installed apps (A2 used more), the servers on this address and, when
@@ -43,6 +47,25 @@ namespace Program.Tests.AppsTab
 
         /// <summary>Starts the shell and enters the Apps tab once its rows are built.</summary>
         public const string Enter = Settle + "vconf memory/eden/current_tab d/apps.tab\n" + Settle;
+
+        /// <summary>A script whose line `until TEXT` waits, a second at a time, until the screen shows TEXT (at most
+        /// 30 s): the server's replies come back on other threads.</summary>
+        private sealed class Script : StringReader
+        {
+            public Script(string text) : base(text)
+            {
+            }
+
+            public override string ReadLine()
+            {
+                string line = base.ReadLine();
+                for (int i = 0; line != null && line.StartsWith("until ") && i < 30 && !Platform.Host.Dump().Contains(line.Substring(6)); i++)
+                {
+                    Platform.Host.Wait(1000);
+                }
+                return line != null && line.StartsWith("until ") ? "" : line;
+            }
+        }
 
         private sealed class Fresh : AssemblyLoadContext
         {
