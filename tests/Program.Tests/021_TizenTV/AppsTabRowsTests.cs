@@ -76,6 +76,15 @@ namespace Program.Tests.AppsTab
         }
 
         [Fact]
+        public void BeforeTheTermsAreAgreedEnteringAndLeavingTheTabLogNothing()
+        {
+            string output = Shell.Run(Shell.Device(server.Address, agreed: false, vconf: ", \"memory/data-service/ready\": 1"),
+                Shell.Enter + "vconf memory/eden/current_tab d/media.category\n");
+
+            Assert.DoesNotContain("kpi 24_apps P01_MAIN", output);
+        }
+
+        [Fact]
         public void SelectingTheTabsTitleOpensTheHomeOnItsDefaultRow()
         {
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "title\n");
