@@ -8,7 +8,10 @@
 //   TZ_SYS_RW_APP=/opt/usr/apps TV_DEVICE=device.json dotnet out/HomeShell.dll < commands
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Text.Json.Nodes;
 using Platform;
 using Tizen.NUI;
@@ -31,7 +34,8 @@ namespace HomeShell
         private static ViewPluginVersionManager tiles;
         private static Component tab;
         private static RootLayout screen;
-        private static readonly List<ViewPluginBase> shown = new List<ViewPluginBase>();
+        /// <summary>The tiles on the screen and their views, by component instance.</summary>
+        private static readonly Dictionary<string, (ViewPluginBase tile, View view)> shown = new Dictionary<string, (ViewPluginBase, View)>();
         private static bool drawPending;
         private static string lastTile;
 
@@ -43,9 +47,12 @@ namespace HomeShell
             {
                 Component.Registry[agent.Key] = agent.Value;
             }
-            tiles = (ViewPluginVersionManager)ViewPluginLoader.Invoke(TileDll);
+            // The tiles run in the home's presentation process, apart from the tab's business process: each has its
+            // own AppsCommon (InstallManager follows installs for one of them), and they share the device (vconf, WAS).
+            Assembly loader = new Presentation().LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "ReflectionEliminator.dll"));
+            tiles = (ViewPluginVersionManager)loader.GetType(typeof(ViewPluginLoader).FullName).GetMethod("Invoke").Invoke(null, new object[] { TileDll });
             // The Apps tab's popups (message box, toast, age lock) are a widget plug-in that serves their commands.
-            BPILoader.Invoke(typeof(IHandleService), System.IO.Path.Combine(AppContext.BaseDirectory, "AppsTabWidget.dll"));
+            BPILoader.Invoke(typeof(IHandleService), Path.Combine(AppContext.BaseDirectory, "AppsTabWidget.dll"));
 
             screen = new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "HomeShell" };
             tab = Component.Create(null, Component.ComponentID("d/apps.tab", "d/apps.tab"));
@@ -78,9 +85,8 @@ namespace HomeShell
         {
             drawPending = false;
             string focused = lastTile;
-            foreach (ViewPluginBase tile in shown) tile.Destroy();
-            shown.Clear();
-            foreach (View old in screen.Children.ToList()) old.Dispose();
+            List<View> oldRows = screen.Children.ToList();
+            var kept = new HashSet<string>();
 
             var rows = new List<List<View>>();
             foreach (Component category in tab.Children.ToList())
@@ -92,12 +98,20 @@ namespace HomeShell
                 {
                     View view = DrawTile(tile);
                     if (view == null) continue;
+                    kept.Add(tile.InstanceID);
                     row.Add(view);
                     views.Add(view);
                 }
                 screen.Add(row);
                 if (views.Count > 0) rows.Add(views);
             }
+            // A tile that stays is updated in place, as the home does; the others go.
+            foreach (string gone in shown.Keys.Where(id => !kept.Contains(id)).ToList())
+            {
+                shown[gone].tile.Destroy();
+                shown.Remove(gone);
+            }
+            foreach (View old in oldRows) old.Dispose();
             for (int r = 0; r < rows.Count; r++)
             {
                 foreach (View view in rows[r])
@@ -124,9 +138,15 @@ namespace HomeShell
         {
             string type = Field(comp, "type");
             if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
+            if (shown.TryGetValue(comp.InstanceID, out var old) && old.tile.ClassID == type)
+            {
+                old.tile.Update(comp);
+                return old.view;
+            }
             ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
             var view = new FluxView { Name = comp.InstanceID, Focusable = true };
-            shown.Add(tile);
+            if (old.tile != null) old.tile.Destroy();
+            shown[comp.InstanceID] = (tile, view);
             try
             {
                 tile.Create(view, comp);
@@ -162,6 +182,16 @@ namespace HomeShell
             {
                 Host.Log("E", "HomeShell", comp.ID + ": " + e.Message);
                 return null;
+            }
+        }
+
+        /// <summary>The presentation process's own copies of the plug-ins and libraries; the platform stays shared.</summary>
+        private sealed class Presentation : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return name.Name != "Platform" && name.Name != "Newtonsoft.Json" && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
             }
         }
 

@@ -1,9 +1,11 @@
 // Stand-in for Tizen.TV.DownloadableApplications, the TV's downloadable-app service (WAS): the app database and
 // the install service. Its state lives in memory, loaded from the device file's "was" section: "apps" (installed
 // apps, by DownloadableApp's property names), "catalog" (apps that an install request can fetch), "syncList"
-// (the apps an app sync brings), "syncStatus", "dbSyncState", "emanualId" and "runtitles" ({runtitle: storeId}).
+// (the apps an app sync brings), "syncStatus", "dbSyncState", "emanualId", "runtitles" ({runtitle: storeId}) and
+// "installing" (installs that another app started and that are still running, by InstallingApp's property names).
 // Install and uninstall requests change that state on the host loop, set the vconf keys that WAS sets
-// (memory/was/app_install, memory/was/app_uninstall) and call the request's event handler.
+// (memory/was/app_install, memory/was/app_uninstall) and call the request's event handler and the monitors of the
+// app. An install runs in the loop's virtual time: a fifth more every 20 ms, then the app is installed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,11 +155,36 @@ namespace Tizen.TV.DownloadableApplications
 
         internal static JToken Find(string array, string storeId) => Array(array).FirstOrDefault(a => (string)a["StoreId"] == storeId);
 
-        internal static readonly Dictionary<string, InstallingApp> Installing = new Dictionary<string, InstallingApp>();
+        private static readonly Dictionary<string, InstallingApp> installing = new Dictionary<string, InstallingApp>();
+        private static bool seeded;
+
+        /// <summary>The installs running now, at first those that the device file lists.</summary>
+        internal static Dictionary<string, InstallingApp> Installing
+        {
+            get
+            {
+                lock (installing)
+                {
+                    if (!seeded)
+                    {
+                        seeded = true;
+                        foreach (JToken app in Array("installing")) installing[(string)app["Id"]] = app.ToObject<InstallingApp>();
+                    }
+                }
+                return installing;
+            }
+        }
 
         static WasState()
         {
-            Host.ResetHooks += () => Installing.Clear();
+            Host.ResetHooks += () =>
+            {
+                lock (installing)
+                {
+                    installing.Clear();
+                    seeded = false;
+                }
+            };
         }
     }
 
@@ -400,26 +427,39 @@ namespace Tizen.TV.DownloadableApplications
         }
 
         /// <summary>
-        /// The catalog's app is fetched and installed on the loop; an id that the catalog lacks fails.
+        /// The catalog's app is fetched in steps of the loop's clock and then installed; an id that the catalog
+        /// lacks fails at the first step. A cancel (CancelDownload) before the end stops it.
         /// </summary>
         private void StartInstall(string id, InstallEventHandler handler)
         {
             JToken entry = WasState.Find("catalog", id);
-            lock (WasState.Installing) WasState.Installing[id] = new InstallingApp { Id = id, Title = (string)entry?["Title"] };
+            var running = new InstallingApp { Id = id, Title = (string)entry?["Title"] };
+            lock (WasState.Installing) WasState.Installing[id] = running;
             Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_START, 0);
-            Host.Post(() =>
+            int progress = 0;
+            Host.AddTimer(20, () =>
             {
                 lock (WasState.Installing)
                 {
-                    if (!WasState.Installing.Remove(id))
+                    if (!WasState.Installing.TryGetValue(id, out InstallingApp now) || now != running)
                     {
-                        return;
+                        return false;
+                    }
+                    progress += 20;
+                    if (entry == null || progress == 100)
+                    {
+                        WasState.Installing.Remove(id);
                     }
                 }
                 if (entry == null)
                 {
                     Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0, ErrorCodeEnum.WAS_ERROR_NOT_FOUND);
-                    return;
+                    return false;
+                }
+                if (progress < 100)
+                {
+                    Notify(id, handler, CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS, progress);
+                    return true;
                 }
                 if (WasState.Find("apps", id) is JToken old)
                 {
@@ -431,6 +471,7 @@ namespace Tizen.TV.DownloadableApplications
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_PROGRESS, 100);
                 Tizen.TV.System.Vconf.SetString("memory/was/app_install", id);
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_SUCCESS, 100);
+                return false;
             });
         }
 

@@ -25,7 +25,7 @@ namespace Program.Tests.AppsTab
             "{\"vconf\": {\"db/comss/modelid\": \"M1\", \"db/comss/countrycode\": \"GB\", \"db/menu_widget/language\": \"en_US.UTF-8\", "
             + "\"db/smarthub/reset/apps\": 1, \"rtc/db/comss/gpmurl/apps\": \"" + server + "\", \"rtc/db/comss/gpmurl/store\": \"" + server + "\", "
             + "\"db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree\": " + (agreed ? 1 : 0) + vconf + "}, "
-            + "\"network\": {\"gateway\": true}, "
+            + "\"systemSettings\": {\"TizenInformationLocaleCountry\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, "
             + "\"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"Category\": \"GAME\"}, "
             + "{\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}]}}";
 
