@@ -53,7 +53,9 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckBoxVisibility { get; set; }
         public List<string> InfoTrayResourceURLList { get; set; }
 
-        public override string DumpText => (MainText ?? MainImageResourceURL) + (string.IsNullOrEmpty(SubText1) ? "" : " | " + SubText1);
+        /// <summary>The texts, then the info tray's badges by file name.</summary>
+        public override string DumpText => (MainText ?? MainImageResourceURL) + (string.IsNullOrEmpty(SubText1) ? "" : " | " + SubText1)
+            + (InfoTrayResourceURLList?.Count > 0 ? " [" + string.Join(" ", InfoTrayResourceURLList.ConvertAll(global::System.IO.Path.GetFileName)) + "]" : "");
 
         protected override Component CreateElement(string name)
         {
