@@ -362,12 +362,24 @@ namespace Tizen.TV.DownloadableApplications
 
         private static readonly Dictionary<string, InstallEventHandler> monitors = new Dictionary<string, InstallEventHandler>();
 
-        /// <summary>Brings the device's sync list: it is announced, then the sync completes.</summary>
+        /// <summary>Brings the device's sync list: it is announced, its apps install one after another, then the
+        /// sync completes.</summary>
         public void AppSync(IntPtr userData)
         {
             var args = new MgrListEventArgs { AppsList = WasState.Array("syncList").Select(a => a.ToObject<SyncApp>()).ToList() };
             WasState.Set("syncStatus", AppSyncStatus.APP_SYNC_WORKING.ToString());
             SyncListNotify?.Invoke(this, args);
+            SyncNext(new Queue<JToken>(WasState.Array("syncList")));
+        }
+
+        private void SyncNext(Queue<JToken> apps)
+        {
+            if (apps.Count > 0)
+            {
+                JToken app = apps.Dequeue();
+                StartInstall((string)app["StoreId"], null, app, () => SyncNext(apps));
+                return;
+            }
             WasState.Set("syncStatus", AppSyncStatus.Completed.ToString());
             SyncResultNotify?.Invoke(this, new SyncResultEventArgs { Result = SyncResult.SUCCESS });
         }
@@ -399,13 +411,13 @@ namespace Tizen.TV.DownloadableApplications
 
         public void Install(InstallControl control, InstallEventHandler handler)
         {
-            StartInstall(control.Id, handler);
+            StartInstall(control.Id, handler, WasState.Find("catalog", control.Id));
         }
 
         public void InstallApp(AppControl request, InstallEventHandler handler, IntPtr userData)
         {
             request.ExtraData.TryGet("id", out string id);
-            StartInstall(id, handler);
+            StartInstall(id, handler, WasState.Find("catalog", id));
         }
 
         public void Uninstall(InstallControl control, InstallEventHandler handler)
@@ -427,13 +439,12 @@ namespace Tizen.TV.DownloadableApplications
         }
 
         /// <summary>
-        /// The catalog's app is fetched in steps of the loop's clock and then installed; an id that the catalog
-        /// lacks fails at the first step. A cancel (CancelDownload) before the end stops it.
+        /// The app (its catalog or sync list entry) is fetched in steps of the loop's clock and then installed; an
+        /// app with no entry fails at the first step. A cancel (CancelDownload) before the end stops it. Then done runs.
         /// </summary>
-        private void StartInstall(string id, InstallEventHandler handler)
+        private void StartInstall(string id, InstallEventHandler handler, JToken entry, Action done = null)
         {
-            JToken entry = WasState.Find("catalog", id);
-            var running = new InstallingApp { Id = id, Title = (string)entry?["Title"] };
+            var running = new InstallingApp { Id = id, Title = (string)entry?["Title"], IsHiddenInstall = (bool?)entry?["IsHiddenInstall"] ?? false };
             lock (WasState.Installing) WasState.Installing[id] = running;
             Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_START, 0);
             int progress = 0;
@@ -443,6 +454,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     if (!WasState.Installing.TryGetValue(id, out InstallingApp now) || now != running)
                     {
+                        done?.Invoke();
                         return false;
                     }
                     progress += 20;
@@ -454,6 +466,7 @@ namespace Tizen.TV.DownloadableApplications
                 if (entry == null)
                 {
                     Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0, ErrorCodeEnum.WAS_ERROR_NOT_FOUND);
+                    done?.Invoke();
                     return false;
                 }
                 if (progress < 100)
@@ -471,6 +484,7 @@ namespace Tizen.TV.DownloadableApplications
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_PROGRESS, 100);
                 Tizen.TV.System.Vconf.SetString("memory/was/app_install", id);
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_SUCCESS, 100);
+                done?.Invoke();
                 return false;
             });
         }

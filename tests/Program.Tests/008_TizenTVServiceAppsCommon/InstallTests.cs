@@ -75,7 +75,7 @@ namespace Program.Tests.AppsCommon
             var (apps, install, list) = Business();
             apps.Call("AppSyncManager", "Init");
             Vconf.SetInt("memory/was/appsync", 1);
-            Host.Wait(100);
+            Host.Wait(50);
             Assert.Equal(new[] { "S1", "A1", "A2" }, Apps.Ids((object)list.downloadedCategory));
             Assert.Equal(0, (int)list.downloadedCategory.sectionData0[0].install_progress);
             Assert.Equal("/opt/share/webappservice/apps_icon/all/S1/icon.png", (string)list.downloadedCategory.sectionData0[0].focused_icon);

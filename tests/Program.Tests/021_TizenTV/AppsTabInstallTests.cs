@@ -134,5 +134,24 @@ namespace Program.Tests.AppsTab
             Assert.Contains("launch A2 ", output);
             Assert.Equal("{\"UpdateApp\":[{\"appIcon\":\"\",\"appId\":\"A2\"}]}", Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon"));
         }
+
+        [Fact]
+        public void AnAppThatTheFirstAppSyncBringsShowsItsProgressFromItsTilesData()
+        {
+            string output = Shell.Run(Device("\"Version\": \"1\"", "", "", ", \"syncList\": [{\"StoreId\": \"S1\", \"Title\": \"Synced\"}]"),
+                Shell.Settle + "vconf memory/eden/current_tab d/apps.tab\nwait 40\ndump\nwait 100\ndump\n");
+
+            Assert.Contains("ProgressCircle text=\"40\"", Tile(output, "DOWNLOADED-0-S1", 1));
+            Assert.Contains("ProgressCircle text=\"0\" hidden", Tile(output, "DOWNLOADED-0-S1", 2));
+        }
+
+        [Fact]
+        public void ATilesDataFollowsTheLockThatIsPublishedForItsApp()
+        {
+            Shell.Run(Device("\"Version\": \"1\""), Shell.Enter + "vconf memory/appstore/apps_icon {\"LockApp\":[{\"appLock\":true,\"appId\":\"A2\"}]}\nwait 100\n");
+
+            Assert.Contains("\"is_lock\":\"True\"", Flat(PreviewManager.GetInstance().Data("DOWNLOADED-0-A2")));
+            Assert.Contains("\"is_lock\":false", Flat(PreviewManager.GetInstance().Data("DOWNLOADED-0-A1")));
+        }
     }
 }
