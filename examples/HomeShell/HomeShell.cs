@@ -138,24 +138,22 @@ namespace HomeShell
         {
             string type = Field(comp, "type");
             if (type == null || !tiles.Agents.TryGetValue(type, out ViewPluginAgent agent)) return null;
-            if (shown.TryGetValue(comp.InstanceID, out var old) && old.tile.ClassID == type)
-            {
-                old.tile.Update(comp);
-                return old.view;
-            }
-            ViewPluginBase tile = agent.Fork(null, comp.InstanceID);
-            var view = new FluxView { Name = comp.InstanceID, Focusable = true };
-            if (old.tile != null) old.tile.Destroy();
+            bool stays = shown.TryGetValue(comp.InstanceID, out var old) && old.tile.ClassID == type;
+            if (!stays && old.tile != null) old.tile.Destroy();
+            ViewPluginBase tile = stays ? old.tile : agent.Fork(null, comp.InstanceID);
+            View view = stays ? old.view : new FluxView { Name = comp.InstanceID, Focusable = true };
             shown[comp.InstanceID] = (tile, view);
             try
             {
-                tile.Create(view, comp);
+                if (stays) tile.Update(comp);
+                else tile.Create((FluxView)view, comp);
             }
             catch (Exception e)
             {
                 // The shell goes on with the other tiles, as the home does.
                 Host.Log("E", "HomeShell", comp.ID + ": " + e);
             }
+            if (stays) return view;
             view.FocusGained += (s, e) =>
             {
                 lastTile = comp.InstanceID;
