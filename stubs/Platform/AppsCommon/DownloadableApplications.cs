@@ -1,9 +1,11 @@
 // Stand-in for Tizen.TV.DownloadableApplications, the TV's downloadable-app service (WAS): the app database and
 // the install service. Its state lives in memory, loaded from the device file's "was" section: "apps" (installed
 // apps, by DownloadableApp's property names), "catalog" (apps that an install request can fetch), "syncList"
-// (the apps an app sync brings), "syncStatus", "dbSyncState", "emanualId" and "runtitles" ({runtitle: storeId}).
+// (the apps an app sync brings), "syncStatus", "dbSyncState", "emanualId", "runtitles" ({runtitle: storeId}) and
+// "installing" (installs that another app started and that are still running, by InstallingApp's property names).
 // Install and uninstall requests change that state on the host loop, set the vconf keys that WAS sets
-// (memory/was/app_install, memory/was/app_uninstall) and call the request's event handler.
+// (memory/was/app_install, memory/was/app_uninstall) and call the request's event handler and the monitors of the
+// app. An install runs in the loop's virtual time: a fifth more every 20 ms, then the app is installed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,11 +155,36 @@ namespace Tizen.TV.DownloadableApplications
 
         internal static JToken Find(string array, string storeId) => Array(array).FirstOrDefault(a => (string)a["StoreId"] == storeId);
 
-        internal static readonly Dictionary<string, InstallingApp> Installing = new Dictionary<string, InstallingApp>();
+        private static readonly Dictionary<string, InstallingApp> installing = new Dictionary<string, InstallingApp>();
+        private static bool seeded;
+
+        /// <summary>The installs running now, at first those that the device file lists.</summary>
+        internal static Dictionary<string, InstallingApp> Installing
+        {
+            get
+            {
+                lock (installing)
+                {
+                    if (!seeded)
+                    {
+                        seeded = true;
+                        foreach (JToken app in Array("installing")) installing[(string)app["Id"]] = app.ToObject<InstallingApp>();
+                    }
+                }
+                return installing;
+            }
+        }
 
         static WasState()
         {
-            Host.ResetHooks += () => Installing.Clear();
+            Host.ResetHooks += () =>
+            {
+                lock (installing)
+                {
+                    installing.Clear();
+                    seeded = false;
+                }
+            };
         }
     }
 
@@ -336,12 +363,24 @@ namespace Tizen.TV.DownloadableApplications
 
         private static readonly Dictionary<string, InstallEventHandler> monitors = new Dictionary<string, InstallEventHandler>();
 
-        /// <summary>Brings the device's sync list: it is announced, then the sync completes.</summary>
+        /// <summary>Brings the device's sync list: it is announced, its apps install one after another, then the
+        /// sync completes.</summary>
         public void AppSync(IntPtr userData)
         {
             var args = new MgrListEventArgs { AppsList = WasState.Array("syncList").Select(a => a.ToObject<SyncApp>()).ToList() };
             WasState.Set("syncStatus", AppSyncStatus.APP_SYNC_WORKING.ToString());
             SyncListNotify?.Invoke(this, args);
+            SyncNext(new Queue<JToken>(WasState.Array("syncList")));
+        }
+
+        private void SyncNext(Queue<JToken> apps)
+        {
+            if (apps.Count > 0)
+            {
+                JToken app = apps.Dequeue();
+                StartInstall((string)app["StoreId"], null, app, () => SyncNext(apps));
+                return;
+            }
             WasState.Set("syncStatus", AppSyncStatus.Completed.ToString());
             SyncResultNotify?.Invoke(this, new SyncResultEventArgs { Result = SyncResult.SUCCESS });
         }
@@ -373,13 +412,13 @@ namespace Tizen.TV.DownloadableApplications
 
         public void Install(InstallControl control, InstallEventHandler handler)
         {
-            StartInstall(control.Id, handler);
+            StartInstall(control.Id, handler, WasState.Find("catalog", control.Id));
         }
 
         public void InstallApp(AppControl request, InstallEventHandler handler, IntPtr userData)
         {
             request.ExtraData.TryGet("id", out string id);
-            StartInstall(id, handler);
+            StartInstall(id, handler, WasState.Find("catalog", id));
         }
 
         public void Uninstall(InstallControl control, InstallEventHandler handler)
@@ -401,26 +440,40 @@ namespace Tizen.TV.DownloadableApplications
         }
 
         /// <summary>
-        /// The catalog's app is fetched and installed on the loop; an id that the catalog lacks fails.
+        /// The app (its catalog or sync list entry) is fetched in steps of the loop's clock and then installed; an
+        /// app with no entry fails at the first step. A cancel (CancelDownload) before the end stops it. Then done runs.
         /// </summary>
-        private void StartInstall(string id, InstallEventHandler handler)
+        private void StartInstall(string id, InstallEventHandler handler, JToken entry, Action done = null)
         {
-            JToken entry = WasState.Find("catalog", id);
-            lock (WasState.Installing) WasState.Installing[id] = new InstallingApp { Id = id, Title = (string)entry?["Title"] };
+            var running = new InstallingApp { Id = id, Title = (string)entry?["Title"], IsHiddenInstall = (bool?)entry?["IsHiddenInstall"] ?? false };
+            lock (WasState.Installing) WasState.Installing[id] = running;
             Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_START, 0);
-            Host.Post(() =>
+            int progress = 0;
+            Host.AddTimer(20, () =>
             {
                 lock (WasState.Installing)
                 {
-                    if (!WasState.Installing.Remove(id))
+                    if (!WasState.Installing.TryGetValue(id, out InstallingApp now) || now != running)
                     {
-                        return;
+                        done?.Invoke();
+                        return false;
+                    }
+                    progress += 20;
+                    if (entry == null || progress == 100)
+                    {
+                        WasState.Installing.Remove(id);
                     }
                 }
                 if (entry == null)
                 {
                     Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_FAIL, 0, ErrorCodeEnum.WAS_ERROR_NOT_FOUND);
-                    return;
+                    done?.Invoke();
+                    return false;
+                }
+                if (progress < 100)
+                {
+                    Notify(id, handler, CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS, progress);
+                    return true;
                 }
                 if (WasState.Find("apps", id) is JToken old)
                 {
@@ -432,6 +485,8 @@ namespace Tizen.TV.DownloadableApplications
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_PROGRESS, 100);
                 Tizen.TV.System.Vconf.SetString("memory/was/app_install", id);
                 Notify(id, handler, CallBackEventType.WAS_EVENT_INSTALL_SUCCESS, 100);
+                done?.Invoke();
+                return false;
             });
         }
 
