@@ -87,7 +87,8 @@ namespace Program.Tests.AppsTab
             string output = Shell.Run(Device("\"IsNeedUpdate\": true"), Shell.Enter + AnswerFirst + "wait 100\ndump\n");
 
             string after = output.Split("Layer DefaultLayer")[1];
-            Assert.Contains("PopupBottom name=MessageBoxPopup", after);
+            // The failure popup's message ends with WAS's error code (not found).
+            Assert.Matches("TextBox name=Message text=\".* 1\"", after);
             Assert.DoesNotContain("DOWNLOADED-0-A2", after);
             Assert.Equal("{\"RemoveApp\":[{\"appId\":\"A2\"}]}", Flat(Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon")));
         }
