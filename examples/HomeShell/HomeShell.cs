@@ -64,6 +64,7 @@ namespace HomeShell
             Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
             Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
             Host.Commands["menu"] = Menu;
+            Host.Commands["voice"] = words => tab.Children.ToList().ForEach(row => Host.Print("voice " + row.InstanceID + ": " + row.VoiceName()));
             Host.Commands["title"] = words => tab.OnSelected(tab.CurrentElement); // `title`: selects the tab's title
             Host.Commands["move"] = words =>
             {

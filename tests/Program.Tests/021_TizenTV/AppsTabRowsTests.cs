@@ -43,6 +43,14 @@ namespace Program.Tests.AppsTab
         }
 
         [Fact]
+        public void EachRowIsNamedForVoiceByItsTitle()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "voice\n");
+
+            Assert.Contains("voice CategoryID_Content_SETTING: Settings", output);
+        }
+
+        [Fact]
         public void AnAppPutOnTheHomeLeavesTheRecommendedRow()
         {
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter

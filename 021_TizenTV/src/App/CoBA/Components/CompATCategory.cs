@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.CoBA.Components
             // serialized back, so UIJson is not left blank after Update.
             if (!string.IsNullOrWhiteSpace(UIJson))
             {
-                elementData = JsonSerializer.Deserialize<ATCategoryElementData>(this.UIJson);
+                elementData = JsonSerializer.Deserialize<ATCategoryElementData>(this.UIJson, new JsonSerializerOptions { IncludeFields = true });
             }
             else
             {
@@ -155,7 +155,8 @@ namespace Tizen.Tv.App.CoBA.Components
 
                 UIJson = JsonSerializer.Serialize(elementData, new JsonSerializerOptions
                 {
-                    Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+                    Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+                    IncludeFields = true
                 });
             }
             AppsCommonLogger.Debug("CompATCategoryElement UIJson: " + UIJson);
