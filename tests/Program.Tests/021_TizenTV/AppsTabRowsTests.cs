@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using Stub;
 using Xunit;
@@ -48,6 +50,27 @@ namespace Program.Tests.AppsTab
             string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "voice\n");
 
             Assert.Contains("voice CategoryID_Content_SETTING: Settings", output);
+        }
+
+        [Fact]
+        public void AfterTwoHoursTheRowsAreFetchedAgainOnceUntilTheTabIsHidden()
+        {
+            // Two hours pass: the tab's own timer tick (a real-time .NET timer) runs on the tab that is up.
+            Platform.Host.Commands["twohours"] = words =>
+            {
+                foreach (var tab in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "CompAppsTab"))
+                {
+                    Type manager = tab.GetType("Tizen.TV.Service.AppsTab.AppsTabDataManager");
+                    object instance = typeof(Tizen.TV.Service.CoBA.Common.Singleton<>).MakeGenericType(manager).GetMethod("GetInstance").Invoke(null, null);
+                    manager.GetMethod("TimerTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(instance, new object[] { null, EventArgs.Empty });
+                }
+            };
+            int Fetches() => server.Requests.Count(r => r.Contains("/categories/home?"));
+            // The home shows the Apps tab full screen.
+            string device = Shell.Device(server.Address, vconf: ", \"memory/volt/firstscreen_state\": 1, \"memory/eden/show_status\": \"full\", "
+                + "\"memory/eden/current_page\": \"d/media.category\"");
+            Shell.Run(device, Shell.Enter + "twohours\nshow\n" + Shell.Settle + "twohours\nshow\n" + Shell.Settle + "hide\nshow\n" + Shell.Settle);
+            Assert.Equal(3, Fetches());
         }
 
         [Fact]
