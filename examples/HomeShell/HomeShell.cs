@@ -66,6 +66,12 @@ namespace HomeShell
             Host.Commands["menu"] = Menu;
             Host.Commands["voice"] = words => tab.Children.ToList().ForEach(row => Host.Print("voice " + row.InstanceID + ": " + row.VoiceName()));
             Host.Commands["title"] = words => tab.OnSelected(tab.CurrentElement); // `title`: selects the tab's title
+            Host.Commands["add"] = AddToHome;
+            // `service NAME key=value ...`: another process's command, handed to the plug-in that registered it.
+            Host.Commands["service"] = words => ServiceManager.GetInstance().InvokeService(words[0],
+                words.Skip(1).Select(w => w.Split('=', 2)).ToDictionary(w => w[0], w => w.Length > 1 ? w[1] : ""), reply => Host.Print("reply " + words[0] + ": " + reply));
+            // `dummy true|false`: the focused tile stands as a placeholder while its data is not there, as the home shows it.
+            Host.Commands["dummy"] = words => shown.GetValueOrDefault(lastTile ?? "").tile?.UpdateDummyResource(bool.Parse(words[0]));
             Host.Commands["move"] = words =>
             {
                 Component tile = Tiles(tab).FirstOrDefault(c => c.InstanceID == lastTile);
@@ -193,6 +199,18 @@ namespace HomeShell
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
                 return name.Name != "Platform" && name.Name != "Newtonsoft.Json" && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
             }
+        }
+
+        /// <summary>`add app ID` or `add source ID`: an app or a source put on the home is offered to the tab, which
+        /// takes it when it wants it.</summary>
+        private static void AddToHome(string[] words)
+        {
+            int priority = 1;
+            bool app = words[0] == "app";
+            bool wants = app ? tab.WantToAddApp(ref priority, words[1]) : tab.WantToAddSource(ref priority, words[1]);
+            if (wants && app) tab.AddApp(words[1]);
+            else if (wants) tab.AddSource(words[1], AddToHomeManager.AddToHomeFrom.Source);
+            Host.Print("add " + words[1] + ": " + (wants ? "taken" : "refused") + " priority " + priority);
         }
 
         /// <summary>`menu`: the last focused tile's long-press menu; `menu N`: selects its item N.</summary>

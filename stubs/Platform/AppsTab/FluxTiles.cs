@@ -127,8 +127,12 @@ namespace Tizen.TV.FLUX.Component
             if (play) Play();
         }
 
-        /// <summary>Animations end at once: the last frame shows.</summary>
-        public void Play() => CurrentFrame = MaxFrame;
+        /// <summary>Animations end at once: the last frame shows, and a box hidden by Stop shows again.</summary>
+        public void Play()
+        {
+            CurrentFrame = MaxFrame;
+            Show();
+        }
 
         public void Stop(EndActions action)
         {

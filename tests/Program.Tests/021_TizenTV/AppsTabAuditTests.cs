@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Xunit;
+
+namespace Program.Tests.AppsTab
+{
+    /// <summary>The home's own calls on the tab and its tiles: add-to-home offers, service commands, focus and
+    /// placeholders.</summary>
+    public partial class AppsTabTests
+    {
+        /// <summary>The first view on the screen under the view named so, that is of type T.</summary>
+        private static T Find<T>(string name) where T : View
+        {
+            View under = Views(Window.Instance.GetDefaultLayer()).FirstOrDefault(v => v.Name == name);
+            return under == null ? null : Views(under).OfType<T>().FirstOrDefault();
+        }
+
+        private static System.Collections.Generic.IEnumerable<View> Views(Container root) =>
+            root.Children.SelectMany(v => new[] { v }.Concat(Views(v)));
+
+        [Fact]
+        public void TheTabRefusesTheAppsAndSourcesThatTheHomeOffersIt()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "add app X1\nadd source S1\n");
+
+            Assert.Contains("add X1: refused priority 0", output);
+            Assert.Contains("add S1: refused priority 0", output);
+        }
+
+        [Fact]
+        public void ATileTypesServiceCommandIsTakenByTheTilesPlugInWithoutAReply()
+        {
+            TextWriter saved = Console.Error;
+            var error = new StringWriter();
+            Console.SetError(error);
+            string output;
+            try
+            {
+                output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "service VPATAppContentTile a=b\n");
+            }
+            finally
+            {
+                Console.SetError(saved);
+            }
+
+            Assert.Contains("Command :VPATAppContentTile", error.ToString());
+            Assert.DoesNotContain("reply VPATAppContentTile", output);
+        }
+
+        [Fact]
+        public void TheSettingTilesIconPlaysOnFocusAndGoesBackToItsFirstFrameOnLeave()
+        {
+            Platform.Host.Commands["frame"] = words =>
+            {
+                var icon = Find<Tizen.TV.FLUX.Component.FrameImageBox>("SETTING-0-0");
+                Platform.Host.Print("frame " + icon.CurrentFrame + (icon.Visibility ? "" : " hidden"));
+            };
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "frame\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nframe\nkey Up\nframe\n");
+
+            string[] frames = output.Split('\n').Where(l => l.StartsWith("frame ")).ToArray();
+            Assert.Equal(new[] { "frame 1", "frame 60", "frame 0" }, frames);
+        }
+
+        [Fact]
+        public void ATileShownAsAPlaceholderHasNoImagesUntilItsDataComes()
+        {
+            Platform.Host.Commands["images"] = words =>
+            {
+                var tile = Find<Tizen.TV.FLUX.Component.ImageTileBottom>("EDITORSCHOICE-0-E1");
+                Platform.Host.Print("images " + tile.MainImageResourceURL + " " + tile.SubImageResourceURL);
+            };
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Enter + "key Down\nkey Down\nimages\ndummy true\nimages\ndummy false\nimages\n");
+
+            string[] images = output.Split('\n').Where(l => l.StartsWith("images ")).ToArray();
+            Assert.Contains("e1i", images[0]);
+            Assert.Equal("images  ", images[1]);
+            Assert.Equal(images[0], images[2]);
+        }
+    }
+}
