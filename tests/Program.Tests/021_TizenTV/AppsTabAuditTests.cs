@@ -79,5 +79,24 @@ namespace Program.Tests.AppsTab
             Assert.Equal("images  ", images[1]);
             Assert.Equal(images[0], images[2]);
         }
+
+        [Fact]
+        public void ADownloadedTileShowsTheBadgesOfItsAppsUpdateLockAndUsbInstall()
+        {
+            Platform.Host.Commands["badges"] = words =>
+            {
+                foreach (string app in new[] { "A2", "A1" })
+                {
+                    var tile = Find<Tizen.TV.FLUX.Component.ImageTileBasic>("DOWNLOADED-0-" + app);
+                    Platform.Host.Print("badges " + app + ":" + string.Concat((tile.InfoTrayResourceURLList ?? new()).Select(u => " " + Path.GetFileNameWithoutExtension(u))));
+                }
+            };
+            string device = Shell.Device(server.Address, vconf: ", \"db/menu/security/parental-lock\": true")
+                .Replace("\"UseCount\": 5", "\"UseCount\": 5, \"IsNeedUpdate\": true, \"IsLocked\": true, \"InstalledPath\": \"/opt/media/USBDriveA1/apps/A2\"");
+            string output = Shell.Run(device, Shell.Enter + "badges\n");
+
+            Assert.Contains("badges A2: i_icon_thumbnailinfo_update i_icon_thumbnailinfo_lock i_icon_thumbnailinfo_usb\n", output);
+            Assert.Contains("badges A1:\n", output);
+        }
     }
 }
