@@ -97,6 +97,7 @@ namespace HomeShell
             var kept = new HashSet<string>();
 
             var rows = new List<List<View>>();
+            screen.Add(new TextLabel(Field(tab, "title")) { Name = tab.InstanceID }); // the tab's entry in the home's tab bar
             foreach (Component category in tab.Children.ToList())
             {
                 var row = new Layout { Name = category.InstanceID };

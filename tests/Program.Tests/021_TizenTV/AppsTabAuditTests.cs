@@ -98,5 +98,22 @@ namespace Program.Tests.AppsTab
             Assert.Contains("badges A2: i_icon_thumbnailinfo_update i_icon_thumbnailinfo_lock i_icon_thumbnailinfo_usb\n", output);
             Assert.Contains("badges A1:\n", output);
         }
+
+        [Fact]
+        public void TheTabsEntryInTheTabBarIsItsTitle()
+        {
+            string output = Shell.Run(Shell.Device(server.Address), Shell.Settle + "dump\n");
+
+            Assert.Contains("TextLabel name=d/apps.tab text=\"Apps\"", output);
+        }
+
+        [Fact]
+        public void OpeningAnInstalledAppsMenuLogsTheAppFocusedAndItsPlace()
+        {
+            string output = Shell.Run(Shell.Device(server.Address, vconf: ", \"memory/data-service/ready\": 1"), Shell.Enter + "key Right\nmenu\n");
+
+            Assert.Contains("kpi 24_apps LONGPRESS", output);
+            Assert.Contains("appid=A1;appposition=2;ssostatus=n", output);
+        }
     }
 }
