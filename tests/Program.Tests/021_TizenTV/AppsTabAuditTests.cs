@@ -115,5 +115,20 @@ namespace Program.Tests.AppsTab
             Assert.Contains("kpi 24_apps LONGPRESS", output);
             Assert.Contains("appid=A1;appposition=2;ssostatus=n", output);
         }
+
+        [Fact]
+        public void DeletingALockedAppTakesThePinBeforeTheConfirmPopup()
+        {
+            string device = Shell.Device(server.Address, vconf: ", \"db/menu/system/change_pin\": \"1234\"")
+                .Replace("\"UseCount\": 5", "\"UseCount\": 5, \"IsLocked\": true");
+            string output = Shell.Run(device, Shell.Enter + "menu 1\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\ndump\nkey Left\nkey Return\n"
+                + Shell.Settle + "dump\n");
+
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("PopupBottom name=PinPopup", screens[1]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[1]);
+            Assert.Contains("PopupBottom name=MessageBoxPopup", screens[2]);
+            Assert.DoesNotContain("DOWNLOADED-0-A2", Last(output));
+        }
     }
 }
