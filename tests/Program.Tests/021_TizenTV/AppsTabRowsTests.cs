@@ -148,12 +148,13 @@ namespace Program.Tests.AppsTab
             string first = Shell.Run(Shell.Device(store.Address), Shell.Enter + "dump\n");
             int fetched = store.Requests.Count(r => r.StartsWith("GET /img/"));
             // The tab started again (the download service keeps what it fetched) takes the cached copies.
-            string output = Shell.Run(Shell.Device(store.Address), Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\n"
+            string output = Shell.Run(Shell.Device(store.Address, vconf: ", \"memory/data-service/ready\": 1"), Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\n"
                 + "key Up\nkey Return\nkey Up\nkey Return\ndump\n");
 
             Assert.Contains("text=\"Kids\"", first);
             Assert.Contains("text=\"Sports\"", first);
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=group category_Type=GENRE category_id=1000000025", output);
+            Assert.Contains("kpi 24_apps GENREFOCUSED", output);
             Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=group category_Type=CATEGORY category_id=G1", output);
             Assert.True(fetched >= 2);
             Assert.Equal(fetched, store.Requests.Count(r => r.StartsWith("GET /img/")));
