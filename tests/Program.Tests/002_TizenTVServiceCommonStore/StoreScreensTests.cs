@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Program.Tests.CommonStore
@@ -38,8 +39,8 @@ namespace Program.Tests.CommonStore
         {
             // A USB storage is mounted under /opt/media; an app installed there is not in the TV's own memory.
             string usb = "/opt/media/StoreTestUSB";
-            bool made = !System.IO.Directory.Exists("/opt/media");
-            System.IO.Directory.CreateDirectory(usb);
+            bool made = !Directory.Exists("/opt/media");
+            Directory.CreateDirectory(usb);
             try
             {
                 string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"555\", \"Title\": \"Movies\", \"InstallState\": 3, \"InstalledPath\": \"" + usb + "/movies\", \"Size\": 7000000}],");
@@ -52,7 +53,26 @@ namespace Program.Tests.CommonStore
             }
             finally
             {
-                System.IO.Directory.Delete(made ? "/opt/media" : usb, true);
+                Directory.Delete(made ? "/opt/media" : usb, true);
+            }
+        }
+
+        [Fact]
+        public void FromTheAutoUpdatesShortageTheDeletePopupWeighsTheSelectionAgainstTheDevicesNeed()
+        {
+            // The TV's memory needs far more room for the update than it has, however much is deleted.
+            string device = SizedDevice(", \"db/apps/auto_update\": true").Replace("\"InstallState\": 3,", "\"InstallState\": 3, \"IsNeedUpdate\": true,")
+                .Replace("\"catalog\"", "\"needMemory\": [{\"DevicePath\": \"/opt/usr/home\", \"NeedMemory\": 1000000000000000}], \"catalog\"");
+            File.WriteAllText("/run/was_ready", "");
+            try
+            {
+                string output = Run(device, "wait 2000\nkey Return\nwait 500\nkey Return\ndump\n");
+                Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item0 text=\"[x] ", output);
+                Assert.Contains("TextBox text=\"Installation unavailable\"", output);
+            }
+            finally
+            {
+                File.Delete("/run/was_ready");
             }
         }
 
