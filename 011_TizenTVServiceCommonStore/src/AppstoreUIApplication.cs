@@ -53,13 +53,13 @@ namespace Tizen.TV.Service.CommonStore
             Router.RegisterView("SettingView", typeof(SettingView));
             Router.RegisterView("BrazilLockView", typeof(BrazilLockView));
             Router.RegisterView("PinPopupView", typeof(PinPopupView));
-            Router.RegisterView("DeleteAppPopupView", typeof(DeleteAppPopupView));
-            Router.RegisterView("DetailMorePopupView", typeof(DetailMorePopupView));
             Router.RegisterView("SmartHubView", typeof(SmartHubView));
             Router.RegisterView("SearchAllView", typeof(SearchAllView));
             Router.RegisterView("AutoUpdatePopupView", typeof(AutoUpdatePopupView));
             Router.RegisterView("SettingCopyRightPopupView", typeof(SettingCopyRightPopupView));
             Router.RegisterView("SettingUserCountPopupView", typeof(SettingUserCountPopupView));
+            Router.RegisterView("DeleteAppPopupView", typeof(DeleteAppPopupView));
+            Router.RegisterView("DetailMorePopupView", typeof(DetailMorePopupView));
             ViewModelContainer.RegisterViewModel("DetailView", typeof(DetailViewModel));
             ViewModelContainer.RegisterViewModel("MainGroupView", typeof(MainGroupViewModel));
             ViewModelContainer.RegisterViewModel("SettingView", typeof(SettingViewModel));

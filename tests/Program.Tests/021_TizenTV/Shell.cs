@@ -14,9 +14,22 @@ namespace Program.Tests.AppsTab
         public static string Run(string device, string script)
         {
             Environment.SetEnvironmentVariable("TZ_SYS_RW_APP", AppContext.BaseDirectory);
+            // The tab's texts are the store's text resources in its shared res folder (the build puts them in out/).
+            string built = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(built, "Program.sln"))) built = Path.GetDirectoryName(built.TrimEnd('/'));
+            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
+            {
+                string target = Path.Combine(Platform.Host.Root, "com.quavilor.tv.store", "shared", "res", file);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(Path.Combine(built, "out", "apps", "com.quavilor.tv.store", "shared", "res", file), target, true);
+            }
             Assembly shell = new Fresh().LoadFromAssemblyName(new AssemblyName("HomeShell"));
             MethodInfo main = shell.GetType("HomeShell.Program").GetMethod("Main");
-            return TestHost.Run(() => main.Invoke(null, new object[] { new string[0] }), device, script);
+            return TestHost.Run(() =>
+            {
+                Platform.Host.In = new Script(script);
+                main.Invoke(null, new object[] { new string[0] });
+            }, device, "");
         }
 
         /// <summary>A device with two installed apps (A2 used more), the servers on this address and, when
@@ -25,7 +38,7 @@ namespace Program.Tests.AppsTab
             "{\"vconf\": {\"db/comss/modelid\": \"M1\", \"db/comss/countrycode\": \"GB\", \"db/menu_widget/language\": \"en_US.UTF-8\", "
             + "\"db/smarthub/reset/apps\": 1, \"rtc/db/comss/gpmurl/apps\": \"" + server + "\", \"rtc/db/comss/gpmurl/store\": \"" + server + "\", "
             + "\"db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree\": " + (agreed ? 1 : 0) + vconf + "}, "
-            + "\"network\": {\"gateway\": true}, "
+            + "\"systemSettings\": {\"TizenInformationLocaleCountry\": \"en_US.UTF-8\"}, \"network\": {\"gateway\": true}, "
             + "\"was\": {\"apps\": [{\"StoreId\": \"A1\", \"Title\": \"App One\", \"Category\": \"GAME\"}, "
             + "{\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}]}}";
 
@@ -34,6 +47,25 @@ namespace Program.Tests.AppsTab
 
         /// <summary>Starts the shell and enters the Apps tab once its rows are built.</summary>
         public const string Enter = Settle + "vconf memory/eden/current_tab d/apps.tab\n" + Settle;
+
+        /// <summary>A script whose line `until TEXT` waits, a second at a time, until the screen shows TEXT (at most
+        /// 30 s): the server's replies come back on other threads.</summary>
+        private sealed class Script : StringReader
+        {
+            public Script(string text) : base(text)
+            {
+            }
+
+            public override string ReadLine()
+            {
+                string line = base.ReadLine();
+                for (int i = 0; line != null && line.StartsWith("until ") && i < 30 && !Platform.Host.Dump().Contains(line.Substring(6)); i++)
+                {
+                    Platform.Host.Wait(1000);
+                }
+                return line != null && line.StartsWith("until ") ? "" : line;
+            }
+        }
 
         private sealed class Fresh : AssemblyLoadContext
         {
