@@ -394,14 +394,15 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void AGameOpensInTheGamingHubAndAVideoInYouTubeWithItsLink()
+        public void AGameOpensInTheGamingHubATVPlusChannelIsTunedAndAVideoOpensInYouTubeWithItsLink()
         {
             server.Dispose();
             server = new StubServer(Path.Combine(Data, "kinds")).Start();
             var youtube = JObject.Parse("{\"was\": {\"apps\": [{\"StoreId\": \"111299001912\", \"AppId\": \"youtube.tv\", \"Title\": \"YouTube\"}]}, "
                 + "\"applications\": {\"youtube.tv\": {\"Metadata\": {\"http://quavilor.com/tv/metadata/launch_search_v.link\": \"watch?v=\"}}}}");
-            string output = Run(Search + "key Return\nwait 500\nkey Down\nkey Return\nwait 1000\nquit\n", more: youtube);
+            string output = Run(Search + "key Return\nwait 500\nkey Right\nkey Return\nwait 500\nkey Down\nkey Return\nwait 1000\nquit\n", more: youtube);
             Assert.Contains("launch com.quavilor.tv.gaminghub  __K_SPLASH_SCREEN=LA_UI_DEFAULT DeeplinkType=detail DeeplinkId=g9", output);
+            Assert.Contains("launch org.tizen.tv-viewer http://tizen.org/appcontrol/operation/view channel=1041", output);
             Assert.Contains("launch 111299001912  CallerId=com.quavilor.tv.searchall Operation=DeepLink RelocateBelowApp=com.quavilor.tv.searchall PayLoad=watch?v=v42", output);
         }
 
