@@ -125,10 +125,11 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void WithoutNetworkTheSearchAsksToCheckTheNetwork()
+        public void WithoutNetworkTheSearchOffersTheConnectionTest()
         {
-            string screen = Run(Search + "wait 1000\ndump\nquit\n", network: false);
+            string screen = Run(Search + "wait 1000\ndump\nkey Return\nwait 200\nquit\n", network: false);
             Assert.True(screen.Contains("TextBox name=Message text=\"Internet\""), screen);
+            Assert.Contains("launch org.tizen.smarthub-connection-test", screen);
         }
 
         [Fact]
