@@ -216,7 +216,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 1000\nquit\n");
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
             string screen = Run("window focus\nwait 1000\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
@@ -228,7 +228,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 1000\nquit\n");
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
             string screen = Run("window focus\nwait 1000\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
