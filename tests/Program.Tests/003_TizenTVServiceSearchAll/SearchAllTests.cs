@@ -125,10 +125,11 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void WithoutNetworkTheSearchAsksToCheckTheNetwork()
+        public void WithoutNetworkTheSearchOffersTheConnectionTest()
         {
-            string screen = Run(Search + "wait 1000\ndump\nquit\n", network: false);
+            string screen = Run(Search + "wait 1000\ndump\nkey Return\nwait 200\nquit\n", network: false);
             Assert.True(screen.Contains("TextBox name=Message text=\"Internet\""), screen);
+            Assert.Contains("launch org.tizen.smarthub-connection-test", screen);
         }
 
         [Fact]
@@ -215,7 +216,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentSearchesEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 1000\nquit\n");
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
             string screen = Run("window focus\nwait 1000\nkey Down\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
@@ -227,7 +228,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
         {
-            Run(Search + "key Return\nwait 1000\nquit\n");
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
             string screen = Run("window focus\nwait 1000\nkey Right\nkey Return\ndump\nkey Return\nwait 200\ndump\nquit\n");
             string[] screens = screen.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=Message text=\"Clear recently viewed items from your screen?\"", screens[1]);
@@ -394,14 +395,15 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void AGameOpensInTheGamingHubAndAVideoInYouTubeWithItsLink()
+        public void AGameOpensInTheGamingHubATVPlusChannelIsTunedAndAVideoOpensInYouTubeWithItsLink()
         {
             server.Dispose();
             server = new StubServer(Path.Combine(Data, "kinds")).Start();
             var youtube = JObject.Parse("{\"was\": {\"apps\": [{\"StoreId\": \"111299001912\", \"AppId\": \"youtube.tv\", \"Title\": \"YouTube\"}]}, "
                 + "\"applications\": {\"youtube.tv\": {\"Metadata\": {\"http://quavilor.com/tv/metadata/launch_search_v.link\": \"watch?v=\"}}}}");
-            string output = Run(Search + "key Return\nwait 500\nkey Down\nkey Return\nwait 1000\nquit\n", more: youtube);
+            string output = Run(Search + "key Return\nwait 500\nkey Right\nkey Return\nwait 500\nkey Down\nkey Return\nwait 1000\nquit\n", more: youtube);
             Assert.Contains("launch com.quavilor.tv.gaminghub  __K_SPLASH_SCREEN=LA_UI_DEFAULT DeeplinkType=detail DeeplinkId=g9", output);
+            Assert.Contains("launch org.tizen.tv-viewer http://tizen.org/appcontrol/operation/view channel=1041", output);
             Assert.Contains("launch 111299001912  CallerId=com.quavilor.tv.searchall Operation=DeepLink RelocateBelowApp=com.quavilor.tv.searchall PayLoad=watch?v=v42", output);
         }
 
