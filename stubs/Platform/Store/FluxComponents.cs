@@ -85,12 +85,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class Header : Component
     {
-        /// <summary>The header holds its component area and its function area.</summary>
-        public Header(string style = null) : base(style)
-        {
-            Add(ComponentArea);
-            Add(FunctionArea);
-        }
+        public Header(string style = null) : base(style) { }
     }
 
     public partial class Selection
