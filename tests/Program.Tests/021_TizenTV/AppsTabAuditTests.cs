@@ -130,5 +130,17 @@ namespace Program.Tests.AppsTab
             Assert.Contains("PopupBottom name=MessageBoxPopup", screens[2]);
             Assert.DoesNotContain("DOWNLOADED-0-A2", Last(output));
         }
+
+        [Fact]
+        public void AnAppThatCannotBeRemovedHasDeleteDisabledWhichOnlyTellsSo()
+        {
+            string device = Shell.Device(server.Address).Replace("\"UseCount\": 5", "\"UseCount\": 5, \"IsRemovable\": false");
+            string output = Shell.Run(device, Shell.Enter + "menu\nmenu 1\nwait 1000\ndump\nkey Return\n" + Shell.Settle + "dump\n");
+
+            Assert.Contains("menu 1: Delete (disabled)", output);
+            Assert.Contains("PopupBottom name=MessageBoxPopup", output.Split("Layer DefaultLayer")[1]);
+            Assert.Contains("DOWNLOADED-0-A2", Last(output));
+            Assert.NotEqual("A2", Tizen.TV.System.Vconf.GetString("memory/was/app_uninstall"));
+        }
     }
 }
