@@ -142,5 +142,18 @@ namespace Program.Tests.AppsTab
             Assert.Contains("DOWNLOADED-0-A2", Last(output));
             Assert.NotEqual("A2", Tizen.TV.System.Vconf.GetString("memory/was/app_uninstall"));
         }
+
+        [Fact]
+        public void AnAppThatCannotBeLockedShowsTheErrorInsteadOfThePin()
+        {
+            string device = Shell.Device(server.Address, vconf: ", \"db/menu/system/change_pin\": \"1234\"")
+                .Replace("\"UseCount\": 5", "\"UseCount\": 5, \"InstalledSourceType\": 3");
+            string output = Shell.Run(device, Shell.Enter + "menu\nmenu 2\nwait 1000\ndump\n");
+
+            Assert.Contains("menu 2: Lock (disabled)", output);
+            string popup = Last(output);
+            Assert.Contains("PopupBottom name=MessageBoxPopup", popup);
+            Assert.DoesNotContain("PinPopup", popup);
+        }
     }
 }
