@@ -21,5 +21,36 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("SettingUserCountPopupView", screens[2]);
             Assert.Contains("ButtonBasicIcon name=SettingView.UserCount focused", screens[2]);
         }
+
+        [Fact]
+        public void TheMainDeepLinkLeavesTheDetailPageForTheMainPage_OnTheMainPageItResetsTheFocus()
+        {
+            string output = Run(Device(), "wait 1000\nappcontrol Sub_Menu=main\nwait 1000\ndump\nkey Down\ndump\nappcontrol Sub_Menu=main\nwait 500\ndump\n",
+                "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.DoesNotContain("AppTitle", screens[1]);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[1]);
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", screens[2]);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[3]);
+        }
+
+        [Fact]
+        public void TheHotelDeepLinkOpensTheMainPageOnAHotelAdminTv_AGuestTvEndsTheStore()
+        {
+            Assert.DoesNotContain("Layer DefaultLayer", Run(Device(), "wait 1000\ndump\n", "Sub_Menu=hotel"));
+            string admin = Run(Device(", \"memory/ephotel/hotelmenu/hotelfactorymode\": true"), "wait 1000\ndump\n", "Sub_Menu=hotel");
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", admin);
+        }
+
+        [Fact]
+        public void ALanguageChangeDropsTheServersCachedCategories()
+        {
+            string folder = TestHost.Folder("store");
+            const string Kept = ", \"db/smarthub/reset/apps\": 1, \"db/menu_widget/language\": \"en_US.UTF-8\"";
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\"", Run(Device(Kept), "wait 1000\ndump\n", "", folder));
+            // Without the server, in another language, the cache is gone.
+            string french = Run(Device(Kept, server: false).Replace("en_US", "fr_FR"), "wait 1000\ndump\n", "", folder);
+            Assert.Contains("ListHEx name=MainView.CategoryList hidden", french);
+        }
     }
 }
