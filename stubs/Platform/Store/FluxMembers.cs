@@ -218,7 +218,14 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ButtonDropDown
     {
-        public void UpdateListOptionData(object itemData) { }
+        /// <summary>The drop-down's items: one a piece of item data.</summary>
+        public void UpdateListOptionData(object itemData)
+        {
+            if (itemData is List<ListOption.ItemData> items)
+            {
+                listOption.ResetData(items);
+            }
+        }
 
         /// <summary>The button's parts: its icon, else a text.</summary>
         protected override Component CreateElement(string name) => name == "Icon" ? new ImageBox() : new TextBox();

@@ -52,5 +52,27 @@ namespace Program.Tests.CommonStore
             string french = Run(Device(Kept, server: false).Replace("en_US", "fr_FR"), "wait 1000\ndump\n", "", folder);
             Assert.Contains("ListHEx name=MainView.CategoryList hidden", french);
         }
+
+        [Fact]
+        public void TheDetailPagesAddToHomeAsksTheTvsHomeToAddTheApp()
+        {
+            string device = Device(", \"db/first_screen/add_to_home_type\": \"com.quavilor.tv.home\"")
+                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Right\nkey Return\nwait 500\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("launch com.quavilor.tv.home  --root=/usr/apps/com.quavilor.tv.home/ type=web_app appId=333 title=Chess", output);
+        }
+
+        [Fact]
+        public void TheDetailPagesRatingDropDownRatesTheInstalledApp()
+        {
+            // Unrated, the list opens on its top item (5 stars); Down and Return give 4.
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Right\nkey Right\nkey Return\nwait 300\ndump\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=DefaultStar text=\"☆☆☆☆☆\"\n          ListOption name=ListOption\n            TextBox focused\n", screens[1]);
+            Assert.Contains("ButtonDropDown name=DetailView.Rating focused", screens[2]);
+            Assert.Contains("TextBox name=DefaultStar text=\"★★★★☆\"", screens[2]);
+            Assert.DoesNotContain("ListOption", screens[2]);
+        }
     }
 }
