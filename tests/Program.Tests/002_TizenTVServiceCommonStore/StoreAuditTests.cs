@@ -65,14 +65,16 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void TheDetailPagesRatingDropDownRatesTheInstalledApp()
         {
-            // Unrated, the list opens on its top item (5 stars); Down and Return give 4.
-            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            // Unrated, the list opens on its top item (5 stars); Down and Return give 4. With the user's consent and
+            // the data service ready, the store logs the click (KPI).
+            string device = Device(", \"db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree\": 1, \"memory/data-service/ready\": 1").Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
             string output = Run(device, "wait 1000\nkey Right\nkey Right\nkey Return\nwait 300\ndump\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("TextBox name=DefaultStar text=\"☆☆☆☆☆\"\n          ListOption name=ListOption\n            TextBox focused\n", screens[1]);
             Assert.Contains("ButtonDropDown name=DetailView.Rating focused", screens[2]);
             Assert.Contains("TextBox name=DefaultStar text=\"★★★★☆\"", screens[2]);
             Assert.DoesNotContain("ListOption", screens[2]);
+            Assert.Contains("kpi 23_apps DETAILPAGERATING EV028 {appid=333;rating=1}", output);
         }
 
         [Fact]
@@ -82,6 +84,15 @@ namespace Program.Tests.CommonStore
             string output = Run(Device(", \"db/menu/security/parental-lock\": true"), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
             Assert.Contains("TextBox name=AppTitle text=\"Racer\"", output);
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
+        }
+
+        [Fact]
+        public void OffTheNetworkInstallShowsTheNetworkErrorWhoseTroubleshooterOpensTheConnectionTest()
+        {
+            string output = Run(Device().Replace("\"gateway\": true", "\"gateway\": false"), "wait 1000\nkey Return\nwait 500\ndump\nkey Return\nwait 500\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("TextBox name=Message text=\"Your TV is not connected to a network. Check the network connection.\"", output);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Troubleshooter\" focused", output);
+            Assert.Contains("launch org.tizen.smarthub-connection-test", output);
         }
     }
 }
