@@ -94,5 +94,19 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ButtonBasicText name=Button1 text=\"Troubleshooter\" focused", output);
             Assert.Contains("launch org.tizen.smarthub-connection-test", output);
         }
+
+        [Fact]
+        public void UpdateAllInTheSettingsHeaderUpdatesTheAppsThatNeedIt_ThenItIsOff()
+        {
+            // With auto update off, Update All (Left of it outside the US, which has the copyright tile there) updates
+            // Chess; once none needs an update it only tells so.
+            string device = Device(", \"db/apps/auto_update\": false, \"db/smarthub/reset/apps\": 1")
+                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],").Replace("\"US\"", "\"DE\"");
+            string output = Run(device, "wait 1000\nkey Up\nkey Left\nkey Return\nwait 100\ndump\nwait 1500\nkey Return\nwait 100\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine name=SettingView.UpdateAll text=\"Update All\" focused", screens[1]);
+            Assert.DoesNotContain("ToastPopupView", screens[1]);
+            Assert.Contains("TextBox name=ToastText text=\"This function is unavailable while apps are updating.\"", screens[2]);
+        }
     }
 }
