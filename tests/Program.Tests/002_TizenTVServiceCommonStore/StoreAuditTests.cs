@@ -1,0 +1,112 @@
+using Xunit;
+
+namespace Program.Tests.CommonStore
+{
+    /// <summary>Jobs of the store that had no test of their own, from the store's start.</summary>
+    public partial class CommonStoreTests
+    {
+        [Fact]
+        public void InTheEuTheSettingsHeadersUserCountButtonShowsTheServersNoticeUntilBack()
+        {
+            // The settings page fetches the notice into the store's local storage; the header of the next start has
+            // the button, which Up from the settings apps reaches.
+            string folder = TestHost.Folder("store");
+            string device = Device(", \"db/smarthub/reset/apps\": 1").Replace("\"US\"", "\"DE\"");
+            Assert.DoesNotContain("SettingView.UserCount", Run(device, "wait 1000\ndump\n", "Sub_Menu=setting", folder));
+            string output = Run(device, "wait 1000\nkey Up\nkey Return\nwait 500\ndump\nkey XF86Back\nwait 300\ndump\n", "Sub_Menu=setting", folder);
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Information\"", screens[1]);
+            Assert.Contains("TextArea name=SettingUserCountPopupView.Content text=\"Monthly active users in the EU: 1000\"", screens[1]);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"OK\" focused", screens[1]);
+            Assert.DoesNotContain("SettingUserCountPopupView", screens[2]);
+            Assert.Contains("ButtonBasicIcon name=SettingView.UserCount focused", screens[2]);
+        }
+
+        [Fact]
+        public void TheMainDeepLinkLeavesTheDetailPageForTheMainPage_OnTheMainPageItResetsTheFocus()
+        {
+            string output = Run(Device(), "wait 1000\nappcontrol Sub_Menu=main\nwait 1000\ndump\nkey Down\ndump\nappcontrol Sub_Menu=main\nwait 500\ndump\n",
+                "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.DoesNotContain("AppTitle", screens[1]);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[1]);
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", screens[2]);
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[3]);
+        }
+
+        [Fact]
+        public void TheHotelDeepLinkOpensTheMainPageOnAHotelAdminTv_AGuestTvEndsTheStore()
+        {
+            Assert.DoesNotContain("Layer DefaultLayer", Run(Device(), "wait 1000\ndump\n", "Sub_Menu=hotel"));
+            string admin = Run(Device(", \"memory/ephotel/hotelmenu/hotelfactorymode\": true"), "wait 1000\ndump\n", "Sub_Menu=hotel");
+            Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", admin);
+        }
+
+        [Fact]
+        public void ALanguageChangeDropsTheServersCachedCategories()
+        {
+            string folder = TestHost.Folder("store");
+            const string Kept = ", \"db/smarthub/reset/apps\": 1, \"db/menu_widget/language\": \"en_US.UTF-8\"";
+            Assert.Contains("MainView.CategoryList.Item0 text=\"Games\"", Run(Device(Kept), "wait 1000\ndump\n", "", folder));
+            // Without the server, in another language, the cache is gone.
+            string french = Run(Device(Kept, server: false).Replace("en_US", "fr_FR"), "wait 1000\ndump\n", "", folder);
+            Assert.Contains("ListHEx name=MainView.CategoryList hidden", french);
+        }
+
+        [Fact]
+        public void TheDetailPagesAddToHomeAsksTheTvsHomeToAddTheApp()
+        {
+            string device = Device(", \"db/first_screen/add_to_home_type\": \"com.quavilor.tv.home\"")
+                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Right\nkey Return\nwait 500\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("launch com.quavilor.tv.home  --root=/usr/apps/com.quavilor.tv.home/ type=web_app appId=333 title=Chess", output);
+        }
+
+        [Fact]
+        public void TheDetailPagesRatingDropDownRatesTheInstalledApp()
+        {
+            // Unrated, the list opens on its top item (5 stars); Down and Return give 4. With the user's consent and
+            // the data service ready, the store logs the click (KPI).
+            string device = Device(", \"db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree\": 1, \"memory/data-service/ready\": 1").Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Right\nkey Right\nkey Return\nwait 300\ndump\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=DefaultStar text=\"☆☆☆☆☆\"\n          ListOption name=ListOption\n            TextBox focused\n", screens[1]);
+            Assert.Contains("ButtonDropDown name=DetailView.Rating focused", screens[2]);
+            Assert.Contains("TextBox name=DefaultStar text=\"★★★★☆\"", screens[2]);
+            Assert.DoesNotContain("ListOption", screens[2]);
+            Assert.Contains("kpi 23_apps DETAILPAGERATING EV028 {appid=333;rating=1}", output);
+        }
+
+        [Fact]
+        public void ViewDetailsInTheSettingsOptionsOpensTheAppsDetailPage()
+        {
+            // With the parental lock on, Lock is offered too: View Details is the fifth option.
+            string output = Run(Device(", \"db/menu/security/parental-lock\": true"), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            Assert.Contains("TextBox name=AppTitle text=\"Racer\"", output);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
+        }
+
+        [Fact]
+        public void OffTheNetworkInstallShowsTheNetworkErrorWhoseTroubleshooterOpensTheConnectionTest()
+        {
+            string output = Run(Device().Replace("\"gateway\": true", "\"gateway\": false"), "wait 1000\nkey Return\nwait 500\ndump\nkey Return\nwait 500\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("TextBox name=Message text=\"Your TV is not connected to a network. Check the network connection.\"", output);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Troubleshooter\" focused", output);
+            Assert.Contains("launch org.tizen.smarthub-connection-test", output);
+        }
+
+        [Fact]
+        public void UpdateAllInTheSettingsHeaderUpdatesTheAppsThatNeedIt_ThenItIsOff()
+        {
+            // With auto update off, Update All (Left of it outside the US, which has the copyright tile there) updates
+            // Chess; once none needs an update it only tells so.
+            string device = Device(", \"db/apps/auto_update\": false, \"db/smarthub/reset/apps\": 1")
+                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],").Replace("\"US\"", "\"DE\"");
+            string output = Run(device, "wait 1000\nkey Up\nkey Left\nkey Return\nwait 100\ndump\nwait 1500\nkey Return\nwait 100\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine name=SettingView.UpdateAll text=\"Update All\" focused", screens[1]);
+            Assert.DoesNotContain("ToastPopupView", screens[1]);
+            Assert.Contains("TextBox name=ToastText text=\"This function is unavailable while apps are updating.\"", screens[2]);
+        }
+    }
+}
