@@ -351,9 +351,15 @@ namespace Tizen.TV.FLUX.Component
                     return true;
                 case "Up":
                 case "Down":
-                    int next = FocusedIndex + (key.KeyPressedName == "Up" ? -1 : 1);
+                    int step = key.KeyPressedName == "Up" ? -1 : 1;
+                    int next = FocusedIndex + step;
                     Host.Post(() =>
                     {
+                        // A disabled item is not focusable: the focus goes past it.
+                        while (next >= 0 && next < ChildCount && !Children[next].Focusable)
+                        {
+                            next += step;
+                        }
                         if (IsOnScreen())
                         {
                             FocusItem(next);

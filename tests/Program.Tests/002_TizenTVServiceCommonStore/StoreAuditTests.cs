@@ -80,8 +80,8 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void ViewDetailsInTheSettingsOptionsOpensTheAppsDetailPage()
         {
-            // With the parental lock on, Lock is offered too: View Details is the fifth option.
-            string output = Run(Device(", \"db/menu/security/parental-lock\": true"), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            // With the parental lock off, Lock is disabled: the focus goes past it to View Details, the last option.
+            string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
             Assert.Contains("TextBox name=AppTitle text=\"Racer\"", output);
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
         }
