@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests.SearchAll
 {
     [Collection("Host")]
-    public class SearchAllTests : IDisposable
+    public partial class SearchAllTests : IDisposable
     {
         private const string StoragePath = "/home/owner/apps_rw/com.quavilor.tv.searchall/data/local-storage.dat";
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "003_TizenTVServiceSearchAll", "data");
@@ -185,13 +185,19 @@ namespace Program.Tests.SearchAll
         public void TheFilesOfAUsbDriveThatMatchTheKeywordGetARowAndOpenInThePlayer()
         {
             var usb = JArray.Parse("[{\"name\": \"USB\", \"mountPath\": \"/opt/media/USBDriveA1\", \"files\": ["
+                + "{\"title\": \"network.mp4\", \"path\": \"/opt/media/USBDriveA1/network.mp4\", \"mediaType\": 3, \"width\": 1920, \"height\": 1080},"
                 + "{\"title\": \"network.jpg\", \"path\": \"/opt/media/USBDriveA1/network.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080},"
-                + "{\"title\": \"holiday.jpg\", \"path\": \"/opt/media/USBDriveA1/holiday.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080}]}]");
-            string screen = Run(Search + "wait 1000\ndump\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\nquit\n", usbStorage: usb);
+                + "{\"title\": \"holiday.jpg\", \"path\": \"/opt/media/USBDriveA1/holiday.jpg\", \"mediaType\": 2, \"width\": 1920, \"height\": 1080},"
+                + "{\"title\": \"netsong.mp3\", \"path\": \"/opt/media/USBDriveA1/netsong.mp3\", \"mediaType\": 5}]}]");
+            string screen = Run(Search + "wait 1000\ndump\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\n"
+                + "key Down\nkey Return\nwait 500\nkey Down\nkey Return\nwait 500\nquit\n", usbStorage: usb);
             Assert.Contains("ResultList name=USB_PHOTO_Layout", screen);
-            Assert.Single(screen.Split('\n'), l => l.Trim() == "USBThumbView");
+            Assert.Equal(3, screen.Split('\n').Count(l => l.Trim() == "USBThumbView"));
+            Assert.Contains("launch org.tizen.mycontent-video-player-tv  app_id=searchall", screen);
+            Assert.Contains("content_path=/opt/media/USBDriveA1/network.mp4", screen);
             Assert.Contains("launch org.tizen.mycontent-photo-player-tv  app_id=searchall", screen);
             Assert.Contains("content_path=/opt/media/USBDriveA1/network.jpg", screen);
+            Assert.Contains("launch com.quavilor.tv.mycontents  caller_id=com.quavilor.tv.searchall deeplink_type=music_player music_info=/opt/media/USBDriveA1/netsong.mp3", screen);
         }
 
         [Fact]
