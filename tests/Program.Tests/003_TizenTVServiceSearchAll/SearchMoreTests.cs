@@ -1,5 +1,6 @@
 // More of the search app's jobs, run from SearchAll's start as in SearchAllTests (same setup and helpers).
 using System.IO;
+using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
 
@@ -47,6 +48,30 @@ namespace Program.Tests.SearchAll
             Run("window focus\nwait 1000\nwait 1000\nquit\n", recommendations: true);
             Assert.Contains(server.Requests, r => r.StartsWith("GET /img/p1.jpg"));
             Assert.Contains("[IDM] done!", log.ToString());
+        }
+    
+        [Fact]
+        public void BixbyLaunchesAndDeeplinksOpenTheProvidersApp()
+        {
+            var installed = JObject.Parse("{\"was\": {\"apps\": [{\"StoreId\": \"111\", \"AppId\": \"prime.tv\", \"Title\": \"Prime\"}, {\"StoreId\": \"111299001912\", \"AppId\": \"youtube.tv\", \"Title\": \"YouTube\"}]}, "
+                + "\"applications\": {\"prime.tv\": {\"Metadata\": {\"http://quavilor.com/tv/metadata/search.format\": \"play?id=%%CONTENT_ID%%\"}}, "
+                + "\"youtube.tv\": {\"Metadata\": {\"http://quavilor.com/tv/metadata/launch_search_vq.link\": \"M?vq=\"}}}}");
+            string output = Run("wait 1000\nwait 1000\nwait 1000\nwait 1000\nbixby TVSearchAll.Launch appid=111\nwait 200\nbixby TVSearchAll.Deeplink appid=111 contentid=m%2F1 umdProgramType=movie\nwait 200\n"
+                + "bixby TVSearchAll.CPSearchDeeplink type=youtube utterance=net param=x%26launch%3Dinternalvoice intent=i\nwait 200\nquit\n", more: installed);
+            Assert.Contains("launch 111  CallerId=com.quavilor.tv.searchall Operation=default", output);
+            Assert.Contains("\"values\": \"play?id=m/1\"", output);
+            Assert.Contains("launch 111299001912  CallerId=com.quavilor.tv.searchall Operation=DeepLink RelocateBelowApp=com.quavilor.tv.searchall PayLoad=M?vq=x&launch=voice&va=i", output);
+        }
+
+        [Fact]
+        public void ABixbyOpenWithAKeywordShowsItsResultsAndABixbyCloseEndsSearch()
+        {
+            string output = Run("wait 1000\nwait 1000\nwait 1000\nwait 1000\nbixby tvLauncher.Open keyword=net\nwait 1000\nwait 1000\ndump\n"
+                + "bixby TVSearchAll.Search action=getTVStatus\nwait 200\nbixby tvLauncher.Close\nwait 200\ndump\nquit\n");
+            Assert.Contains("InputFieldWide name=InputFieldW text=\"net\"", output);
+            Assert.Contains("ResultList name=app_Layout", output);
+            Assert.Contains("bixby-reply TVSearchAll.Search#2 {\"gpmurl_eden\":\"\",\"gpmurl_search\":\"" + server.Address + "\"", output);
+            Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
         }
     }
 }
