@@ -73,5 +73,15 @@ namespace Program.Tests.SearchAll
             Assert.Contains("bixby-reply TVSearchAll.Search#2 {\"gpmurl_eden\":\"\",\"gpmurl_search\":\"" + server.Address + "\"", output);
             Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
         }
+    
+        [Fact]
+        public void SayingMoreOverThePartialResultsOpensTheFullResults()
+        {
+            string output = Run("voice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\n"
+                + "wait 1000\nwait 1000\nvoice navigate More\nwait 1000\ndump\nquit\n", args: "preloading=true");
+            Assert.Contains("eventlog 23_search VIEWMORE EV004 {appver=7.24.04240;target_group=;method=viewmore}", output);
+            Assert.Contains("ResultList name=app_Layout", output);
+            Assert.DoesNotContain("PartialResultList", output);
+        }
     }
 }
