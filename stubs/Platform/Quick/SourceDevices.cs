@@ -31,6 +31,7 @@ namespace Tizen.TV.Service.SourceList
                 sourceType = SourceType(i),
                 mbrActivityIndex = (int?)i["mbrActivityIndex"] ?? 0,
                 deviceType = (int?)i["deviceType"] ?? 0,
+                uniqueKey = (string)i["uniqueKey"],
             }).ToList();
             return 0;
         }

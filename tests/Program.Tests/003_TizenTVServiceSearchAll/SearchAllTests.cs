@@ -374,6 +374,18 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void TheHiddenDebugPopupExportsTheTvInfoToAUsbDrive()
+        {
+            string usb = Path.Combine(Path.GetTempPath(), "searchdebug-usb");
+            if (Directory.Exists(usb)) Directory.Delete(usb, true);
+            var drive = JObject.Parse("{\"source\": {\"list\": [{\"sourceType\": \"53\"}]}}");
+            drive["source"]["list"][0]["uniqueKey"] = usb;
+            // Menu 4 (Up from OK reaches Menu 1) writes the TV's info to the drive the source list names.
+            Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Down\nkey Down\nkey Down\nkey Return\nwait 100\nquit\n", more: drive);
+            Assert.True(File.Exists(Path.Combine(usb, "searchdebug", "dummy_tvinfo.txt")));
+        }
+
+        [Fact]
         public void WhileTheAppListSyncsAChosenAppWaitsWithAMessage()
         {
             var syncing = JObject.Parse("{\"was\": {\"dbSyncState\": \"NONE\"}}");
