@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Program.Tests.CommonStore
@@ -16,6 +17,21 @@ namespace Program.Tests.CommonStore
             Assert.Contains("TextBox text=\"View Details\" focused", screens[1]);
             // Once the install ends the options are enabled again.
             Assert.Contains("TextBox text=\"Reinstall\" focused", screens[2]);
+        }
+
+        [Fact]
+        public void ACountryChangeClearsAllTheStoresLocalStorage_TheUsersAgeLockOptionToo()
+        {
+            // The age lock's option, kept in the store's local storage, would lock the store reopened in Brazil (as
+            // the Brazil tests show); stored under the US, the move to Brazil drops it with the rest.
+            string folder = TestHost.Folder("store");
+            const string Kept = ", \"db/smarthub/reset/apps\": 1, \"db/menu/system/change_pin\": \"1234\"";
+            Run(Device(Kept), "wait 500\n", "", folder);
+            string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
+            File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
+            string output = Run(Device(Kept).Replace("\"US\"", "\"BR\""), "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\n", "", folder);
+            Assert.DoesNotContain("Layout name=LockViewBGLayout\n", output);
+            Assert.Contains("ButtonBasicText name=MainView.Setting", output);
         }
     }
 }
