@@ -313,10 +313,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 item.Dispose();
             }
-            foreach (ItemData item in data)
-            {
-                Add(new TextBox("ListItem") { Text = item.MainText, Focusable = true });
-            }
+            AddData(data);
         }
 
         internal void FocusItem(int index)

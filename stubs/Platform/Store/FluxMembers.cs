@@ -155,7 +155,10 @@ namespace Tizen.TV.FLUX.Component
     {
     }
 
-    /// <summary>The option list's items: added from item data, changed, turned off (not focusable) one by one.</summary>
+    /// <summary>
+    /// The option list's items, text tiles as the store's menus read them: added from item data, changed, turned off
+    /// (not focusable) one by one.
+    /// </summary>
     public partial class ListOption
     {
         public int NumOfItem => (int)ChildCount;
@@ -168,15 +171,15 @@ namespace Tizen.TV.FLUX.Component
         {
             foreach (ItemData item in data)
             {
-                Add(new TextBox("ListItem") { Text = item.MainText, Focusable = true });
+                Add(new TextTileSingleLine("ListItem", true) { MainText = item.MainText });
             }
         }
 
         public void UpdateData(int index, ItemData item)
         {
-            if (GetChildAt((uint)index) is TextBox text)
+            if (GetChildAt((uint)index) is TextTileSingleLine text)
             {
-                text.Text = item.MainText;
+                text.MainText = item.MainText;
             }
         }
 

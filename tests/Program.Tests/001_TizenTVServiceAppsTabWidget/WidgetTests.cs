@@ -48,7 +48,7 @@ namespace Program.Tests.AppsTabWidget
             Assert.Contains("ButtonDropDown name=ageLockDropdownBt text=\"16+\" focused", Host.Dump());
 
             Host.Execute("key Return");
-            Assert.Contains("TextBox text=\"16+\" focused", Host.Dump());
+            Assert.Contains("TextTileSingleLine text=\"16+\" focused", Host.Dump());
             Host.Execute("key Down");
             Host.Execute("key Return");
             Assert.Contains("ButtonDropDown name=ageLockDropdownBt text=\"14+\" focused", Host.Dump());

@@ -149,8 +149,8 @@ namespace Program.Tests.CommonStore
             Assert.Contains("Header name=SettingHeader text=\"Settings\"", output);
             Assert.Contains("SettingListItemView name=SettingView.List.Item0 focused", output);
             Assert.Contains("SettingListItemView name=SettingView.List.Item1", output);
-            Assert.Contains("TextBox text=\"Delete\"", output);
-            Assert.Contains("TextBox text=\"Lock\"", output);
+            Assert.Contains("TextTileSingleLine text=\"Delete\"", output);
+            Assert.Contains("TextTileSingleLine text=\"Lock\"", output);
             // The first tile is the app last in WAS's list; Return opens it through the launch plug-in.
             Assert.Contains("launch 222", output);
         }
@@ -177,9 +177,9 @@ namespace Program.Tests.CommonStore
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("Pin1Line text=\"Enter your PIN to lock the selected item.", screens[1]);
             Assert.Contains("Pin1Line text=\"PIN is incorrect.", screens[2]);
-            Assert.Contains("TextBox text=\"Lock\"", screens[2]);
+            Assert.Contains("TextTileSingleLine text=\"Lock\"", screens[2]);
             Assert.DoesNotContain("PinPopup", screens[3]);
-            Assert.Contains("TextBox text=\"Unlock\" focused", screens[3]);
+            Assert.Contains("TextTileSingleLine text=\"Unlock\" focused", screens[3]);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace Program.Tests.CommonStore
             string device = Device(", \"db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree\": 1, \"memory/data-service/ready\": 1").Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
             string output = Run(device, "wait 1000\nkey Right\nkey Right\nkey Return\nwait 300\ndump\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
             string[] screens = output.Split("Layer DefaultLayer");
-            Assert.Contains("TextBox name=DefaultStar text=\"☆☆☆☆☆\"\n          ListOption name=ListOption\n            TextBox focused\n", screens[1]);
+            Assert.Contains("TextBox name=DefaultStar text=\"☆☆☆☆☆\"\n          ListOption name=ListOption\n            TextTileSingleLine focused\n", screens[1]);
             Assert.Contains("ButtonDropDown name=DetailView.Rating focused", screens[2]);
             Assert.Contains("TextBox name=DefaultStar text=\"★★★★☆\"", screens[2]);
             Assert.DoesNotContain("ListOption", screens[2]);

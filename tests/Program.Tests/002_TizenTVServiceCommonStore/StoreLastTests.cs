@@ -14,9 +14,10 @@ namespace Program.Tests.CommonStore
             string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
             string output = Run(device, "wait 1000\nkey Down\nkey Down\nkey Down\nkey Return\nwait 40\nkey Down\nkey Up\ndump\nwait 1000\nkey Up\ndump\n", "Sub_Menu=setting");
             string[] screens = output.Split("Layer DefaultLayer");
-            Assert.Contains("TextBox text=\"View Details\" focused", screens[1]);
+
+            Assert.Contains("TextTileSingleLine text=\"View Details\" focused", screens[1]);
             // Once the install ends the options are enabled again.
-            Assert.Contains("TextBox text=\"Reinstall\" focused", screens[2]);
+            Assert.Contains("TextTileSingleLine text=\"Reinstall\" focused", screens[2]);
         }
 
         [Fact]

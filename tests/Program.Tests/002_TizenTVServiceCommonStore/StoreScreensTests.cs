@@ -100,8 +100,8 @@ namespace Program.Tests.CommonStore
         {
             string output = Run(Device(), "wait 1000\nlongpress\ndump\nkey Down\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\ndump\n");
             string[] screens = output.Split("Layer DefaultLayer");
-            Assert.Contains("ListOption name=ContextMenuPopup.List\n        TextBox text=\"Add to Home\" focused\n        TextBox text=\"Delete\"\n"
-                + "        TextBox text=\"Reinstall\"\n        TextBox text=\"View Details\"\n", screens[1]);
+            Assert.Contains("ListOption name=ContextMenuPopup.List\n        TextTileSingleLine text=\"Add to Home\" focused\n        TextTileSingleLine text=\"Delete\"\n"
+                + "        TextTileSingleLine text=\"Reinstall\"\n        TextTileSingleLine text=\"View Details\"\n", screens[1]);
             // Delete asks through the message box; once deleted, the next app takes the focus.
             Assert.Contains("ListOption name=ContextMenuPopup.List hidden", screens[2]);
             Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Weather\" focused", screens[2]);
