@@ -50,5 +50,22 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("Leave", screens[2]);
             Assert.DoesNotContain("MessageBoxPopup", screens[2]);
         }
+
+        [Fact]
+        public void OnDebugFirmwareOpenWithInspectorInTheSettingsOptionsOpensTheAppForTheInspector()
+        {
+            // The firmware's marker file, a fixed device path, makes it debug firmware: the option comes last.
+            File.WriteAllText("/etc/debug", "");
+            try
+            {
+                string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 500\n", "Sub_Menu=setting");
+                Assert.Contains("TextTileSingleLine text=\"Open With Inspector\" focused", output);
+                Assert.Contains("launch 222", output);
+            }
+            finally
+            {
+                File.Delete("/etc/debug");
+            }
+        }
     }
 }
