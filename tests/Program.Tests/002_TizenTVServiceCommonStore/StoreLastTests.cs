@@ -35,15 +35,17 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ButtonBasicText name=MainView.Setting", output);
         }
 
+        /// <summary>Racer is the beta build of a closed beta test (its group tag in WAS's vconf key), and the store
+        /// has its released version.</summary>
+        private string BetaDevice() => Device(", \"db/was/btgid\": \"TG\"")
+            .Replace("\"Racer\", \"AppId\": \"racer.app\",", "\"Racer\", \"AppId\": \"racer.app\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\",")
+            .Replace("}]}", "}, {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\"}]}");
+
         [Fact]
         public void LeaveInTheLongPressMenuOfABetaTestAppInstallsItsReleasedVersion_ThenTheMenuHasNoLeave()
         {
-            // Racer, the first tile, is the beta build of a closed beta test (its group tag in WAS's vconf key), and
-            // the store has its released version: Leave, the menu's last row, installs that and drops the tag.
-            string device = Device(", \"db/was/btgid\": \"TG\"")
-                .Replace("\"Racer\", \"AppId\": \"racer.app\",", "\"Racer\", \"AppId\": \"racer.app\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\",")
-                .Replace("}]}", "}, {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\"}]}");
-            string output = Run(device, "wait 1000\nlongpress\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nlongpress\ndump\n");
+            // Racer is the first tile: Leave, the menu's last row, installs its released version and drops the tag.
+            string output = Run(BetaDevice(), "wait 1000\nlongpress\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nlongpress\ndump\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("TextTileSingleLine text=\"View Details\"\n        TextTileSingleLine text=\"Leave\" focused", screens[1]);
             Assert.Contains("ListOption name=ContextMenuPopup.List\n        TextTileSingleLine text=\"Add to Home\" focused", screens[2]);
@@ -66,6 +68,16 @@ namespace Program.Tests.CommonStore
             {
                 File.Delete("/etc/debug");
             }
+        }
+
+        [Fact]
+        public void LeaveInTheSettingsOptionsOfABetaTestAppInstallsItsReleasedVersion_ThenTheOptionsHaveNoLeave()
+        {
+            string output = Run(BetaDevice(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nkey Down\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine text=\"Leave\" focused", screens[1]);
+            Assert.DoesNotContain("Leave", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
         }
     }
 }
