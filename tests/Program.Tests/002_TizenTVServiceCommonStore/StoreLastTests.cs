@@ -1,0 +1,83 @@
+using System.IO;
+using Xunit;
+
+namespace Program.Tests.CommonStore
+{
+    /// <summary>The store's last jobs without a test, from the store's start.</summary>
+    public partial class CommonStoreTests
+    {
+        [Fact]
+        public void ReinstallInTheSettingsOptionsReinstallsTheAppThroughWas_MeanwhileOnlyViewDetailsCanBeChosen()
+        {
+            // Chess, installed and in the catalog, is the first tile; Down goes past the disabled Lock to Reinstall.
+            // While WAS installs it again every option but View Details is disabled, so Up cannot leave View Details.
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Down\nkey Down\nkey Down\nkey Return\nwait 40\nkey Down\nkey Up\ndump\nwait 1000\nkey Up\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+
+            Assert.Contains("TextTileSingleLine text=\"View Details\" focused", screens[1]);
+            // Once the install ends the options are enabled again.
+            Assert.Contains("TextTileSingleLine text=\"Reinstall\" focused", screens[2]);
+        }
+
+        [Fact]
+        public void ACountryChangeClearsAllTheStoresLocalStorage_TheUsersAgeLockOptionToo()
+        {
+            // The age lock's option, kept in the store's local storage, would lock the store reopened in Brazil (as
+            // the Brazil tests show); stored under the US, the move to Brazil drops it with the rest.
+            string folder = TestHost.Folder("store");
+            const string Kept = ", \"db/smarthub/reset/apps\": 1, \"db/menu/system/change_pin\": \"1234\"";
+            Run(Device(Kept), "wait 500\n", "", folder);
+            string storage = Path.Combine(folder, "CommonStore", "data", "StoreLocalStorage.json");
+            File.WriteAllText(storage, File.ReadAllText(storage).TrimEnd().TrimEnd('}') + ", \"BrazilLockOptionStatus\": \"1\"}");
+            string output = Run(Device(Kept).Replace("\"US\"", "\"BR\""), "wait 1000\ndump\npause\nappcontrol caller_id=home\nwait 500\ndump\n", "", folder);
+            Assert.DoesNotContain("Layout name=LockViewBGLayout\n", output);
+            Assert.Contains("ButtonBasicText name=MainView.Setting", output);
+        }
+
+        /// <summary>Racer is the beta build of a closed beta test (its group tag in WAS's vconf key), and the store
+        /// has its released version.</summary>
+        private string BetaDevice() => Device(", \"db/was/btgid\": \"TG\"")
+            .Replace("\"Racer\", \"AppId\": \"racer.app\",", "\"Racer\", \"AppId\": \"racer.app\", \"TargetGroupTag\": \"TG\", \"TargetGroupType\": \"CB\",")
+            .Replace("}]}", "}, {\"StoreId\": \"222\", \"Title\": \"Racer\", \"AppId\": \"racer.app\"}]}");
+
+        [Fact]
+        public void LeaveInTheLongPressMenuOfABetaTestAppInstallsItsReleasedVersion_ThenTheMenuHasNoLeave()
+        {
+            // Racer is the first tile: Leave, the menu's last row, installs its released version and drops the tag.
+            string output = Run(BetaDevice(), "wait 1000\nlongpress\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nlongpress\ndump\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine text=\"View Details\"\n        TextTileSingleLine text=\"Leave\" focused", screens[1]);
+            Assert.Contains("ListOption name=ContextMenuPopup.List\n        TextTileSingleLine text=\"Add to Home\" focused", screens[2]);
+            Assert.DoesNotContain("Leave", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
+
+        [Fact]
+        public void OnDebugFirmwareOpenWithInspectorInTheSettingsOptionsOpensTheAppForTheInspector()
+        {
+            // The firmware's marker file, a fixed device path, makes it debug firmware: the option comes last.
+            File.WriteAllText("/etc/debug", "");
+            try
+            {
+                string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 500\n", "Sub_Menu=setting");
+                Assert.Contains("TextTileSingleLine text=\"Open With Inspector\" focused", output);
+                Assert.Contains("launch 222", output);
+            }
+            finally
+            {
+                File.Delete("/etc/debug");
+            }
+        }
+
+        [Fact]
+        public void LeaveInTheSettingsOptionsOfABetaTestAppInstallsItsReleasedVersion_ThenTheOptionsHaveNoLeave()
+        {
+            string output = Run(BetaDevice(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nkey Down\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextTileSingleLine text=\"Leave\" focused", screens[1]);
+            Assert.DoesNotContain("Leave", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+        }
+    }
+}
