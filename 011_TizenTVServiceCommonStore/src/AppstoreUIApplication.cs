@@ -23,6 +23,23 @@ namespace Tizen.TV.Service.CommonStore
             RegisterViews();
         }
 
+        /// <summary>The window's focus changes reach OnWindowFocusIn and OnWindowFocusOut.</summary>
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Window.Instance.FocusChanged += (sender, e) =>
+            {
+                if (e.FocusGained)
+                {
+                    OnWindowFocusIn();
+                }
+                else
+                {
+                    OnWindowFocusOut();
+                }
+            };
+        }
+
         /// <summary>Runs the delegate once the loop is idle; false where it can't be queued.</summary>
         public bool AddIdle(Delegate func)
         {

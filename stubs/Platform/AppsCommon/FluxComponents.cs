@@ -105,6 +105,7 @@ namespace Tizen.TV.FLUX.Component
         private readonly TextBox message = new TextBox("Message") { Name = "Message" };
         private readonly Layout custom = new Layout { Name = "Custom" };
         private readonly Layout buttons = new Layout { Name = "Buttons" };
+        private int pressedButton = -1;
 
         public PopupBase(string preset = null)
         {
@@ -163,16 +164,24 @@ namespace Tizen.TV.FLUX.Component
 
         public override bool OnKey(Key key)
         {
+            int index = buttons.Children.IndexOf(FocusManager.Instance.GetCurrentFocusView());
+            // A button pressed with Return is clicked when Return is released on it, so the release does not reach the
+            // view focused after the click.
+            if (key.KeyPressedName == "Return" && index >= 0 && (key.State == Key.StateType.Down || pressedButton == index))
+            {
+                pressedButton = key.State == Key.StateType.Down ? index : -1;
+                if (key.State == Key.StateType.Up)
+                {
+                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Clicked, ButtonIndex = index });
+                }
+                return true;
+            }
             if (key.State != Key.StateType.Down)
             {
                 return false;
             }
-            int index = buttons.Children.IndexOf(FocusManager.Instance.GetCurrentFocusView());
             switch (key.KeyPressedName)
             {
-                case "Return" when index >= 0:
-                    ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Clicked, ButtonIndex = index });
-                    return true;
                 case "Down" when index < 0 && buttons.ChildCount > 0:
                     return FocusManager.Instance.SetCurrentFocusView(NextFocusable(custom, FocusManager.Instance.GetCurrentFocusView()) ?? buttons.Children.First(b => b.Focusable));
                 case "Up" when index >= 0:

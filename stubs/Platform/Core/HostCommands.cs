@@ -15,7 +15,8 @@ namespace Platform
             Commands["network"] = words => Tizen.TV.Network.TVConnection.NetworkAPIs.SetFromHost(words);
         }
 
-        /// <summary>The window's view tree, one view a line, indented: type, name, text, focused, hidden.</summary>
+        /// <summary>The window's view tree, one view a line, indented: type, name, text, focused, hidden; then "Window
+        /// hidden" while the window is.</summary>
         public static string Dump()
         {
             var text = new StringBuilder();
@@ -27,6 +28,7 @@ namespace Platform
                     Dump(view, 1, text);
                 }
             }
+            if (!Window.Instance.IsVisible()) text.Append("Window hidden");
             return text.ToString().TrimEnd('\n');
         }
 

@@ -168,6 +168,7 @@ namespace Tizen.TV.FLUX.Component
         public WindowHeader(string style = null)
         {
             Style = style;
+            Add(InformationArea);
         }
 
         public float UnitHeight { get; set; }

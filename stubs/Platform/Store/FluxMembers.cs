@@ -487,7 +487,7 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The window frame of a flip product: its header and footer layouts, kept; nothing is drawn.</summary>
+    /// <summary>The window frame of a flip product: UpdateLayout puts its header and footer layouts on the window.</summary>
     public partial class DesktopWindow : IDisposable
     {
         public bool KeepRatio { get; set; }
@@ -498,7 +498,16 @@ namespace Tizen.TV.FLUX.Component
 
         public Layout Footer { get; set; }
 
-        public void UpdateLayout() { }
+        public void UpdateLayout()
+        {
+            foreach (Layout part in new[] { Header, Footer })
+            {
+                if (part != null && part.GetParent() == null)
+                {
+                    Tizen.NUI.Window.Instance.Add(part);
+                }
+            }
+        }
 
         public void Dispose() { }
     }

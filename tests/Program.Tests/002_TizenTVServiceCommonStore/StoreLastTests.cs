@@ -79,5 +79,54 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("Leave", screens[2]);
             Assert.DoesNotContain("MessageBoxPopup", screens[2]);
         }
+
+        [Fact]
+        public void TheDetailPagesRatingListClosesWhenTheStoreLosesTheWindowFocus()
+        {
+            string device = Device().Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}],");
+            string output = Run(device, "wait 1000\nkey Right\nkey Right\nkey Return\nwait 300\ndump\nwindow unfocus\nwait 100\ndump\n", "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("ListOption name=ListOption", screens[1]);
+            Assert.DoesNotContain("ListOption", screens[2]);
+        }
+
+        [Fact]
+        public void OnAFlipProductTheStoreHasAWindowHeader_AndTheMenuBarsTerminateQuitsIt()
+        {
+            string device = Device().Replace("\"network\"", "\"systemInfo\": {\"com.quavilor/featureconf/pensee_support\": true}, \"network\"");
+            string output = Run(device, "wait 1000\ndump\nappcontrol Command=Terminate\nwait 100\ndump\n");
+            Assert.Contains("HeaderLayout name=headerUI\n    Layout\n      ImageBox", output);
+            Assert.Contains("TextBox text=\"Apps\"\n  FooterLayout\n  MainRoot", output);
+            Assert.Single(output.Split("Layer DefaultLayer"), screen => screen.Contains("MainRoot"));
+        }
+
+        [Fact]
+        public void BackOnADeepLinksDetailPageHidesTheStore_TheNextDeepLinkShowsItAgain()
+        {
+            string output = Run(Device(), "wait 1000\nkey XF86Back\nwait 300\ndump\nappcontrol Sub_Menu=detail widget_id=333\nwait 1000\ndump\n",
+                "Sub_Menu=detail widget_id=333");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.EndsWith("Window hidden\n", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Install\" focused", screens[2]);
+            Assert.DoesNotContain("Window hidden", screens[2]);
+        }
+
+        [Fact]
+        public void TheHiddenKeySequencesOnTheMainPageShowTheStoresVersionAndTheDeveloperModeInformation()
+        {
+            string output = Run(Device(), "wait 1000\nkey 1\nkey 2\nkey 3\nkey 2\nkey 1\nwait 300\ndump\nkey Return\nwait 300\n"
+                + "key 5\nkey 4\nkey 3\nkey 2\nkey 1\nwait 300\ndump\n");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"Apps: 7.24.06301\\n", screens[1]);
+            Assert.Contains("TextBox name=Message text=\"Develop Mode is in Off status.", screens[2]);
+        }
+
+        [Fact]
+        public void OnTheSdkEmulatorTheStoreOpensOnItsSettingsPage()
+        {
+            string output = Run(Device().Replace("\"en_US.UTF-8\"", "\"en_US.UTF-8\", \"SDK_EMULATOR\": 1"), "wait 1000\ndump\n");
+            Assert.Contains("Header name=SettingHeader text=\"Settings\"", output);
+            Assert.DoesNotContain("MainView", output);
+        }
     }
 }

@@ -413,7 +413,7 @@ namespace Program.Tests.CSServiceProvider
         public void WizardHidesThePageItNames()
         {
             string output = Run(Device(), ShowZip + Port + "Message_Type=Hide_Csharp_App Hide_Page_Name=ZipCodePage\ndump\n");
-            Assert.EndsWith("Layer DefaultLayer\n", output.Substring(0, output.IndexOf("server ")));
+            Assert.EndsWith("Layer DefaultLayer\nWindow hidden\n", output.Substring(0, output.IndexOf("server ")));
         }
 
         [Theory]
