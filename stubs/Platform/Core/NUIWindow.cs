@@ -77,18 +77,22 @@ namespace Tizen.NUI
 
         public event EventHandler<ResizedEventArgs> Resized;
 
-        /// <summary>A key down and up, as the TV's remote sends it (the host loop's `key NAME`).</summary>
+        /// <summary>A key down and up, as the TV's remote sends it (the host loop's `key NAME`): each goes to the focused view and
+        /// its parents, then, where none consumed it, to the window's KeyEvent and the arrow keys' focus move.</summary>
         public void FeedKey(string name)
         {
             foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
             {
                 var key = new Key { KeyPressedName = name, State = state, KeyString = name };
-                KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
                 Host.RunPosted();
                 bool consumed = false;
                 for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
                 {
                     consumed = view.RaiseKey(key);
+                }
+                if (!consumed)
+                {
+                    KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
                 }
                 if (!consumed && state == Key.StateType.Down)
                 {

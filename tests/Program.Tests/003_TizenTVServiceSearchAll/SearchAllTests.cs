@@ -271,9 +271,9 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
-        public void AShowOfSeveralProvidersOpensTheDetailPageWhoseBackButtonClosesIt()
+        public void AShowOfSeveralProvidersOpensTheDetailPageWhichTheBackKeyCloses()
         {
-            string output = Run(Search + "key Down\nkey Down\nkey Return\nwait 500\ndump\nkey Return\nwait 200\ndump\nquit\n");
+            string output = Run(Search + "key Down\nkey Down\nkey Return\nwait 500\ndump\nkey XF86Back\nwait 200\ndump\nquit\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("Layout name=detailRootLayout\n        CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"\n          ButtonBasicText name=Back text=\"Back\" focused", screens[1]);
             Assert.Contains("Layout name=detailRootLayout hidden", screens[2]);
