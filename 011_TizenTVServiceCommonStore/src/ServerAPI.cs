@@ -164,7 +164,8 @@ namespace Tizen.TV.Service.CommonStore
                 EventMediator.Trigger("EVENT_GROUP_DATA_READY", failed ? null : rspObj);
                 if (failed)
                 {
-                    EventMediator.Trigger(CommonDefines.EVENT_SERVER_ERROR_HANDLER_ON_GROUPVIEW, rspObj["status"].ToString());
+                    // The message box's button hands on to the group page (EVENT_SERVER_ERROR_HANDLER_ON_GROUPVIEW).
+                    CommonOperation.ShowSeverErrorMsgBox(rspObj["status"].ToString());
                 }
             }
         }

@@ -122,6 +122,24 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
+        public void AGroupTheServerDoesNotKnowShowsTheServerErrorWhoseOkEndsTheStore()
+        {
+            string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 300\ndump\n", "Sub_Menu=group category_id=NONE");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Message text=\"MiX server is under maintenance. Please try again later.\"", screens[1]);
+            // Nothing was shown of the group, so OK ends the store: the second dump never comes.
+            Assert.Equal(2, screens.Length);
+        }
+
+        [Fact]
+        public void AGroupWithoutAppsShowsItsEmptyView()
+        {
+            string output = Run(Device(), "wait 1000\ndump\n", "Sub_Menu=group category_id=G0");
+            Assert.Contains("Header name=GroupHeader text=\"Empty\"", output);
+            Assert.Contains("Layout name=MainGroupView.EmptyView\n        ButtonBasicText name=MainGroupView.NoContent focused", output);
+        }
+
+        [Fact]
         public void OnTheSdkEmulatorTheStoreOpensOnItsSettingsPage()
         {
             string output = Run(Device().Replace("\"en_US.UTF-8\"", "\"en_US.UTF-8\", \"SDK_EMULATOR\": 1"), "wait 1000\ndump\n");
