@@ -84,16 +84,6 @@ namespace LitJson
 
         public bool IsString => type == JsonType.String;
 
-        public bool IsInt => type == JsonType.Int;
-
-        public bool IsLong => type == JsonType.Long;
-
-        public bool IsDouble => type == JsonType.Double;
-
-        public bool IsBoolean => type == JsonType.Boolean;
-
-        public JsonType GetJsonType() => type;
-
         public void SetJsonType(JsonType jsonType)
         {
             if (type == jsonType) return;

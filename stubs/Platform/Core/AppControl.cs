@@ -25,8 +25,6 @@ namespace Tizen.Applications
 
         public string Uri { get; set; }
 
-        public string Mime { get; set; }
-
         public string Category { get; set; }
 
         public ExtraDataCollection ExtraData { get; }
@@ -122,8 +120,6 @@ namespace Tizen.Applications
 
             public bool ContainsKey(string key) => items.Any(i => i.Key == key);
 
-            public bool IsCollection(string key) => items.FirstOrDefault(i => i.Key == key).Value is List<string>;
-
             public bool Remove(string key) => items.RemoveAll(i => i.Key == key) > 0;
 
             internal IEnumerable<KeyValuePair<string, string>> Pairs() =>
@@ -146,13 +142,6 @@ namespace Tizen.Applications
         }
 
         public string CallerApplicationId { get; }
-
-        public bool IsReplyRequest => false;
-
-        public void ReplyToLaunchRequest(AppControl reply, AppControlReplyResult result)
-        {
-            Host.Print("reply " + result + " " + string.Join(" ", reply.ExtraData.Pairs().Select(p => p.Key + "=" + p.Value)));
-        }
     }
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);

@@ -122,11 +122,7 @@ namespace Tizen.Applications
 
         public string Resource => Folder("res");
 
-        public string SharedData => Folder("shared/data");
-
         public string SharedResource => Folder("shared/res");
-
-        public string SharedTrusted => Folder("shared/trusted");
     }
 
     public partial class AppControlReceivedEventArgs : EventArgs

@@ -110,8 +110,6 @@ namespace Tizen.NUI
 
         public NUIApplication(WindowMode windowMode) { }
 
-        public static Window GetDefaultWindow() => Window.Instance;
-
         public enum WindowMode
         {
             Opaque,

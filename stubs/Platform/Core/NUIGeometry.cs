@@ -51,7 +51,6 @@ namespace Tizen.NUI
     {
         public Size() { }
         public Size(float width, float height, float depth = 0) : base(width, height, depth) { }
-        public float Depth { get => Z; set => Z = value; }
         public static implicit operator Size(Size2D s) => new Size(s.Width, s.Height);
     }
 

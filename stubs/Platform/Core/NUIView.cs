@@ -12,8 +12,6 @@ namespace Tizen.NUI
     {
         public bool Disposed { get; private set; }
 
-        public bool IsDisposed => Disposed;
-
         public void Dispose()
         {
             if (Disposed) return;
@@ -149,13 +147,9 @@ namespace Tizen.NUI.BaseComponents
 
         public bool Focusable { get; set; }
 
-        public bool Sensitive { get; set; } = true;
-
         public Position Position { get; set; } = new Position();
 
         public Position2D Position2D { get => new Position2D((int)Position.X, (int)Position.Y); set => Position = new Position(value.X, value.Y); }
-
-        public float PositionX { get => Position.X; set => Position = new Position(value, Position.Y, Position.Z); }
 
         public float PositionY { get => Position.Y; set => Position = new Position(Position.X, value, Position.Z); }
 
@@ -186,8 +180,6 @@ namespace Tizen.NUI.BaseComponents
         public ClippingModeType ClippingMode { get; set; }
 
         public Extents Padding { get; set; }
-
-        public Extents Margin { get; set; }
 
         public Vector3 Scale { get; set; } = new Vector3(1, 1, 1);
 
@@ -326,8 +318,6 @@ namespace Tizen.NUI.BaseComponents
         public Color TextColor { get; set; }
 
         public float PointSize { get; set; }
-
-        public string FontFamily { get; set; }
 
         public bool MultiLine { get; set; }
 

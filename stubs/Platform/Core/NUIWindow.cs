@@ -124,8 +124,6 @@ namespace Tizen.NUI
 
         public string KeyString { get; set; }
 
-        public string LogicalKey => KeyPressedName;
-
         public int KeyCode { get; set; }
 
         public StateType State { get; set; }
@@ -137,12 +135,6 @@ namespace Tizen.NUI
         public DeviceSubClassType DeviceSubClass { get; set; }
 
         public uint Time { get; set; } = (uint)Host.Now;
-
-        public bool IsShiftModifier() => false;
-
-        public bool IsCtrlModifier() => false;
-
-        public bool IsAltModifier() => false;
 
         public enum StateType
         {
@@ -196,8 +188,6 @@ namespace Tizen.NUI
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
 
         public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
-
-        public View FocusIndicator { get; set; }
 
         public View GetCurrentFocusView()
         {

@@ -65,8 +65,6 @@ namespace Tizen.Network.WiFi
     public partial class ConnectionStateChangedEventArgs : EventArgs
     {
         public WiFiConnectionState State { get; set; }
-
-        public string Essid { get; set; }
     }
 
     public static partial class WiFiManager

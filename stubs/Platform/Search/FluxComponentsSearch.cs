@@ -21,7 +21,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public partial class StateChangeEventArgs : EventArgs
         {
-            public bool IsSelected { get; set; }
         }
     }
 }

@@ -196,8 +196,6 @@ namespace Tizen.TV.FLUX.Component
         public partial class StateChangeEventArgs
         {
             public bool CheckState { get; set; }
-
-            public bool IsOn { get => CheckState; set => CheckState = value; }
         }
     }
 

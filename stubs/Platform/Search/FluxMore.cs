@@ -77,8 +77,6 @@ namespace Tizen.TV.FLUX.Component
         private static readonly Dictionary<string, ColorPreset> presets = new Dictionary<string, ColorPreset>();
 
         public static void RegisterColorPreset(string name, ColorPreset preset) => presets[name] = preset;
-
-        public static ColorPreset GetColorPreset(string name) => presets.TryGetValue(name, out ColorPreset preset) ? preset : null;
     }
 
     /// <summary>Text sizes of the toolkit's type scale.</summary>

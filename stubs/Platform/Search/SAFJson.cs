@@ -22,8 +22,6 @@ namespace Tizen.TV.Service.Flux.SAF
             this.token = token ?? JValue.CreateNull();
         }
 
-        public JToken Token => token;
-
         /// <summary>The parsed text; where it is empty or no JSON, an element of JSON null (whose keys give null).</summary>
         public static SafeJsonElement Parse(string json)
         {
@@ -83,8 +81,6 @@ namespace Tizen.TV.Service.Flux.SAF
         public bool IsObject => token.Type == JTokenType.Object;
 
         public bool IsString => token.Type == JTokenType.String;
-
-        public bool IsNull => token.Type == JTokenType.Null;
 
         public int Count => token is JContainer container ? container.Count : 0;
 

@@ -228,7 +228,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public partial class TabEventArgs : EventArgs
         {
-            public int TabIndex { get; set; }
         }
     }
 }

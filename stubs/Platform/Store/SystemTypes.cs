@@ -34,7 +34,6 @@ namespace Tizen.TV.Service.Sso
     /// <summary>The sign-in states as numbers, as the account service reports them.</summary>
     public static partial class SSOLoginState
     {
-        public const int NotSigned = 0;
         public const int Signed = 1;
     }
 }
