@@ -82,11 +82,3 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
         public int UrlIndex { get; set; }
     }
 }
-
-namespace Tizen.TV.Broadcast.TVService
-{
-    public enum TVServiceType
-    {
-        Unknown,
-    }
-}

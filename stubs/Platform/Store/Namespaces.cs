@@ -1,21 +1,17 @@
 // Stand-in for platform namespaces that the store's files import and use no type of: each holds one marker so that
 // the using lines compile.
-namespace Tizen.Bixby { internal static class StoreNamespaceMarker { } }
 namespace Tizen.Common { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Accessibility { internal static class StoreNamespaceMarker { } }
-namespace Tizen.NUI.Animation { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Binding { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Components { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Constants { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Text { internal static class StoreNamespaceMarker { } }
-namespace Tizen.Security { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Actions { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Component.Utils { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Event { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Layouts { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Selector { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.FLUX.Stores { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.Logger { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Api { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.CoBA.Common.Enums { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.Componentization.SettingsAppDataManager { internal static class StoreNamespaceMarker { } }
@@ -32,12 +28,9 @@ namespace Tizen.TV.Service.Flux.Uic { internal static class StoreNamespaceMarker
 namespace Tizen.TV.Service.Flux.View { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.PromotionImageCache { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.SAFSdk.Event { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.Service.Settings { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.ThemeManager { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.Service.UserAccount { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.System.Information { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW.ESManager { internal static class StoreNamespaceMarker { } }
-namespace Tizen.TV.UIFW.UIConfig { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW.Utility { internal static class StoreNamespaceMarker { } }
 namespace Tizen.TV.UIFW { internal static class StoreNamespaceMarker { } }
 namespace WebAPICaller { internal static class StoreNamespaceMarker { } }
