@@ -1,4 +1,4 @@
-// Stand-in for platform namespaces that the store's files import and use no type of: each holds one marker so that
+// Stand-in for platform namespaces that the store's (and the nudge's) files import and use no type of: each holds one
 // the using lines compile.
 namespace Tizen.Common { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Accessibility { internal static class StoreNamespaceMarker { } }
