@@ -1,5 +1,5 @@
 // Stand-in for platform namespaces that the store's (and the nudge's) files import and use no type of: each holds one
-// the using lines compile.
+// marker so that the using lines compile.
 namespace Tizen.Common { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Accessibility { internal static class StoreNamespaceMarker { } }
 namespace Tizen.NUI.Binding { internal static class StoreNamespaceMarker { } }
