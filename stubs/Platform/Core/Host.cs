@@ -41,6 +41,8 @@ namespace Platform
                 {
                     string path = Environment.GetEnvironmentVariable("TV_DEVICE");
                     device = !string.IsNullOrEmpty(path) && File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+                    // The TV's file system always has the apps' folder, which the store's apps are installed in and measured on.
+                    Directory.CreateDirectory("/opt/usr/apps");
                 }
                 return device;
             }

@@ -22,7 +22,7 @@ namespace Program.Tests.SearchAll
 
         public SearchAllTests()
         {
-            File.Delete(StoragePath);
+            if (File.Exists(StoragePath)) File.Delete(StoragePath);
         }
 
         public void Dispose() => server.Dispose();
