@@ -1,7 +1,7 @@
 // Stand-in for the broadcast middleware: the live-content provider configuration (Tizen.TV.Broadcast.Hybridcast),
 // the tuner's mode (Tizen.TV.Broadcast.TVService) and the tuner's provider recommendation
-// (Tizen.TV.Broadcast.ServiceProvider). State lives in memory, loaded from the device file's "live", "tvMode"
-// and "serviceProvider" sections.
+// (Tizen.TV.Broadcast.ServiceProvider). State lives in memory, loaded from the device file's "broadcast" ("liveConfig"),
+// "tvMode" and "serviceProvider" sections.
 using System;
 using System.Collections.Generic;
 using System.Linq;
