@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.AppsCommon;
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.SAFSdk;
 
@@ -48,6 +49,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
             }
             pinPopup.Init(rootLayout, AppsCommonDefine.AppsPackageName, OnPinPopupEvent);
             pinPopup.Show(data.ToString());
+            BPIFactory.GetInstance().VisibleChange(true, true, DimType.Dim, true);
         }
 
         private void Hide()
@@ -66,6 +68,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
             }
             else if (eventType == "event_pin_popup_hidden")
             {
+                BPIFactory.GetInstance().VisibleChange(false, true, DimType.Dim, false);
                 Reply("0");
             }
         }

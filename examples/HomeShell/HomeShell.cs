@@ -61,6 +61,11 @@ namespace HomeShell
             tab.Run();
             Draw();
 
+            // A popup of the tab's widget hides: the home gives the focus back to the tab's last focused tile.
+            BPIFactory.GetInstance().WidgetVisibleChanged += visible =>
+            {
+                if (!visible && shown.TryGetValue(lastTile ?? "", out var last)) FocusManager.Instance.SetCurrentFocusView(last.view);
+            };
             Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
             Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
             Host.Commands["menu"] = Menu;

@@ -89,9 +89,14 @@ namespace Tizen.TV.Service.CoBA.BPI
             widgets.Remove(widget);
         }
 
-        /// <summary>The home shell dims its screens under a popup; nothing is drawn here.</summary>
+        /// <summary>The home shell hears that a popup shows (true) or hides (false).</summary>
+        public event Action<bool> WidgetVisibleChanged;
+
+        /// <summary>The home shell dims its screens under a popup (nothing is drawn here) and takes the focus back when
+        /// it hides.</summary>
         public void VisibleChange(bool visible, bool animation, DimType dimType, bool focus)
         {
+            WidgetVisibleChanged?.Invoke(visible);
         }
 
         public void ShowToastPopup(ToastPopup popup)

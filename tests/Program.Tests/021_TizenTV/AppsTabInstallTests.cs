@@ -64,10 +64,12 @@ namespace Program.Tests.AppsTab
         [Fact]
         public void UpdateLaterLaunchesTheAppAsItIs()
         {
-            string output = Shell.Run(Device("\"IsNeedUpdate\": true", AppTwo), Shell.Enter + "key Return\nwait 500\nkey Right\nkey Return\nwait 100\n");
+            string output = Shell.Run(Device("\"IsNeedUpdate\": true", AppTwo), Shell.Enter + "key Return\nwait 500\nkey Right\nkey Return\nwait 100\nkey Down\ndump\n");
 
             Assert.Contains("launch A2 ", output);
             Assert.NotEqual("A2", Tizen.TV.System.Vconf.GetString("memory/was/app_install"));
+            // The popup gave the focus back to the tile, and the keys move it on.
+            Assert.Matches("FluxView name=RECOMMENDED-\\S+ focused", output.Substring(output.LastIndexOf("Layer DefaultLayer")));
         }
 
         [Fact]

@@ -37,11 +37,14 @@ namespace Program.Tests.AppsTab
         [InlineData("key Down\nkey Right\n", "R1")] // a recommended app, not installed
         public void AnAgeLockedAppOpensItsDetailPageOnlyAfterThePin(string keys, string app)
         {
-            string output = Shell.Run(Brazil(), Shell.Enter + keys + "key Return\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\n");
+            string output = Shell.Run(Brazil(), Shell.Enter + keys + "key Return\nwait 1000\ndump\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\nkey Up\ndump\n");
 
             int popup = output.IndexOf("PopupBottom name=PinPopup");
             Assert.True(popup > 0);
             Assert.True(output.IndexOf("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=" + app) > popup);
+            // The popup gave the focus back to the tile, and the keys move it on.
+            Assert.Matches("FluxView name=\\S+ focused", Last(output));
+            Assert.DoesNotContain(app + " focused", Last(output));
         }
 
         [Fact]
