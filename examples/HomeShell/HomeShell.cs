@@ -74,7 +74,7 @@ namespace HomeShell
             Host.Commands["add"] = AddToHome;
             // `service NAME key=value ...`: another process's command, handed to the plug-in that registered it.
             Host.Commands["service"] = words => ServiceManager.GetInstance().InvokeService(words[0],
-                words.Skip(1).Select(w => w.Split('=', 2)).ToDictionary(w => w[0], w => w.Length > 1 ? w[1] : ""), reply => Host.Print("reply " + words[0] + ": " + reply));
+                words.Skip(1).Select(w => w.Split('=', 2)).ToDictionary(w => w[0], w => w.Length > 1 ? w[1] : ""), reply => Host.Print("reply " + words[0] + ": " + Newtonsoft.Json.JsonConvert.SerializeObject(reply)));
             // `dummy true|false`: the focused tile stands as a placeholder while its data is not there, as the home shows it.
             Host.Commands["dummy"] = words => shown.GetValueOrDefault(lastTile ?? "").tile?.UpdateDummyResource(bool.Parse(words[0]));
             Host.Commands["move"] = words =>
