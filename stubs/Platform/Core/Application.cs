@@ -1,5 +1,6 @@
 // Stand-in for Tizen.Applications' application model: Run(args) makes the first launch request from the
-// arguments, then runs the host loop of Platform.Host until `quit` or the end of standard input.
+// arguments, then runs the host loop of Platform.Host until `quit` or the end of standard input. While the loop
+// runs, hiding the app's window pauses it and showing it again resumes it, as on the TV.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,8 @@ namespace Tizen.Applications
 
         public string Version => ApplicationInfo.Version;
 
+        private bool running, paused;
+
         protected Application()
         {
             Current = this;
@@ -33,8 +36,16 @@ namespace Tizen.Applications
             ApplicationInfo = new ApplicationInfo(appId);
             DirectoryInfo = new DirectoryInfo(appId);
             Host.Commands["appcontrol"] = words => OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(AppControl.FromArgs(words))));
-            Host.Commands["pause"] = words => OnPause();
-            Host.Commands["resume"] = words => OnResume();
+            Host.Commands["pause"] = words =>
+            {
+                paused = true;
+                OnPause();
+            };
+            Host.Commands["resume"] = words =>
+            {
+                paused = false;
+                OnResume();
+            };
             Host.Commands["language"] = words =>
             {
                 string code = words.Length > 0 ? words[0] : "en_US";
@@ -45,9 +56,25 @@ namespace Tizen.Applications
             OnCreate();
             // As on the TV, the launch's app control is delivered right after create; idle work runs after it.
             OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(launch)));
+            running = true;
             Host.Loop(Host.In);
+            running = false;
             OnTerminate();
             Host.RunPosted();
+        }
+
+        /// <summary>As on the TV, a running app whose window is hidden is paused, and resumed when it is shown again: after
+        /// the current work, where the window still stands so (a hide and show in one go changes nothing).</summary>
+        internal void WindowVisibilityChanged(Tizen.NUI.Window window, bool shown)
+        {
+            if (!running) return;
+            Host.Post(() =>
+            {
+                if (!running || window.IsVisible() != shown || paused != shown) return;
+                paused = !shown;
+                if (shown) OnResume();
+                else OnPause();
+            });
         }
 
         public virtual void Exit()

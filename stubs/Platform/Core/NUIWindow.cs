@@ -49,13 +49,21 @@ namespace Tizen.NUI
 
         public void RemoveLayer(Layer layer) => layers.Remove(layer);
 
-        public void Show() => visible = true;
+        public void Show() => SetVisible(true);
 
-        public void Hide() => visible = false;
+        public void Hide() => SetVisible(false);
 
         public bool IsVisible() => visible;
 
-        public void Activate() => visible = true;
+        public void Activate() => SetVisible(true);
+
+        /// <summary>A real change of the window's visibility is told to the app, which the TV pauses or resumes.</summary>
+        private void SetVisible(bool shown)
+        {
+            if (visible == shown) return;
+            visible = shown;
+            Tizen.Applications.Application.Current?.WindowVisibilityChanged(this, shown);
+        }
 
         public void Raise() { }
 

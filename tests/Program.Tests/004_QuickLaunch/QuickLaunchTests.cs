@@ -103,11 +103,12 @@ namespace Program.Tests.QuickLaunch
         }
 
         [Fact]
-        public void BarHidesAfterTenSecondsWithoutKeysAndAKeyRestartsTheTime()
+        public void BarHidesAfterTenSecondsWithoutKeysAndAKeyRestartsTheTimeAndALaunchShowsItAgain()
         {
-            string output = Run("wait 9000\nkey Left\nwait 9000\nshow\nwait 1500\nshow");
+            string output = Run("wait 9000\nkey Left\nwait 9000\nshow\nwait 1500\nshow\nappcontrol caller=com.quavilor.tv.remote-key\nshow");
 
-            Assert.Equal(new[] { "shown True", "shown False" }, Lines(output, "shown "));
+            // The hidden window paused the app; the new launch shows the bar again.
+            Assert.Equal(new[] { "shown True", "shown False", "shown True" }, Lines(output, "shown "));
         }
 
         [Fact]
