@@ -239,8 +239,10 @@ namespace LitJson
 
     public static class JsonMapper
     {
+        /// <summary>Empty text (or white space) gives an empty value, as LitJson's reader does.</summary>
         public static JsonData ToObject(string json)
         {
+            if (json.Trim() == "") return new JsonData();
             try
             {
                 var reader = new JsonTextReader(new System.IO.StringReader(json)) { DateParseHandling = DateParseHandling.None };

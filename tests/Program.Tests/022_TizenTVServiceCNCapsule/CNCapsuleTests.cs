@@ -50,15 +50,17 @@ namespace Program.Tests.CNCapsule
         }
 
         [Fact]
-        public void NoResultHintsKeepTheirDomainUnlessItIsForbidden()
+        public void NoResultHintsKeepTheirDomainUnlessItIsForbiddenAndAnAnswerWithoutDataShowsTheNoResultMessage()
         {
             string output = Run(
                 Result("textandimage", "{\"domain\":\"no result\",\"text\":\"明天天气\",\"params\":{\"text\":\"\"}}") + "dump\n" +
-                Result("textandimage", "{\"domain\":\"no result\",\"text\":\"今天股票\",\"params\":{\"text\":\"\"}}") + "dump\n");
+                Result("textandimage", "{\"domain\":\"no result\",\"text\":\"今天股票\",\"params\":{\"text\":\"\"}}").Replace("\"vivdata\":{},", "") + "dump\n");
 
             string[] dumps = output.Split("Layer DefaultLayer");
             Assert.Contains("TextLabel name=Hint text=\"明天天气\"", dumps[1]);
             Assert.DoesNotContain("Hint", dumps[2]);
+            Assert.Contains("TextLabel name=UiType text=\"message\"", dumps[2]);
+            Assert.Matches("TextLabel name=Text text=\"[^\"]+\"", dumps[2]);
             Assert.DoesNotContain("launch ", output);
         }
 
