@@ -1,3 +1,5 @@
+using System.Linq;
+using LitJson;
 using Tizen.Applications;
 using Tizen.Applications.Messages;
 
@@ -61,10 +63,11 @@ namespace Tizen.TV.Service.CNCapsule
                     ViewManager.Instance.ShowResultView(data.GetUiType());
                     break;
                 case CommonDefine.MessagePortEventType.Select:
-                    // A spoken ordinal out of the page's range, or on an entry with several providers, goes back to
-                    // the voice client; any other picks that entry.
+                    // A spoken ordinal picks the entry of that id on the search page's list; CheckNavigation says
+                    // whether it is out of the page's range or on an entry with several providers ("True").
                     SearchUiData.Instance.CheckNavigation(data.nNumberTag.ToString(), out string strMultiCp);
-                    ViewManager.Instance.ShowSelection(data.nNumberTag, strMultiCp);
+                    JsonData entry = SearchUiData.Instance.JData?["listData"]?.FirstOrDefault(e => e?["id"]?.ToString() == data.nNumberTag.ToString());
+                    ViewManager.Instance.ShowSelection(data.nNumberTag, strMultiCp, entry);
                     break;
                 case CommonDefine.MessagePortEventType.PageOperation:
                     ViewManager.Instance.ShowSelection(0, data.pageOperation);

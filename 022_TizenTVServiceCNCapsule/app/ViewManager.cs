@@ -65,10 +65,13 @@ namespace Tizen.TV.Service.CNCapsule
             }
         }
 
-        /// <summary>Shows the entry a spoken number picked (or the page operation), with what the page says of it.</summary>
-        public void ShowSelection(int number, string detail)
+        /// <summary>Shows a spoken number (or the page operation) with what the page says of it, and the search page's
+        /// entry that it picked, as the page sent it.</summary>
+        public void ShowSelection(int number, string detail, JsonData entry = null)
         {
-            NewResultView("select").Add(new TextLabel(number + " " + detail) { Name = "Selection" });
+            View view = NewResultView("select");
+            view.Add(new TextLabel(number + " " + detail) { Name = "Selection" });
+            if (entry != null) view.Add(new TextLabel(entry.ToJson()) { Name = "Entry" });
         }
 
         public void HideAll()

@@ -92,7 +92,7 @@ namespace Program.Tests.CNCapsule
         {
             string select(int n) => Result("", "{\"domain\":\"Navigation\",\"Action\":\"TV_1\",\"params\":{\"value\":\"" + n + "\"}}") + "dump\n";
             string output = Run(
-                "message cnvoice_ui_port uidata={\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"False\"},{\"id\":\"2\",\"bMultiCp\":\"True\"}]}\n" +
+                "message cnvoice_ui_port uidata={\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"False\",\"title\":\"Film One\"},{\"id\":\"2\",\"bMultiCp\":\"True\"}]}\n" +
                 select(1) + select(2) + select(3) +
                 "message cnvoice_ui_port uidata={\"bSourcePicker\":\"True\",\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"True\"}]}\n" + select(1) +
                 "message cnvoice_ui_port data={\"type\":\"1000\",\"sSessionState\":{\"state\":\"finished\"}}\n" + select(7));
@@ -100,6 +100,7 @@ namespace Program.Tests.CNCapsule
             // In range, on a multi-provider entry, out of range, on a source picker, after the session finished.
             Assert.Equal(new[] { "1 False", "2 True", "3 True", "1 False", "7 False" },
                 Regex.Matches(output, "Selection text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
+            Assert.Contains("TextLabel name=Entry text=\"{\"id\":\"1\",\"bMultiCp\":\"False\",\"title\":\"Film One\"}\"", output);
         }
 
         [Fact]
