@@ -50,15 +50,17 @@ namespace Program.Tests.CNCapsule
         }
 
         [Fact]
-        public void NoResultHintsKeepTheirDomainUnlessItIsForbidden()
+        public void NoResultHintsKeepTheirDomainUnlessItIsForbiddenAndAnAnswerWithoutDataShowsTheNoResultMessage()
         {
             string output = Run(
                 Result("textandimage", "{\"domain\":\"no result\",\"text\":\"明天天气\",\"params\":{\"text\":\"\"}}") + "dump\n" +
-                Result("textandimage", "{\"domain\":\"no result\",\"text\":\"今天股票\",\"params\":{\"text\":\"\"}}") + "dump\n");
+                Result("textandimage", "{\"domain\":\"no result\",\"text\":\"今天股票\",\"params\":{\"text\":\"\"}}").Replace("\"vivdata\":{},", "") + "dump\n");
 
             string[] dumps = output.Split("Layer DefaultLayer");
             Assert.Contains("TextLabel name=Hint text=\"明天天气\"", dumps[1]);
             Assert.DoesNotContain("Hint", dumps[2]);
+            Assert.Contains("TextLabel name=UiType text=\"message\"", dumps[2]);
+            Assert.Matches("TextLabel name=Text text=\"[^\"]+\"", dumps[2]);
             Assert.DoesNotContain("launch ", output);
         }
 
@@ -90,7 +92,7 @@ namespace Program.Tests.CNCapsule
         {
             string select(int n) => Result("", "{\"domain\":\"Navigation\",\"Action\":\"TV_1\",\"params\":{\"value\":\"" + n + "\"}}") + "dump\n";
             string output = Run(
-                "message cnvoice_ui_port uidata={\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"False\"},{\"id\":\"2\",\"bMultiCp\":\"True\"}]}\n" +
+                "message cnvoice_ui_port uidata={\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"False\",\"title\":\"Film One\"},{\"id\":\"2\",\"bMultiCp\":\"True\"}]}\n" +
                 select(1) + select(2) + select(3) +
                 "message cnvoice_ui_port uidata={\"bSourcePicker\":\"True\",\"listData\":[{\"id\":\"1\",\"bMultiCp\":\"True\"}]}\n" + select(1) +
                 "message cnvoice_ui_port data={\"type\":\"1000\",\"sSessionState\":{\"state\":\"finished\"}}\n" + select(7));
@@ -98,6 +100,7 @@ namespace Program.Tests.CNCapsule
             // In range, on a multi-provider entry, out of range, on a source picker, after the session finished.
             Assert.Equal(new[] { "1 False", "2 True", "3 True", "1 False", "7 False" },
                 Regex.Matches(output, "Selection text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
+            Assert.Contains("TextLabel name=Entry text=\"{\"id\":\"1\",\"bMultiCp\":\"False\",\"title\":\"Film One\"}\"", output);
         }
 
         [Fact]
