@@ -284,7 +284,6 @@ namespace Tizen.TV.FLUX.Component
             public int ItemIndex { get; set; }
         }
 
-        /// <summary>For ListItemFocused, param is {group, previous item, group, focused item}.</summary>
         public partial class ListEventArgs : EventArgs
         {
             public ListEventType EventType { get; set; }
@@ -295,6 +294,23 @@ namespace Tizen.TV.FLUX.Component
         public event EventHandler<ListEventArgs> ListEvent;
 
         protected void RaiseListEvent(ListEventArgs e) => ListEvent?.Invoke(this, e);
+
+        /// <summary>
+        /// A focus move onto an item raises each of the list's focus events (ListItemFocused, FocusChanged, FocusChange,
+        /// ItemFocused, ItemFocusChanged, FocusedItemChanged) with param {previous group, previous item, group, item}
+        /// (-1 for none) and data {previous item view, item view}, then Focus, the item's new state: param[2] the
+        /// state (SelectiveStateType.Focus), param[3] the item.
+        /// </summary>
+        protected void RaiseFocusEvents(int group, int previous, int index, View previousView, View view)
+        {
+            foreach (ListEventType type in new[] { ListEventType.ListItemFocused, ListEventType.FocusChanged, ListEventType.FocusChange,
+                ListEventType.ItemFocused, ListEventType.ItemFocusChanged, ListEventType.FocusedItemChanged })
+            {
+                RaiseListEvent(new ListEventArgs { EventType = type, GroupIndex = group, ItemIndex = index,
+                    param = new[] { previous < 0 ? -1 : group, previous, group, index }, data = new object[] { previousView, view } });
+            }
+            RaiseListEvent(new ListEventArgs { EventType = ListEventType.Focus, GroupIndex = group, ItemIndex = index, param = new[] { group, 0, (int)SelectiveStateType.Focus, index } });
+        }
     }
 
     /// <summary>
@@ -333,7 +349,7 @@ namespace Tizen.TV.FLUX.Component
             }
             int previous = FocusedIndex;
             FocusedIndex = index;
-            RaiseListEvent(new ListEventArgs { EventType = ListEventType.ListItemFocused, param = new[] { 0, previous, 0, index } });
+            RaiseFocusEvents(0, previous, index, previous >= 0 && previous < ChildCount ? Children[previous] : null, Children[index]);
         }
 
         public override bool OnKey(Key key)

@@ -1,8 +1,8 @@
 // Stand-in for the FLUX component set used by 013 CSServiceProvider (Tizen.TV.FLUX.Component): templates,
 // text boxes, buttons, images, loading, popups, input fields, tiles and the vertical list with its bridge.
 // Presets are only kept by name; elements of a preset ("UIPlate", "InputBox", ...) are named child views. A list
-// builds its items from its bridge and takes Up/Down to move focus and Return to select; a focus change carries
-// {group, previous item, group, item}, other list events {group, item}. Nothing is drawn.
+// builds its items from its bridge and takes Up/Down to move focus and Return to select; a focus change raises the
+// list's focus events (RaiseFocusEvents), other list events carry {group, item}. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -300,7 +300,7 @@ namespace Tizen.TV.FLUX.Component
                     item.KeyEvent += (o, e) => OnItemKey(group, index, e.Key);
                     item.FocusGained += (o, e) =>
                     {
-                        RaiseListEvent(new ListEventArgs { EventType = ListEventType.ItemFocusChanged, GroupIndex = group, ItemIndex = index, param = new[] { group, focusedItem, group, index } });
+                        RaiseFocusEvents(group, focusedItem, index, GetLoadedItemView(group, focusedItem), item);
                         focusedItem = index;
                     };
                     item.Focusable = true;

@@ -1,6 +1,6 @@
 // Stand-in for the FLUX toolkit's lists (Tizen.TV.FLUX.Component: ListBase, ListH, Bridge): a list keeps one item
-// view a data item, made and bound by its bridge, as its children. Focus on an item raises ListEvent (state Focus,
-// item index in param[3]); Return on the focused item raises ItemClickEvent. Nothing scrolls or is drawn.
+// view a data item, made and bound by its bridge, as its children. Focus on an item raises the list's focus events
+// (RaiseFocusEvents); Return on the focused item raises ItemClickEvent. Nothing scrolls or is drawn.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI;
@@ -41,6 +41,7 @@ namespace Tizen.TV.FLUX.Component
     {
         private readonly List<Component> items = new List<Component>();
         private Bridge bridge;
+        private int focusedIndex = -1;
 
         public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
@@ -104,8 +105,9 @@ namespace Tizen.TV.FLUX.Component
 
         private void OnItemFocusGained(object sender, EventArgs e)
         {
-            int index = items.IndexOf(sender as Component);
-            RaiseListEvent(new ListEventArgs { param = new[] { 0, 0, (int)SelectiveStateType.Focus, index } });
+            int previous = focusedIndex;
+            focusedIndex = items.IndexOf(sender as Component);
+            RaiseFocusEvents(0, previous, focusedIndex, previous >= 0 && previous < items.Count ? items[previous] : null, sender as View);
         }
 
         public override bool OnKey(Key key)

@@ -81,12 +81,19 @@ namespace Program.Tests.CommonStore
             Assert.Contains("kpi 23_apps DETAILPAGERATING EV028 {appid=333;rating=1}", output);
         }
 
+        /// <summary>Chess, installed and in the catalog, is the second settings tile (the first is the app last in WAS's list).</summary>
+        private string ChessSecond(string vconf = "") =>
+            Device(vconf).Replace("}, {\"StoreId\": \"222\"", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3}, {\"StoreId\": \"222\"");
+
         [Fact]
-        public void ViewDetailsInTheSettingsOptionsOpensTheAppsDetailPage()
+        public void ViewDetailsInTheSettingsOptionsOpensTheFocusedAppsDetailPage_TheVoiceGuideReadsTheMoves()
         {
-            // With the parental lock off, Lock is disabled: the focus goes past it to View Details, the last option.
-            string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
-            Assert.Contains("TextBox name=AppTitle text=\"Racer\"", output);
+            // Right to the second app, whose options follow it; with the parental lock off, Lock is disabled: the focus
+            // goes past it to View Details, the last option.
+            string output = Run(ChessSecond(", \"db/setting/accessibility/tts\": true"),
+                "wait 1000\nkey Right\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            Assert.Contains("tts Chess\ntts Add to Home,Button\ntts Delete,Button\ntts Reinstall,Button\ntts View Details,Button\n", output);
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"", output);
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
         }
 
