@@ -192,6 +192,7 @@ namespace Tizen.TV.Service.CommonStore
             StoreLocalStorage.Instance.SetItem("MainContentData", rsp.ToJson());
             ParseCategories(rsp);
             SetRow(categoryList, categories);
+            FocusDeeplinkCategory();
         }
 
         private void ParseCategories(JsonData rsp)
@@ -357,10 +358,26 @@ namespace Tizen.TV.Service.CommonStore
 
         private void SetDefaultFocus()
         {
-            if (!MoveRowFrom(-1))
+            if (!FocusDeeplinkCategory() && !MoveRowFrom(-1))
             {
                 StoreFocusController.SetFocus(searchButton);
             }
+        }
+
+        /// <summary>
+        /// The category that the main deep link names (category_id, kept by the start) takes the focus once its tile
+        /// is there, once.
+        /// </summary>
+        private bool FocusDeeplinkCategory()
+        {
+            int index = categories.FindIndex(c => (c as ListItemModel)?.Id == AppController.DeeplinkToMainPublicTVList);
+            if (string.IsNullOrEmpty(AppController.DeeplinkToMainPublicTVList) || index < 0 || !categoryList.Visibility)
+            {
+                return false;
+            }
+            AppController.DeeplinkToMainPublicTVList = null;
+            StoreFocusController.SetListFocus(categoryList, 0, index);
+            return true;
         }
 
         private bool MoveRowFrom(int index)

@@ -27,15 +27,18 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
-        public void TheMainDeepLinkLeavesTheDetailPageForTheMainPage_OnTheMainPageItResetsTheFocus()
+        public void TheMainDeepLinkLeavesTheDetailPageForTheMainPage_OnTheMainPageItResetsTheFocus_ItsCategoryTakesTheFocus()
         {
-            string output = Run(Device(), "wait 1000\nappcontrol Sub_Menu=main\nwait 1000\ndump\nkey Down\ndump\nappcontrol Sub_Menu=main\nwait 500\ndump\n",
-                "Sub_Menu=detail widget_id=333");
+            string output = Run(Device(), "wait 1000\nappcontrol Sub_Menu=main\nwait 1000\ndump\nkey Down\ndump\nappcontrol Sub_Menu=main\nwait 500\ndump\n"
+                + "appcontrol Sub_Menu=main category_id=C2\nwait 500\ndump\n", "Sub_Menu=detail widget_id=333");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.DoesNotContain("AppTitle", screens[1]);
             Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[1]);
             Assert.Contains("MainView.CategoryList.Item0 text=\"Games\" focused", screens[2]);
             Assert.Contains("GridAppItemView name=MainView.AppList.Item0 text=\"Racer\" focused", screens[3]);
+            Assert.Contains("MainView.CategoryList.Item1 text=\"Videos\" focused", screens[4]);
+            // From the start, the category's tile takes the focus once the server's categories are there.
+            Assert.Contains("MainView.CategoryList.Item1 text=\"Videos\" focused", Run(Device(), "wait 1000\ndump\n", "Sub_Menu=main category_id=C2"));
         }
 
         [Fact]
