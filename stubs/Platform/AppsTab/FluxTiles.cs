@@ -48,7 +48,21 @@ namespace Tizen.TV.FLUX.Component
 
         public string MainText { get; set; }
         public string SubText1 { get; set; }
-        public string MainImageResourceURL { get; set; }
+        private string mainImage;
+
+        /// <summary>The main image: a new one loads on its own and reports once it is done (it fails where its file is not there).</summary>
+        public string MainImageResourceURL
+        {
+            get => mainImage;
+            set
+            {
+                if (value == mainImage) return;
+                mainImage = value;
+                bool failed = !global::System.IO.File.Exists(value);
+                if (!string.IsNullOrEmpty(value)) Platform.Host.Post(() => MainImageReceivedLoadingState?.Invoke(this, failed ? ImageBox.LoadingStatusTypes.COMPLETED_FAILURE : ImageBox.LoadingStatusTypes.COMPLETED));
+            }
+        }
+        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
         public string SubImageResourceURL { get; set; }
         public bool CheckBoxVisibility { get; set; }
         public List<string> InfoTrayResourceURLList { get; set; }

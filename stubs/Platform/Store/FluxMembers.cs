@@ -252,11 +252,6 @@ namespace Tizen.TV.FLUX.Component
         public string MainIcon { get; set; }
     }
 
-    public partial class ImageTileBasic
-    {
-        public event EventHandler<ImageBox.LoadingStatusTypes> MainImageReceivedLoadingState;
-    }
-
     public partial class ProgressCircle
     {
         public bool Playing { get; private set; }
