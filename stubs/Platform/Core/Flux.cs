@@ -108,7 +108,8 @@ namespace Tizen.NUI
     {
         public NUIApplication() { }
 
-        public NUIApplication(WindowMode windowMode) { }
+        /// <summary>The app's window starts transparent or opaque as the mode says.</summary>
+        public NUIApplication(WindowMode windowMode) => Window.Instance.SetTransparency(windowMode == WindowMode.Transparent);
 
         public enum WindowMode
         {

@@ -61,9 +61,11 @@ namespace Tizen.NUI
 
         public void Lower() { }
 
-        public void SetTransparency(bool transparent) { }
+        private bool transparent;
 
-        public bool IsOpaqueState() => true;
+        public void SetTransparency(bool transparent) => this.transparent = transparent;
+
+        public bool IsOpaqueState() => !transparent;
 
         public bool AcceptFocus { get; private set; } = true;
 
