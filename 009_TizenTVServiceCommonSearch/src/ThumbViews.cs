@@ -22,9 +22,13 @@ namespace Tizen.TV.Service.CommonSearch
     {
     }
 
-    /// <summary>A landing-page recommendation tile.</summary>
+    /// <summary>A landing-page recommendation tile: its image load counts towards showing the landing page.</summary>
     internal class UGThumbView : ThumbBaseView
     {
+        protected override void CheckMainPageReady()
+        {
+            CommonFunction.CheckMainPageReady();
+        }
     }
 
     /// <summary>A YouTube video tile.</summary>
@@ -46,12 +50,18 @@ namespace Tizen.TV.Service.CommonSearch
     {
     }
 
-    /// <summary>The recently viewed tiles: the poster cached when the item was viewed.</summary>
+    /// <summary>The recently viewed tiles: the poster cached when the item was viewed; its load counts towards showing
+    /// the landing page.</summary>
     internal class RecentThumbView : ThumbBaseView
     {
         protected override string GetMainImagePath()
         {
             return RecentSelectionImageCache.Instance.GetCachedImagePath(base.GetMainImagePath());
+        }
+
+        protected override void CheckMainPageReady()
+        {
+            CommonFunction.CheckMainPageReady();
         }
     }
 

@@ -1,5 +1,6 @@
 // More of the search app's jobs, run from SearchAll's start as in SearchAllTests (same setup and helpers).
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
@@ -50,6 +51,29 @@ namespace Program.Tests.SearchAll
             Assert.Contains("[IDM] done!", log.ToString());
         }
     
+        [Fact]
+        public void WithThreeViewedItemsTheLandingPageShowsOnceItsImagesLoadAndATileOpens()
+        {
+            // Three viewed items and two recommendations (the second with a poster): the landing page waits for its images.
+            string folder = TestHost.Folder("searchlanding");
+            Serve(folder);
+            string v7 = Directory.CreateDirectory(Path.Combine(folder, "searchall", "service", "v7")).FullName;
+            foreach (string file in Directory.GetFiles(Path.Combine(Data, "searchall", "service", "v7"))) File.Copy(file, Path.Combine(v7, Path.GetFileName(file)));
+            string rec = File.ReadAllText(Path.Combine(Data, "terra", "service", "v3", "rec4search"));
+            int start = rec.IndexOf("{\"content_detail\""), end = rec.LastIndexOf("]}]");
+            string poster = rec.Substring(start, end - start).Replace("\"p1\", \"title\": \"The Network\",", "\"p2\", \"title\": \"Net Force\", \"image_url\": \"" + server.Address + "/p2.jpg\",");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "terra", "service", "v3")).FullName, "rec4search"), rec.Insert(end, ", " + poster));
+            Run(Search + "key Return\nwait 500\nkey Down\nkey Return\nwait 500\nkey Down\nkey Return\nwait 500\nquit\n", recommendations: true);
+            string output = Run("window focus\nwait 1000\ndump\nkey Return\nwait 500\ndump\nquit\n", recommendations: true);
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.DoesNotContain("Window hidden", output);
+            Assert.Contains("RecentSearchSelectionList name=Recently viewed", screens[1]);
+            Assert.Contains("RecentProgramThumbView focused", screens[1]);
+            Assert.Contains("RecentAppsThumbView", screens[1]);
+            Assert.Equal(2, screens[1].Split('\n').Count(l => l.Trim().StartsWith("UGThumbView")));
+            Assert.Contains("CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"", screens[2]);
+        }
+
         [Fact]
         public void BixbyLaunchesAndDeeplinksOpenTheProvidersApp()
         {
