@@ -1,5 +1,5 @@
 // Stand-in for Tizen.Applications.AppControl: a launch request. The TV's other apps are not here, so a request
-// sent to one is printed as `launch <appid> <operation> key=value ...` (PLAN.md "The stand-ins").
+// sent to one is printed as `launch <appid> <operation> [<uri>] key=value ...` (PLAN.md "The stand-ins").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,7 @@ namespace Tizen.Applications
             {
                 throw new ArgumentNullException(nameof(launchRequest));
             }
-            Host.PrintLaunch(launchRequest.ApplicationId, launchRequest.Operation, launchRequest.ExtraData.Pairs());
+            Host.PrintLaunch(launchRequest.ApplicationId, launchRequest.Operation, launchRequest.ExtraData.Pairs(), launchRequest.Uri);
             if (replyAfterLaunching != null)
             {
                 // The launched app is not here: it ends at once without a reply, so the caller hears Canceled.

@@ -83,10 +83,11 @@ namespace Platform
             lock (Out) Out.WriteLine(line);
         }
 
-        /// <summary>A launch request of another app: the TV's other apps are not here, so it is printed.</summary>
-        public static void PrintLaunch(string appId, string operation, IEnumerable<KeyValuePair<string, string>> extras)
+        /// <summary>A launch request of another app: the TV's other apps are not here, so it is printed (its Uri after the
+        /// operation, where it has one).</summary>
+        public static void PrintLaunch(string appId, string operation, IEnumerable<KeyValuePair<string, string>> extras, string uri = null)
         {
-            string text = "launch " + appId + " " + (operation ?? "");
+            string text = "launch " + appId + " " + (operation ?? "") + (string.IsNullOrEmpty(uri) ? "" : " " + uri);
             if (extras != null)
             {
                 foreach (var pair in extras)

@@ -23,7 +23,7 @@ namespace Program.Tests.SearchAll
             Assert.Contains("ThumbBaseView\n                  Layout name=MainImage\n                  TextBox name=defaultTitleText text=\"http://net.example/\"", output);
             Assert.Contains("launch org.tizen.art-app  PayLoad=art42 caller_id=com.quavilor.tv.searchall", output);
             Assert.Contains("launch org.tizen.art-app  PayLoad=amb7 caller_id=com.quavilor.tv.searchall", output);
-            Assert.Contains("launch org.tizen.browser  launchType=Volt", output);
+            Assert.Contains("launch org.tizen.browser  http://net.example/ launchType=Volt", output);
         }
 
         [Fact]
