@@ -7,6 +7,8 @@ namespace Tizen.TV.Service.AppLaunchPlugin
     /// Shows the launch flow's popups (sign-in, update, gamepad, age) as message boxes of the
     /// SAFMessageBoxPlugin, focused back on the caller's last focused view when they close, and
     /// keeps which one is on screen. The reply reaches the callback as {"result":n[,"appId"]}.
+    /// The first screen's update popup (CSFUpdatePopup) is the update popup: the same texts and
+    /// buttons, Update and Update Later replying 2 and 3.
     /// </summary>
     internal class LaunchPluginPopupController
     {
@@ -27,7 +29,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             LaunchPluginLogger.Log("type = " + type);
             bIsBasicPopupShow = true;
             nCurrentBasicType = type;
-            MsgBoxPluginWrapper.Instance.ShowMsgBox(type, LaunchPluginCommonUtils.GetLastFocusWgt(), info, cb);
+            MsgBoxPluginWrapper.Instance.ShowMsgBox(type == LaunchPluginDefines.PopupType.CSFUpdatePopup ? LaunchPluginDefines.PopupType.NeedUpdatePopup : type, LaunchPluginCommonUtils.GetLastFocusWgt(), info, cb);
         }
 
         /// <summary>

@@ -38,9 +38,9 @@ namespace Program.Tests.AppLaunch
         /// focused view on the window. Each test stands for a new process: the plug-in's shared objects (its
         /// Instance singletons and popup root) are made again, as the process's first load makes them.
         /// </summary>
-        private void Start(string country = "US")
+        private void Start(string country = "US", string device = null)
         {
-            output = TestHost.Start(Device(country));
+            output = TestHost.Start(device ?? Device(country));
             Directory.CreateDirectory("/opt/usr/apps/");
             string store = Path.Combine("apps", "com.quavilor.tv.store", "shared", "res");
             string built = AppContext.BaseDirectory;
@@ -180,6 +180,23 @@ namespace Program.Tests.AppLaunch
             Host.Execute("key Return");
             Assert.Equal(new[] { 14, 19, 151, 150 }, Codes);
             Assert.Equal("{\"update\":2}", results[1]["kpi"].ToJsonString());
+        }
+
+        [Fact]
+        public void TheFirstScreensUpdatePopupLaunchesTheInstalledVersionOrUpdates()
+        {
+            Start("CN");
+            Launch("3203", para: "{\"callerId\":\"org.tizen.firstscreen\"}");
+            string screen = Host.Dump();
+            Assert.Contains("TextBox name=Message text=\"A new version of this app is available. Update now?\"", screen);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Update\" focused", screen);
+            Assert.Contains("ButtonBasicText name=Button2 text=\"Update Later\"", screen);
+            Host.Execute("key Right");
+            Host.Execute("key Return");
+            Launch("3203", para: "{\"callerId\":\"org.tizen.firstscreen\"}");
+            Host.Execute("key Return");
+            Assert.Equal(new[] { 14, 19, 151, 150, 14, 19, 18, 3, 2, 4 }, Codes);
+            Assert.Equal(new[] { "launch 3203  CallerId=org.tizen.firstscreen Operation=default RelocateBelowApp=home" }, Launches);
         }
 
         [Fact]
