@@ -48,7 +48,7 @@ namespace Program.Tests.AppLaunch
             {
                 built = Path.GetDirectoryName(built.TrimEnd('/'));
             }
-            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
+            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll", "fr-FR/StoreTextResources.resources.dll" })
             {
                 string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", file);
                 if (!File.Exists(target))
@@ -197,6 +197,15 @@ namespace Program.Tests.AppLaunch
             Host.Execute("key Return");
             Assert.Equal(new[] { 14, 19, 151, 150, 14, 19, 18, 3, 2, 4 }, Codes);
             Assert.Equal(new[] { "launch 3203  CallerId=org.tizen.firstscreen Operation=default RelocateBelowApp=home" }, Launches);
+        }
+
+        [Fact]
+        public void InAnotherMenuLanguageThePopupShowsTheEnglishTexts()
+        {
+            Start(device: Device("CN").Replace("en_US", "fr_FR"));
+            Launch("3203");
+            Assert.Equal(new[] { 14 }, Codes);
+            Assert.Contains("TextBox name=Message text=\"A new version of this app is available. Update now?\"", Host.Dump());
         }
 
         [Fact]
