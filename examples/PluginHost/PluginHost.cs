@@ -2,7 +2,8 @@
 //   utility plug-in: dotnet out/PluginHost.dll SAFRestPlugin [METHOD ARG ...]
 //   UI plug-in:      dotnet out/PluginHost.dll SAFMessageBoxPlugin 'JSON'   (Init on the window, then Show(JSON))
 // Then it runs the host loop on standard input (PLAN.md), with one more command, `call METHOD ARG ...`, which
-// calls the plug-in again. It prints what each call returns and what its callbacks receive.
+// calls the plug-in again. It prints what each call returns and what its callbacks receive. As the SAF host is an
+// application, the plug-in runs inside one (Application.Current, its id TV_APPID or PluginHost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +21,7 @@ namespace PluginHost
     public static class Program
     {
         private static object plugIn;
+        private static string[] arguments;
 
         public static void Main(string[] args)
         {
@@ -30,17 +32,26 @@ namespace PluginHost
                 Host.Print("no plug-in " + args[0]);
                 return;
             }
-            if (plugIn is UIPlugIn ui)
+            arguments = args;
+            new HostApp().Run(new string[0]);
+        }
+
+        /// <summary>The application the plug-in runs in: once it is created, the first call, then the host loop.</summary>
+        private class HostApp : Tizen.Applications.CoreApplication
+        {
+            protected override void OnCreate()
             {
-                ui.Init(new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "PluginHostRoot" }, "PluginHost", (sender, data) => Host.Print("callback: " + data));
-                Call("Show", args.Skip(1).ToArray());
+                if (plugIn is UIPlugIn ui)
+                {
+                    ui.Init(new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "PluginHostRoot" }, "PluginHost", (sender, data) => Host.Print("callback: " + data));
+                    Call("Show", arguments.Skip(1).ToArray());
+                }
+                else if (arguments.Length > 1)
+                {
+                    Call(arguments[1], arguments.Skip(2).ToArray());
+                }
+                Host.Commands["call"] = words => Call(words[0], words.Skip(1).ToArray());
             }
-            else if (args.Length > 1)
-            {
-                Call(args[1], args.Skip(2).ToArray());
-            }
-            Host.Commands["call"] = words => Call(words[0], words.Skip(1).ToArray());
-            Host.Loop(Host.In);
         }
 
         /// <summary>Calls the plug-in's method with the words converted to its parameters' types; a parameter that
