@@ -1008,10 +1008,14 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     {
                         res["result"] = 1;
                     }
+                    else
+                    {
+                        LaunchPluginPopupController.Instance.ShowPopup(LaunchPluginDefines.PopupType.AccountAgeTooSmallPopup, null, PopupCallback);
+                    }
                 }
             }
             // A pass goes on to the update check, as a launch with no age check does. A failed
-            // fetch, a missing birth date or an age below the limit reports -1.
+            // fetch, a missing birth date or an age below the limit (after its popup) reports -1.
             if ((int)res["result"] != 1)
             {
                 LaunchCallback(res);

@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.CoBA.Common
             HighContrast,
         }
 
-        /// <summary>The sign-in state comes from the sign-in service: signed out unless a test signs in.</summary>
+        /// <summary>The sign-in state comes from the sign-in service (the device file's `sso` section).</summary>
         public bool GetConfigInt(IntKey key, out int value)
         {
             value = key == IntKey.LOGIN_STATUS ? Tizen.TV.Service.Sso.Sso.GetLoginStatus() : VconfInt(key);
@@ -173,7 +173,9 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
 namespace Tizen.TV.Service.Sso
 {
-    /// <summary>Stand-in for the sign-in service: signed out, with no account, unless a test's own call signs in.</summary>
+    /// <summary>Stand-in for the sign-in service, one state for all its callers: the device file's `sso` section
+    /// ({"loginStatus": 1, "account": ID, "userInfo": {"birth_date": 19800101}, "accountNumber": N, "enforceLogin": true,
+    /// "temporaryLogout": true}); signed out, with no account, where it says nothing. A test's own call may change it.</summary>
     public static partial class Sso
     {
         public static int LoginStatus { get; set; }
@@ -182,13 +184,19 @@ namespace Tizen.TV.Service.Sso
 
         static Sso()
         {
-            Host.ResetHooks += () =>
-            {
-                LoginStatus = 0;
-                EnforceLogin = false;
-                AccountNumber = 0;
-                TemporaryLogout = false;
-            };
+            Host.ResetHooks += Load;
+            Load();
+        }
+
+        private static void Load()
+        {
+            var sso = Host.Device["sso"];
+            LoginStatus = (int?)sso?["loginStatus"] ?? 0;
+            EnforceLogin = (bool?)sso?["enforceLogin"] ?? false;
+            AccountNumber = (int?)sso?["accountNumber"] ?? 0;
+            TemporaryLogout = (bool?)sso?["temporaryLogout"] ?? false;
+            account = (string)sso?["account"] ?? "";
+            userInfo = sso?["userInfo"]?.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static int GetLoginStatus() => LoginStatus;

@@ -1,7 +1,7 @@
 // Stand-in for more of the TV's account service (Tizen.TV.Service.Sso): the login-state subscription, the signed-in
-// account's info and the account view. A test's own call signs in (SignIn), which tells the subscribers. The
-// account view is another app: opening it is printed as a launch and answered on the host loop with the state the
-// account then has.
+// account's info (from the device file's `sso` section, AppsCommon/CoBACommon.cs) and the account view. A test's own
+// call signs in (SignIn), which tells the subscribers. The account view is another app: opening it is printed as a
+// launch and answered on the host loop with the state the account then has.
 using System;
 using System.Collections.Generic;
 using Platform;

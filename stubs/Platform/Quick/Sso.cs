@@ -1,5 +1,5 @@
 // Stand-in for the TV's account service (Tizen.TV.Service.Sso) beyond the shared one: the number of accounts and
-// the temporary-logout rule, which only a test's own call sets, and the account app's id.
+// the temporary-logout rule (the device file's `sso` section, AppsCommon/CoBACommon.cs), and the account app's id.
 namespace Tizen.TV.Service.Sso
 {
     public static partial class Sso

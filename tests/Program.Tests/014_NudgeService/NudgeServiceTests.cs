@@ -2,7 +2,6 @@
 using System.Reflection;
 using NudgeService.Common;
 using Platform;
-using Tizen.TV.Service.Sso;
 using Tizen.TV.System;
 using Xunit;
 
@@ -38,13 +37,7 @@ namespace Program.Tests.NudgeService
         [Fact]
         public void SignedInLaunchExitsWithoutPage()
         {
-            MethodInfo main = typeof(Util).Assembly.EntryPoint;
-
-            string output = TestHost.Run(() =>
-            {
-                Sso.LoginStatus = 1;
-                main.Invoke(null, new object[] { new string[0] });
-            }, Device, "dump\n");
+            string output = RunOn(Device.Replace("{\"vconf\"", "{\"sso\": {\"loginStatus\": 1}, \"vconf\""), "dump\n");
 
             Assert.DoesNotContain("MainLayout", output);
         }

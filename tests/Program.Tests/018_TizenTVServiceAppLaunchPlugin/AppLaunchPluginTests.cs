@@ -209,6 +209,20 @@ namespace Program.Tests.AppLaunch
         }
 
         [Fact]
+        public void ADeviceFileThatSignsInAYoungAccountReachesTheAgeCheckAndItsPopup()
+        {
+            string sso = "{\"sso\": {\"loginStatus\": 1, \"account\": \"kid\", \"userInfo\": {\"birth_date\": " + (DateTime.UtcNow.Year - 10) + "0101}}, ";
+            Start(device: sso + Device("US").Substring(1));
+            Launch("3206");
+            Assert.Equal(new[] { -1 }, Codes);
+            Assert.Contains("TextBox name=Message text=\"본 게임은 청소년 이용불가 게임물로 이용하실 수 없습니다\"", Host.Dump());
+            Host.Execute("key Return");
+            Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
+            Assert.True(caller.HasFocus());
+            Assert.Empty(Launches);
+        }
+
+        [Fact]
         public void WithNoGamepadThePopupOffersToRunTheGameOrOpenTheGamepadGuide()
         {
             Start();
