@@ -141,7 +141,8 @@ namespace Tizen.TV.Service.CoBA.Common
 {
     public static partial class DB
     {
-        public const string PACKAGE_NAME = "com.quavilor.tv.store";
+        /// <summary>The running app's own id.</summary>
+        public static string PACKAGE_NAME => Tizen.Applications.Application.Current?.ApplicationInfo?.ApplicationId;
     }
 
     /// <summary>Installed packages' folders: under the stand-in's app root (PLAN.md "Files").</summary>

@@ -213,7 +213,7 @@ namespace Program.Tests.QuickLaunch
             string wired = Run("key Right\nkey Right\nkey Right\nkey Return\nkey Return", @"{""network"": {""gateway"": false}, ""coba"": {""modelType"": ""Wired""}}");
 
             Assert.Contains("tts No network connection, The TV has no network settings. Set up a network connection., Connect", noSetting);
-            Assert.Contains("launch org.tizen.NetworkSetting-Tizen http://tizen.org/appcontrol/operation/default caller_id=com.quavilor.tv.store start_page=NetworkWireless", noSetting);
+            Assert.Contains("launch org.tizen.NetworkSetting-Tizen http://tizen.org/appcontrol/operation/default caller_id=" + AppId + " start_page=NetworkWireless", noSetting);
             Assert.Contains("tts Network error, Unable to connect to the network. Troubleshoot the connection., Troubleshoot", wired);
             Assert.Contains("launch org.tizen.smarthub-connection-test", wired);
         }
