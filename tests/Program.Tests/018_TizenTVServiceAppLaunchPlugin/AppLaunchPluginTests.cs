@@ -38,9 +38,9 @@ namespace Program.Tests.AppLaunch
         /// focused view on the window. Each test stands for a new process: the plug-in's shared objects (its
         /// Instance singletons and popup root) are made again, as the process's first load makes them.
         /// </summary>
-        private void Start(string country = "US")
+        private void Start(string country = "US", string device = null)
         {
-            output = TestHost.Start(Device(country));
+            output = TestHost.Start(device ?? Device(country));
             Directory.CreateDirectory("/opt/usr/apps/");
             string store = Path.Combine("apps", "com.quavilor.tv.store", "shared", "res");
             string built = AppContext.BaseDirectory;
@@ -48,7 +48,7 @@ namespace Program.Tests.AppLaunch
             {
                 built = Path.GetDirectoryName(built.TrimEnd('/'));
             }
-            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll" })
+            foreach (string file in new[] { "StoreTextResources.dll", "en-US/StoreTextResources.resources.dll", "fr-FR/StoreTextResources.resources.dll" })
             {
                 string target = Path.Combine(Host.Root, "com.quavilor.tv.store", "shared", "res", file);
                 if (!File.Exists(target))
@@ -180,6 +180,46 @@ namespace Program.Tests.AppLaunch
             Host.Execute("key Return");
             Assert.Equal(new[] { 14, 19, 151, 150 }, Codes);
             Assert.Equal("{\"update\":2}", results[1]["kpi"].ToJsonString());
+        }
+
+        [Fact]
+        public void TheFirstScreensUpdatePopupLaunchesTheInstalledVersionOrUpdates()
+        {
+            Start("CN");
+            Launch("3203", para: "{\"callerId\":\"org.tizen.firstscreen\"}");
+            string screen = Host.Dump();
+            Assert.Contains("TextBox name=Message text=\"A new version of this app is available. Update now?\"", screen);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Update\" focused", screen);
+            Assert.Contains("ButtonBasicText name=Button2 text=\"Update Later\"", screen);
+            Host.Execute("key Right");
+            Host.Execute("key Return");
+            Launch("3203", para: "{\"callerId\":\"org.tizen.firstscreen\"}");
+            Host.Execute("key Return");
+            Assert.Equal(new[] { 14, 19, 151, 150, 14, 19, 18, 3, 2, 4 }, Codes);
+            Assert.Equal(new[] { "launch 3203  CallerId=org.tizen.firstscreen Operation=default RelocateBelowApp=home" }, Launches);
+        }
+
+        [Fact]
+        public void InAnotherMenuLanguageThePopupShowsTheEnglishTexts()
+        {
+            Start(device: Device("CN").Replace("en_US", "fr_FR"));
+            Launch("3203");
+            Assert.Equal(new[] { 14 }, Codes);
+            Assert.Contains("TextBox name=Message text=\"A new version of this app is available. Update now?\"", Host.Dump());
+        }
+
+        [Fact]
+        public void ADeviceFileThatSignsInAYoungAccountReachesTheAgeCheckAndItsPopup()
+        {
+            string sso = "{\"sso\": {\"loginStatus\": 1, \"account\": \"kid\", \"userInfo\": {\"birth_date\": " + (DateTime.UtcNow.Year - 10) + "0101}}, ";
+            Start(device: sso + Device("US").Substring(1));
+            Launch("3206");
+            Assert.Equal(new[] { -1 }, Codes);
+            Assert.Contains("TextBox name=Message text=\"본 게임은 청소년 이용불가 게임물로 이용하실 수 없습니다\"", Host.Dump());
+            Host.Execute("key Return");
+            Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
+            Assert.True(caller.HasFocus());
+            Assert.Empty(Launches);
         }
 
         [Fact]
