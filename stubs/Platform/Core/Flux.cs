@@ -54,6 +54,9 @@ namespace Tizen.TV.FLUX
         public FluxLayoutParam LayoutParam { get; set; } = new Tizen.TV.FLUX.Component.LayoutItemParam();
 
         public virtual void UpdateLayout() { }
+
+        /// <summary>FLUX lays its views' parts and items out one after another; which way, the stand-in does not know.</summary>
+        internal override Placing Places => Placing.Row | Placing.Column;
     }
 
     public partial class FluxLayoutParam
@@ -87,7 +90,22 @@ namespace Tizen.TV.FLUX.Component
             LayoutType = type;
         }
 
-        public LayoutTypes LayoutType { get; set; }
+        private LayoutTypes? type;
+
+        public LayoutTypes LayoutType { get => type ?? default; set => type = value; }
+
+        /// <summary>A row or a column where the layout's type names one (horizontal, FLOW; vertical, LINEAR), the items at
+        /// their positions in an absolute, frame or free one, else (no type, another) either way.</summary>
+        internal override Placing Places
+        {
+            get
+            {
+                string name = type?.ToString().ToUpperInvariant() ?? "";
+                return name.Contains("HORI") || type == LayoutTypes.FLOW ? Placing.Row
+                    : name.Contains("VERTICAL") || type == LayoutTypes.LINEAR ? Placing.Column
+                    : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE") ? Placing.None : base.Places;
+            }
+        }
     }
 
     /// <summary>The top layout of a FLUX screen, placed on a NUI layer.</summary>

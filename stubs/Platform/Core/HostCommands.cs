@@ -23,7 +23,7 @@ namespace Platform
             foreach (Layer layer in Window.Instance.Layers)
             {
                 text.Append("Layer ").Append(layer.Name ?? "").Append('\n');
-                foreach (View view in layer.Children)
+                foreach (View view in layer.drawn)
                 {
                     Dump(view, 1, text);
                 }
@@ -41,7 +41,7 @@ namespace Platform
             if (view.HasFocus()) text.Append(" focused");
             if (!view.Visibility) text.Append(" hidden");
             text.Append('\n');
-            foreach (View child in view.Children)
+            foreach (View child in view.drawn)
             {
                 Dump(child, depth + 1, text);
             }

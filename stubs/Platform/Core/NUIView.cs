@@ -1,5 +1,6 @@
 // Stand-in for Tizen.NUI's view tree (BaseHandle, Container, View, Layer, TextLabel, ImageView): views keep their
-// properties and children in order; nothing is drawn. `dump` prints the tree (Platform.Host.Dump).
+// properties and children in order; nothing is drawn. `dump` prints the tree, siblings in the order they would be drawn
+// (Platform.Host.Dump).
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -39,6 +40,10 @@ namespace Tizen.NUI
     {
         internal readonly List<View> children = new List<View>();
 
+        /// <summary>The children in the order they are drawn, as `dump` lists them: RaiseToTop and LowerToBottom change
+        /// only this order, not Children, the order a layout places them in.</summary>
+        internal readonly List<View> drawn = new List<View>();
+
         public List<View> Children => children;
 
         public uint ChildCount => (uint)children.Count;
@@ -50,6 +55,7 @@ namespace Tizen.NUI
             if (child == null || child == this) return;
             child.Unparent();
             children.Add(child);
+            drawn.Add(child);
             child.parent = this;
         }
 
@@ -57,6 +63,7 @@ namespace Tizen.NUI
         {
             if (child != null && children.Remove(child))
             {
+                drawn.Remove(child);
                 child.parent = null;
                 if (FocusManager.Instance.GetCurrentFocusView() is View focused && child.Contains(focused))
                 {
@@ -191,6 +198,18 @@ namespace Tizen.NUI.BaseComponents
 
         public View DownFocusableView { get; set; }
 
+        /// <summary>How the view places its children, in the order added: at their positions (none), one after another in
+        /// a row or a column, or both ways (each right of and below the one before) where the stand-in does not know which.</summary>
+        internal virtual Placing Places => Placing.None;
+
+        [Flags]
+        internal enum Placing
+        {
+            None = 0,
+            Row = 1,
+            Column = 2,
+        }
+
         public bool Visibility => visible;
 
         public View Parent => parent as View;
@@ -216,8 +235,8 @@ namespace Tizen.NUI.BaseComponents
         {
             if (parent != null)
             {
-                parent.children.Remove(this);
-                parent.children.Add(this);
+                parent.drawn.Remove(this);
+                parent.drawn.Add(this);
             }
         }
 
@@ -225,8 +244,8 @@ namespace Tizen.NUI.BaseComponents
         {
             if (parent != null)
             {
-                parent.children.Remove(this);
-                parent.children.Insert(0, this);
+                parent.drawn.Remove(this);
+                parent.drawn.Insert(0, this);
             }
         }
 

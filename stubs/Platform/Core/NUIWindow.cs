@@ -2,6 +2,7 @@
 // then the focused view and its parents until one consumes it; an arrow nobody consumes moves the focus.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using Platform;
 using Tizen.NUI.BaseComponents;
@@ -229,17 +230,99 @@ namespace Tizen.NUI
             {
                 next = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = from, ProposedView = next, Direction = direction }) ?? next;
             }
-            next ??= Sibling(from, direction);
+            next ??= Nearest(from, direction);
             return next != null && SetCurrentFocusView(next);
         }
 
-        /// <summary>With no neighbour set, Left/Up go to the previous focusable sibling and Right/Down to the next.</summary>
-        private static View Sibling(View from, View.FocusDirection direction)
+        /// <summary>
+        /// With no neighbour set, the nearest focusable view shown in that direction on the same top view of the layer
+        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side.
+        /// </summary>
+        private static View Nearest(View from, View.FocusDirection direction)
         {
-            if (from?.Parent == null) return null;
-            List<View> peers = from.Parent.Children.Where(v => v == from || (v.Focusable && v.IsOnScreen())).ToList();
-            int i = peers.IndexOf(from) + (direction == View.FocusDirection.Left || direction == View.FocusDirection.Up ? -1 : 1);
-            return i >= 0 && i < peers.Count ? peers[i] : null;
+            if (from == null) return null;
+            View top = from;
+            while (top.Parent != null) top = top.Parent;
+            var sizes = new Dictionary<View, SizeF>();
+            RectangleF at = Bounds(from, sizes);
+            bool across = direction == View.FocusDirection.Left || direction == View.FocusDirection.Right;
+            View best = null;
+            (bool, float, float) bestKey = default;
+            var views = new Stack<View>(new[] { top });
+            while (views.Count > 0)
+            {
+                View view = views.Pop();
+                for (int i = view.children.Count - 1; i >= 0; i--) views.Push(view.children[i]);
+                if (view == from || !view.Focusable || !view.IsOnScreen()) continue;
+                RectangleF r = Bounds(view, sizes);
+                float ahead = direction switch
+                {
+                    View.FocusDirection.Left => at.Left - r.Right,
+                    View.FocusDirection.Right => r.Left - at.Right,
+                    View.FocusDirection.Up => at.Top - r.Bottom,
+                    View.FocusDirection.Down => r.Top - at.Bottom,
+                    _ => -1,
+                };
+                float aside = across ? Math.Max(r.Top - at.Bottom, at.Top - r.Bottom) : Math.Max(r.Left - at.Right, at.Left - r.Right);
+                var key = (aside > 0, ahead, aside);
+                if (ahead >= 0 && (best == null || key.CompareTo(bestKey) < 0))
+                {
+                    best = view;
+                    bestKey = key;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>Where a view stands in the window, as far as the stand-in knows: its Position (a FLUX view's UnitPosition
+        /// too, 8 pixels a unit) in its parent, after the views added before it where the parent places its children one
+        /// after another (View.Places).</summary>
+        private static RectangleF Bounds(View view, Dictionary<View, SizeF> sizes)
+        {
+            var at = new PointF();
+            for (View v = view; v.Parent != null; v = v.Parent)
+            {
+                PointF offset = Offset(v.Parent, v, sizes);
+                at = new PointF(at.X + offset.X, at.Y + offset.Y);
+            }
+            return new RectangleF(at, Extent(view, sizes));
+        }
+
+        private static PointF Offset(View parent, View child, Dictionary<View, SizeF> sizes)
+        {
+            float x = child.Position?.X ?? 0, y = child.Position?.Y ?? 0;
+            if (child is Tizen.TV.FLUX.FluxView flux && flux.UnitPosition != null)
+            {
+                x += flux.UnitPosition.X * 8;
+                y += flux.UnitPosition.Y * 8;
+            }
+            foreach (View before in parent.children.TakeWhile(v => v != child))
+            {
+                SizeF size = Extent(before, sizes);
+                if (parent.Places.HasFlag(View.Placing.Row)) x += size.Width;
+                if (parent.Places.HasFlag(View.Placing.Column)) y += size.Height;
+            }
+            return new PointF(x, y);
+        }
+
+        /// <summary>The size the code gave the view (a FLUX view's UnitSize), at least what its children take, and a pixel.</summary>
+        private static SizeF Extent(View view, Dictionary<View, SizeF> sizes)
+        {
+            if (sizes.TryGetValue(view, out SizeF known)) return known;
+            float width = Math.Max(1, view.Size?.Width ?? 0), height = Math.Max(1, view.Size?.Height ?? 0);
+            if (view is Tizen.TV.FLUX.FluxView flux && flux.UnitSize != null)
+            {
+                width = Math.Max(width, flux.UnitSize.Width * 8);
+                height = Math.Max(height, flux.UnitSize.Height * 8);
+            }
+            foreach (View child in view.children)
+            {
+                PointF offset = Offset(view, child, sizes);
+                SizeF size = Extent(child, sizes);
+                width = Math.Max(width, offset.X + size.Width);
+                height = Math.Max(height, offset.Y + size.Height);
+            }
+            return sizes[view] = new SizeF(width, height);
         }
 
         internal void MoveByKey(string name)

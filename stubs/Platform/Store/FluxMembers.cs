@@ -171,7 +171,10 @@ namespace Tizen.TV.FLUX.Component
         {
             foreach (ItemData item in data)
             {
-                Add(new TextTileSingleLine("ListItem", true) { MainText = item.MainText });
+                var tile = new TextTileSingleLine("ListItem", true) { MainText = item.MainText };
+                // The list moves the focus between its items (OnKey); Up and Down lead nowhere else.
+                tile.UpFocusableView = tile.DownFocusableView = tile;
+                Add(tile);
             }
         }
 
@@ -202,6 +205,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 children.Remove(child);
                 children.Insert(index, child);
+                drawn.Remove(child);
+                drawn.Insert(index, child);
             }
         }
     }

@@ -14,10 +14,10 @@ namespace Program.Tests.CommonStore
         public void TheStorageMessageBoxOpensTheDeletePopupWhichDeletesTheSelectedApps()
         {
             // A built-in clock that cannot be deleted stands last, dimmed; Select All leaves it out. Delete App in the
-            // message box; in the popup Down goes through the app list to the device drop-down, Right to Select All,
-            // then Delete.
+            // message box; in the popup Return checks Racer, Down goes on through the app list to the buttons below it:
+            // Select All, then Right to Delete.
             string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"444\", \"Title\": \"Clock\", \"InstallState\": 3, \"InstalledPath\": \"/opt/usr/home/owner/apps_rw\", \"IsRemovable\": false}],");
-            string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Down\nkey Down\nkey Right\nkey Return\nkey Right\ndump\n"
+            string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Return\nkey Down\nkey Down\nkey Return\nkey Right\ndump\n"
                 + "key Return\nwait 1000\nappcontrol Sub_Menu=setting\nwait 1000\ndump\n", "Sub_Menu=insufficient widget_id=111");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("ButtonDropDown name=DeleteAppPopupView.DropDown text=\"Internal Memory\"", screens[1]);
@@ -37,14 +37,15 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void TheDeletePopupsDropDownSwitchesToTheAppsOfAUsbStorage()
         {
-            // A USB storage is mounted under /opt/media; an app installed there is not in the TV's own memory.
+            // A USB storage is mounted under /opt/media; an app installed there is not in the TV's own memory. The
+            // device drop-down stands above the app list.
             string usb = "/opt/media/StoreTestUSB";
             bool made = !Directory.Exists("/opt/media");
             Directory.CreateDirectory(usb);
             try
             {
                 string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"555\", \"Title\": \"Movies\", \"InstallState\": 3, \"InstalledPath\": \"" + usb + "/movies\", \"Size\": 7000000}],");
-                string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Down\nkey Return\nkey Down\nkey Return\nwait 300\ndump\n", "Sub_Menu=insufficient widget_id=111");
+                string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Up\nkey Return\nkey Down\nkey Return\nwait 300\ndump\n", "Sub_Menu=insufficient widget_id=111");
                 string[] screens = output.Split("Layer DefaultLayer");
                 Assert.DoesNotContain("Movies", screens[1]);
                 Assert.Contains("ButtonDropDown name=DeleteAppPopupView.DropDown text=\"StoreTestUSB\" focused", screens[2]);
