@@ -102,15 +102,20 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void UpdateAllInTheSettingsHeaderUpdatesTheAppsThatNeedIt_ThenItIsOff()
         {
-            // With auto update off, Update All (Left of it outside the US, which has the copyright tile there) updates
-            // Chess; once none needs an update it only tells so.
+            // With auto update off, Update All updates Chess; once none needs an update it only tells so. The header's
+            // tiles stand in a row, whichever is drawn on top: from the user-count button (there from the second start on)
+            // Left goes to Auto Update, Copyright and Update All, Right back.
+            string folder = TestHost.Folder("store");
             string device = Device(", \"db/apps/auto_update\": false, \"db/smarthub/reset/apps\": 1")
-                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],").Replace("\"US\"", "\"DE\"");
-            string output = Run(device, "wait 1000\nkey Up\nkey Left\nkey Return\nwait 100\ndump\nwait 1500\nkey Return\nwait 100\ndump\n", "Sub_Menu=setting");
+                .Replace("}],", "}, {\"StoreId\": \"333\", \"Title\": \"Chess\", \"AppId\": \"chess.app\", \"InstallState\": 3, \"IsNeedUpdate\": true}],");
+            Run(device, "wait 1000\n", "Sub_Menu=setting", folder);
+            string output = Run(device, "wait 1000\nkey Up\nkey Left\nkey Left\nkey Left\nkey Right\nkey Right\nkey Right\ndump\nkey Left\nkey Left\nkey Left\n"
+                + "key Return\nwait 100\ndump\nwait 1500\nkey Return\nwait 100\ndump\n", "Sub_Menu=setting", folder);
             string[] screens = output.Split("Layer DefaultLayer");
-            Assert.Contains("TextTileSingleLine name=SettingView.UpdateAll text=\"Update All\" focused", screens[1]);
-            Assert.DoesNotContain("ToastPopupView", screens[1]);
-            Assert.Contains("TextBox name=ToastText text=\"This function is unavailable while apps are updating.\"", screens[2]);
+            Assert.Contains("ButtonBasicIcon name=SettingView.UserCount focused", screens[1]);
+            Assert.Contains("TextTileSingleLine name=SettingView.UpdateAll text=\"Update All\" focused", screens[2]);
+            Assert.DoesNotContain("ToastPopupView", screens[2]);
+            Assert.Contains("TextBox name=ToastText text=\"This function is unavailable while apps are updating.\"", screens[3]);
         }
     }
 }
