@@ -27,7 +27,7 @@ namespace Program.Tests.AppsCommon
         public void FetchAppsHomeDataFillsTheRowsInTheServersOrderFromItsFourRequests()
         {
             Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
-            if (File.Exists("/home/owner/share/AppsTab/dataCache/DataCache.dat")) File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
             TestHost.Start(Device());
             var apps = new Apps();
             apps.Get("AppsDeviceInfo", "Instance").Init("Business Process");

@@ -20,7 +20,7 @@ namespace Program.Tests.AppsTab
         public AppsTabInstallTests()
         {
             Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
-            if (File.Exists("/home/owner/share/AppsTab/dataCache/DataCache.dat")) File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
         }
 
         public void Dispose() => server.Dispose();

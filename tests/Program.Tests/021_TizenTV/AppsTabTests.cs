@@ -16,7 +16,7 @@ namespace Program.Tests.AppsTab
         {
             // The lists of the last run are cached on the device; each test starts without them.
             Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
-            if (File.Exists("/home/owner/share/AppsTab/dataCache/DataCache.dat")) File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
         }
 
         public void Dispose() => server.Dispose();
