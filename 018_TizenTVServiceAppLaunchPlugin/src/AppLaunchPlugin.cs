@@ -47,6 +47,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         bool isAppNeedLogin = false;
         bool isAgeAuth = false;
         bool isNeedUpdate = false;
+        bool isUpdateAccepted = false;
         bool isGamePanelApp = false;
         bool isUsbGamepad = false;
         bool isCloudGameApp = false;
@@ -516,6 +517,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                 strAppTitle = appInfo.Title;
                 isAppNeedLogin = appInfo.IsNeedLogin;
                 isNeedUpdate = appInfo.IsNeedUpdate;
+                isUpdateAccepted = false;
                 LaunchPluginLogger.Log("IsPremiumGame :" + appInfo.IsPremiumGame + ",Gamepad : " + appInfo.Gamepad);
                 isGamePanelApp = appInfo.IsPremiumGame == DownloadableApp.AppsPremiumGame.Gamepad;
                 isUsbGamepad = appInfo.Gamepad == "usbgamepad";
@@ -577,6 +579,12 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         {
             LaunchPluginLogger.Log("switcherOnUpdateCheck :" + switcherOnUpdateCheck);
             LaunchPluginLogger.Log("Countrycode = " + LaunchPluginCommonUtils.GetCountryCode());
+            if (isUpdateAccepted)
+            {
+                // The user accepted the update, and the sign-in and age checks have passed.
+                UpdateAction(strAppId);
+                return;
+            }
             // The update popup appears only when the switch is on, the app is flagged for update,
             // and the device does not support update notifications. Otherwise the flow goes
             // straight to the gamepad check.
@@ -741,6 +749,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         private void CheckBeforeUpdate()
         {
             LaunchPluginLogger.Log("");
+            isUpdateAccepted = true;
             if (isNeedSkipSSO)
             {
                 UpdateAction(strAppId);

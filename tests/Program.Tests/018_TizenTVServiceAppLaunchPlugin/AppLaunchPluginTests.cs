@@ -23,7 +23,8 @@ namespace Program.Tests.AppLaunch
             + "{\"StoreId\": \"3205\", \"Title\": \"Shop\", \"InstallState\": 1},"
             + "{\"StoreId\": \"3206\", \"Title\": \"Casino\", \"InstallState\": 3, \"IsNeedLogin\": true, \"AgeLimit\": 19},"
             + "{\"StoreId\": \"3207\", \"Title\": \"Broken\", \"InstallState\": 3, \"LaunchFails\": true},"
-            + "{\"StoreId\": \"3208\", \"Title\": \"Stuck\", \"InstallState\": 3, \"ResumeFails\": true}]}";
+            + "{\"StoreId\": \"3208\", \"Title\": \"Stuck\", \"InstallState\": 3, \"ResumeFails\": true},"
+            + "{\"StoreId\": \"3209\", \"Title\": \"Poker\", \"InstallState\": 3, \"IsNeedLogin\": true, \"IsNeedUpdate\": true, \"AgeLimit\": 19}]}";
 
         private static string Device(string country) =>
             "{\"systemSettings\": {\"LocaleLanguage\": \"en_US.UTF-8\", \"LocaleCountry\": \"" + country + "\", \"MenuFirstScreenType\": \"home\"}, " + Apps + "}";
@@ -220,6 +221,24 @@ namespace Program.Tests.AppLaunch
             Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
             Assert.True(caller.HasFocus());
             Assert.Empty(Launches);
+        }
+
+        [Fact]
+        public void SignedInAnAcceptedUpdateOfAnAppThatNeedsSignInStartsOnceAndLaterLaunches()
+        {
+            Start(device: "{\"sso\": {\"loginStatus\": 1, \"userInfo\": {\"birth_date\": 19800101}}, " + Device("FR").Substring(1));
+            Launch("3209");
+            Host.Execute("key Return");
+            Assert.Equal(new[] { 14, 19, 18, 3, 2, 4 }, Codes);
+            Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
+            Assert.Equal("{\"UpdateApp\":[{\"appIcon\":\"\",\"appId\":\"3209\"}]}", Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon"));
+
+            Platform.Host.Section("was")["apps"][8]["IsNeedUpdate"] = true;
+            Launch("3209");
+            Host.Execute("key Right");
+            Host.Execute("key Return");
+            Assert.Equal(new[] { 14, 19, 18, 3, 2, 4, 14, 19, 151, 150 }, Codes);
+            Assert.Equal(new[] { "launch 3209  CallerId=home Operation=default RelocateBelowApp=home" }, Launches);
         }
 
         [Fact]
