@@ -1022,9 +1022,14 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                         LaunchPluginPopupController.Instance.ShowPopup(LaunchPluginDefines.PopupType.AccountAgeTooSmallPopup, null, PopupCallback);
                     }
                 }
+                else
+                {
+                    LaunchPluginPopupController.Instance.ShowPopup(LaunchPluginDefines.PopupType.AccountNoAgeInfoPopup, null, PopupCallback);
+                }
             }
             // A pass goes on to the update check, as a launch with no age check does. A failed
-            // fetch, a missing birth date or an age below the limit (after its popup) reports -1.
+            // fetch reports -1, as do a missing birth date and an age below the limit (after their
+            // popups).
             if ((int)res["result"] != 1)
             {
                 LaunchCallback(res);

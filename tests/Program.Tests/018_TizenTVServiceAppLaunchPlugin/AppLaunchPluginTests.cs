@@ -224,6 +224,18 @@ namespace Program.Tests.AppLaunch
         }
 
         [Fact]
+        public void ASignedInAccountWithNoBirthDateGetsTheNoAgeInfoPopup()
+        {
+            Start(device: "{\"sso\": {\"loginStatus\": 1}, " + Device("US").Substring(1));
+            Launch("3206");
+            Assert.Equal(new[] { -1 }, Codes);
+            Assert.Contains("TextBox name=Message text=\"본 게임은 청소년 이용불가 게임물로 본인인증이 필요합니다.", Host.Dump());
+            Host.Execute("key Return");
+            Assert.True(caller.HasFocus());
+            Assert.Empty(Launches);
+        }
+
+        [Fact]
         public void SignedInAnAcceptedUpdateOfAnAppThatNeedsSignInStartsOnceAndLaterLaunches()
         {
             Start(device: "{\"sso\": {\"loginStatus\": 1, \"userInfo\": {\"birth_date\": 19800101}}, " + Device("FR").Substring(1));
