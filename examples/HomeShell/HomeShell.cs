@@ -38,6 +38,8 @@ namespace HomeShell
         private static readonly Dictionary<string, (ViewPluginBase tile, View view)> shown = new Dictionary<string, (ViewPluginBase, View)>();
         private static bool drawPending;
         private static string lastTile;
+        /// <summary>A popup of the tab's widget is shown: it keeps the focus over a redraw.</summary>
+        private static bool popupShown;
 
         public static void Main(string[] args)
         {
@@ -61,10 +63,13 @@ namespace HomeShell
             tab.Run();
             Draw();
 
-            // A popup of the tab's widget hides: the home gives the focus back to the tab's last focused tile.
+            // While a popup of the tab's widget is shown it keeps the focus; when it hides, the home gives the focus back to
+            // the tab's last focused tile.
             BPIFactory.GetInstance().WidgetVisibleChanged += visible =>
             {
+                popupShown = visible;
                 if (!visible && shown.TryGetValue(lastTile ?? "", out var last)) FocusManager.Instance.SetCurrentFocusView(last.view);
+                else if (!visible) Redraw(); // that tile went while the popup was shown: Draw focuses the first one
             };
             Host.Commands["show"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Show);
             Host.Commands["hide"] = words => BPIFactory.GetInstance().RaiseEvent(BPIEvent.Hide);
@@ -135,7 +140,7 @@ namespace HomeShell
                 }
             }
             View again = rows.SelectMany(r => r).FirstOrDefault(v => v.Name == focused) ?? rows.FirstOrDefault()?[0];
-            if (again != null) FocusManager.Instance.SetCurrentFocusView(again);
+            if (again != null && !popupShown) FocusManager.Instance.SetCurrentFocusView(again);
         }
 
         /// <summary>The components of a row that carry a tile: its sections' children.</summary>

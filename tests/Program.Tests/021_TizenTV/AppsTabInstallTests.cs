@@ -86,12 +86,17 @@ namespace Program.Tests.AppsTab
         [Fact]
         public void AFailedUpdateShowsTheFailurePopupAndTakesTheAppOffTheTab()
         {
-            string output = Shell.Run(Device("\"IsNeedUpdate\": true"), Shell.Enter + AnswerFirst + "wait 100\ndump\n");
+            string output = Shell.Run(Device("\"IsNeedUpdate\": true"), Shell.Enter + AnswerFirst + "wait 100\ndump\nkey Return\nwait 100\ndump\n");
 
             string after = output.Split("Layer DefaultLayer")[1];
             // The failure popup's message ends with WAS's error code (not found).
             Assert.Matches("TextBox name=Message text=\".* 1\"", after);
             Assert.DoesNotContain("DOWNLOADED-0-A2", after);
+            // The popup keeps the focus over the tab's redraw: Return is its OK, then the focus is back on a tile.
+            Assert.Matches("ButtonBasicText name=Button1 text=\"\\w+\" focused", after);
+            Assert.DoesNotContain("launch A1", output);
+            Assert.DoesNotContain("MessageBoxPopup", output.Split("Layer DefaultLayer")[2]);
+            Assert.Contains("FluxView name=DOWNLOADED-0-A1 focused", output.Split("Layer DefaultLayer")[2]);
             Assert.Equal("{\"RemoveApp\":[{\"appId\":\"A2\"}]}", Flat(Tizen.TV.System.Vconf.GetString("memory/appstore/apps_icon")));
         }
 
