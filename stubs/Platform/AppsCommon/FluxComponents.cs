@@ -343,9 +343,16 @@ namespace Tizen.TV.FLUX.Component
 
         internal void FocusItem(int index)
         {
+            View from = FocusManager.Instance.GetCurrentFocusView();
             if (index < 0 || index >= ChildCount || !FocusManager.Instance.SetCurrentFocusView(Children[index]))
             {
                 return;
+            }
+            if (Owner == null && from != null && from.Parent != this)
+            {
+                // Up from the first item leads back to the view the focus came from: the settings page docks its option
+                // list under the app it came from, the nearest view above (a drop-down's list keeps the focus).
+                Children[0].UpFocusableView = from;
             }
             int previous = FocusedIndex;
             FocusedIndex = index;
@@ -382,7 +389,14 @@ namespace Tizen.TV.FLUX.Component
                         {
                             next += step;
                         }
-                        if (IsOnScreen())
+                        if (next < 0 && FocusedIndex >= 0 && FocusManager.Instance.GetCurrentFocusView()?.Parent != this)
+                        {
+                            // Up from the first item took the focus out of the list: no item of it is focused now.
+                            RaiseListEvent(new ListEventArgs { EventType = ListEventType.FocusChange, param = new[] { 0, FocusedIndex, -1, -1 },
+                                data = new object[] { Children[FocusedIndex], null } });
+                            FocusedIndex = -1;
+                        }
+                        else if (IsOnScreen())
                         {
                             FocusItem(next);
                         }

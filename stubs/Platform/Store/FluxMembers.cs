@@ -172,7 +172,8 @@ namespace Tizen.TV.FLUX.Component
             foreach (ItemData item in data)
             {
                 var tile = new TextTileSingleLine("ListItem", true) { MainText = item.MainText };
-                // The list moves the focus between its items (OnKey); Up and Down lead nowhere else.
+                // The list moves the focus between its items (OnKey); Up and Down lead nowhere else, but Up from the first
+                // item (FocusItem).
                 tile.UpFocusableView = tile.DownFocusableView = tile;
                 Add(tile);
             }
