@@ -95,15 +95,18 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes LayoutType { get => type ?? default; set => type = value; }
 
         /// <summary>A row or a column where the layout's type names one (horizontal, FLOW; vertical, LINEAR), the items at
-        /// their positions in an absolute, frame or free one, else (no type, another) either way.</summary>
+        /// their positions in an absolute, frame or free one, else a row or a column where its rearrange rule names one
+        /// (horizontal, left to right; vertical), else (no type, another) either way.</summary>
         internal override Placing Places
         {
             get
             {
                 string name = type?.ToString().ToUpperInvariant() ?? "";
+                string rule = LayoutParam?.Rearrange.ToString().ToUpperInvariant() ?? "";
                 return name.Contains("HORI") || type == LayoutTypes.FLOW ? Placing.Row
                     : name.Contains("VERTICAL") || type == LayoutTypes.LINEAR ? Placing.Column
-                    : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE") ? Placing.None : base.Places;
+                    : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE") ? Placing.None
+                    : rule.Contains("HORI") || rule == "LEFTTORIGHT" ? Placing.Row : rule == "VERTICAL" ? Placing.Column : base.Places;
             }
         }
     }

@@ -246,7 +246,8 @@ namespace Tizen.NUI
 
         /// <summary>
         /// With no neighbour set, the nearest focusable view shown in that direction on the same top view of the layer
-        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side.
+        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side; Left and
+        /// Right only to one in line (they move along a row, not into the rows above or below).
         /// </summary>
         private static View Nearest(View from, View.FocusDirection direction)
         {
@@ -275,7 +276,7 @@ namespace Tizen.NUI
                 };
                 float aside = across ? Math.Max(r.Top - at.Bottom, at.Top - r.Bottom) : Math.Max(r.Left - at.Right, at.Left - r.Right);
                 var key = (aside > 0, ahead, aside);
-                if (ahead >= 0 && (best == null || key.CompareTo(bestKey) < 0))
+                if (ahead >= 0 && !(across && aside > 0) && (best == null || key.CompareTo(bestKey) < 0))
                 {
                     best = view;
                     bestKey = key;
@@ -309,11 +310,18 @@ namespace Tizen.NUI
             foreach (View before in parent.children.TakeWhile(v => v != child))
             {
                 SizeF size = Extent(before, sizes);
-                if (parent.Places.HasFlag(View.Placing.Row)) x += size.Width;
-                if (parent.Places.HasFlag(View.Placing.Column)) y += size.Height;
+                // In a layout placing either way (the stand-in does not know which), a view that fills its width or height has
+                // its row or column to itself: the next stands below it or right of it.
+                bool both = parent is Tizen.TV.FLUX.Component.Layout && parent.Places == (View.Placing.Row | View.Placing.Column);
+                if (parent.Places.HasFlag(View.Placing.Row) && !(both && Fills(before, true))) x += size.Width;
+                if (parent.Places.HasFlag(View.Placing.Column) && !(both && Fills(before, false))) y += size.Height;
             }
             return new PointF(x, y);
         }
+
+        private static bool Fills(View view, bool width) => view is Tizen.TV.FLUX.FluxView flux && flux.LayoutParam != null
+            && (width ? flux.LayoutParam.WidthResizePolicy : flux.LayoutParam.HeightResizePolicy).ToString().ToUpperInvariant()
+                .Contains("FILL");
 
         /// <summary>The size the code gave the view (a FLUX view's UnitSize), at least what its children take, and a pixel.</summary>
         private static SizeF Extent(View view, Dictionary<View, SizeF> sizes)
