@@ -127,5 +127,28 @@ namespace Program.Tests.CommonStore
             Assert.DoesNotContain("ToastPopupView", screens[2]);
             Assert.Contains("TextBox name=ToastText text=\"This function is unavailable while apps are updating.\"", screens[3]);
         }
+
+        [Fact]
+        public void UpFromTheFirstSettingsOptionGoesBackToItsApp_RightFromTheLastAppOrHeaderTileStays()
+        {
+            // Down from the second app to its options, Down and Up among them, Up from the first back to the app; Right
+            // from the last app does not reach the options under it, nor Right from Auto Update the apps under the header.
+            string output = Run(ChessSecond(), "wait 1000\nkey Right\nkey Down\nkey Down\nkey Up\nkey Up\ndump\nkey Right\nkey Right\ndump\n"
+                + "key Down\nkey Up\nkey Up\nkey Right\ndump\n", "Sub_Menu=setting");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("SettingListItemView name=SettingView.List.Item1 focused", screens[1]);
+            Assert.Contains("SettingListItemView name=SettingView.List.Item2 focused", screens[2]);
+            Assert.Contains("TextTileSingleLine name=SettingView.AutoUpdate text=\"Auto Update : ON\" focused", screens[3]);
+        }
+
+        [Fact]
+        public void UpFromTheDetailPagesMoreGoesBackToTheButtons_DownFromAddToHomeGoesToMore()
+        {
+            // Down from Run goes to More (the page's rule), Up back to Run; Rating stands beside Add to Home, not under it.
+            string output = Run(Device(), "wait 1000\nkey Down\nkey Up\ndump\nkey Right\nkey Down\ndump\n", "Sub_Menu=detail widget_id=222");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[1]);
+            Assert.Contains("ButtonBasicText name=DetailView.More text=\"More\" focused", screens[2]);
+        }
     }
 }
