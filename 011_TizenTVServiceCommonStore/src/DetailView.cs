@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.CommonStore
                 detailRootLayout = viewInfo.navigateViewInfo.ParentView as MainRoot;
 
                 //detail view background (transparent)
-                detailBgLayout = new Layout(LayoutTypes.LinearVertical);
+                detailBgLayout = new Layout(LayoutTypes.AbsoluteLayout);
                 detailBgLayout.BackgroundColor = Color.Transparent;
                 detailBgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToTarget;
                 detailBgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToTarget;

@@ -1,5 +1,6 @@
 // Stand-in for the FLUX UI toolkit's base (FluxApplication, FluxView, Component, Layout, RootLayout, UnitSize):
 // FLUX views are NUI views measured in units; layouts keep their children and parameters, and lay out nothing.
+using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
@@ -95,17 +96,21 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes LayoutType { get => type ?? default; set => type = value; }
 
         /// <summary>A row or a column where the layout's type names one (horizontal, FLOW; vertical, LINEAR), the items at
-        /// their positions in an absolute, frame or free one, else a row or a column where its rearrange rule names one
-        /// (horizontal, left to right; vertical), else (no type, another) either way.</summary>
+        /// their positions in an absolute, frame or free one (a column or a row where they share its height or width by
+        /// weight), else a row or a column where its rearrange rule names one (horizontal, left to right; vertical), else
+        /// either way.</summary>
         internal override Placing Places
         {
             get
             {
                 string name = type?.ToString().ToUpperInvariant() ?? "";
                 string rule = LayoutParam?.Rearrange.ToString().ToUpperInvariant() ?? "";
+                FluxLayoutParam shared = Children.OfType<FluxView>().FirstOrDefault(c => c.LayoutParam?.Weight > 0)?.LayoutParam;
                 return name.Contains("HORI") || type == LayoutTypes.FLOW ? Placing.Row
                     : name.Contains("VERTICAL") || type == LayoutTypes.LINEAR ? Placing.Column
-                    : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE") ? Placing.None
+                    : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE")
+                        ? (shared == null ? Placing.None
+                            : shared.HeightResizePolicy == ResizePolicyTypes.FillToParent ? Placing.Column : Placing.Row)
                     : rule.Contains("HORI") || rule == "LEFTTORIGHT" ? Placing.Row : rule == "VERTICAL" ? Placing.Column : base.Places;
             }
         }
