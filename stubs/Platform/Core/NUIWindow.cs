@@ -246,8 +246,8 @@ namespace Tizen.NUI
 
         /// <summary>
         /// With no neighbour set, the nearest focusable view shown in that direction on the same top view of the layer
-        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side; Left and
-        /// Right only to one in line (they move along a row, not into the rows above or below).
+        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side;
+        /// Left and Right only to one in line (they move along a row, not into the rows above or below).
         /// </summary>
         private static View Nearest(View from, View.FocusDirection direction)
         {

@@ -172,8 +172,8 @@ namespace Tizen.TV.FLUX.Component
             foreach (ItemData item in data)
             {
                 var tile = new TextTileSingleLine("ListItem", true) { MainText = item.MainText };
-                // The list moves the focus between its items (OnKey); Up and Down lead nowhere else, but Up from the first
-                // item (FocusItem).
+                // The list moves the focus between its items (OnKey); Up and Down lead nowhere else, bar Up from the first
+                // item, which FocusItem points back at the view the focus came from.
                 tile.UpFocusableView = tile.DownFocusableView = tile;
                 Add(tile);
             }
