@@ -1,6 +1,7 @@
 // Stand-in for the SAF app framework's views and router (Tizen.TV.Service.Flux.SAF): views are made by name from
 // the types the program registers, kept in a history; Navigate hides the page (a NAVIGATE view, a popup, opens
-// over it), renders and shows the next; Back shows the one before with the view info it was left with.
+// over it), renders the next once, when it is made, and shows it; Back shows the one before with the view info it
+// was left with.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -90,6 +91,7 @@ namespace Tizen.TV.Service.Flux.SAF
         public void Navigate(string name, ViewInfo viewInfo = null)
         {
             viewInfo ??= new ViewInfo();
+            bool made = !views.ContainsKey(name);
             IBaseView next = GetView(name);
             if (next == null) return;
             bool isPopup = viewInfo.navigateViewInfo.ViewType == ViewType.NAVIGATE;
@@ -100,7 +102,7 @@ namespace Tizen.TV.Service.Flux.SAF
             }
             history.RemoveAll(e => e.Name == name);
             history.Add(new Entry { Name = name, View = next, Info = viewInfo, IsPopup = isPopup });
-            next.RenderView(viewInfo);
+            if (made) next.RenderView(viewInfo);
             next.ShowView(viewInfo);
         }
 
