@@ -88,9 +88,11 @@ namespace Tizen.TV.FLUX.Component
                 items.Add(item);
                 bridge.OnBindItemView(item, 0, i);
                 item.FocusGained += OnItemFocusGained;
-                // The items stand in one row: nothing is above or below them, so Up and Down leave focus here.
-                item.UpFocusableView = item;
+                // The items stand in one row, or in rows of SpanCount where that is more than 1 (a grid): Up and Down go
+                // to the item a row before or after; where there is none, they leave focus here.
+                item.UpFocusableView = SpanCount > 1 && i >= SpanCount ? items[i - SpanCount] : item;
                 item.DownFocusableView = item;
+                if (item.UpFocusableView != item) item.UpFocusableView.DownFocusableView = item;
             }
             if (hadFocus) SetFocusTo(0, Math.Min(focused, items.Count - 1));
         }
