@@ -96,9 +96,12 @@ namespace Tizen.TV.Service.CommonStore
             if (key.State == Key.StateType.Down && key.KeyPressedName == "Up" && Parent != null
                 && FocusManager.Instance.GetCurrentFocusView() is View item && item.Parent == this && item.UpFocusableView == item)
             {
+                // In a vertical list (ListVEx), Up from an item below the first goes to the item above it.
+                int index = Children.IndexOf(item);
                 global::Platform.Host.Post(() =>
                 {
-                    if (FocusManager.Instance.GetCurrentFocusView() == item && !AutoEditModeEnabled && ViewAbove() is View above)
+                    if (FocusManager.Instance.GetCurrentFocusView() == item && !AutoEditModeEnabled
+                        && (this is ListVEx && index > 0 ? Children[index - 1] : ViewAbove()) is View above)
                     {
                         FocusManager.Instance.SetCurrentFocusView(above);
                     }
@@ -108,8 +111,8 @@ namespace Tizen.TV.Service.CommonStore
         }
 
         /// <summary>
-        /// Up from an item that no one moved goes to the nearest focusable view above the list (the page's header:
-        /// the last one shown before the list), as the toolkit's focus finder does.
+        /// Up from an item that no one moved (a row's, or a vertical list's first) goes to the nearest focusable view
+        /// above the list (the page's header: the last one shown before the list), as the toolkit's focus finder does.
         /// </summary>
         private View ViewAbove()
         {
