@@ -150,5 +150,26 @@ namespace Program.Tests.CommonStore
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", screens[1]);
             Assert.Contains("ButtonBasicText name=DetailView.More text=\"More\" focused", screens[2]);
         }
+
+        [Fact]
+        public void ARelatedAppOnTheDetailPageOpensItsOwnDetailPage()
+        {
+            // Chess's related app is Racer, installed: its page shows as a deep link opens it, Run focused.
+            string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=detail widget_id=333");
+            Assert.DoesNotContain("DetailBgLayout hidden", output);
+            Assert.Contains("TextBox name=AppTitle text=\"Racer\"\n", output);
+            Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
+        }
+
+        [Fact]
+        public void TheGroupGridMovesByRowsOfFive_UpInTheDeletePopupsListGoesToTheItemAbove()
+        {
+            string grid = Run(Device(), "wait 1000\nkey Down\ndump\nkey Up\ndump\n", "Sub_Menu=group category_id=G1");
+            string[] screens = grid.Split("Layer DefaultLayer");
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item5 text=\"Darts\" focused", screens[1]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item0 text=\"Chess\" focused", screens[2]);
+            string list = Run(SizedDevice(), "wait 1000\nkey Return\nwait 500\nkey Down\nkey Up\ndump\n", "Sub_Menu=insufficient widget_id=111");
+            Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item0 text=\"[ ] Weather 3MB\" focused", list);
+        }
     }
 }
