@@ -400,7 +400,14 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex) => core.GetFocused(out groupIndex, out itemIndex);
 
-        public bool SetFocusTo(int groupIndex, int itemIndex) => core.SetFocusTo(groupIndex, itemIndex);
+        /// <summary>Focuses the row and raises SelectDown with its view, as the toolkit's scroll view does.</summary>
+        public bool SetFocusTo(int groupIndex, int itemIndex)
+        {
+            bool moved = core.SetFocusTo(groupIndex, itemIndex) && core.GetFocused(out groupIndex, out itemIndex);
+            object[] row = { core.GetItemView(groupIndex, itemIndex) };
+            if (moved) ListEvent?.Invoke(this, new NList.ListEventArgs { EventType = NList.ListEventType.SelectDown, data = row });
+            return moved;
+        }
 
         /// <summary>Up and Down move the focus to the row above or below that can take it.</summary>
         public override bool OnKey(Key key)
@@ -412,7 +419,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             for (int i = item + step; i >= 0 && i < core.Count; i += step)
             {
-                if (core.GetItemView(group, i) != null && core.SetFocusTo(group, i))
+                if (core.GetItemView(group, i) != null && SetFocusTo(group, i))
                 {
                     return true;
                 }

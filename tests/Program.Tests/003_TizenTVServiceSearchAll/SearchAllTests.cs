@@ -277,7 +277,7 @@ namespace Program.Tests.SearchAll
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("Layout name=detailRootLayout\n        CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"\n          ButtonBasicText name=Back text=\"Back\" focused", screens[1]);
             Assert.Contains("Layout name=detailRootLayout hidden", screens[2]);
-            Assert.Contains("AppsThumbView focused", screens[2]);
+            Assert.Contains("UGThumbView focused", screens[2]);
         }
 
         [Fact]
@@ -288,6 +288,15 @@ namespace Program.Tests.SearchAll
             int popup = output.IndexOf("PopupBottom name=PinPopup");
             Assert.True(popup > 0, output);
             Assert.True(output.IndexOf("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111") > popup, output);
+        }
+
+        [Fact]
+        public void AfterThePinPopupIsCancelledTheFocusIsBackOnTheRatedMovie()
+        {
+            var locked = JObject.Parse("{\"vconf\": {\"db/menu/broadcasting/parental_rating_age\": 13, \"db/menu/system/change_pin\": \"1234\"}}");
+            string output = Run(Search + "key Down\nkey Return\nwait 200\nkey Down\nkey Return\nwait 200\nkey Return\nwait 200\nkey 1\nkey 2\nkey 3\nkey 4\nwait 1000\nquit\n", more: locked);
+            Assert.Contains("launch com.quavilor.tv.store  Sub_Menu=detail widget_id=111", output);
+            Assert.DoesNotContain("widget_id=3201907018807", output);
         }
 
         [Fact]
