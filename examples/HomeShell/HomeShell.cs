@@ -110,7 +110,7 @@ namespace HomeShell
             screen.Add(new TextLabel(Field(tab, "title")) { Name = tab.InstanceID }); // the tab's entry in the home's tab bar
             foreach (Component category in tab.Children.ToList())
             {
-                var row = new Layout { Name = category.InstanceID };
+                var row = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.LinearHorizontal) { Name = category.InstanceID };
                 row.Add(new TextLabel(Field(category, "title")) { Name = "title" });
                 var views = new List<View>();
                 foreach (Component tile in Tiles(category).ToList())

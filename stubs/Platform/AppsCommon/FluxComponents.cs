@@ -72,8 +72,9 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>
-    /// A popup: title, message, custom area and a row of buttons. Down from the custom area goes to the first
-    /// button, Up from the buttons back to the custom area, and Return on a button raises ButtonEvent.
+    /// A popup: title, message, custom area (its parts in a column) and a row of buttons, one below another (the custom
+    /// area and the buttons side by side where the preset puts the buttons at the right). Down from the custom area goes
+    /// to the first button, and Return on a button raises ButtonEvent.
     /// </summary>
     public partial class PopupBase : Component
     {
@@ -103,8 +104,8 @@ namespace Tizen.TV.FLUX.Component
 
         private readonly TextBox title = new TextBox("Title") { Name = "Title" };
         private readonly TextBox message = new TextBox("Message") { Name = "Message" };
-        private readonly Layout custom = new Layout { Name = "Custom" };
-        private readonly Layout buttons = new Layout { Name = "Buttons" };
+        private readonly Layout custom = new Layout(LayoutTypes.LinearVertical) { Name = "Custom" };
+        private readonly Layout buttons = new Layout(LayoutTypes.LinearHorizontal) { Name = "Buttons" };
         private int pressedButton = -1;
 
         public PopupBase(string preset = null)
@@ -117,6 +118,8 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public string Preset { get; }
+
+        internal override Placing Places => Preset?.Contains("Right") == true ? Placing.Row : Placing.Column;
 
         public event EventHandler<ButtonEventArgs> ButtonEvent;
 
@@ -184,8 +187,6 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Down" when index < 0 && buttons.ChildCount > 0:
                     return FocusManager.Instance.SetCurrentFocusView(NextFocusable(custom, FocusManager.Instance.GetCurrentFocusView()) ?? buttons.Children.First(b => b.Focusable));
-                case "Up" when index >= 0:
-                    return FocusManager.Instance.SetCurrentFocusView(FirstFocusable(custom));
                 case "Left" when index > 0:
                     return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index - 1]);
                 case "Right" when index >= 0 && index + 1 < buttons.ChildCount:
@@ -209,19 +210,6 @@ namespace Tizen.TV.FLUX.Component
             Collect(view);
             int at = all.IndexOf(focused);
             return at >= 0 && at + 1 < all.Count ? all[at + 1] : null;
-        }
-
-        private static View FirstFocusable(View view)
-        {
-            foreach (View child in view.Children)
-            {
-                View found = child.Focusable && child.Visibility ? child : FirstFocusable(child);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
     }
 

@@ -134,10 +134,10 @@ namespace Tizen.TV.FLUX.Component
         public Template(Layer layer, string type)
         {
             Type = type;
-            root = new RootLayout(layer) { Name = "RootLayout" };
+            root = new RootLayout(layer, LayoutTypes.LinearVertical) { Name = "RootLayout" };
             foreach (string name in new[] { "TOP", "NECK", "BODY", "BUTTONS" })
             {
-                var area = new Layout(LayoutTypes.Linear) { Name = name };
+                var area = new Layout(name == "BUTTONS" ? LayoutTypes.LinearHorizontal : LayoutTypes.LinearVertical) { Name = name };
                 areas[name] = area;
                 root.Add(area);
             }
@@ -271,6 +271,8 @@ namespace Tizen.TV.FLUX.Component
         private Bridge bridge;
         private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
         private int focusedItem = -1;
+
+        internal override Placing Places => Placing.Column;
 
         public new void SetBridge(Bridge bridge)
         {

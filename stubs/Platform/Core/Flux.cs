@@ -95,10 +95,10 @@ namespace Tizen.TV.FLUX.Component
 
         public LayoutTypes LayoutType { get => type ?? default; set => type = value; }
 
-        /// <summary>A row or a column where the layout's type names one (horizontal, FLOW; vertical, LINEAR), the items at
-        /// their positions in an absolute, frame or free one (a column or a row where they share its height or width by
-        /// weight), else a row or a column where its rearrange rule names one (horizontal, left to right; vertical), else
-        /// either way.</summary>
+        /// <summary>A row or a column where the layout's type names one (horizontal, FLOW, LAYOUT_TYPE_LINEAR; vertical,
+        /// LINEAR), the items at their positions in an absolute, frame or free one (a column or a row where they share its
+        /// height or width by weight), else a row or a column where its rearrange rule names one (horizontal, left to right;
+        /// vertical), else either way.</summary>
         internal override Placing Places
         {
             get
@@ -106,7 +106,7 @@ namespace Tizen.TV.FLUX.Component
                 string name = type?.ToString().ToUpperInvariant() ?? "";
                 string rule = LayoutParam?.Rearrange.ToString().ToUpperInvariant() ?? "";
                 FluxLayoutParam shared = Children.OfType<FluxView>().FirstOrDefault(c => c.LayoutParam?.Weight > 0)?.LayoutParam;
-                return name.Contains("HORI") || type == LayoutTypes.FLOW ? Placing.Row
+                return name.Contains("HORI") || type == LayoutTypes.FLOW || type == LayoutTypes.LAYOUT_TYPE_LINEAR ? Placing.Row
                     : name.Contains("VERTICAL") || type == LayoutTypes.LINEAR ? Placing.Column
                     : name.Contains("ABSOLUTE") || name.Contains("FRAME") || name.Contains("FREE")
                         ? (shared == null ? Placing.None

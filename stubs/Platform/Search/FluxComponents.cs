@@ -20,6 +20,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ListH : ListBase
     {
+        internal override Placing Places => Placing.Row;
     }
 
     public partial class Divider : Component
