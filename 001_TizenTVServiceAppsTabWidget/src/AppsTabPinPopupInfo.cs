@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.AppsTab.Widget
                 rootLayout = new RootLayout(Window.Instance.GetDefaultLayer()) { Name = "AppsTabPinPopupRoot" };
             }
             reply = callback;
-            JObject data = new JObject { ["popupType"] = "PinPopup" };
+            JObject data = new JObject { ["popupType"] = "PinPopup", ["buttonText"] = AppsLanguageResources.GetText("COM_SID_CANCEL") };
             if (param.TryGetValue("title", out string title))
             {
                 data["title"] = title;
