@@ -172,6 +172,15 @@ namespace Program.Tests.CSServiceProvider
         }
     
         [Fact]
+        public void KoreanLocationPopupsCancelStandsRightOfTheCityList()
+        {
+            JObject device = Device();
+            device["vconf"]["db/comss/countrycode"] = "KR";
+            string output = Run(device, ShowZip + "key Return\nwait 500\nkey Right\nkey Right\ndump\n");
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Cancel\" focused", output);
+        }
+
+        [Fact]
         public void PostalCodeWithLettersIsTypedOnTheOnScreenKeyboard()
         {
             JObject device = Device();
@@ -312,7 +321,7 @@ namespace Program.Tests.CSServiceProvider
         {
             JObject device = Device();
             device["vconf"]["db/comss/countrycode"] = "MX";
-            string output = Run(device, ShowZip + "key Down\nkey Return\nwait 1000\nwait 1000\n" + ShowProvider);
+            string output = Run(device, ShowZip + "key Right\nkey Return\nwait 1000\nwait 1000\n" + ShowProvider);
             Assert.Contains("server GET /meta/v1/MX/lineups?lang=en", output);
             Assert.Contains(ToWizard + "Current_Csharp_Page=ZipCodePage Message_From_Csharp=Goto_Next", output);
             Assert.Contains("bnr backup {\"zipcode\":{\"zipcode\":\"all_location_case\"", output);

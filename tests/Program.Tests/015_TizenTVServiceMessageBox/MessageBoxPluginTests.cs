@@ -62,6 +62,19 @@ namespace Program.Tests.MessageBox
         }
 
         [Fact]
+        public void DownAndUpStayOnTheRowOfButtons()
+        {
+            Start();
+            plugin.Show(Box + "}");
+            Host.Execute("key Left");
+            Host.Execute("key Down");
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Delete\" focused", Host.Dump());
+            Host.Execute("key Right");
+            Host.Execute("key Up");
+            Assert.Contains("ButtonBasicText name=Button2 text=\"Cancel\" focused", Host.Dump());
+        }
+
+        [Fact]
         public void TheBoxClosesAfterItsTimeWithoutAHighlight()
         {
             Start();
