@@ -72,9 +72,10 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>
-    /// A popup: title, message, custom area (its parts in a column) and a row of buttons, one below another (the custom
-    /// area and the buttons side by side where the preset puts the buttons at the right). Down from the custom area goes
-    /// to the first button, and Return on a button raises ButtonEvent.
+    /// A popup: title, message, custom area (its parts in a column) and a row of buttons, one below another (side by side
+    /// where the preset puts the buttons at the right). Down from the custom area goes to its next focusable view or the
+    /// first button; where the buttons stand at the right, Right from the custom area goes to the view right of the
+    /// focused one, else to the first button. Return on a button raises ButtonEvent.
     /// </summary>
     public partial class PopupBase : Component
     {
@@ -187,6 +188,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 case "Down" when index < 0 && buttons.ChildCount > 0:
                     return FocusManager.Instance.SetCurrentFocusView(NextFocusable(custom, FocusManager.Instance.GetCurrentFocusView()) ?? buttons.Children.First(b => b.Focusable));
+                case "Right" when index < 0 && Places == Placing.Row && buttons.ChildCount > 0:
+                    return FocusManager.Instance.MoveFocus(View.FocusDirection.Right) || FocusManager.Instance.SetCurrentFocusView(buttons.Children.First(b => b.Focusable));
                 case "Left" when index > 0:
                     return FocusManager.Instance.SetCurrentFocusView(buttons.Children[index - 1]);
                 case "Right" when index >= 0 && index + 1 < buttons.ChildCount:

@@ -272,8 +272,6 @@ namespace Tizen.TV.FLUX.Component
         private readonly List<KeyValuePair<int, int>> indexes = new List<KeyValuePair<int, int>>();
         private int focusedItem = -1;
 
-        internal override Placing Places => Placing.Column;
-
         public new void SetBridge(Bridge bridge)
         {
             this.bridge = bridge;

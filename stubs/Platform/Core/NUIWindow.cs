@@ -246,9 +246,9 @@ namespace Tizen.NUI
 
         /// <summary>
         /// With no neighbour set, the nearest focusable view shown in that direction on the same top view of the layer
-        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side (one
-        /// that only touches it at a corner is off to the side);
-        /// Left and Right only to one in line (they move along a row, not into the rows above or below).
+        /// (a page, the popups' root), by where the views stand: one in line with this one before one off to the side;
+        /// Left and Right only to one that shares part of its row, not one that only touches it at an edge or a corner (they
+        /// move along a row, not into the rows above or below).
         /// </summary>
         private static View Nearest(View from, View.FocusDirection direction)
         {
@@ -276,7 +276,7 @@ namespace Tizen.NUI
                     _ => -1,
                 };
                 float aside = across ? Math.Max(r.Top - at.Bottom, at.Top - r.Bottom) : Math.Max(r.Left - at.Right, at.Left - r.Right);
-                var key = (aside >= 0, ahead, aside);
+                var key = (aside > 0, ahead, aside);
                 if (ahead >= 0 && !(across && aside >= 0) && (best == null || key.CompareTo(bestKey) < 0))
                 {
                     best = view;

@@ -20,7 +20,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ListH : ListBase
     {
-        internal override Placing Places => Placing.Row;
     }
 
     public partial class Divider : Component

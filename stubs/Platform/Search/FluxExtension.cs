@@ -258,7 +258,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         }
     }
 
-    /// <summary>A list of a bridge's items (the search result rows, the recent lists, the option rows).</summary>
+    /// <summary>A list of a bridge's items, in a row (the search result rows, the recent lists, the option rows).</summary>
     public partial class NList : Component, IBridgeList
     {
         public enum ListEventType
@@ -300,6 +300,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         private int focusedItem = -1;
 
         public NList() : this(null) { }
+
+        internal override Placing Places => Placing.Row;
 
         public NList(string style, string name = null) : base(style)
         {

@@ -129,6 +129,9 @@ namespace Tizen.TV.FLUX.Component
     public partial class ListBase : Component
     {
         public ListBase(string style = null) : base(style) { }
+
+        /// <summary>Its items stand in a row or a column where its preset names one (ListH, ListV).</summary>
+        internal override Placing Places => Style?.Contains("ListH") == true ? Placing.Row : Style?.Contains("ListV") == true ? Placing.Column : base.Places;
     }
 
     public partial class ListOption : ListBase
