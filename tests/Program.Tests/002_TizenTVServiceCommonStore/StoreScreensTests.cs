@@ -14,7 +14,7 @@ namespace Program.Tests.CommonStore
         public void TheStorageMessageBoxOpensTheDeletePopupWhichDeletesTheSelectedApps()
         {
             // A built-in clock that cannot be deleted stands last, dimmed; Select All leaves it out. Delete App in the
-            // message box; in the popup Return checks Racer, Down goes on through the app list to the buttons below it:
+            // message box; in the popup Return checks Racer, Down goes on through the app list to the buttons:
             // Select All, then Right to Delete.
             string device = SizedDevice().Replace("}],", "}, {\"StoreId\": \"444\", \"Title\": \"Clock\", \"InstallState\": 3, \"InstalledPath\": \"/opt/usr/home/owner/apps_rw\", \"IsRemovable\": false}],");
             string output = Run(device, "wait 1000\nkey Return\nwait 500\ndump\nkey Down\nkey Return\nkey Down\nkey Down\nkey Return\nkey Right\ndump\n"

@@ -367,7 +367,7 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void TheHiddenDebugPopupSwitchesTheTunableCheckOff()
         {
-            string screen = Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Return\nwait 100\ndump\nquit\n");
+            string screen = Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Up\nkey Up\nkey Up\nkey Up\nkey Up\nkey Up\nkey Up\nkey Return\nwait 100\ndump\nquit\n");
             Assert.Contains("TextBox name=Title text=\"Bixby Debug Popup\"", screen);
             Assert.Contains("ButtonBasicText name=Menu 1 text=\"1.Tunable check logic: OFF\" focused", screen);
             Assert.Contains("\"TunableCheck\":\"OFF\"", File.ReadAllText(StoragePath));
@@ -380,8 +380,8 @@ namespace Program.Tests.SearchAll
             if (Directory.Exists(usb)) Directory.Delete(usb, true);
             var drive = JObject.Parse("{\"source\": {\"list\": [{\"sourceType\": \"53\"}]}}");
             drive["source"]["list"][0]["uniqueKey"] = usb;
-            // Menu 4 (Up from OK reaches Menu 1) writes the TV's info to the drive the source list names.
-            Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Down\nkey Down\nkey Down\nkey Return\nwait 100\nquit\n", more: drive);
+            // Menu 4 (Up from OK reaches Menu 8, the nearest) writes the TV's info to the drive the source list names.
+            Run("window focus\nwait 100\nkey 2\nkey 0\nkey 2\nkey 0\nkey 0\nkey 7\nkey 0\nkey 6\nwait 200\nkey Up\nkey Up\nkey Up\nkey Up\nkey Up\nkey Return\nwait 100\nquit\n", more: drive);
             Assert.True(File.Exists(Path.Combine(usb, "searchdebug", "dummy_tvinfo.txt")));
         }
 

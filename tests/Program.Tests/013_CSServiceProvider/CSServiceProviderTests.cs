@@ -176,7 +176,7 @@ namespace Program.Tests.CSServiceProvider
         {
             JObject device = Device();
             device["vconf"]["db/comss/countrycode"] = "KR";
-            string output = Run(device, ShowZip + "key Return\nwait 500\nkey Right\nkey Right\ndump\n");
+            string output = Run(device, ShowZip + "key Return\nwait 500\nkey Right\nkey Down\nkey Right\ndump\n");
             Assert.Contains("ButtonBasicText name=Button1 text=\"Cancel\" focused", output);
         }
 
