@@ -134,10 +134,10 @@ namespace Tizen.TV.FLUX.Component
         public Template(Layer layer, string type)
         {
             Type = type;
-            root = new RootLayout(layer) { Name = "RootLayout" };
+            root = new RootLayout(layer, LayoutTypes.LinearVertical) { Name = "RootLayout" };
             foreach (string name in new[] { "TOP", "NECK", "BODY", "BUTTONS" })
             {
-                var area = new Layout(LayoutTypes.Linear) { Name = name };
+                var area = new Layout(name == "BUTTONS" ? LayoutTypes.LinearHorizontal : LayoutTypes.LinearVertical) { Name = name };
                 areas[name] = area;
                 root.Add(area);
             }
