@@ -275,6 +275,9 @@ namespace Tizen.NUI.BaseComponents
 
         public virtual bool OnKey(Key key) => false;
 
+        /// <summary>The view that takes the focus when this one is given it (a list hands it to its item).</summary>
+        internal virtual View FocusTarget => this;
+
         internal bool RaiseKey(Key key)
         {
             if (OnKey(key)) return true;

@@ -208,6 +208,7 @@ namespace Tizen.NUI
 
         public bool SetCurrentFocusView(View view)
         {
+            view = view?.FocusTarget;
             if (view == null || view.Disposed || !view.Focusable) return false;
             if (view == current) return true;
             View previous = current;

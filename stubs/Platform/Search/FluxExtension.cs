@@ -171,18 +171,23 @@ namespace Tizen.TV.FLUX.Component
             return entry.view != null;
         }
 
-        public bool SetFocusTo(int groupIndex, int itemIndex)
+        public bool SetFocusTo(int groupIndex, int itemIndex) => FocusManager.Instance.SetCurrentFocusView(FocusTarget(groupIndex, itemIndex));
+
+        /// <summary>The item's view where it can take the focus, else its first focusable view (an item that is a row
+        /// of its own); the first item where there is no such item.</summary>
+        public View FocusTarget(int groupIndex, int itemIndex)
         {
             View view = GetItemView(groupIndex, itemIndex) ?? items.FirstOrDefault().view;
-            return view != null && FocusManager.Instance.SetCurrentFocusView(view.Focusable ? view : FirstFocusable(view));
+            return view == null || view.Focusable ? view : FirstFocusable(view);
         }
 
-        /// <summary>An item that is a row of its own takes the focus on its first focusable view.</summary>
+        /// <summary>An item that is a row of its own takes the focus on its first focusable view, or where its list
+        /// would hand it.</summary>
         private static View FirstFocusable(View view)
         {
             foreach (View child in view.Children)
             {
-                View found = child.Focusable ? child : FirstFocusable(child);
+                View found = child.Focusable ? child : child.FocusTarget != child ? child.FocusTarget : FirstFocusable(child);
                 if (found != null) return found;
             }
             return null;
@@ -298,6 +303,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         private readonly BridgeListCore core;
         private int focusedGroup = -1;
         private int focusedItem = -1;
+        private int lastGroup = -1;
+        private int lastItem = -1;
 
         public NList() : this(null) { }
 
@@ -329,6 +336,9 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public bool SetFocusTo(int groupIndex, int itemIndex) => core.SetFocusTo(groupIndex, itemIndex);
 
+        /// <summary>Given the focus, the list hands it to the item it last had focused (the first where none).</summary>
+        internal override View FocusTarget => Focusable ? this : core.FocusTarget(lastGroup, lastItem);
+
         private void OnFocusChanged(object sender, FocusManager.FocusChangedEventArgs e)
         {
             if (Disposed) return;
@@ -337,8 +347,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 int[] param = { focusedGroup, focusedItem, group, item };
                 bool entered = focusedItem < 0;
-                focusedGroup = group;
-                focusedItem = item;
+                focusedGroup = lastGroup = group;
+                focusedItem = lastItem = item;
                 if (entered)
                 {
                     ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.Focus, param = param });

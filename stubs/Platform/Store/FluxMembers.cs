@@ -369,12 +369,14 @@ namespace Tizen.TV.FLUX.Component
         protected void RaiseItemClickEvent(int itemIndex) =>
             ItemClickEvent?.Invoke(this, new ItemClickEventArgs { GroupIndex = 0, ItemIndex = itemIndex, ItemView = GetChildAt((uint)itemIndex) as Component });
 
-        /// <summary>The focus goes on to the list's focused item, else its first.</summary>
+        /// <summary>The focus goes on to the list's focused item (the one it last had focused, else the one set), else
+        /// its first.</summary>
         public override void OnFocusGained()
         {
+            int index = focusedIndex >= 0 && focusedIndex < items.Count ? focusedIndex : focusedItem;
             if (items.Count > 0)
             {
-                SetFocusTo(0, focusedItem >= 0 && focusedItem < items.Count ? focusedItem : 0);
+                SetFocusTo(0, index >= 0 && index < items.Count ? index : 0);
             }
         }
     }

@@ -244,6 +244,17 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void ACancelledClearPopupGivesTheFocusBackToTheClearButtonOfItsRow()
+        {
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 1000\nkey Right\nkey Return\nkey Right\nkey Return\ndump\n"
+                + "key Down\nkey Right\nkey Return\nkey Right\nkey Return\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("ThumbBaseView focused", screens[1]);
+            Assert.Contains("TipIconButton name=clearHsButton focused", screens[2]);
+        }
+
+        [Fact]
         public void TheHiddenKeySequenceShowsTheSearchVersion()
         {
             string screen = Run("window focus\nwait 100\nkey 1\nkey 2\nkey 3\nkey 2\nkey 1\nwait 200\ndump\nquit\n");
