@@ -289,7 +289,7 @@ namespace Tizen.NUI
 
         /// <summary>Where a view stands in the window, as far as the stand-in knows: its Position (a FLUX view's UnitPosition
         /// too, 8 pixels a unit) in its parent, after the views added before it where the parent places its children one
-        /// after another (View.Places).</summary>
+        /// after another (View.Places) or in a grid's rows.</summary>
         private static RectangleF Bounds(View view, Dictionary<View, SizeF> sizes)
         {
             var at = new PointF();
@@ -308,6 +308,13 @@ namespace Tizen.NUI
             {
                 x += flux.UnitPosition.X * 8;
                 y += flux.UnitPosition.Y * 8;
+            }
+            if (parent is Tizen.TV.FLUX.Component.ListBase grid && grid.SpanCount > 1)
+            {
+                // A grid's items stand in rows of SpanCount, each the size of its first.
+                int index = parent.children.IndexOf(child);
+                SizeF cell = Extent(parent.children[0], sizes);
+                return new PointF(x + index % grid.SpanCount * cell.Width, y + index / grid.SpanCount * cell.Height);
             }
             foreach (View before in parent.children.TakeWhile(v => v != child))
             {
