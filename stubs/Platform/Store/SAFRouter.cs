@@ -1,7 +1,7 @@
 // Stand-in for the SAF app framework's views and router (Tizen.TV.Service.Flux.SAF): views are made by name from
-// the types the program registers, kept in a history; Navigate hides the page (a NAVIGATE view, a popup, opens
-// over it), renders the next once, when it is made, and shows it; Back shows the one before with the view info it
-// was left with.
+// the types the program registers, kept in a history (once a view, bar one navigated to from itself); Navigate hides
+// the page (a NAVIGATE view, a popup, opens over it), renders the next once, when it is made, and shows it; Back
+// shows the one before with the view info it was left with.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -100,7 +100,9 @@ namespace Tizen.TV.Service.Flux.SAF
             {
                 current.View.HideView(viewInfo);
             }
-            history.RemoveAll(e => e.Name == name);
+            // A view navigated to from itself (a related app's or a deep link's detail page over a detail page) stands in the
+            // history again, so Back shows it as it was; another that stands there already moves to the top.
+            if (current?.Name != name) history.RemoveAll(e => e.Name == name);
             history.Add(new Entry { Name = name, View = next, Info = viewInfo, IsPopup = isPopup });
             if (made) next.RenderView(viewInfo);
             next.ShowView(viewInfo);
