@@ -371,15 +371,9 @@ namespace Tizen.TV.FLUX.Component
                     return true;
                 case "Up":
                 case "Down":
-                    int step = key.KeyPressedName == "Up" ? -1 : 1;
-                    int next = FocusedIndex + step;
+                    int next = FocusedIndex + (key.KeyPressedName == "Up" ? -1 : 1);
                     Host.Post(() =>
                     {
-                        // A disabled item is not focusable: the focus goes past it.
-                        while (next >= 0 && next < ChildCount && !Children[next].Focusable)
-                        {
-                            next += step;
-                        }
                         if (next < 0 && FocusedIndex >= 0 && FocusManager.Instance.GetCurrentFocusView()?.Parent != this)
                         {
                             // Up from the first item took the focus out of the list: no item of it is focused now.

@@ -130,8 +130,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A button with a text: Return on it reaches OnKeyEvent, which a button type overrides.</summary>
     public partial class ButtonBasicText
     {
-        public bool Disabled { get; set; }
-
         public override string DumpText => Text + (Disabled ? " (disabled)" : "");
 
         public override bool OnKey(Key key) => OnKeyEvent(this, new View.KeyEventArgs { Key = key });
@@ -147,8 +145,6 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckBoxVisibility { get; set; }
 
         public bool Checked { get; set; }
-
-        public bool Disabled { get; set; }
 
         protected override Component CreateElement(string name) => name == "SubText1" ? new TextBox() : name == "MainImage" ? new ImageBox() : name == "ComponentArea" ? new Layout() : null;
 

@@ -157,7 +157,7 @@ namespace Tizen.TV.FLUX.Component
 
     /// <summary>
     /// The option list's items, text tiles as the store's menus read them: added from item data, changed, turned off
-    /// (not focusable) one by one.
+    /// (disabled, still taking the focus) one by one.
     /// </summary>
     public partial class ListOption
     {
@@ -192,7 +192,6 @@ namespace Tizen.TV.FLUX.Component
             if (GetChildAt((uint)index) is Component item)
             {
                 item.Disabled = disable;
-                item.Focusable = !disable;
             }
         }
     }
