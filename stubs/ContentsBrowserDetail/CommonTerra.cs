@@ -1,6 +1,6 @@
 // Stand-in for the contents browser app's detail page of a program (Tizen.TV.ContentsBrowserDetail.CommonTerra), which
-// search shows over its results: the page shows the content's id and a Back button; the button or the Back key
-// closes it through the exit callback that search hands in.
+// search shows over its results: the page shows the content's id and a Back button, which keeps the focus; the button
+// or the Back key closes it through the exit callback that search hands in.
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -38,7 +38,8 @@ namespace Tizen.TV.ContentsBrowserDetail
                 exitCallback?.Invoke();
                 return true;
             }
-            return false;
+            // The page holds the focus: an arrow does not move it to the results behind it.
+            return e.Key.KeyPressedName is "Left" or "Right" or "Up" or "Down";
         }
     }
 }
