@@ -31,7 +31,7 @@ namespace QuickLaunch.View.AIHint.View
         /// </summary>
         public event DelegateOnAIHintListEvent OnAIHintListEvent = delegate { };
 
-        public AIHintLayout() : base(LayoutTypes.Linear)
+        public AIHintLayout() : base(LayoutTypes.LinearHorizontal)
         {
             Log.E("AIHintLayout Create");
             UnitSizeHeight = ViewConstants.AIHintListHeight;
