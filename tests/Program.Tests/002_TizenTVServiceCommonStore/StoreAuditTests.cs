@@ -91,11 +91,11 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void ViewDetailsInTheSettingsOptionsOpensTheFocusedAppsDetailPage_TheVoiceGuideReadsTheMoves()
         {
-            // Right to the second app, whose options follow it; with the parental lock off, Lock is disabled: the focus
-            // goes past it to View Details, the last option.
+            // Right to the second app, whose options follow it; with the parental lock off, Lock is disabled, read as such,
+            // and the focus goes on to View Details, the last option.
             string output = Run(ChessSecond(", \"db/setting/accessibility/tts\": true"),
-                "wait 1000\nkey Right\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
-            Assert.Contains("tts Chess\ntts Add to Home,Button\ntts Delete,Button\ntts Reinstall,Button\ntts View Details,Button\n", output);
+                "wait 1000\nkey Right\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 1000\ndump\n", "Sub_Menu=setting");
+            Assert.Contains("tts Chess\ntts Add to Home,Button\ntts Delete,Button\ntts Lock,Button,Disabled\ntts Reinstall,Button\ntts View Details,Button\n", output);
             Assert.Contains("TextBox name=AppTitle text=\"Chess\"", output);
             Assert.Contains("ButtonBasicText name=DetailView.Install text=\"Run\" focused", output);
         }
@@ -162,12 +162,35 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
-        public void TheGroupGridMovesByRowsOfFive_UpInTheDeletePopupsListGoesToTheItemAbove()
+        public void BackFromARelatedAppsPageShowsTheEarlierAppsPage_ThenThePageBeforeIt()
         {
-            string grid = Run(Device(), "wait 1000\nkey Down\ndump\nkey Up\ndump\n", "Sub_Menu=group category_id=G1");
-            string[] screens = grid.Split("Layer DefaultLayer");
-            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item5 text=\"Darts\" focused", screens[1]);
+            string output = Run(Device(), "wait 1000\nkey Return\nwait 1000\nkey Down\nkey Down\nkey Return\nwait 1000\nkey XF86Back\nwait 1000\ndump\n"
+                + "key XF86Back\nwait 1000\ndump\n", "Sub_Menu=group category_id=G1");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\"\n", screens[1]);
+            Assert.Contains("DetailListRelatedAppsItemView name=DetailView.ReleatedList.Item0 focused", screens[1]);
             Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item0 text=\"Chess\" focused", screens[2]);
+            Assert.Contains("TextBox name=AppTitle text=\"Chess\" hidden", screens[2]);
+        }
+
+        [Fact]
+        public void ADisabledViewDetailsTakesTheFocusAndItsReturnSaysTheAppHasNoDetails()
+        {
+            // The store can't show a preinstalled Web Browser's details: View Details is disabled, and Return on it says so.
+            string device = Device().Replace(Apps,
+                "\"was\": {\"apps\": [{\"StoreId\": \"5530\", \"Title\": \"Web Browser\", \"InstallState\": 3, \"InstalledSourceType\": 3}]}");
+            string output = Run(device, "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 500\ndump\n", "Sub_Menu=setting");
+            Assert.Contains("TextBox name=Message text=\"This application has no details.\"", output);
+        }
+
+        [Fact]
+        public void TheGroupGridMovesAlongItsRowsOfFive_UpInTheDeletePopupsListGoesToTheItemAbove()
+        {
+            string grid = Run(Device(), "wait 1000\nkey Right\ndump\nkey Left\nkey Down\ndump\nkey Up\ndump\n", "Sub_Menu=group category_id=G1");
+            string[] screens = grid.Split("Layer DefaultLayer");
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item1 text=\"Cards\" focused", screens[1]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item5 text=\"Darts\" focused", screens[2]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item0 text=\"Chess\" focused", screens[3]);
             string list = Run(SizedDevice(), "wait 1000\nkey Return\nwait 500\nkey Down\nkey Up\ndump\n", "Sub_Menu=insufficient widget_id=111");
             Assert.Contains("DeleteAppsItemView name=DeleteAppPopupView.List.Item0 text=\"[ ] Weather 3MB\" focused", list);
         }

@@ -7,16 +7,17 @@ namespace Program.Tests.CommonStore
     public partial class CommonStoreTests
     {
         [Fact]
-        public void ReinstallInTheSettingsOptionsReinstallsTheAppThroughWas_MeanwhileOnlyViewDetailsCanBeChosen()
+        public void ReinstallInTheSettingsOptionsReinstallsTheAppThroughWas_MeanwhileItIsDisabled()
         {
-            // Right to Chess, the second tile; Down goes past the disabled Lock to Reinstall. While WAS installs it
-            // again every option but View Details is disabled, so Up cannot leave View Details.
-            string output = Run(ChessSecond(), "wait 1000\nkey Right\nkey Down\nkey Down\nkey Down\nkey Return\nwait 40\nkey Down\nkey Up\ndump\nwait 1000\nkey Up\ndump\n", "Sub_Menu=setting");
-            string[] screens = output.Split("Layer DefaultLayer");
-
-            Assert.Contains("TextTileSingleLine text=\"View Details\" focused", screens[1]);
+            // Right to Chess, the second tile; Down past the disabled Lock to Reinstall. While WAS installs it again every
+            // option but View Details is disabled: Return on Reinstall says so.
+            string output = Run(ChessSecond(", \"db/setting/accessibility/tts\": true"),
+                "wait 1000\nkey Right\nkey Down\nkey Down\nkey Down\nkey Down\nkey Return\nwait 40\nkey Return\nwait 100\ndump\nkey Return\nwait 1000\nkey Down\nkey Up\n",
+                "Sub_Menu=setting");
+            Assert.Contains("tts Reinstall,Button\ntts Chess Reinstall Start\n", output);
+            Assert.Contains("TextBox name=Title text=\"Reinstall\"\n        TextBox name=Message text=\"This application is only available in the US.\"", output);
             // Once the install ends the options are enabled again.
-            Assert.Contains("TextTileSingleLine text=\"Reinstall\" focused", screens[2]);
+            Assert.EndsWith("tts View Details,Button\ntts Reinstall,Button\n", output);
         }
 
         [Fact]
@@ -59,7 +60,7 @@ namespace Program.Tests.CommonStore
             File.WriteAllText("/etc/debug", "");
             try
             {
-                string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 500\n", "Sub_Menu=setting");
+                string output = Run(Device(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 500\n", "Sub_Menu=setting");
                 Assert.Contains("TextTileSingleLine text=\"Open With Inspector\" focused", output);
                 Assert.Contains("launch 222", output);
             }
@@ -72,7 +73,7 @@ namespace Program.Tests.CommonStore
         [Fact]
         public void LeaveInTheSettingsOptionsOfABetaTestAppInstallsItsReleasedVersion_ThenTheOptionsHaveNoLeave()
         {
-            string output = Run(BetaDevice(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nkey Down\ndump\n", "Sub_Menu=setting");
+            string output = Run(BetaDevice(), "wait 1000\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Down\ndump\nkey Return\nwait 1000\nkey Down\ndump\n", "Sub_Menu=setting");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("TextTileSingleLine text=\"Leave\" focused", screens[1]);
             Assert.DoesNotContain("Leave", screens[2]);

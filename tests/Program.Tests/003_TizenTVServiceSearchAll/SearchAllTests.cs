@@ -284,7 +284,8 @@ namespace Program.Tests.SearchAll
         [Fact]
         public void AShowOfSeveralProvidersOpensTheDetailPageWhichTheBackKeyCloses()
         {
-            string output = Run(Search + "key Down\nkey Down\nkey Return\nwait 500\ndump\nkey XF86Back\nwait 200\ndump\nquit\n");
+            // The arrows leave the focus on the page, not on the results behind it.
+            string output = Run(Search + "key Down\nkey Down\nkey Return\nwait 500\nkey Down\nkey Left\ndump\nkey XF86Back\nwait 200\ndump\nquit\n");
             string[] screens = output.Split("Layer DefaultLayer");
             Assert.Contains("Layout name=detailRootLayout\n        CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"\n          ButtonBasicText name=Back text=\"Back\" focused", screens[1]);
             Assert.Contains("Layout name=detailRootLayout hidden", screens[2]);

@@ -156,7 +156,8 @@ namespace Program.Tests.QuickLaunch
         [Fact]
         public void HintRowIsReachedWithUpAndReturnOnAHintAsksTheVoiceApp()
         {
-            string output = Run("key Up\nkey Right\nkey Return\nkey Down\nkey Return");
+            // The chips stand in a row: Up from the second stays there.
+            string output = Run("key Up\nkey Right\nkey Up\nkey Return\nkey Down\nkey Return");
 
             Assert.Contains("launch org.tizen.voice-app http://tizen.org/appcontrol/operation/default cmd_from_mybixby=Open the channel list", output);
             Assert.Contains("type=NUM_DEFAULT", Lines(output, "launch org.tizen.function-osd").Last());
