@@ -100,8 +100,8 @@ namespace Tizen.TV.Service.Flux.SAF
             {
                 current.View.HideView(viewInfo);
             }
-            // A view navigated to from itself (a related app's or a deep link's detail page over a detail page) stands in the
-            // history again, so Back shows it as it was; another that stands there already moves to the top.
+            // A view navigated to from itself (a related app's detail page over a detail page) stands in the history again,
+            // so Back shows it as it was; another that stands there already moves to the top.
             if (current?.Name != name) history.RemoveAll(e => e.Name == name);
             history.Add(new Entry { Name = name, View = next, Info = viewInfo, IsPopup = isPopup });
             if (made) next.RenderView(viewInfo);
