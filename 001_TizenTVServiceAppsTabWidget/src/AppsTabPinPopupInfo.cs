@@ -11,7 +11,8 @@ namespace Tizen.TV.Service.AppsTab.Widget
 {
     /// <summary>
     /// Serves "AppsTabPinPopupInfo": asks for the TV's PIN with the PIN popup plug-in. The reply is
-    /// PIN_ACCEPTED "1" once the right PIN is entered, "0" when the popup closes without it.
+    /// PIN_ACCEPTED "1" once the right PIN is entered; a popup closed without it (Back, Cancel, its timer) gets none,
+    /// as some callers go on at any reply.
     /// </summary>
     public class AppsTabPinPopupInfo : AppsTabWidgetInfo
     {
@@ -66,10 +67,14 @@ namespace Tizen.TV.Service.AppsTab.Widget
                 Reply("1");
                 pinPopup.Hide();
             }
+            else if (eventType == "event_pin_popup_button_clicked")
+            {
+                pinPopup.Hide();
+            }
             else if (eventType == "event_pin_popup_hidden")
             {
                 BPIFactory.GetInstance().VisibleChange(false, true, DimType.Dim, false);
-                Reply("0");
+                reply = null;
             }
         }
 
