@@ -83,7 +83,8 @@ namespace Tizen.TV.Service.CommonStore
             }
             DimView.Instance.RenderDim(CommonDefines.DimType.eDimPopup);
             CreateBgView();
-            JsonData info = MsgBoxInfoProvider.Instance.GetMsgBoxInfo(type, param);
+            // The network box that keeps the store open has the texts and buttons of the plain one.
+            JsonData info = MsgBoxInfoProvider.Instance.GetMsgBoxInfo(type == CommonDefines.MsgBoxType.eMsgBoxTypeNetworkErrorKeepApp ? CommonDefines.MsgBoxType.eMsgBoxTypeNetwork : type, param);
             msgboxPlugIn.Init(bgView, callerID, MsgBoxCallback);
             msgboxPlugIn.Show(info.ToJson());
         }

@@ -1,5 +1,7 @@
 using System;
 using LitJson;
+using Tizen.Applications;
+using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.SAFSdk;
 
 namespace Tizen.TV.Service.CommonStore
@@ -41,15 +43,13 @@ namespace Tizen.TV.Service.CommonStore
             return result is int state ? state : 1;
         }
 
-        /// <summary>Turns Wi-Fi on; true where the plug-in did it.</summary>
-        public bool ConnectWifi()
+        /// <summary>
+        /// Connects Wi-Fi through the plug-in (Wi-Fi on, its connecting and connected toasts); null where the
+        /// plug-in can't, and the caller launches the connection test instead.
+        /// </summary>
+        public object ConnectWifi()
         {
-            if (PlugIn == null)
-            {
-                return false;
-            }
-            PlugIn.CallAPI("SetWifiEnable", 1);
-            return true;
+            return PlugIn?.CallAPI("ConnectWifi");
         }
 
         /// <summary>
@@ -66,7 +66,30 @@ namespace Tizen.TV.Service.CommonStore
             {
                 param["userParam"] = "wifi_connect_error";
             }
+            EventMediator.Remove(CommonDefines.MSG_POPUP_BUTTON_CLICKED, OnMsgBoxButtonClicked);
+            EventMediator.On(CommonDefines.MSG_POPUP_BUTTON_CLICKED, OnMsgBoxButtonClicked);
             MsgBoxPluginWrapper.Instance.ShowMsgBox(type, focusWidget, param, callerID);
+        }
+
+        /// <summary>
+        /// Troubleshoot on the box that keeps the store open (PopupController has no case for it) does what it does
+        /// on the plain network box, without leaving the store: Wi-Fi off, it connects Wi-Fi, else it launches the
+        /// connection test.
+        /// </summary>
+        private void OnMsgBoxButtonClicked(object obj)
+        {
+            MsgBoxInfoProvider.MsgBoxEvent msgBoxEvent = (MsgBoxInfoProvider.MsgBoxEvent)obj;
+            if (msgBoxEvent.msgBoxType != CommonDefines.MsgBoxType.eMsgBoxTypeNetworkErrorKeepApp || msgBoxEvent.buttonIndex != 0)
+            {
+                return;
+            }
+            if (msgBoxEvent.param?["userParam"]?.ToString() == "wifi_connect_error" && ConnectWifi() != null)
+            {
+                return;
+            }
+            AppControl control = new AppControl();
+            control.ApplicationId = "org.tizen.smarthub-connection-test";
+            AppControl.SendLaunchRequest(control);
         }
     }
 }
