@@ -88,7 +88,9 @@ namespace CSServiceProvider
                     {
                         string str = root["SourceType"]?.ToString();
                         SettingViewInfo w_settingViewInfo = CommonData.curSettingViewInfo;
-                        SettingViewInfo w_primarysettingViewInfo = CommonData.primarySettingViewInfo;
+                        // A copy: SetMsoConfig below overwrites the cached primary setting, and the lineup key of the
+                        // source it had is the one to clear when the box leaves HDMI.
+                        SettingViewInfo w_primarysettingViewInfo = CommonData.GetCacheMsoConfig();
                         // SourceType is the numeric value of a Source.
                         Source hdmi_Source = (Source)int.Parse(str, CultureInfo.InvariantCulture);
                         if (CCommonUtil.CheciIfHdmiSource(hdmi_Source))
