@@ -101,12 +101,34 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
-        public void OffTheNetworkInstallShowsTheNetworkErrorWhoseTroubleshooterOpensTheConnectionTest()
+        public void OffTheNetworkInstallShowsTheNetworkErrorWhoseTroubleshooterOpensTheConnectionTest_OrConnectsWifiWhereItIsOff()
         {
             string output = Run(Device().Replace("\"gateway\": true", "\"gateway\": false"), "wait 1000\nkey Return\nwait 500\ndump\nkey Return\nwait 500\n", "Sub_Menu=detail widget_id=333");
             Assert.Contains("TextBox name=Message text=\"Your TV is not connected to a network. Check the network connection.\"", output);
             Assert.Contains("ButtonBasicText name=Button1 text=\"Troubleshooter\" focused", output);
             Assert.Contains("launch org.tizen.smarthub-connection-test", output);
+            // With Wi-Fi off, the network plug-in connects it: its toasts, the second once Wi-Fi is connected.
+            string wifi = Run(Device(", \"db/menu/network/network_type\": \"Wireless\", \"db/wifi/enabled\": 0").Replace("\"gateway\": true", "\"gateway\": false"),
+                "wait 1000\nkey Return\nwait 500\nkey Return\nwait 500\nnetwork wifi=Connected\nwait 500\n", "Sub_Menu=detail widget_id=333");
+            Assert.Contains("launch org.tizen.alert-syspopup http://tizen.org/appcontrol/operation/default type=toast text=Connecting to the Wi-Fi network...", wifi);
+            Assert.Contains("type=toast text=Connected.", wifi);
+            Assert.DoesNotContain("connection-test", wifi);
+        }
+
+        [Fact]
+        public void OffTheNetworkTheGroupPagesAppShowsTheNetworkError_ItsTroubleshooterKeepsTheStoreOpen()
+        {
+            string output = Run(Device().Replace("\"gateway\": true", "\"gateway\": false"), "wait 1000\nkey Return\nwait 500\ndump\nkey Return\nwait 500\ndump\n",
+                "Sub_Menu=group category_id=G1");
+            string[] screens = output.Split("Layer DefaultLayer");
+            Assert.Contains("TextBox name=Title text=\"Error\"", screens[1]);
+            Assert.Contains("TextBox name=Message text=\"Your TV is not connected to a network. Check the network connection.\"", screens[1]);
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Troubleshooter\" focused", screens[1]);
+            Assert.Contains("ButtonBasicText name=Button2 text=\"Cancel\"", screens[1]);
+            Assert.Contains("launch org.tizen.smarthub-connection-test", screens[1]);
+            Assert.Contains("GridAppItemView name=MainGroupView.GridList.Item0 text=\"Chess\" focused", screens[2]);
+            Assert.DoesNotContain("MessageBoxPopup", screens[2]);
+            Assert.DoesNotContain("Window hidden", screens[2]);
         }
 
         [Fact]

@@ -161,6 +161,16 @@ namespace Program.Tests.CSServiceProvider
         }
 
         [Fact]
+        public void RemoteSetupEmptiesTheLineupOfTheHdmiSourceTheBoxLeavesForTheTv()
+        {
+            JObject device = DeviceWithProvider();
+            device["vconf"]["db/provider_setup/hdmi1_lineup_info"] = "{\"strLineUpID\":\"L12\"}";
+            var log = new StringBuilder();
+            Run(device, "mbr {\"EventType\":1,\"OnTVValue\":1,\"SourceType\":0}\nwait 200\n", 5, log);
+            Assert.Matches(@"SetString\(\d+\) db/provider_setup/hdmi1_lineup_info: \n", log.ToString());
+        }
+
+        [Fact]
         public void KoreanLocationIsPickedFromTheRegionAndCityLists()
         {
             JObject device = Device();

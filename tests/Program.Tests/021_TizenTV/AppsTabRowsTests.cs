@@ -32,6 +32,23 @@ namespace Program.Tests.AppsTab
             Assert.Contains("text=\"App Lock Settings | 10+\"", Last(output));
         }
 
+        [Fact]
+        public void ThePinPopupClosedWithoutThePinOpensNoAppLockSettings()
+        {
+            Platform.Host.Commands["widget"] = words => Tizen.TV.Service.AppsCommon.AppsDeviceInfo.Instance.Init("");
+            // Back on the App lock tile's PIN popup, then Return on its Cancel.
+            string output = Shell.Run(Brazil(), "widget\n" + Shell.Enter + "key Down\nkey Down\nkey Down\nkey Down\nkey Down\nkey Right\nkey Return\n"
+                + "wait 1000\nkey XF86Back\nwait 1000\ndump\nkey Return\nwait 1000\nkey Down\nkey Return\nwait 1000\ndump\n");
+
+            string[] screens = output.Split("Layer DefaultLayer");
+            foreach (string screen in screens[^2..])
+            {
+                Assert.DoesNotContain("PopupBottom name=PinPopup", screen);
+                Assert.DoesNotContain("ageLockDropdownBt", screen);
+                Assert.Contains("FluxView name=AppsAppLock focused", screen);
+            }
+        }
+
         [Theory]
         [InlineData("key Down\nkey Down\n", "E1")] // an app content tile of the store
         [InlineData("key Down\nkey Right\n", "R1")] // a recommended app, not installed
