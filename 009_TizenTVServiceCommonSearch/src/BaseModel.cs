@@ -31,8 +31,10 @@ namespace Tizen.TV.Service.CommonSearch
             GAME = 13,
             RECENT_CHANNEL = 10000,
             RECENT_APPS = 10001,
-            RECENT_YOUTUBE = 10002,
-            RECENT_LIFESTYLE = 10003,
+            // Recently viewed art and ambient items (RECENT_THUMB_ART_VIEW), which DataBridge gives the recent tile
+            // under the name RECENT_YOUTUBE.
+            RECENT_LIFESTYLE = 10002,
+            RECENT_YOUTUBE = RECENT_LIFESTYLE,
             RECENT_GAME = 10004,
             RECENT_PROGRAM = 10005,
         }
