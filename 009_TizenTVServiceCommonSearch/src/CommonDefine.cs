@@ -768,27 +768,28 @@ namespace Tizen.TV.Service.CommonSearch
         }
 
         /// <summary>
-        /// The item-view types that the search server sends with each item (BaseModel.itemViewType).
+        /// The kinds of item whose info area ThumbInfoView fills, each the item code (BaseModel.itemViewType) of the
+        /// models of that kind.
         /// </summary>
         public enum Type_ItemView
         {
-            ITEM_VIEW_TYPE_VOD = 0,
-            ITEM_VIEW_TYPE_LIVE,
-            ITEM_VIEW_TYPE_MSHOW,
-            ITEM_VIEW_TYPE_RADIO,
-            ITEM_VIEW_TYPE_GREEN_MUSIC,
-            ITEM_VIEW_TYPE_VOD_LOCKED,
-            ITEM_VIEW_TYPE_RECENT_WATCHED,
-            ITEM_VIEW_TYPE_YOUTUBE,
-            ITEM_VIEW_TYPE_INSTALL_APP,
-            ITEM_VIEW_TYPE_OPEN_APP,
-            ITEM_VIEW_TYPE_SEARCH_HISTORY,
-            ITEM_VIEW_TYPE_RECOMMENDATION,
-            ITEM_VIEW_TYPE_TV_SETUP_GUIDE,
-            ITEM_VIEW_TYPE_BROWSE_SERARCH,
-            ITEM_VIEW_TYPE_ENTERTAINMENT_KEYBOARD,
-            ITEM_VIEW_TYPE_GAME_ADVANCED,
-            ITEM_VIEW_TYPE_GAME_SIMPLE,
+            ITEM_VIEW_TYPE_VOD = BaseModel.ItemViewType.UG_MOVIE,
+            ITEM_VIEW_TYPE_LIVE = BaseModel.ItemViewType.CHANNEL,
+            ITEM_VIEW_TYPE_MSHOW = BaseModel.ItemViewType.UG_MEDIA,
+            ITEM_VIEW_TYPE_RADIO = BaseModel.ItemViewType.ACTIVE_TUNER,
+            ITEM_VIEW_TYPE_GREEN_MUSIC = BaseModel.ItemViewType.PROGRAM,
+            ITEM_VIEW_TYPE_VOD_LOCKED = BaseModel.ItemViewType.ACTIVE_TUNER_PROGRAM,
+            ITEM_VIEW_TYPE_RECENT_WATCHED = BaseModel.ItemViewType.RECENT_PROGRAM,
+            ITEM_VIEW_TYPE_YOUTUBE = BaseModel.ItemViewType.YOUTUBE,
+            ITEM_VIEW_TYPE_INSTALL_APP = BaseModel.ItemViewType.APPS,
+            ITEM_VIEW_TYPE_OPEN_APP = BaseModel.ItemViewType.RECENT_APPS,
+            ITEM_VIEW_TYPE_SEARCH_HISTORY = BaseModel.ItemViewType.ART,
+            ITEM_VIEW_TYPE_RECOMMENDATION = BaseModel.ItemViewType.AMBIENT,
+            ITEM_VIEW_TYPE_TV_SETUP_GUIDE = BaseModel.ItemViewType.USB,
+            ITEM_VIEW_TYPE_BROWSE_SERARCH = BaseModel.ItemViewType.VIDEO,
+            ITEM_VIEW_TYPE_ENTERTAINMENT_KEYBOARD = BaseModel.ItemViewType.WEB,
+            ITEM_VIEW_TYPE_GAME_ADVANCED = BaseModel.ItemViewType.GAME,
+            ITEM_VIEW_TYPE_GAME_SIMPLE = BaseModel.ItemViewType.RECENT_GAME,
         }
 
         public enum AppStatusType
