@@ -6,7 +6,11 @@ namespace Tizen.TV.Service.CommonSearch
     /// </summary>
     public class SearchOptionModel
     {
-        public const int SEARCH_OPTION_WEB = CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS;
+        /// <summary>
+        /// The option that DataBridge shows in a row of items: the recently viewed row's Clear all (the settings
+        /// option, SEARCH_OPTION_SETTINGS, is SearchOptionsBridge's).
+        /// </summary>
+        public const int SEARCH_OPTION_WEB = CommonDefine.ItemViewType.RECENT_DELETE_BUTTON;
 
         public int viewType;
         public string name = "";
