@@ -1,6 +1,7 @@
 // More of the search app's jobs, run from SearchAll's start as in SearchAllTests (same setup and helpers).
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stub;
 using Xunit;
@@ -72,6 +73,32 @@ namespace Program.Tests.SearchAll
             Assert.Contains("RecentAppsThumbView", screens[1]);
             Assert.Equal(2, screens[1].Split('\n').Count(l => l.Trim().StartsWith("UGThumbView")));
             Assert.Contains("CommonTerra name=ContentsBrowserDetail\n          TextBox name=ContentId text=\"p7\"", screens[2]);
+        }
+
+        [Fact]
+        public void WithFiveViewedArtItemsTheLandingPageShowsOnceTheirImagesLoad()
+        {
+            // Five viewed art and ambient items with thumbnails (stored as search stores them) and one recommendation:
+            // the landing page waits for two image loads, which only the viewed tiles can bring.
+            string folder = TestHost.Folder("searchart");
+            Serve(folder);
+            File.Copy(Path.Combine(Data, "terra", "service", "v3", "rec4search"), Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "terra", "service", "v3")).FullName, "rec4search"));
+            Directory.CreateDirectory(Path.Combine(folder, "img"));
+            var items = new JArray();
+            for (int i = 1; i <= 5; i++)
+            {
+                string url = server.Address + "/img/a" + i + ".jpg";
+                File.WriteAllText(Path.Combine(folder, "img", "a" + i + ".jpg"), "image");
+                var raw = new JObject { ["type"] = i == 5 ? "ambient" : "art", ["title"] = "Lake " + i, ["search_id"] = "a" + i, ["deeplink_info"] = "lake" + i, ["image_url"] = url };
+                items.Add(new JObject { ["search_id"] = "a" + i, ["title"] = "Lake " + i, ["thumbnail"] = url, ["rawData"] = raw.ToString(Formatting.None) });
+            }
+            var selection = new JObject { ["state"] = true, ["items"] = items.ToString(Formatting.None) };
+            Directory.CreateDirectory(Path.GetDirectoryName(StoragePath));
+            File.WriteAllText(StoragePath, new JObject { ["recent_search_selection"] = selection.ToString(Formatting.None) }.ToString());
+            string output = Run("window focus\nwait 1000\nwait 1000\ndump\nquit\n", recommendations: true);
+            Assert.DoesNotContain("Window hidden", output);
+            Assert.Equal(5, output.Split('\n').Count(l => l.Trim().StartsWith("RecentThumbView")));
+            Assert.Contains("UGThumbView", output);
         }
 
         [Fact]
