@@ -1,6 +1,7 @@
 // Stand-in for the TV's system settings (Tizen.TV.System.Information), the system-info flags read by key, the usage
-// (KPI) log service (Tizen.TV.Logger), the wired network's events (Tizen.Network.Connection) and the Wi-Fi device
-// event. Settings come from the device file's "systemSettings" section by key name; a KPI event goes to the log.
+// (KPI) log service (Tizen.TV.Logger), the network's events (Tizen.Network.Connection: the host loop's `network
+// gateway=...` raises the connection type's) and the Wi-Fi device event. Settings come from the device file's
+// "systemSettings" section by key name; a KPI event goes to the log.
 using System;
 using Newtonsoft.Json.Linq;
 using Platform;
@@ -114,6 +115,15 @@ namespace Tizen.Network.Connection
     public static partial class ConnectionManager
     {
         public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged;
+
+        static ConnectionManager()
+        {
+            Host.ResetHooks += () => ConnectionTypeChanged = null;
+        }
+
+        /// <summary>The host loop's `network gateway=...` (Core/Network.cs).</summary>
+        internal static void RaiseConnectionType(ConnectionType type) =>
+            ConnectionTypeChanged?.Invoke(null, new ConnectionTypeEventArgs { ConnectionType = type });
 
         public static event EventHandler<EthernetCableStateEventArgs> EthernetCableStateChanged;
 

@@ -1,9 +1,11 @@
 // Stand-in for the TV's network state (Tizen.TV.Network.TVConnection, Tizen.Network.WiFi): the state lives in the
 // device file's "network" section; the host loop's `network gateway=true|false online=TEXT wifi=STATE` changes it
-// and raises the online-state and Wi-Fi connection events.
+// and raises the connection-type event (Tizen.Network.Connection: Disconnected without a gateway, else Wi-Fi where
+// vconf db/menu/network/network_type is Wireless, else Ethernet), the online-state and Wi-Fi connection events.
 using System;
 using Newtonsoft.Json.Linq;
 using Platform;
+using Tizen.Network.Connection;
 using Tizen.Network.WiFi;
 
 namespace Tizen.TV.Network.TVConnection
@@ -27,7 +29,12 @@ namespace Tizen.TV.Network.TVConnection
                 foreach (var pair in Host.Pairs(words))
                 {
                     Host.Section("network")[pair.Key] = pair.Value;
-                    if (pair.Key == "online")
+                    if (pair.Key == "gateway")
+                    {
+                        ConnectionManager.RaiseConnectionType(pair.Value.ToLowerInvariant() != "true" ? ConnectionType.Disconnected
+                            : Tizen.TV.System.Vconf.GetString("db/menu/network/network_type") == "Wireless" ? ConnectionType.WiFi : ConnectionType.Ethernet);
+                    }
+                    else if (pair.Key == "online")
                     {
                         IsOnlineAsyncStateEventArgs?.Invoke(null, new IsOnlineAsyncStateChangedEventArgs { Result = pair.Value });
                     }

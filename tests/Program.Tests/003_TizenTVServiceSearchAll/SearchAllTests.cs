@@ -133,6 +133,15 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void TheNetworkDroppingWhileAKeywordIsTypedShowsTheNetworkPopupAndSearchesNoMore()
+        {
+            string screen = Run("window focus\nkey Up\nkey Return\ntype oak\nwait 1000\nwait 1000\nnetwork gateway=false online=Offline\ntype oaks\nwait 1000\nwait 1000\ndump\nquit\n");
+            Assert.Contains(server.Requests, r => r.Contains("/keywords?") && r.Contains("sentence=oak&"));
+            Assert.DoesNotContain(server.Requests, r => r.Contains("sentence=oaks"));
+            Assert.Contains("PopupBottom name=MessageBoxPopup\n      TextBox name=Title text=\"Error\"\n      TextBox name=Message text=\"Internet\"", screen);
+        }
+
+        [Fact]
         public void TheSearchKeyClosesSearch()
         {
             string output = Run("window focus\nkey XF86Search\ndump\nquit\n");
