@@ -179,7 +179,8 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// The keyword field: its text (Text), hint, on-screen keyboard (shown, hidden, its commands) and length
     /// limit. Typing (the host loop's `type TEXT` into the focused field) sets the text and raises TextChanged;
-    /// a key of the on-screen keyboard (`ime Select`, `ime Cancel`) raises InputPanelKey.
+    /// a key of the on-screen keyboard (`ime Select`, `ime Cancel`) raises InputPanelKey, a command of its own
+    /// (`ime command Clear_current_str`, `ime command IME_F34`) InputPanelSpecificCommandReceived.
     /// </summary>
     public partial class InputFieldWide : Component
     {
@@ -196,7 +197,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 if (FocusManager.Instance.GetCurrentFocusView() is InputFieldWide field && words.Length > 0)
                 {
-                    field.InputPanelKey?.Invoke(field, words[0]);
+                    if (words[0] == "command" && words.Length > 1) field.InputPanelSpecificCommandReceived?.Invoke(field, words[1]);
+                    else field.InputPanelKey?.Invoke(field, words[0]);
                 }
             };
         }

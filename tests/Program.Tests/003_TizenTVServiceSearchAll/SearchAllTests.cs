@@ -241,6 +241,18 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void TheKeyboardsCommandsEmptyTheFieldAndClearTheRecentSearches()
+        {
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 1000\nkey Up\nkey Return\ntype oak\nime command Clear_current_str\ndump\nime command IME_F34\nime Cancel\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("InputFieldWide name=InputFieldW text=\" \" focused", screens[1]);
+            Assert.Contains("RecentSearchKeywordList", screens[1]);
+            Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
+            Assert.Contains("\\u0022keywords\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
         public void ClearingTheRecentlyViewedEmptiesTheirRowAndTheStore()
         {
             Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");

@@ -181,11 +181,11 @@ namespace Program.Tests.CSServiceProvider
         }
 
         [Fact]
-        public void PostalCodeWithLettersIsTypedOnTheOnScreenKeyboard()
+        public void PostalCodeWithLettersIsTypedOnTheOnScreenKeyboardWhoseClearCommandEmptiesTheField()
         {
             JObject device = Device();
             device["vconf"]["db/comss/countrycode"] = "CA";
-            string output = Run(device, ShowZip + "key Return\nkey H\nkey 2\nkey X\nkey 1\nkey Y\nkey 4\ndump\nkey Return\nwait 1000\nwait 1000\n");
+            string output = Run(device, ShowZip + "key Return\nkey Z\nkey 9\nime command Clear_current_str\nkey H\nkey 2\nkey X\nkey 1\nkey Y\nkey 4\ndump\nkey Return\nwait 1000\nwait 1000\n");
             Assert.Contains("InputFieldWide name=C_InputFieldW_01 text=\"H2X1Y4\" focused", output);
             Assert.Contains("TextBox text=\"6/20\"", output);
             Assert.Contains("server GET /meta/v1/CA/lineups/H2X1Y4?lang=en", output);
