@@ -355,6 +355,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FOCUSED, param = param });
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.LIST_ITEM_FOCUSED, param = param });
+                ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.SelectedItem, param = param });
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FocusChanged, param = param });
             }
             else if (!inList && focusedItem >= 0)
@@ -363,6 +364,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 focusedGroup = focusedItem = -1;
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FOCUS_LOST, param = param });
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.LIST_ITEM_UNFOCUSED, param = param });
+                ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.SelectedItem, param = param });
             }
         }
 

@@ -98,6 +98,17 @@ namespace Program.Tests.SearchAll
             Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
         }
     
+        private const string VoiceRiver = "voice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"river\"},{\"field\":\"utterance\",\"keyword\":\"search+river\"}]}\nwait 1000\nwait 1000\n";
+
+        [Fact]
+        public void TheVoiceGuideReadsTheItemTheFocusMovesToInThePartialResults()
+        {
+            Serve(Path.Combine(Data, "river"));
+            var tts = JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_TTS_SUPPORT\": true}}");
+            string output = Run(VoiceRiver + "key Right\nwait 500\nquit\n", more: tts, args: "preloading=true");
+            Assert.Contains("tts Best match for search river, Category, 4 items, River Painting,", output);
+        }
+
         [Fact]
         public void SayingMoreOverThePartialResultsOpensTheFullResults()
         {
