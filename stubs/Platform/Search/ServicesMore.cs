@@ -96,7 +96,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
     public static partial class AppContextExtension
     {
-        /// <summary>The UI type an app's windows have: the TV's own apps TV, the rest Foreground.</summary>
-        public static UIType GetUITypeByApplicationId(string applicationId) => UIType.TV;
+        /// <summary>The UI type the app set for itself (SetUIType; TV until it sets one): the running app is the only one here.</summary>
+        public static UIType GetUITypeByApplicationId(string applicationId) => CurrentUIType;
     }
 }

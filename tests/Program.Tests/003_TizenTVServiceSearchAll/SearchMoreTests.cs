@@ -110,6 +110,17 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void ClosingADetailPageOpenedFromThePartialResultsSetsSearchToTheForegroundAgain()
+        {
+            Serve(Path.Combine(Data, "river"));
+            string output = Run(VoiceRiver + "key Right\nkey Right\nkey Right\nkey Return\nwait 500\ndump\nkey Return\nwait 500\nquit\n", args: "preloading=true");
+            Assert.Contains("TextBox name=ContentId text=\"p9\"", output);
+            string text = log.ToString();
+            int launch = text.IndexOf("----- UIType Background");
+            Assert.True(launch > 0 && text.IndexOf("----- UIType Foreground", launch) > 0, text);
+        }
+
+        [Fact]
         public void SayingMoreOverThePartialResultsOpensTheFullResults()
         {
             string output = Run("voice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\n"
