@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.CommonStore
             }
             else
             {
-                dataList.AddRange(models);
+                // The grid's bridge holds DataList and adds the page's models to it (MainGroupView.OnUpdateGroupContent).
                 EventMediator.Trigger("EVENT_UPDATE_GROUP", models);
             }
         }

@@ -1,6 +1,7 @@
 // Stand-in for the servers that the parts call: a loopback HTTP server that answers each request with the JSON
-// document at the request's path under a data folder (the path as it is, else with ".json"), 404 where there is
-// none, and logs each request (method, path and query, body) to standard error and to Requests.
+// document at the request's path under a data folder (the path as it is, else with ".json"; a request for page N
+// above 1, `page=N` in its query, from "<path>.pageN.json" where that exists), 404 where there is none, and logs
+// each request (method, path and query, body) to standard error and to Requests.
 // Run: dotnet out/Server.dll DATA_FOLDER [PORT]   (prints "listening http://127.0.0.1:PORT/")
 using System;
 using System.Collections.Generic;
@@ -74,7 +75,9 @@ namespace Stub
             lock (Requests) Requests.Add(line);
             Console.Error.WriteLine("I/SERVER: " + line);
             string path = Path.Combine(dataFolder, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'));
-            string file = File.Exists(path) ? path : File.Exists(path + ".json") ? path + ".json" : null;
+            string page = context.Request.QueryString["page"];
+            string file = int.TryParse(page, out int n) && n > 1 && File.Exists(path + ".page" + n + ".json") ? path + ".page" + n + ".json"
+                : File.Exists(path) ? path : File.Exists(path + ".json") ? path + ".json" : null;
             byte[] answer = file != null ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("{\"error\":\"not found\"}");
             context.Response.StatusCode = file == null ? 404 : Status.TryGetValue(context.Request.Url.AbsolutePath, out int status) ? status : 200;
             context.Response.ContentType = "application/json";

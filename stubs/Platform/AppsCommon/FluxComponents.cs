@@ -288,14 +288,16 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>
         /// A focus move onto an item raises each of the list's focus events (ListItemFocused, FocusChanged, FocusChange,
-        /// ItemFocused, ItemFocusChanged, FocusedItemChanged, OnMove) with param {previous group, previous item, group,
-        /// item} (-1 for none) and data {previous item view, item view}, then Focus, the item's new state: param[2] the
-        /// state (SelectiveStateType.Focus), param[3] the item.
+        /// ItemFocused, ItemFocusChanged, FocusedItemChanged, OnMove, and ListBottomReached, on which a paged list asks
+        /// for its next page) with param {previous group, previous item, group, item} (-1 for none) and data {previous
+        /// item view, item view}, then Focus, the item's new state: param[2] the state (SelectiveStateType.Focus),
+        /// param[3] the item.
         /// </summary>
         protected void RaiseFocusEvents(int group, int previous, int index, View previousView, View view)
         {
             foreach (ListEventType type in new[] { ListEventType.ListItemFocused, ListEventType.FocusChanged, ListEventType.FocusChange,
-                ListEventType.ItemFocused, ListEventType.ItemFocusChanged, ListEventType.FocusedItemChanged, ListEventType.OnMove })
+                ListEventType.ItemFocused, ListEventType.ItemFocusChanged, ListEventType.FocusedItemChanged, ListEventType.OnMove,
+                ListEventType.ListBottomReached })
             {
                 RaiseListEvent(new ListEventArgs { EventType = type, GroupIndex = group, ItemIndex = index,
                     param = new[] { previous < 0 ? -1 : group, previous, group, index }, data = new object[] { previousView, view } });

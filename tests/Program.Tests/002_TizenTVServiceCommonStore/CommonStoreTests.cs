@@ -114,6 +114,19 @@ namespace Program.Tests.CommonStore
         }
 
         [Fact]
+        public void GoingDownTheGridOfAGroupOfMoreThan99AppsAsksOnceForItsSecondPageWhoseAppsFollow()
+        {
+            // G9: 120 apps, 99 on page 1 (apps.json) and 21 on page 2 (apps.page2.json).
+            string output = Run(Device(), "wait 1000\n" + string.Concat(System.Linq.Enumerable.Repeat("key Down\n", 25)) + "wait 1000\nwait 1000\ndump\n", "Sub_Menu=group category_id=G9");
+            Assert.Single(server.Requests, r => r.Contains("/G9/apps?") && r.Contains("page=2&"));
+            string[] items = Array.FindAll(output.Split('\n'), l => l.Contains("GridAppItemView name=MainGroupView.GridList.Item"));
+            Assert.Equal(120, items.Length);
+            Assert.Contains("Item98 text=\"App 99\"", items[98]);
+            Assert.Contains("Item99 text=\"App 100\"", items[99]);
+            Assert.Contains("Item119 text=\"App 120\"", items[119]);
+        }
+
+        [Fact]
         public void APreviewOfAnInstalledAppLaunchesItAndTheStoreEnds_AnotherOpensItsDetailPage()
         {
             string installed = Run(Device(), "dump\n", "PayLoad={\"values\":{\"PreviewAppId\":\"111\"}}");
