@@ -133,6 +133,15 @@ namespace Program.Tests.SearchAll
         }
 
         [Fact]
+        public void TheNetworkDroppingWhileAKeywordIsTypedShowsTheNetworkPopupAndSearchesNoMore()
+        {
+            string screen = Run("window focus\nkey Up\nkey Return\ntype oak\nwait 1000\nwait 1000\nnetwork gateway=false online=Offline\ntype oaks\nwait 1000\nwait 1000\ndump\nquit\n");
+            Assert.Contains(server.Requests, r => r.Contains("/keywords?") && r.Contains("sentence=oak&"));
+            Assert.DoesNotContain(server.Requests, r => r.Contains("sentence=oaks"));
+            Assert.Contains("PopupBottom name=MessageBoxPopup\n      TextBox name=Title text=\"Error\"\n      TextBox name=Message text=\"Internet\"", screen);
+        }
+
+        [Fact]
         public void TheSearchKeyClosesSearch()
         {
             string output = Run("window focus\nkey XF86Search\ndump\nquit\n");
@@ -228,6 +237,18 @@ namespace Program.Tests.SearchAll
             Assert.Contains("TextBox name=Message text=\"Clear your recent searches from your screen?\"", screens[1]);
             Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
             Assert.Contains("RecentSearchSelectionList", screens[2]);
+            Assert.Contains("\\u0022keywords\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
+        }
+
+        [Fact]
+        public void TheKeyboardsCommandsEmptyTheFieldAndClearTheRecentSearches()
+        {
+            Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
+            string screen = Run("window focus\nwait 1000\nkey Up\nkey Return\ntype oak\nime command Clear_current_str\ndump\nime command IME_F34\nime Cancel\nwait 200\ndump\nquit\n");
+            string[] screens = screen.Split("Layer DefaultLayer");
+            Assert.Contains("InputFieldWide name=InputFieldW text=\" \" focused", screens[1]);
+            Assert.Contains("RecentSearchKeywordList", screens[1]);
+            Assert.DoesNotContain("RecentSearchKeywordList", screens[2]);
             Assert.Contains("\\u0022keywords\\u0022:\\u0022\\u0022", File.ReadAllText(StoragePath));
         }
 
