@@ -58,12 +58,6 @@ namespace Tizen.TV.FLUX.Component
 
         public string Preset { get; }
 
-        public int UnitSizeWidth
-        {
-            get => UnitSize.Width;
-            set => UnitSize = new UnitSize(value, UnitSize.Height);
-        }
-
         public int UnitSizeHeight
         {
             get => UnitSize.Height;

@@ -35,8 +35,6 @@ namespace Tizen.TV.FLUX.Component
 
         public void UpdateStateProperty(string state, string property, object value) { }
 
-        public int UnitSizeWidth { get => UnitSize.Width; set => UnitSize = new UnitSize(value, UnitSize.Height); }
-
         public int UnitSizeHeight { get => UnitSize.Height; set => UnitSize = new UnitSize(UnitSize.Width, value); }
 
         public int Weight { get; set; }

@@ -8,9 +8,20 @@ namespace Tizen.TV.FLUX
 {
     public partial class FluxView
     {
+        /// <summary>A view with no width of its own that fills its parent's width (FillToParent, MATCH_PARENT) has the
+        /// parent's, less the parent's padding, as the toolkit lays it out.</summary>
         public int UnitSizeWidth
         {
-            get => UnitSize.Width;
+            get
+            {
+                string policy = LayoutParam?.WidthResizePolicy.ToString().ToUpperInvariant() ?? "";
+                if (UnitSize.Width != 0 || !policy.Contains("PARENT") || policy.Contains("HEIGHT") || !(Parent is FluxView parent))
+                {
+                    return UnitSize.Width;
+                }
+                var padding = parent.LayoutParam?.Padding;
+                return parent.UnitSizeWidth - (int)((padding?.Left ?? 0) + (padding?.Right ?? 0));
+            }
             set => UnitSize = new UnitSize(value, UnitSize.Height);
         }
 

@@ -355,8 +355,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FOCUSED, param = param });
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.LIST_ITEM_FOCUSED, param = param });
+                ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.OnMove, param = param });
                 ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.SelectedItem, param = param });
-                ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FocusChanged, param = param });
+                if (entered)
+                {
+                    // The focus moved into the list from another view.
+                    ListEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.FocusChanged, param = param });
+                }
             }
             else if (!inList && focusedItem >= 0)
             {
