@@ -269,8 +269,11 @@ namespace Program.Tests.SearchAll
         {
             Run(Search + "wait 1000\nkey Return\nwait 1000\nquit\n");
             string screen = Run("window focus\nwait 1000\nkey Right\nkey Return\nkey Right\nkey Return\ndump\n"
-                + "key Down\nkey Right\nkey Return\nkey Right\nkey Return\ndump\nquit\n");
+                + "key Down\nkey Right\nkey Return\nkey Right\nkey Return\ndump\nquit\n",
+                more: JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_TTS_SUPPORT\": true}}"));
             string[] screens = screen.Split("Layer DefaultLayer");
+            // The voice guide reads the landing page, the row and its focused item.
+            Assert.Contains("tts Search,Find your favorite content,Search video content from around the world,Recently viewed,Category,1 item, Netflix,", screen);
             Assert.Contains("SearchOptionView name=deleteRsButton text=\"Clear all\" focused", screens[1]);
             Assert.Contains("TipIconButton name=clearHsButton focused", screens[2]);
         }
@@ -374,11 +377,12 @@ namespace Program.Tests.SearchAll
             // A movie's info area shows its provider's logo; an installed app reads as Installed.
             var tts = JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_TTS_SUPPORT\": true}, "
                 + "\"was\": {\"apps\": [{\"StoreId\": \"3201907018808\", \"AppId\": \"kids.tv\", \"Title\": \"Netflix Kids\"}]}}");
-            string output = Run(Search + "key Down\nwait 500\ndump\nkey Down\nkey Down\nkey Down\nkey Right\nwait 500\nquit\n", more: tts);
+            string output = Run(Search + "key Down\nwait 500\ndump\nkey Down\nkey Down\nkey Down\nkey Right\nwait 500\ndump\nquit\n", more: tts);
             Assert.Contains("tts Search results, Search keyword, net, Best match for net, Category, 1 item, Netflix,", output);
             Assert.Contains("tts Movies, Category, 1 item, The Net, Prime, Free, 16,", output);
             Assert.Matches("TextBox name=titleText text=\"The Net\"\n +Layout name=infoBgLayout\n +Layout name=cpLogoListBgLayout\n +ImageBox name=cpLogos_0 text=\"[^\"]+\"\n", output);
             Assert.Contains("Netflix Kids, Installed,", output);
+            Assert.Contains("TextBox name=addtionalInfoText_3 text=\"Installed\"\n", output);
         }
 
         [Fact]

@@ -133,7 +133,8 @@ namespace Program.Tests.SearchAll
             Serve(Path.Combine(Data, "river"));
             var tts = JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_TTS_SUPPORT\": true}}");
             string output = Run(VoiceRiver + "key Right\nwait 500\nquit\n", more: tts, args: "preloading=true");
-            Assert.Contains("tts Best match for search river, Category, 4 items, River Painting,", output);
+            // The category is read as the focus moves in, then the item that the focus moves to.
+            Assert.Contains("tts Search results, Best match for search river, Category, 4 items, Riverside Radio,\ntts River Painting,\n", output);
         }
 
         [Fact]
