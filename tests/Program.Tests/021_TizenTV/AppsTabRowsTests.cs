@@ -115,6 +115,35 @@ namespace Program.Tests.AppsTab
         }
 
         [Fact]
+        public void TheNetworkComingBackFetchesTheRowsAgainAndKeepsTheFocusedTileWithoutAnError()
+        {
+            // With a sign-in token and a device id the network's return asks for the rows again, 5 s after it.
+            string device = Shell.Device(server.Address, vconf: ", \"db/comss/duid\": \"D1\", \"db/comss/atoken\": \"T1\"")
+                .Replace("]}}", string.Concat(Enumerable.Range(1, 30).Select(i => ", {\"StoreId\": \"M" + i + "\", \"Title\": \"M" + i + "\"}")) + "]}}");
+            string back = Shell.Settle + "wait 1000\n";
+            string script = Shell.Enter + "key Right\n"
+                + "network gateway=false\nwait 1000\nnetwork gateway=true\n" + back
+                + "network wifi=Disconnected\nwait 1000\nnetwork wifi=Connected\n" + back + "dump\nkey Return\n";
+            TextWriter saved = Console.Error;
+            var error = new StringWriter();
+            Console.SetError(error);
+            string output;
+            try
+            {
+                output = Shell.Run(device, script);
+            }
+            finally
+            {
+                Console.SetError(saved);
+            }
+
+            Assert.Equal(3, server.Requests.Count(r => r.Contains("/categories/home?")));
+            Assert.DoesNotContain("unhandled", error.ToString());
+            Assert.Contains("FluxView name=DOWNLOADED-0-M29 focused", Last(output));
+            Assert.Contains("launch M29 ", output);
+        }
+
+        [Fact]
         public void DeletingTheLastInstalledAppRemovesTheDownloadedRow()
         {
             string device = Shell.Device(server.Address).Replace(", {\"StoreId\": \"A2\", \"Title\": \"App Two\", \"Category\": \"VIDEO\", \"UseCount\": 5}", "");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.AppsCommon;
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.TV.Service.AppsTab
@@ -15,18 +16,22 @@ namespace Tizen.TV.Service.AppsTab
         public static bool IsSidebarMode { get; set; } = false;
 
         /// <summary>
-        /// Reloads the rows of every live Apps tab component after its child list changed.
+        /// Reloads the rows of every live Apps tab component after its child list changed, on the main
+        /// thread, after the rows' own reloads that OnUpdate queued there, whatever thread calls it.
         /// </summary>
         public static void UpdateCompAppsTab()
         {
-            List<Component> components = new List<Component>();
-            AppListManager.GetInstance().GetComponents("d/apps.tab", ref components);
-            AppsCommonLogger.Debug("UpdateCompAppsTab, count : " + components.Count);
-            foreach (Component comp in components)
+            ATThreadManager.Instance.SendTaskToMainThread<FSEventManager.Object>(o =>
             {
-                comp.ReloadChild();
-                comp.UpdateAll();
-            }
+                List<Component> components = new List<Component>();
+                AppListManager.GetInstance().GetComponents("d/apps.tab", ref components);
+                AppsCommonLogger.Debug("UpdateCompAppsTab, count : " + components.Count);
+                foreach (Component comp in components)
+                {
+                    comp.ReloadChild();
+                    comp.UpdateAll();
+                }
+            }, null);
         }
     }
 }
