@@ -600,14 +600,24 @@ namespace Tizen.TV.Service.CommonStore
                                     // "values" is read through ToString and parsed a second time,
                                     // so it is expected to hold JSON text. PreviewAppId is then
                                     // read from that inner object.
-                                    LitJson.JsonData jsObj = LitJson.JsonMapper.ToObject(value);
-                                    if (jsObj == null || jsObj["values"] == null)
+                                    string previewAppId = null;
+                                    try
+                                    {
+                                        LitJson.JsonData jsObj = LitJson.JsonMapper.ToObject(value);
+                                        if (jsObj == null || jsObj["values"] == null)
+                                            break;
+                                        AppsLogger.Log("deeplinkData = " + jsObj["values"].ToString());
+                                        LitJson.JsonData whValues = LitJson.JsonMapper.ToObject(jsObj["values"].ToString());
+                                        if (whValues == null || whValues["PreviewAppId"] == null)
+                                            break;
+                                        previewAppId = whValues["PreviewAppId"].ToString();
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        AppsLogger.Log("PayLoad parse exception = " + ex.Message);
+                                    }
+                                    if (previewAppId == null)
                                         break;
-                                    AppsLogger.Log("deeplinkData = " + jsObj["values"].ToString());
-                                    LitJson.JsonData whValues = LitJson.JsonMapper.ToObject(jsObj["values"].ToString());
-                                    if (whValues == null || whValues["PreviewAppId"] == null)
-                                        break;
-                                    string previewAppId = whValues["PreviewAppId"].ToString();
                                     AppsLogger.Log("PreviewAppId = " + previewAppId);
                                     //Check if the app has been installed or not
                                     AppDB db = new AppDB();
