@@ -202,8 +202,8 @@ namespace QuickLaunch.Action.Network
             Log.E($"OnWiFiConnectionStateChanged {e.State}");
             try
             {
-                // The listener stays attached until Connected arrives or Terminate runs. Failure
-                // and Disconnected show the error popup but keep listening.
+                // The listener stays attached until Connected, Failure or Disconnected arrives, or
+                // Terminate runs. Failure and Disconnected show the error popup.
                 if (e.State == WiFiConnectionState.Connected)
                 {
                     ShowNetworkConnectedToast();
@@ -213,6 +213,7 @@ namespace QuickLaunch.Action.Network
                 {
                     // The connecting toast, which lasts up to 10000 ms, is hidden before the error
                     // popup replaces it.
+                    WiFiManager.ConnectionStateChanged -= OnWiFiConnectionStateChanged;
                     ToastPopupController.GetInstance().HideToast();
                     ShowNetworkErrorCommon();
                 }
