@@ -74,8 +74,9 @@ namespace QuickLaunch.Source
 
             if (IsFullScreenAppIsTVViewer())
             {
-                // Viewer 0 is queried here. Dtv, Range, Catv and Stb also return true, with ETC,
-                // so the MBR lookup only runs when the source falls to the default branch.
+                // Viewer 0 is queried here. Dtv, Range and Catv also return true, with ETC, and Stb
+                // returns true with STB, so the MBR lookup only runs when the source falls to the
+                // default branch.
                 if (TryGetQLSourceBySource(0, ref qlSource, out _))
                 {
                     Log.E("source case");
@@ -200,7 +201,7 @@ namespace QuickLaunch.Source
                     qlSource = QLSource.ETC;
                     break;
                 case Source.Stb:
-                    qlSource = QLSource.ETC;
+                    qlSource = QLSource.STB;
                     break;
                 default:
                     result = false;
