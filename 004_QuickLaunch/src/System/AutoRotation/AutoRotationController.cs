@@ -211,6 +211,10 @@ namespace QuickLaunch.System.AutoRotation
                 // initialized.
                 if(displayRotator.Status == DisplayRotatorStatus.RotationFailed)
                 {
+                    initRotateAngle = 0;
+                    RotatingState = false;
+                    RotateAbnormalState = false;
+                    startRotationState = RotationState.Invalid;
                     currentRotationState = GetRotationState();
                     OnRotation();
                     return;
