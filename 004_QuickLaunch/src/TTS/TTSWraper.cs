@@ -153,12 +153,15 @@ namespace QuickLaunch.TTS
 
             if (client == null)
             {
-                // The client is created lazily on the first spoken request. Creation throws if the
-                // session bus never reports ready.
+                // The client is created lazily on the first spoken request. If the session bus is
+                // not ready within 10000 ms, this request is dropped and the next one waits again.
                 using (CheckTime check = new CheckTime("CT:Wait SESSION_BUS ready"))
                 {
                     if (SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000) != 1)
-                        throw new Exception("SESSION_BUS is not ready");
+                    {
+                        Log.E("SESSION_BUS is not ready");
+                        return;
+                    }
                 }
 
                 try
