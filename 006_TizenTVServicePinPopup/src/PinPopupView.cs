@@ -105,7 +105,9 @@ namespace Tizen.TV.Service.PinPopup
             // viewinfo is parsed from its ToString() text, so it must be a JSON string or an
             // object that prints as JSON. Other text makes Parse throw.
             JObject jobj = JObject.Parse(mdata.ToString());
-            PluginLogger.I("data:" +jobj);
+            JObject logObj = (JObject)jobj.DeepClone();
+            logObj.Remove("pinCode");
+            PluginLogger.I("data:" +logObj);
             popupType = jobj["popupType"]?.ToString();
 
             // A missing or empty preset falls back to the default bottom popup preset.
