@@ -122,8 +122,8 @@ namespace Tizen.TV.Service.AppsCommon
                     {
                         refinedLanguage = refinedLanguage.Substring(0, subtag);
                     }
-                    strLang = refinedLanguage;
                 }
+                strLang = refinedLanguage;
             }
 
             AppsCommonLogger.Debug("strLang: " + strLang);
@@ -884,6 +884,7 @@ namespace Tizen.TV.Service.AppsCommon
             popupRootLayout.Remove(txtSize);
             txtSize.Dispose();
             popupRootLayout.Dispose();
+            popupRootLayout = null;
             AppsCommonLogger.Debug("textWidth :" + textWidth.ToString());
             return textWidth;
         }
@@ -913,6 +914,7 @@ namespace Tizen.TV.Service.AppsCommon
             popupRootLayout.Remove(txtSize);
             txtSize.Dispose();
             popupRootLayout.Dispose();
+            popupRootLayout = null;
             AppsCommonLogger.Debug("textHeight :" + textHeight.ToString());
             return textHeight;
         }
