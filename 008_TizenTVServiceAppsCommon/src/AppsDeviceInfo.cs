@@ -87,9 +87,13 @@ namespace Tizen.TV.Service.AppsCommon
             Resolution = AppsCommonDefine.RESOLUTION;
             Firmcode = WasWrapper.GetInfolinkVer();
             bTTSOn = VconfWrapper.GetBool(AppsCommonDefine.DB_SETTING_ACCESSIBILITY_TTS);
+            highContrast = Convert.ToBoolean(VconfWrapper.GetInt(AppsCommonDefine.DB_MENU_SYSTEM_ACCESSIBILITY_HIGHCONTRAST));
+            enlarge = Convert.ToBoolean(VconfWrapper.GetInt(AppsCommonDefine.DB_MENU_SYSTEM_ACCESSIBILITY_FOCUSZOOM));
             VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_MENU_WIDGET_LANGUAGE, OnLanguageChange, null);
             VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_COMSS_COUNTRYCODE, OnCountryCodeChange, null);
             VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_SETTING_ACCESSIBILITY_TTS, OnTTSChange, null);
+            VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_MENU_SYSTEM_ACCESSIBILITY_HIGHCONTRAST, OnHighConstrastChange, null);
+            VconfWrapper.NotifyKeyChanged(AppsCommonDefine.DB_MENU_SYSTEM_ACCESSIBILITY_FOCUSZOOM, OnEnlargeChange, null);
 
             IsReversed = IsOSDReversed();
             AppsCommonLogger.Debug("IsReversed :" + IsReversed);
