@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.AppsCommon
             }
             else
             {
-                if (optionD != null && optionD.ContainsKey("appid") && pageKPIInfo_Tab[curPageName]["d"].ContainsKey("appid") && optionD["appid"].ToString() != pageKPIInfo_Tab[curPageName]["d"]["appid"].ToString())
+                if (optionD != null && optionD.ContainsKey("appid") && pageKPIInfo_Tab[curPageName] != null && pageKPIInfo_Tab[curPageName]["d"] != null && pageKPIInfo_Tab[curPageName]["d"].ContainsKey("appid") && optionD["appid"].ToString() != pageKPIInfo_Tab[curPageName]["d"]["appid"].ToString())
                 {
                     LeavePage(curPageName);
                 }
@@ -304,7 +304,8 @@ namespace Tizen.TV.Service.AppsCommon
                     des = BuildDes(JsonNode.Parse(pageKPIInfo_Tab[eventName]["d"].ToString()).AsObject());
                 }
 
-                if (VconfWrapper.GetInt(AppsCommonDefine.DB_SMARTHUB_TEARMS_AGREE) == 1)
+                // A visit whose start was not recorded has no valid duration and is not sent.
+                if ((long)(pageKPIInfo_Tab[eventName]["startTime"]) != 0 && VconfWrapper.GetInt(AppsCommonDefine.DB_SMARTHUB_TEARMS_AGREE) == 1)
                 {
                     if (AppsCommonFunction.IsKpiServiceReady())
                     {
