@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.AppsCommon
                 FileInfo file = new FileInfo(cachePath);
                 // The whole dictionary is written on every change. The marker is appended to the
                 // same line so ReadCache can tell a complete write from a cut-off one.
-                StreamWriter sw = new StreamWriter(file.Open(FileMode.OpenOrCreate));
+                StreamWriter sw = new StreamWriter(file.Open(FileMode.Create));
 
                 string newJson = JsonHelper.Convert2Json(memoryCache);
                 newJson += validEnd;
