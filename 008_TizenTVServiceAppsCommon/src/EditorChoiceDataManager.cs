@@ -129,11 +129,13 @@ namespace Tizen.TV.Service.AppsCommon
                     JsonData editorJsonObj = jsonObj["data"]["rsp"]["apps"][0];
                     AppsCommonLogger.Debug("items.Count = "+ editorJsonObj["items"]?.Count);
 
-                    // Returning here without saving is what stops paging once the server has no
-                    // more items.
+                    // An empty page stops paging once the server has no more items: the row is
+                    // built from the apps found so far (none, if there were none) and announced.
                     if (editorJsonObj["items"] != null && editorJsonObj["items"].Count == 0)
                     {
                         AppsCommonLogger.Debug("no apps data");
+                        UpdateEditorChoiceData();
+                        EventMediator.Trigger("EVENT_PARSE_EDITORCHOICE_DATA_COMPLETE", null);
                         return ;
                     }
 
@@ -263,8 +265,9 @@ namespace Tizen.TV.Service.AppsCommon
 
                             // editorChoiceValidDataList is cleared only in
                             // PrepareEditorChoiceData, so it accumulates across pages. The row is
-                            // built and announced only when the count reaches exactly 20. The
-                            // break drops any later items of the same page.
+                            // built and announced here when the count reaches exactly 20 (else
+                            // when an empty page ends the paging). The break drops any later
+                            // items of the same page.
                             if (editorChoiceValidDataList.Count == 20)
                             {
                                 AppsCommonLogger.Debug("Prepare 20 Editor Choice app data.");
