@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.AppsCommon
                     // The branches are tested in this order and only the first key found is
                     // handled. A cached value holding several keys is handled only under the first
                     // one.
-                    if(installInfo != null && installInfo["InstallAppIcon"] != null)
+                    if(installInfo != null && installInfo.ContainsKey("InstallAppIcon") && installInfo["InstallAppIcon"] != null)
                     {
                         AppsCommonLogger.Debug("Install app.");
                         TileData tileData = new TileData();
@@ -209,7 +209,7 @@ namespace Tizen.TV.Service.AppsCommon
                         // The start-install event uses whatever id the loop left in the tile.
                         HandleAppStatusEvent(tileData.extra_app_id, AppsCommonDefine.APP_INSTALL_STATUS_AppStartInstall, tileData);
                     }
-                    else if(installInfo != null && installInfo["RemoveApp"] != null)
+                    else if(installInfo != null && installInfo.ContainsKey("RemoveApp") && installInfo["RemoveApp"] != null)
                     {
                         AppsCommonLogger.Debug("Remove app.");
                         foreach(JsonData item in installInfo["RemoveApp"])
@@ -221,13 +221,13 @@ namespace Tizen.TV.Service.AppsCommon
                             }
                         }
                     }
-                    else if(installInfo != null && installInfo["LockApp"] != null)
+                    else if(installInfo != null && installInfo.ContainsKey("LockApp") && installInfo["LockApp"] != null)
                     {
                         AppsCommonLogger.Debug("app lock status changed");
                         // Lock changes carry no app id.
                         HandleAppStatusEvent("", AppsCommonDefine.APP_INSTALL_STATUS_LockApp);
                     }
-                    else if(installInfo != null && installInfo["ReinstallApp"] != null)
+                    else if(installInfo != null && installInfo.ContainsKey("ReinstallApp") && installInfo["ReinstallApp"] != null)
                     {
                         AppsCommonLogger.Debug("ReinstallApp");
                         foreach(JsonData item in installInfo["ReinstallApp"])
@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.AppsCommon
                             }
                         }
                     }
-                    else if(installInfo != null && installInfo["UpdateApp"] != null)
+                    else if(installInfo != null && installInfo.ContainsKey("UpdateApp") && installInfo["UpdateApp"] != null)
                     {
                         // An update is reported to the rest of the app as a start-install event,
                         // not as UpdateApp, so the downloaded list shows progress from 0.
