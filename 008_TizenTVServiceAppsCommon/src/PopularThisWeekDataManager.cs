@@ -120,11 +120,9 @@ namespace Tizen.TV.Service.AppsCommon
                                 if (category["apps"].Count == 0)
                                 {
                                     AppsCommonLogger.Debug("no apps data");
-                                    // A category with an empty apps array returns from the whole
-                                    // handler. Categories after it are not parsed and
-                                    // SaveRecommendationRowData is not called, so the row stays
-                                    // empty.
-                                    return;
+                                    // A category with an empty apps array is skipped and parsing
+                                    // goes on with the next category.
+                                    continue;
                                 }
                                 List<TileData> tileDataList = new List<TileData>();
 								// Apps
@@ -170,12 +168,15 @@ namespace Tizen.TV.Service.AppsCommon
                                     ExcludedAppManager.Instance.CheckRecommendationRowAppVisible(td);
                                 }
 
-                                // The first list stored for an id is kept. The shown code never
-                                // removes entries, so a later response with the same id does not
-                                // replace it.
+                                // The latest list for an id replaces any earlier one. The shown
+                                // code never removes entries.
                                 if (!this.ServerDataDictionary.ContainsKey(categoryId))
                                 {
                                     this.ServerDataDictionary.Add(categoryId, tileDataList);
+                                }
+                                else
+                                {
+                                    this.ServerDataDictionary[categoryId] = tileDataList;
                                 }
 
                                 AppsCommonLogger.Debug(categoryTitle + " category app count is : " + tileDataList.Count);
@@ -234,9 +235,9 @@ namespace Tizen.TV.Service.AppsCommon
                     this.ServerDataDictionary.TryGetValue(categoryItem.categoryTitle, out var DataList);
                     if(DataList == null)
                     {
-                        // The first priority entry without server data ends the loop, so no later
-                        // category adds apps to the row either.
-                        break;
+                        // A priority entry without server data is skipped, and later categories
+                        // still add apps to the row.
+                        continue;
                     }
                     AppsCommonLogger.Debug("appList.DataList.Count = " + DataList?.Count);
                     int savedCount = 0;
