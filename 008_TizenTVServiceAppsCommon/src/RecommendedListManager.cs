@@ -89,6 +89,7 @@ namespace Tizen.TV.Service.AppsCommon
             {
                 recommendedCategory.sectionData0.Clear();
                 recommendedCategory.sectionData1.Clear();
+                recommendedAppList.Clear();
 
                 // Section 0 must be built first: SetBasicAppsData skips any id that
                 // recommendedAppList marks visible in the recommended list.
