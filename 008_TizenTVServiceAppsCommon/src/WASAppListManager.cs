@@ -167,12 +167,14 @@ namespace Tizen.TV.Service.AppsCommon
 
         public void GetWASAppList()
         {
+            List<TileData> previousList = new List<TileData>(downloadedCategory.sectionData0);
+            Dictionary<string, TileData> previousDictionary = new Dictionary<string, TileData>(DownloadTileDataDictionary);
+            int previousSortIndex = sortIndex;
 
             try
             {
                 // Rebuilds everything from scratch. If an exception escapes partway through, the
-                // dictionary and the list keep whatever was added before the failure, and no sort
-                // is done.
+                // dictionary and the list are restored to their previous contents.
                 downloadedCategory.sectionData0.Clear();
                 DownloadTileDataDictionary.Clear();
                 sortIndex = 0;
@@ -351,6 +353,14 @@ namespace Tizen.TV.Service.AppsCommon
             catch (Exception e)
             {
                 AppsCommonLogger.Error("Exception e = " + e.Message);
+                downloadedCategory.sectionData0.Clear();
+                downloadedCategory.sectionData0.AddRange(previousList);
+                DownloadTileDataDictionary.Clear();
+                foreach (KeyValuePair<string, TileData> kvp in previousDictionary)
+                {
+                    DownloadTileDataDictionary.Add(kvp.Key, kvp.Value);
+                }
+                sortIndex = previousSortIndex;
             }
         }
 
