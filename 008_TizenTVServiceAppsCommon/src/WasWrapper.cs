@@ -775,8 +775,8 @@ namespace Tizen.TV.Service.AppsCommon
 				}
 
 				AppsCommonLogger.Debug("ret = " + (ret != null).ToString());
-				// Any non-null result counts as installed. An exception counts as not installed.
-				if (ret == null)
+				// Any non-empty result counts as installed. An exception counts as not installed.
+				if (ret == null || !ret.IsObject)
 				{
 					return false;
 				}
@@ -857,7 +857,7 @@ namespace Tizen.TV.Service.AppsCommon
             AppsCommonLogger.Debug("appID = " + appID);
             JsonData ret = GetAppInfo(appID);
             AppsCommonLogger.Debug("ret = " + (ret != null).ToString());
-            if (ret == null)
+            if (ret == null || !ret.IsObject)
             {
                 return false;
             }
