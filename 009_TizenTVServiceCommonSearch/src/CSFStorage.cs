@@ -93,6 +93,7 @@ namespace Tizen.TV.Service.CommonSearch
                     if (usbList[i].MountPath == removedPath)
                     {
                         usbList.RemoveAt(i);
+                        i--;
                     }
                 }
                 // Fired after the list is updated, so a handler running FilterValidData no longer
