@@ -115,6 +115,7 @@ namespace Tizen.TV.Service.CommonSearch
             // Each search gets a fresh random id. It is passed as the callback's user data and
             // compared again in CSFCallback.
             reqID = (new Random()).Next(0, 99999999);
+            CSFCollection.Instance.ReqID = reqID;
             SearchLogger.Log("reqID = " + reqID);
             this.keyword = keyword;
             RequestDataByUSB(keyword, reqID);
@@ -302,16 +303,16 @@ namespace Tizen.TV.Service.CommonSearch
                             }
                         }
 
-                        // The drive index moves on after each page, whether or not the scan is
-                        // complete. Listeners get the collection after every drive, not only after
+                        // The drive index moves on only once the drive's scan is complete.
+                        // Listeners get the collection after every drive, not only after
                         // the last one.
-                        reqUSBIndex++;
-                        SearchLogger.E("this.reqUSBIndex = " + reqUSBIndex);
                         CSFDataCB?.Invoke(CSFCollection.Instance, DataUpdateType.REQUEST_DATA_REAY);
                         // nHandle 0 means this drive's scan is complete. Only then is the next
                         // drive, if any, requested.
                         if (nHandle == 0)
                         {
+                            reqUSBIndex++;
+                            SearchLogger.E("this.reqUSBIndex = " + reqUSBIndex);
                             if (reqUSBIndex < CSFStorage.Instance.USBList.Count)
                             {
                                 // The next request runs on the thread pool, so this callback
