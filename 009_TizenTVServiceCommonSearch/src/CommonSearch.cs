@@ -346,8 +346,6 @@ namespace Tizen.TV.Service.CommonSearch
 
                 if (isExit)
                 {
-                    NetworkUtil.Instance.UnregisterNetworkEvent();
-
                     EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_MENU_LANGUAGE_CHANGED, OnLocaleChanged);
                     EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_EXIT, this.OnExit);
                     EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_FORCE_EXIT, this.OnForceExit);
@@ -580,6 +578,7 @@ namespace Tizen.TV.Service.CommonSearch
                 SearchLogger.Log("destory commonsearch");
 
                 RemoveRegisteredEvent(true);
+                NetworkUtil.Instance.UnregisterNetworkEvent();
                 Tuning.Instance.RemoveSliveEventListener();
 
                 ImageDownloadManager.Instance.Dispose();
@@ -608,6 +607,8 @@ namespace Tizen.TV.Service.CommonSearch
                     // Deregister power state event
                     SearchLogger.Log("[AOV] deregister power event...");
                     Deviced.StateChanged -= DevicePowerStateChangedCallback;
+                    isBixbyInit = false;
+                    isDevicePowerStateChangedCallbackRegistered = false;
                     SearchLogger.Log("[AOV] deregister power event... end.");
                 }
                 if (viewMgr != null)
