@@ -189,6 +189,7 @@ namespace Tizen.TV.Service.CommonSearch
                     BaseModel item = listBridge.GetData(itemIndex) as BaseModel;
                     ThumbInfoView.Instance.ShowInfoView(ThumbInfoView.InfoViewType.NORMAL, infoLayout, item);
                     infoLayout.Show();
+                    UpdateLayout();
                     break;
                 case ListEventType.CLICKED:
                     ThumbInfoToastView.Instance.HideInfo();
