@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.CommonSearch
     class DataBridge: NListBridge
     {
         /// <summary>
-        /// Outer list holds groups and inner lists hold items. Most index checks below look only at
+        /// Outer list holds groups and inner lists hold items. Some index checks below look only at
         /// group 0.
         /// </summary>
         private List<List<object>> mDatas; //  group/item.
@@ -32,9 +32,9 @@ namespace Tizen.TV.Service.CommonSearch
         }
         public override string GetItemViewType(int groupIndex, int itemIndex)
         {
-            // Bounds are checked against group 0 only. Bad indexes or no data give the view type
+            // Bounds are checked against the requested group. Bad indexes or no data give the view type
             // string "-1".
-            if (groupIndex < 0 || itemIndex < 0 || mDatas == null || mDatas.Count <= 0 || mDatas[0].Count <= itemIndex)
+            if (groupIndex < 0 || itemIndex < 0 || mDatas == null || mDatas.Count <= groupIndex || mDatas[groupIndex] == null || mDatas[groupIndex].Count <= itemIndex)
             {
                 SearchLogger.Log("-----error groupIndex:[" + groupIndex + "], itemIndex:[" + itemIndex + "], listItemData == null !!!!!!!!!!!!!!!!!!!!!!!!!!! return !!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
                 return (-1).ToString();
@@ -52,7 +52,7 @@ namespace Tizen.TV.Service.CommonSearch
                 return model.itemViewType.ToString();
             }
 
-            return "";
+            return (-1).ToString();
         }
         public override Component OnCreateItemView(string viewType)
         {
@@ -143,7 +143,7 @@ namespace Tizen.TV.Service.CommonSearch
 
         public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
         {
-            if (groupIndex < 0 || itemIndex < 0 || mDatas == null || mDatas.Count <= 0 || mDatas[0].Count <= itemIndex)
+            if (groupIndex < 0 || itemIndex < 0 || mDatas == null || mDatas.Count <= groupIndex || mDatas[groupIndex] == null || mDatas[groupIndex].Count <= itemIndex)
             {
                 SearchLogger.Log("-----error groupIndex:[" + groupIndex + "], itemIndex:[" + itemIndex + "], listItemData == null !!!!!!!!!!!!!!!!!!!!!!!!!!! return !!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
                 return;
