@@ -133,6 +133,8 @@ namespace Tizen.TV.Service.CommonSearch
 
             EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_FACTORY_SMARTHUB_RESET, ClearHistoryKeywords);
 
+            EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_SET_FOUCS_TO_ENTRY, SetFocus);
+
             EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_HIDE_IME_PANEL, HideInputPanel_EventHandler);
             EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_SHOW_IME_PANEL, ShowInputPanel_EventHandler);
 
@@ -548,6 +550,11 @@ namespace Tizen.TV.Service.CommonSearch
 
                 }).ContinueWith(t =>
                 {
+                    if (inputfield == null)
+                    {
+                        return;
+                    }
+
                     inputfield.HintText = hint;
                     inputfield.UpdateLayout();
 
@@ -579,7 +586,8 @@ namespace Tizen.TV.Service.CommonSearch
 
         /// <summary>
         /// Reports how long the panel was open, together with the last exit method set. If the
-        /// panel was never shown there is no enter time, and nothing is sent.
+        /// panel was never shown, or its time was already sent, there is no enter time, and
+        /// nothing is sent.
         /// </summary>
         public void SendKpiEV006()
         {
@@ -597,6 +605,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             // Reset so that a later hide with no explicit exit method reports "na".
             kpiExitMethod = "na";
+            kpiEnterTime = null;
         }
 
         private void InputPanelVisibilityChanged(object sender, bool visibility)
@@ -1303,7 +1312,7 @@ namespace Tizen.TV.Service.CommonSearch
         }
 
          /// <summary>
-         /// Every call also sends EV006 using the last recorded enter time. Exit methods must
+         /// Every call also sends EV006 for the panel's last showing, once. Exit methods must
          /// therefore be set before calling this or ProcessDone, as the key handlers do.
          /// </summary>
          public void HideInputPanel()
