@@ -355,6 +355,12 @@ namespace Tizen.TV.Service.CommonSearch
                         SearchLogger.Log("cutText = " + cutText);
                         SearchLogger.Log("indexOfLastSpace = " + indexOfLastSpace);
 
+                        // With no space after the start of the window, the piece is the whole window.
+                        if (indexOfLastSpace <= 0)
+                        {
+                            indexOfLastSpace = MaxTtsReadLength;
+                        }
+
                         if (indexOfLastSpace > 0)
                         {
                             readText = cutText.Substring(0, indexOfLastSpace);
@@ -529,8 +535,8 @@ namespace Tizen.TV.Service.CommonSearch
             // language must not be null.
             if (language.StartsWith("ur") || language.StartsWith("fa") || language.StartsWith("ar")
                  || language.StartsWith("he") || language.StartsWith("ckb") || language.StartsWith("kk")
-                 || language.StartsWith("ks") || language.StartsWith("ku") || language.StartsWith("ml")
-                 || language.StartsWith("ms") || language.StartsWith("pa") || language.StartsWith("sd"))
+                 || language.StartsWith("ks") || language.StartsWith("ku")
+                 || language.StartsWith("pa") || language.StartsWith("sd"))
             {
                 return UIDirection.RTL;
             }
