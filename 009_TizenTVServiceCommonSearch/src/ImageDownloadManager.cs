@@ -206,7 +206,7 @@ namespace Tizen.TV.Service.CommonSearch
         private const string BASE_PATH = "/run/user/5001/com.quavilor.tv.searchall/data/image/tmp/";
         private int normalIndex = 0;
         /// <summary>
-        /// Thumbnail downloads take ids counting up from 0 and image-box downloads take ids from
+        /// Thumbnail downloads take ids counting down from 0 and image-box downloads take ids from
         /// 1000, so each kind names its files from its own counter.
         /// </summary>
         private int priorityIndex = 1000;
@@ -259,7 +259,7 @@ namespace Tizen.TV.Service.CommonSearch
 
         private int GetNextNormalIndex()
         {
-            return normalIndex++;
+            return -normalIndex++;
         }
 
         private int GetNextPriorityIndex()
