@@ -82,6 +82,9 @@ namespace Tizen.TV.Service.CommonSearch
 				requestRecommendationTimer.Dispose();
 				requestRecommendationTimer = null;
 			}
+			EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_UPDATE_RENCENT_SELECTION_VIEW, OnRecentSelectionChanged);
+			EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_UPDATE_RENCENT_KEYWORD_VIEW, OnRecentKeywordChanged);
+			EventMediator.Remove(CommonDefine.Event.COMMONSEARCH_PARSE_UG_DATA_SUCCESS, OnUgDataReady);
 			return;
 		}
 
@@ -242,14 +245,15 @@ namespace Tizen.TV.Service.CommonSearch
 				{
 					index = 2;
 				}
-				if (data.Type == "UG")
+				if (data.Type == "UG" || data.Type == "Loading")
 				{
 					removeCount++;
 				}
 			}
 
-			// The UG rows are contiguous, so one range removal covers all of them. This is
-			// mirrored to the bridge at the same position.
+			// The UG rows, or the loading row of a request that has not reported, are contiguous,
+			// so one range removal covers all of them. This is mirrored to the bridge at the same
+			// position.
 			pageData.RemoveRange(index, removeCount);
 			SearchLogger.Log("----- position : " + index.ToString() + "----- removeCount : " + removeCount.ToString());
 			GetBridge().NotifyDataRemoved(0, index, removeCount, false);
