@@ -35,9 +35,12 @@ namespace Tizen.TV.Service.CommonSearch
                 (string)jsonFromStorage["countrycode"] != SystemSettingsWrapper.Instance.GetCountrycode() || (string)jsonFromStorage["vdlangcode"] != SystemSettingsWrapper.Instance.GetLanguage())
             {
                 SearchLogger.Log("invalid cache data !!!");
-                SearchLogger.Log("Time : current:" + currentTimestamp + ", cache : " + (string)jsonFromStorage["timestamp"]);
-                SearchLogger.Log("country : current : " + SystemSettingsWrapper.Instance.GetCountrycode() + ", cache : " + (string)jsonFromStorage["countrycode"]);
-                SearchLogger.Log("Language : current : " + SystemSettingsWrapper.Instance.GetLanguage() + ", cache : " + (string)jsonFromStorage["vdlangcode"]);
+                if (jsonFromStorage != null)
+                {
+                    SearchLogger.Log("Time : current:" + currentTimestamp + ", cache : " + (string)jsonFromStorage["timestamp"]);
+                    SearchLogger.Log("country : current : " + SystemSettingsWrapper.Instance.GetCountrycode() + ", cache : " + (string)jsonFromStorage["countrycode"]);
+                    SearchLogger.Log("Language : current : " + SystemSettingsWrapper.Instance.GetLanguage() + ", cache : " + (string)jsonFromStorage["vdlangcode"]);
+                }
                 // On a rejected cache the banner list stays empty and the launch count is neither
                 // read nor increased.
                 return;
