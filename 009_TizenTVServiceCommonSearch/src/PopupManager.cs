@@ -276,6 +276,7 @@ namespace Tizen.TV.Service.CommonSearch
                     popupParam["popupType"] = "game_pinpopup";
                     GHPinpopupPluginWrapper.Instance.param = popupParam;
                     GHPinpopupPluginWrapper.Instance.ShowPinPopup(popupParam, popupBgLayout, PopupHideCallback);
+                    isPopupCreated = true;
                     return;
                 case "bix_debug_popup":
                     popupParam["type"] = "bix_debug_popup";
