@@ -64,7 +64,7 @@ namespace Tizen.TV.Service.CommonSearch
                 var json = SafeJson.Parse(JsonHelper.ParseJson(strRecentKeywrodsFromStorage));
                 // If "state" doesn't parse, TryParse sets the out value to false, which turns
                 // saving off.
-                bool.TryParse((string)json["state"], out enableSaveRecentKeyword);
+                bool.TryParse(json["state"]?.ToString(), out enableSaveRecentKeyword);
 
                 var keywords = JsonHelper.ParseJson((string)json["keywords"]);
                 // Returning here also skips "imekeywords", so the typed list is loaded only when
