@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CommonSearch
                 UnitSizeHeight = LIST_H,
                 ColumnGap = LIST_ITEM_GAP,
                 TitleGap = LIST_TITLE_GAP,
-                Padding = new Extents(LIST_RIGHT_PADDING, LIST_LEFT_PADDING, 0, 0),
+                Padding = new Extents(LIST_LEFT_PADDING, LIST_RIGHT_PADDING, 0, 0),
             };
             list.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentUnit;
             list.ClippingEnabled = false;
