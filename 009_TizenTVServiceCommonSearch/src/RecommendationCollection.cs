@@ -36,7 +36,7 @@ namespace Tizen.TV.Service.CommonSearch
                         // More than one app in providers_summary takes the multi-provider path.
                         // Otherwise only a single provider that has a type is used, and anything
                         // else is skipped without a log.
-                        if (content_detail_json["providers_summary"]["list_of_apps"].Count > 1)
+                        if (content_detail_json["providers_summary"]?["list_of_apps"]?.Count > 1)
                         {
                             ParseMoreTypeContent(content_detail_json);
                         }
