@@ -83,9 +83,12 @@ namespace Tizen.TV.Service.CommonSearch
                 if (recommendationDataCache == null || recommendationDataCache["timestamp"] == null || (curTime - long.Parse((string)recommendationDataCache["timestamp"], NumberStyles.Any, CultureInfo.InvariantCulture)) > 3600000 || recommendationDataCache["countrycode"] == null || recommendationDataCache["vdlangcode"] == null || recommendationDataCache["cache_data"] == null || (string)recommendationDataCache["countrycode"] != SystemSettingsWrapper.Instance.GetCountrycode() || (string)recommendationDataCache["vdlangcode"] != SystemSettingsWrapper.Instance.GetLanguage())
                 {
                     SearchLogger.Log("invalid cache data !!!");
-                    SearchLogger.Log("Time : current:" + curTime + ", cache : " + (string)recommendationDataCache["timestamp"]);
-                    SearchLogger.Log("country : current : " + SystemSettingsWrapper.Instance.GetCountrycode() + ", cache : " + (string)recommendationDataCache["countrycode"]);
-                    SearchLogger.Log("Language : current : " + SystemSettingsWrapper.Instance.GetLanguage() + ", cache : " + (string)recommendationDataCache["vdlangcode"]);
+                    if (recommendationDataCache != null)
+                    {
+                        SearchLogger.Log("Time : current:" + curTime + ", cache : " + (string)recommendationDataCache["timestamp"]);
+                        SearchLogger.Log("country : current : " + SystemSettingsWrapper.Instance.GetCountrycode() + ", cache : " + (string)recommendationDataCache["countrycode"]);
+                        SearchLogger.Log("Language : current : " + SystemSettingsWrapper.Instance.GetLanguage() + ", cache : " + (string)recommendationDataCache["vdlangcode"]);
+                    }
                     return;
                 }
 
@@ -232,10 +235,19 @@ namespace Tizen.TV.Service.CommonSearch
                         EventMediator.Trigger(CommonDefine.Event.COMMONSEARCH_PARSE_UG_DATA_SUCCESS, null);
                     }, UITaskSchedulerService.Instance.GetUITaskScheduler());
                 }
+                else
+                {
+                    StateMachine.EnterPointState.isDataInvalid = true;
+                    EventMediator.Trigger(CommonDefine.Event.COMMONSEARCH_PARSE_UG_DATA_SUCCESS, null);
+                    ShowWindow();
+                }
             }
             catch(Exception ex)
             {
                 SearchLogger.Log("Catch Exception : " + ex);
+                StateMachine.EnterPointState.isDataInvalid = true;
+                EventMediator.Trigger(CommonDefine.Event.COMMONSEARCH_PARSE_UG_DATA_SUCCESS, null);
+                ShowWindow();
             }
 
             SearchLogger.Log("----- end");
