@@ -209,6 +209,13 @@ namespace Tizen.TV.Service.CommonSearch
             { // unregist callback
                 list.ListEvent -= List_ListEvent;
                 list.ItemClickEvent -= List_ItemClickEvent;
+                if (ttsSendTimer != null)
+                {
+                    ttsSendTimer.Stop();
+                    ttsSendTimer.Tick -= ttsSendTimerTick;
+                    ttsSendTimer.Dispose();
+                    ttsSendTimer = null;
+                }
             }
             base.Dispose(type);
             SearchLogger.Log("-----end");
