@@ -38,6 +38,7 @@ namespace Tizen.TV.Service.CommonSearch
         public void SetChangedCbEvents()
         {
             SystemSettings.SetChangedCb(SystemSettingsKey.SYSTEM_SETTINGS_KEY_KEYBOARD_SETTINGS_KEYBOARD_OPTIONS_KEYBOARD_LANGUAGE, OnKeyboardLanguageChanged, IntPtr.Zero);
+            SystemSettings.SetChangedCb(SystemSettingsKey.SYSTEM_SETTINGS_LOCALE_LANGUAGE, OnChangeLanguage, IntPtr.Zero);
             SystemSettings.SetChangedCb(SystemSettingsKey.SYSTEM_SETTINGS_KEY_TTS_SUPPORT, OnChangeTtsSupport, IntPtr.Zero);
             SystemSettings.SetChangedCb(SystemSettingsKey.SYSTEM_SETTINGS_KEY_UX_GAMEMODE_HIGH_CONTRAST, OnChangeHighConstrast, IntPtr.Zero);
             SystemSettings.SetChangedCb(SystemSettingsKey.SYSTEM_SETTINGS_KEY_UX_GAMEMODE_BACKGROUND_MAGNIFICATION, OnChangeEnlarge, IntPtr.Zero);
