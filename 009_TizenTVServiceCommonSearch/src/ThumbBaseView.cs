@@ -56,7 +56,7 @@ namespace Tizen.TV.Service.CommonSearch
         {
             SearchLogger.Log("e.Hover.GetState(0) :　" + e.Hover.GetState(0).ToString());
             ThumbBaseView view = source as ThumbBaseView;
-            if (view != null && view != null)
+            if (view != null && view.itemData != null)
             {
                 // Down and Motion show the toast, and Finished, Interrupted and Leave hide it.
                 if (e.Hover.GetState(0) == PointStateType.Down || e.Hover.GetState(0) == PointStateType.Motion)
