@@ -132,6 +132,7 @@ namespace Tizen.TV.Service.CommonSearch
             }
             FunctionProvider.Instance.UpdateLayout(this);
             SearchLogger.Log("UnitSizeWidth = " + UnitSizeWidth);
+            EventMediator.On(CommonDefine.Event.COMMONSEARCH_CHANGE_LANGUAGE, OnLanguageChangeCB);
         }
 
         private void TrySayingText_Relayout(object sender, EventArgs e)
@@ -360,9 +361,9 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.Log();
             Name = "VoiceHintBanner";
             rootLayout = new Layout(LayoutTypes.LINEAR_LAYOUT);
-            this.Add(rootLayout);
 
             CreateBG();
+            this.Add(rootLayout);
         }
 
         private void CreateBG()
@@ -405,6 +406,8 @@ namespace Tizen.TV.Service.CommonSearch
             };
             dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            this.Add(fitimageLayout);
+            this.Add(dimLayout);
         }
 
         public void BindData(List<string> hintList)
