@@ -277,11 +277,12 @@ namespace Tizen.TV.Service.ViewPlugin
                     // keeps FONT_SIZE_32 without being measured.
                     int textHeight = AppsCommonDefine.GROUP_CATEGORY_TILE_H;
                     int fontSize = AppsCommonDefine.FONT_SIZE_32;
-                    // Shrinks the title until it fits. The loop ends only when the measured height
-                    // is no more than GROUP_CATEGORY_MAINTEXT_H, and each pass lowers the font by
+                    // Shrinks the title until it fits. The loop ends when the measured height
+                    // is no more than GROUP_CATEGORY_MAINTEXT_H or the font cannot shrink further
+                    // while staying positive, and each pass lowers the font by
                     // 4 points. For example, if 32 measures too tall, 28 is tried, then 24, and
                     // the first size that fits becomes PointSize.
-                    while (textHeight > AppsCommonDefine.GROUP_CATEGORY_MAINTEXT_H)
+                    while (textHeight > AppsCommonDefine.GROUP_CATEGORY_MAINTEXT_H && fontSize > 4)
                     {
                         textHeight = AppsCommonFunction.GetTextHeightForWidth(
                             elementData["title"]?.ToFullString(),
