@@ -190,7 +190,11 @@ namespace Tizen.TV.Service.ViewPlugin
             }
             // A path containing ".json" is treated as an animation and sized as a square from the
             // icon width (W x W). Any other path gets the unlock icon size.
-            if(this.focusedIconSrc.Contains(".json"))
+            if (this.iconImage == null)
+            {
+                return;
+            }
+            if(this.focusedIconSrc?.Contains(".json") == true)
             {
                 this.iconImage.UnitSize = new FLUX.UnitSize(AppsCommonDefine.SETTING_CATEGORY_ICON_W, AppsCommonDefine.SETTING_CATEGORY_ICON_W);  
                 AppsCommonLogger.Debug("set size");
