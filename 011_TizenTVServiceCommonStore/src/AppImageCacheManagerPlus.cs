@@ -252,15 +252,16 @@ namespace Tizen.TV.Service.CommonStore
                                     if (File.Exists(oldImageFile))
                                     {
                                         File.Delete(oldImageFile);
-                                        cacheInfo.objectDict.Remove(appId);
                                     }
                                 }
+                                cacheInfo.objectDict.Remove(appId);
                             }
 
                             //delete old value if fileName exist
                             foreach (KeyValuePair<string, string> oldItem in cacheInfo.objectDict)
                             {
-                                if(oldItem.Value == cacheInfo.tailOfFileIndex.ToString())
+                                JsonData oldObj = JsonMapper.ToObject(oldItem.Value);
+                                if(oldObj != null && oldObj["fileName"] != null && oldObj["fileName"].ToString() == cacheInfo.tailOfFileIndex.ToString())
                                 {
                                     AppsLogger.Log("another file with same value, need to remove, cacheInfo.currentCount = " + cacheInfo.tailOfFileIndex);
                                     // The break right after Remove is required, because continuing
@@ -322,7 +323,7 @@ namespace Tizen.TV.Service.CommonStore
                 return;
             }
 
-            AddImageList(imageUrlList, true);
+            AddImageList(new Dictionary<string, string>(imageUrlList), true);
         }
 
         private void AddImageList(Dictionary<string, string> urlList, bool save)
@@ -361,6 +362,15 @@ namespace Tizen.TV.Service.CommonStore
                                 imageBuffer = new ImageBuffer(url);
                                 imageBuffer.SaveToFile(fileName);
                                 AppsLogger.Log("SaveToFile end");
+                                foreach (KeyValuePair<string, string> oldItem in cacheInfo.objectDict)
+                                {
+                                    JsonData oldObj = JsonMapper.ToObject(oldItem.Value);
+                                    if(oldObj != null && oldObj["fileName"] != null && oldObj["fileName"].ToString() == cacheInfo.tailOfFileIndex.ToString())
+                                    {
+                                        cacheInfo.objectDict.Remove(oldItem.Key);
+                                        break;
+                                    }
+                                }
                                 //add image and url info in hashtable
 
                                 JsonData obj = new JsonData();
@@ -415,7 +425,10 @@ namespace Tizen.TV.Service.CommonStore
                     AppsLogger.Log("addImageTaskCount = " + addImageTaskCount + ", count = " + checkCount);
                     checkCount--;
                 }
-                SaveCacheInfoDirectly();
+                lock(threadLock)
+                {
+                    SaveCacheInfoDirectly();
+                }
                 AppsLogger.Log("");
             });
         }
@@ -488,7 +501,10 @@ namespace Tizen.TV.Service.CommonStore
                     if(!string.IsNullOrEmpty(urlSaved) && !url.Equals(urlSaved))
                     {
                         AppsLogger.E("urlSaved exists, but it has changed");
-                        DeleteSingleImage(appId, urlSaved);
+                        lock(threadLock)
+                        {
+                            DeleteSingleImage(appId, urlSaved);
+                        }
                     }
 
                     cachedUrl = cacheDirPath + "/" + fileName + IMAGE_POSTFIX;
