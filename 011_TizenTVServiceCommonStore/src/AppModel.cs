@@ -408,7 +408,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 IsUsbInstall = false;
             }
-            app_widget_category = data["app_title"].ToString();
+            app_widget_category = data["app_widget_category"]?.ToString();
             AppsLogger.Log("UpdateInstalledFlags end!", AppsLogger.LogLevel.LOG_ERROR);
         }
     }
