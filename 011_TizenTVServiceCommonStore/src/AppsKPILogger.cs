@@ -172,8 +172,8 @@ namespace Tizen.TV.Service.CommonStore
 			{
 				// The same page opened for another app, such as the detail page of a new app,
 				// counts as a new visit.
-				if ((optionD != null) && optionD.ContainsKey("appid") && pageKPIInfo[curPageName]["d"].ContainsKey("appid")
-					&& (optionD["appid"] != pageKPIInfo[curPageName]["d"]["appid"]))
+				if ((optionD != null) && optionD.ContainsKey("appid") && (pageKPIInfo[curPageName]["d"] != null) && pageKPIInfo[curPageName]["d"].ContainsKey("appid")
+					&& (optionD["appid"].ToString() != pageKPIInfo[curPageName]["d"]["appid"].ToString()))
 				{
 					LeavePage(curPageName);
 				}
