@@ -149,7 +149,8 @@ namespace Tizen.TV.Service.CommonStore
                     break;
 
                 default:
-                    break;
+                    AppsLogger.Log("Unsupported popup type: " + para.Type);
+                    return;
             }
 
             // Panel size comes from the caller's para; a default para gives 120 x 100.
