@@ -748,9 +748,9 @@ namespace Tizen.TV.Service.CommonStore
                 viewModel.FetchData(e.ItemIndex);
                 if (null != dropDownButton)
                 {
-                    // The label is taken from deviceData, which was built once at render time, not
-                    // from the refreshed DeviceList.
-                    dropDownButton.Text = ((ListItemModel)deviceData[e.ItemIndex]).MainText;
+                    // The label is taken from the refreshed DeviceList, which matches the rows
+                    // shown in the dropdown.
+                    dropDownButton.Text = ((ListItemModel)viewModel.DeviceList[e.ItemIndex]).MainText;
                 }
                 HideDropdownList();
                 // A new device loads a new app list, so the selection totals are cleared before
@@ -829,6 +829,8 @@ namespace Tizen.TV.Service.CommonStore
                 AppsLogger.Log("Exist in new deviceList", AppsLogger.LogLevel.LOG_ERROR);
                 viewModel.DeviceIndex = index;
                 RefreshDropDown(index);
+                ResetSelectAppInfo();
+                UpdateButtonAndAppInfoState();
             }
             else
             {
