@@ -965,11 +965,13 @@ namespace Tizen.TV.Service.CommonStore {
                 var syncState = SyncWrapper.GetAppSyncState();
                 AppsLogger.Log("syncState = " + syncState);
                 // While installing, the button is disabled once progress is outside 0..99 or app
-                // sync has not finished. Otherwise Disabled keeps its earlier value, which lets
+                // sync has not finished. Otherwise it is enabled, which lets
                 // the cancel action stay reachable.
                 if(installProgress < 0 || installProgress >= 100 || syncState == AppSyncStatus.InProgress || syncState == AppSyncStatus.NotStarted){
                     AppsLogger.Log("set installButton disabled true");
                     installButton.Disabled = true;
+                }else{
+                    installButton.Disabled = false;
                 }
             }else if(detailViewModel != null && detailViewModel.model != null && WasWrapper.IsInstalledApp(detailViewModel.model.id)){
                 AppsLogger.Log("app status is : IsInstalledApp");
