@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.CommonStore
                 this.scrollBgLayout.Add(this.detailListHView);
                 this.detailListHView.Show();
             }
-            else
+            else if (null != this.detailViewModel)
             {
                 this.RenderReleatedList();
             }
@@ -776,7 +776,7 @@ namespace Tizen.TV.Service.CommonStore
         {
             AppsLogger.Log("[DetailListView]OnPinAccepted : " + o, AppsLogger.LogLevel.LOG_ERROR);
             EventMediator.Remove("EVENT_PIN_ACCEPTED", OnPinAccepted);
-            if (model.Id == o?.ToString())
+            if (null != model && model.Id == o?.ToString())
             {
                 pinAccepted = true;
                 StartTimer(10);
@@ -832,11 +832,8 @@ namespace Tizen.TV.Service.CommonStore
                         AppsLogger.Log("this.detailViewModel.DataList_Screen.Count = " + detailViewModel.DataList_Screen.Count.ToString(), AppsLogger.LogLevel.LOG_ERROR);
                         List<List<object>> dataList = new List<List<object>>();
                         dataList = this.detailViewModel.GetDataListOfScreenShot();
-                        // An empty result leaves the row's previous items in place.
-                        if (dataList.Count > 0)
-                        {
-                            (this.screenshotList.GetBridge() as ListHBridge)?.ResetData(dataList);
-                        }
+                        // An empty result clears the row's previous items.
+                        (this.screenshotList.GetBridge() as ListHBridge)?.ResetData(dataList);
                     }
                     catch (Exception e)
                     {
@@ -851,8 +848,7 @@ namespace Tizen.TV.Service.CommonStore
                         AppsLogger.Log("this.detailViewModel.DataList_Related.Count = " + detailViewModel.DataList_Related.Count.ToString(), AppsLogger.LogLevel.LOG_ERROR);
                         List<List<object>> dataList = new List<List<object>>();
                         dataList = this.detailViewModel.GetDataListOfRelatedApp();
-                        // As with screenshots, an empty related list leaves the existing items in
-                        // place.
+                        // An empty related list leaves the existing items in place.
                         if (dataList.Count > 0)
                         {
                             (this.detailListHView.GetBridge() as ListHBridge)?.ResetData(dataList);
