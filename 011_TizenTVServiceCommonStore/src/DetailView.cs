@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.CommonStore
                 var param = viewInfo.navigateViewInfo.Parameter as AppsViewInfo;
                 if (param != null)
                 {
-                    appId = param.AppID;
+                    appId = param.AppID ?? appId;
                     AppsLogger.Log("this.appId = " + appId, AppsLogger.LogLevel.LOG_ERROR);
                     // A null AppID in the navigation parameter means no new app was passed, so the
                     // app ID is taken from the current view info. If that is also missing, appId
@@ -175,10 +175,14 @@ namespace Tizen.TV.Service.CommonStore
             // Registered before the view model lookup below, because a view model with valid data
             // fires EVENT_SHOW_DETAIL at once and the page only renders through this handler.
             // HideView removes it again.
+            EventMediator.Remove("EVENT_SHOW_DETAIL", OnShowDetailView);
             EventMediator.On("EVENT_SHOW_DETAIL", OnShowDetailView);
 
             if (detailBgLayout != null)
+            {
+                detailBgLayout.KeyEvent -= KeyEventHandler;
                 detailBgLayout.KeyEvent += KeyEventHandler;
+            }
 
             AddEventListener();
 
@@ -223,8 +227,8 @@ namespace Tizen.TV.Service.CommonStore
             // Runs first, while appId still names the app this page showed.
             UpdateKPIOption();
             bContentExist = false;
-            detailViewModel.CancelFetch();
-            detailViewModel.RemoveEventListener();
+            detailViewModel?.CancelFetch();
+            detailViewModel?.RemoveEventListener();
 
             EventMediator.Remove("EVENT_SHOW_DETAIL", OnShowDetailView);
             RemoveEventListener();
