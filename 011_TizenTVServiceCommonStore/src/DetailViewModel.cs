@@ -124,6 +124,8 @@ namespace Tizen.TV.Service.CommonStore
             // response arrives.
             this.appId = appId;
             model = new DetailModel();
+            bDetailValid = false;
+            bIapValid = false;
             AddEventListener();
 
             ServerAPI.GetInstance().GetDetailData(appId);
@@ -356,6 +358,13 @@ namespace Tizen.TV.Service.CommonStore
                 {
                     ListItemModel item = new ListItemModel();
                     item.Thumbnail = model.screenshot2;
+                    ScreenshotCollection.AddModel(item);
+                }
+
+                if (model.screenshot3.Length > 0)
+                {
+                    ListItemModel item = new ListItemModel();
+                    item.Thumbnail = model.screenshot3;
                     ScreenshotCollection.AddModel(item);
                 }
 
@@ -622,8 +631,8 @@ namespace Tizen.TV.Service.CommonStore
         }
         
         /// <summary>
-        /// The label is always set first, even when the method then returns false to hide the
-        /// button. It returns whether the app can still be added.
+        /// The label is set first when a model exists, even when the method then returns false to
+        /// hide the button. It returns whether the app can still be added.
         /// </summary>
         public bool UpdateAddToHomeBtnText()
         {
@@ -646,6 +655,10 @@ namespace Tizen.TV.Service.CommonStore
             }
             else
             {
+                if (null == model)
+                {
+                    return false;
+                }
                 JsonData appInfo = WasWrapper.GetAppInfo(appId);
                 if (null != appInfo)
                 {
