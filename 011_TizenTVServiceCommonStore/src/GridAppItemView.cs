@@ -111,12 +111,14 @@ namespace Tizen.TV.Service.CommonStore
             {
                 serverThumbnailUrl = itemData.Thumbnail;
                 MainImageResourceURL = "";
+                cachedMainThumbnail = null;
             }
 
             if (itemData.Icon != null && itemData.Icon.Length > 0)
             {
                 serverSubIcon = itemData.Icon;
                 SubImageResourceURL = "";
+                cachedSubImage = null;
             }
 
             // While the grid list's repeat key is held, both pictures stay empty to skip loading.
@@ -126,6 +128,8 @@ namespace Tizen.TV.Service.CommonStore
             {
                 MainImageResourceURL = "";
                 SubImageResourceURL = "";
+                IsMainImageLoadFail = true;
+                IsSubImageLoadFail = true;
             }
             else
             {
