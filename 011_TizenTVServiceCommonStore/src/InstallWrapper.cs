@@ -294,7 +294,13 @@ namespace Tizen.TV.Service.CommonStore
             // payload carries app_id, so both keys are kept.
             jsonData["appID"] = jsonData["app_id"];
 
-            // Every event is sent twice: under its store name for general listeners, and as
+            if (!jsonData["eventType"].IsString)
+            {
+                AppsLogger.Log("eventType not mapped, no event sent");
+                return;
+            }
+
+            // Every mapped event is sent twice: under its store name for general listeners, and as
             // EVENT_ID_<app id> for that one app's views, e.g. EVENT_ID_abc.
             EventMediator.Trigger((string)jsonData["eventType"], jsonData);
 
