@@ -96,6 +96,7 @@ namespace Tizen.TV.Service.CommonStore
                     isShowing = false;
 
                     StoreEventMed.Remove("EVENT_DEACTIVE_HIDE_POPUP", OnDeactiveHide);
+                    StoreEventMed.Remove("EVENT_ID_" + ItemModel?.Id, OnInstallEvent);
                     StoreEventMed.Remove("EVENT_PRESSDIM_HIDE_MENU", OnDeactiveHide);
                     StoreEventMed.Remove("EVENT_BETATEST_APP_TARGET_GRPUP_TYPE_CHANGED", OnBetaAppTargetTypeChanged);
                     this.downloadLinearView.StateSelectEnabled = false;
@@ -165,6 +166,7 @@ namespace Tizen.TV.Service.CommonStore
                 ContextMenuList.KeyEvent -= OnKeyPressed;
                 ContextMenuList.ItemClickEvent -= OnContextMenuListItemPress;
                 ContextMenuList.ListEvent -= OnListEvent;
+                StoreEventMed.Remove("EVENT_ID_" + ItemModel?.Id, OnInstallEvent);
                 CommonFunctions.ComponentDispose(this.ContextMenuList);
                 ContextMenuList = null;
             }
