@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.CommonStore
         {
             if (null != headerBg)
             {
-                headerBg.Show();
+                headerBg.Hide();
             }
         }
 
