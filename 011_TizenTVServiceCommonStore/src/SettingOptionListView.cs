@@ -242,6 +242,10 @@ namespace Tizen.TV.Service.CommonStore
         {
             AppsLogger.Log("");
             RemoveEventListener();
+            if (itemModel != null)
+            {
+                flux::EventMediator.Remove("EVENT_ID_" + itemModel.Id, OnEventHandler);
+            }
             flux::EventMediator.Remove("EVENT_SETTING_LIST_FOCUS", OnSettingListFocus);
             flux::EventMediator.Remove("EVENT_SETTING_CHECK_DATA_COUNT", CheckDataListCount);
             if (null != optionList)
@@ -654,7 +658,7 @@ namespace Tizen.TV.Service.CommonStore
             }
             else
             {
-                addToHomeText = StoreResources.GetText("TV_SID_ADD_TO_HOME");
+                addToHomeText = StoreResources.GetText("COM_TV_SID_ADD_TO_HOME");
             }
             AppsLogger.Log("addToHomeText :" + addToHomeText);
             int itemIndex = -1;
@@ -807,6 +811,7 @@ namespace Tizen.TV.Service.CommonStore
             if (null != optionList)
             {
                 HideView();
+                flux::EventMediator.On("EVENT_ON_ACTIVE", OnActive);
                 isDeleteItemClick = false;
                 isViewDetailItemPress = false;
             }
