@@ -395,6 +395,9 @@ namespace Tizen.TV.Service.CommonStore
         {
             AppsLogger.Log("", AppsLogger.LogLevel.LOG_ERROR);
 
+            listView?.DestroyView();
+            listView = null;
+
             if (null != settingBgLayout)
             {
                 CommonFunctions.ComponentDispose(settingBgLayout);
