@@ -956,7 +956,7 @@ namespace Tizen.TV.Service.CommonStore
 
                 AppsLogger.Log("ret = " + (installInfo != null));
 
-                if (installInfo == null)
+                if (installInfo == null || !installInfo.IsObject)
                 {
                     return false;
                 }
