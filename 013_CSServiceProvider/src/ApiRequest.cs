@@ -234,7 +234,7 @@ namespace CSServiceProvider
             {
                 // Clears only the flag for the form that was requested. The two forms are tracked
                 // separately but share one callback slot and one lineupsResp.
-                if (zipcode == "")
+                if (string.IsNullOrEmpty(zipcode))
                 {
                     serverApiType &= ~ServerApiType.Lineups_AllLocations;
                 }
@@ -409,6 +409,7 @@ namespace CSServiceProvider
                 case ServerApiType.Lineups_AllLocations:
                 case ServerApiType.Lineups_Zipcode:
 
+                    apiType = string.IsNullOrEmpty(zipcode) ? ServerApiType.Lineups_AllLocations : ServerApiType.Lineups_Zipcode;
                     if ((serverApiType & apiType) != ServerApiType.InvalidType)
                     {
                         Log.Err(apiType.ToString() + " api is running.");
