@@ -15,6 +15,7 @@ namespace CSServiceProvider
         #region static
 		private AppManager()
         {
+            InitEnvironment();
         }
 
 		/// <summary>
@@ -27,6 +28,11 @@ namespace CSServiceProvider
         public void LaunchApp()
         {
             var calleeAppId = GetCalleeAppId();
+            if (string.IsNullOrEmpty(calleeAppId))
+            {
+                Log.Err("CalleeId is empty ");
+                return;
+            }
 
             // CalleeId is read before it is removed here, so the target id is not forwarded in the
             // launch request.
