@@ -66,8 +66,11 @@ namespace CSServiceProvider
         protected override void Dispose(DisposeTypes type)
         {
             Log.Start();
-            HoverEvent -= OnCustomHoverEvent;
-            base.Dispose(DisposeTypes.Explicit);
+            if (type == DisposeTypes.Explicit)
+            {
+                HoverEvent -= OnCustomHoverEvent;
+            }
+            base.Dispose(type);
         }
     }
 }
