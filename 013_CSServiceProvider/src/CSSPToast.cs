@@ -39,10 +39,10 @@ namespace CSServiceProvider
                 toastPopup.PositionUsesPivotPoint = true;
                 toastPopup.ParentOrigin = ParentOrigin.Center;
                 toastPopup.PivotPoint = PivotPoint.Center;
-                toastPopup.MessageText = text;
                 toastPopup.UnitSizeWidth = 60;
                 toastPopup.UnitSizeHeight = 10;
             }
+            toastPopup.MessageText = text;
             toastPopup.Show();
             toastPopup.RaiseToTop();
             // The timer starts before the popup is added to a layer, so hiding is already
