@@ -179,6 +179,7 @@ namespace CSServiceProvider
                 if (hasProvider)
                 {
                     basicButton1.Text = CSSPTextResources.TextResources.Resources.SID_OK;
+                    basicButton2 = null;
 
                 }
                 else
@@ -265,7 +266,7 @@ namespace CSServiceProvider
                 strTTS = TtsUtil.Instance.ConcatTtsText(strTTS, bodyTextBox_1_3_2.Text, ", ");
                 // A single button means the provider summary is shown. Two buttons means the
                 // question in the third body box is read before the first button.
-                if (!basicButton2)
+                if (basicButton2 == null)
                 {
                     strTTS = TtsUtil.Instance.ConcatTtsText(strTTS, basicButton1.Text, ", ");
                 }
