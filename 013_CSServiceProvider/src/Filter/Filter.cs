@@ -261,6 +261,7 @@ namespace CSServiceProvider.Filter
                     filterData.detectedLineupList.Add(mbrSelectedProvider);
                     filterData.bIsUsingDetectPrd = true;
                     esource = tempEsource;
+                    strSource = CSSPTextResources.TextResources.Resources.SID_ANTENNA;
                     tmpInfo.eTvSourceType = tempEsource;
                     tmpInfo.eTvSource = (Tizen.TV.Broadcast.Hybridcast.Types.Source)mbrPnpSource;
                 }
