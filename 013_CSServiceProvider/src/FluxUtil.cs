@@ -138,6 +138,10 @@ namespace CSServiceProvider
             // A null view is ignored and no entry is made.
             if (value != null)
             {
+                if (name2View.TryGetValue(name, out View old) && old != value)
+                {
+                    this.Remove(old);
+                }
                 // The view's own Name is overwritten with the key it is stored under.
                 value.Name = name;
                 this.Add(value);
@@ -207,6 +211,10 @@ namespace CSServiceProvider
             name2View = name2View ?? new Dictionary<string, View>();
             if (value != null)
             {
+                if (name2View.TryGetValue(name, out View old) && old != value)
+                {
+                    this.Remove(old);
+                }
                 value.Name = name;
                 this.Add(value);
                 this.UpdateLayout();
