@@ -540,9 +540,13 @@ namespace CSServiceProvider
                         }
                         break;
                     }
-                // Other popup events leave showingOSDStyle set, so clicks stay blocked until Done
-                // or Cancel arrives.
+                // A popup hidden by others clears showingOSDStyle. Other popup events leave it set,
+                // so clicks stay blocked until Done or Cancel arrives.
                 case InputFieldEventType.HideByOthers:
+                    {
+                        showingOSDStyle = FUNCTIONOSD_STATUS.OSD_HIDDEN;
+                        break;
+                    }
                 default:
                     {
                         break;
