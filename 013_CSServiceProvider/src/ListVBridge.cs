@@ -219,16 +219,20 @@ namespace CSServiceProvider
 
         internal void ResetData(List<List<IDATA>> datas)
         {
-            // ClearData empties the previous inner lists in place. If a caller passes the same
-            // lists again, they are emptied before being reused.
-            ClearData(notify: false);
+            // ClearData empties the previous inner lists in place, so it is skipped when a caller
+            // passes any of the same lists again.
+            if (mDatas != datas && (mDatas == null || !mDatas.Intersect(datas).Any()))
+                ClearData(notify: false);
             mDatas = datas;
             NotifyDataReset(notifyResetViews: true);
         }
 
         internal void ResetData(List<IDATA> datas)
         {
-            ClearData(notify: false);
+            if (mDatas == null || !mDatas.Contains(datas))
+                ClearData(notify: false);
+            else
+                mDatas.Clear();
             // Needed after Clear(), which left mDatas null. The result is always exactly one
             // group.
             if (mDatas == null)
