@@ -188,6 +188,11 @@ namespace CSServiceProvider
             // A selectedIdx of -1 means no saved city. The guide then reads the region count and
             // the focused region. Otherwise it reads the selected region's city count, the city
             // name and the "selected" phrase. "{0}" becomes the count, so 17 regions gives "17".
+            if (regionList == null)
+            {
+                TtsUtil.Instance.Play(tts);
+                return;
+            }
             if (cityListSelectedIdx == -1)
             {
                 tts = TtsUtil.Instance.ConcatTtsText(tts, TextResources.Resources.COM_SID_POPUP_WIDGET_SHOW_GUIDE, ", ");
@@ -785,12 +790,12 @@ namespace CSServiceProvider
                     cityListSelectedIdx = e.ItemIndex;
                     SetCityListSelectedStatus(true);
 
-                    // The result name joins the region tile text saved by
-                    // SetRegionListSelectedStatus with the city tile text saved by
+                    // The result name joins the name of the region whose cities the right list
+                    // shows with the city tile text saved by
                     // SetCityListSelectedStatus. For example, "North" and "Bay" give "North Bay".
                     // GetPreSelectedItemIndex splits that shape at the first space to find the
                     // region again.
-                    inputFieldData.cityname = inputFieldData.cityname + " " + tmpSelCityName;
+                    inputFieldData.cityname = regionList[regionListRealizedIdx].name + " " + tmpSelCityName;
 
                     inputFieldData.type = InputFieldEventType.DoneEvent;
                     popupKeyEvent?.Invoke(this, inputFieldData);
@@ -857,7 +862,8 @@ namespace CSServiceProvider
                             list_Item.Selected = false;
                             list_Item.Selected = true;
 
-                            // This tile text becomes the region part of the returned name.
+                            // The tile text is held as the name until a city is confirmed,
+                            // which names the region shown in the city list instead.
                             inputFieldData.cityname = list_Item.MainText;
                         }
 
