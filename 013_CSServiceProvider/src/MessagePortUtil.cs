@@ -73,6 +73,9 @@ namespace CSServiceProvider
             catch (Exception e)
             {
                 Log.All("messageport create failed: " + e.Message);
+                DeInit();
+                createTimerSecs = 0;
+                TimerUtil.StartTimer(ref createTimer, 1000, CreateMessagePortTimerCB);
             }
         }
 
