@@ -53,6 +53,7 @@ namespace CSServiceProvider
             SaveAndBlockFocus(parentView);
             try
             {
+                appControl.ExtraData?.Remove("cmd");
                 appControl.ExtraData?.Add("launch_mode", "launch_no_toggle");
                 appControl.ExtraData?.Add("skipdone","skip");
                 appControl.ExtraData?.Add("type", "NUM_ZIP");
