@@ -686,7 +686,7 @@ namespace CSServiceProvider
             }
             // The page log is sent for every exit type.
             CSSPKPILog.Instance.SendKpiPG014PageLog(eNextType, LaunchManager.Instance.kpiData);
-            SwitchPage("ProviderSelPage", NextStepType.NEXT_STEP_SUCESS);
+            SwitchPage("ProviderSelPage", eNextType);
         }
 
         private bool TimerDelaySwitchCB(object source, EventArgs e)
