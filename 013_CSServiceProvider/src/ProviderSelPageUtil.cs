@@ -165,7 +165,7 @@ namespace CSServiceProvider
 
                 // The upper bound keeps the lookup inside the list, so the MBR name is copied only
                 // for the two special entries.
-                if (selectedIndex >= lineupList.Count - 2 && selectedIndex < lineupList.Count)
+                if (selectedIndex >= 0 && selectedIndex >= lineupList.Count - 2 && selectedIndex < lineupList.Count)
                 {
                     Log.Err("mbr_name: " + lineupList[selectedIndex].msoMbrName);
                     settingViewInfo.strMbrName = lineupList[selectedIndex].msoMbrName;
