@@ -238,7 +238,7 @@ namespace CSServiceProvider
         public static bool IsNumZipCode()
         {
             ConfigurationResponse configResp = ApiRequest.Instance?.GetConfigurationResp();
-            string strSimpleCode = configResp?.sp_config.sample_zipcode;
+            string strSimpleCode = configResp?.sp_config?.sample_zipcode;
             Log.Err("strSimpleCode: " + strSimpleCode);
             if (!string.IsNullOrEmpty(strSimpleCode))
             {
