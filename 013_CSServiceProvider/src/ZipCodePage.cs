@@ -352,6 +352,8 @@ namespace CSServiceProvider
                 if (response == null || response.httpResult == null)
                 {
                    Log.Err("no lineuplist.");
+                   StopFullScreenLoading();
+                   HideNativeLoading("ZipCodePage");
                    PopupMgr.Instance.ShowRequestFailedPopup(-1, "1015401", PageBackEventCB);
                     return;
                 }
