@@ -149,7 +149,7 @@ namespace NudgeService.Common
             // dotnet local : en-US, en-GB, en-AU
 
             string menuLanguage = null;
-            SystemSettings.GetValueString(SystemSettingsKey.LocaleCountry, out menuLanguage);
+            SystemSettings.GetValueString(SystemSettingsKey.LocaleLanguage, out menuLanguage);
             // Throws if the setting leaves menuLanguage null, because TizenToDotnetLocale calls
             // Contains on it.
             string loadedLocaleWinCE = TizenToDotnetLocale(menuLanguage);
