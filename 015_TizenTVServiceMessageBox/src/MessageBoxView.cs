@@ -100,9 +100,9 @@ namespace Tizen.TV.Service.MessageBox
             eventArgs["popupType"] = popupType;
             eventArgs["title"] = title;
             eventArgs["message"] = message;
-            // Reports the button focused at start. defaultFocus must index one of the collected
-            // button texts.
-            eventArgs["buttonText"] = buttonList[defaultFocus];
+            // Reports the button focused at start, or an empty text when defaultFocus does not
+            // index one of the collected button texts.
+            eventArgs["buttonText"] = (defaultFocus >= 0 && defaultFocus < buttonList.Count) ? buttonList[defaultFocus] : "";
             eventArgs["eventType"] = CommonDefines.EVENT_MSGBOX_SHOWN;
             eventArgs["preset"] = preset;
             MsgBoxCallBack?.Invoke(null, eventArgs);
@@ -219,9 +219,8 @@ namespace Tizen.TV.Service.MessageBox
 
             popup.ButtonCount = buttonNum;
 
-            // Assumes buttonList holds buttonNum entries, which means every key from button0Text
-            // to the last button was supplied.
-            for (int i = 0; i < buttonNum; i++)
+            // Sets text for at most buttonNum buttons, and only as many as buttonList holds.
+            for (int i = 0; i < buttonNum && i < buttonList.Count; i++)
             {
                 if (buttonList[i] != null)
                 {
@@ -233,6 +232,7 @@ namespace Tizen.TV.Service.MessageBox
             if (bgView != null)
             {
                 bgView.Add(popup);
+                bgView.KeyEvent -= BgViewKeyEventHandler;
                 bgView.KeyEvent += BgViewKeyEventHandler;
                 bgView.UpdateLayout();
             }
