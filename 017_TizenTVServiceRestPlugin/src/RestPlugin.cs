@@ -23,8 +23,6 @@ namespace Tizen.TV.Service.RestPlugin
         {
             AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate
         };
-        private Uri uri;
-        private HttpRequestMessage reqMsg;
         public string body;
 
         public int retryCount = 3;
@@ -204,7 +202,8 @@ namespace Tizen.TV.Service.RestPlugin
         private async Task<String> SendHttpRequestAsync(string reqID, string url, string type, UIPlugInEventHandler callback = null, bool printFullLog = true, bool isUsingParsing = true)
         {
             PluginLogger.I("type: " + type + ", url : " + url);
-            reqMsg = null;
+            HttpRequestMessage reqMsg = null;
+            Uri uri;
 
             HttpResponseMessage response = null;
             string result = String.Empty;
@@ -223,7 +222,10 @@ namespace Tizen.TV.Service.RestPlugin
                 {
                     if (bSmartTVHeader)
                     {
-                        SetSmartTVHeaders();
+                        lock (headers)
+                        {
+                            SetSmartTVHeaders();
+                        }
                     }
 
                     // url is changed by reference and keeps its appended parameters across passes;
@@ -270,6 +272,7 @@ namespace Tizen.TV.Service.RestPlugin
 
                     if (headers != null)
                     {
+                        lock (headers)
                         foreach (var header in headers)
                         {
                             // The token value is masked in the log.
@@ -352,10 +355,20 @@ namespace Tizen.TV.Service.RestPlugin
 
                 if (!String.IsNullOrEmpty(result))
                 {
-                    // With parsing on, the body must be a JSON object; an array or plain text
-                    // makes JObject.Parse throw here, outside any catch, and the task faults.
+                    // With parsing on, the body should be a JSON object; an array or plain text
+                    // is logged and passed on as the raw string.
                     if(isUsingParsing)
-                        jResult.Add("data", JObject.Parse(result));
+                    {
+                        try
+                        {
+                            jResult.Add("data", JObject.Parse(result));
+                        }
+                        catch (Exception e)
+                        {
+                            PluginLogger.E("parse exception : " + e.Message);
+                            jResult.Add("data", result);
+                        }
+                    }
                     else
                         jResult.Add("data", result);
                 }
