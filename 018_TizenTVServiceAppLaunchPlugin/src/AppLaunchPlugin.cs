@@ -664,9 +664,9 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         private void SSOLoginCallback(object obj)
         {
             LaunchPluginLogger.Log("");
-            // Invalid JSON throws here. The literal "null" yields null and is treated as a cancel,
+            // Invalid JSON throws here. A null reply or the literal "null" is treated as a cancel,
             // which records result 0 without continuing the flow.
-            JsonObject jsonobj = JsonNode.Parse(obj.ToString()).AsObject();
+            JsonObject jsonobj = JsonNode.Parse(obj?.ToString() ?? "null")?.AsObject();
             LaunchPluginLogger.Log("loginResult = " + jsonobj?.ToFullString());
 
             /* for cancel case */
@@ -809,7 +809,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
         private void UpdateAppCallback(object obj)
         {
             LaunchPluginLogger.Log("");
-            JsonObject jsonobj = JsonNode.Parse(obj.ToString()).AsObject();
+            JsonObject jsonobj = JsonNode.Parse(obj?.ToString() ?? "null")?.AsObject();
             LaunchPluginLogger.Log("updateResult = " + jsonobj?.ToFullString());
 
             if (jsonobj == null)
