@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     // Otherwise msgstyle stays 0, no button text is read, and the defaults remain.
                     if (jsonParm["msgStyle"] != null && jsonParm["title"] != null && jsonParm["contentText"] != null)
                     {
-                        msgstyle = Convert.ToSByte(jsonParm["msgStyle"]);
+                        msgstyle = Convert.ToSByte(jsonParm["msgStyle"].ToString());
                         para_.msgStyle = GetStyle(msgstyle);
                         para_.title = jsonParm["title"].ToFullString();
                         para_.contentText = jsonParm["contentText"].ToFullString();
@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     }
                     if (jsonParm["defaultFocus"] != null)
                     {
-                        para_.defaultfocus = Convert.ToInt16(jsonParm["defaultFocus"]);
+                        para_.defaultfocus = Convert.ToInt16(jsonParm["defaultFocus"].ToString());
                     }
                 }
                 LaunchPluginLogger.Log("new basePopup");
@@ -176,6 +176,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             catch(Exception e)
             {
                 LaunchPluginLogger.Log("exception:" +e.ToString());
+                HideView() ;
             }
         }
 
