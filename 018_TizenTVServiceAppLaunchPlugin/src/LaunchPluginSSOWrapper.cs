@@ -167,9 +167,9 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                 LaunchPluginLogger.Log("data = " + data.ToFullString());
                 LaunchPluginLogger.Log("data = " + data["login_state"].ToFullString());
                 tmpLoginState = false;
-                // Only the text forms "True" and "1" count as signed in. Any other value is
+                // Only the text forms "True", "true" and "1" count as signed in. Any other value is
                 // treated as signed out.
-                if (data["login_state"].ToFullString() == "True" || data["login_state"].ToFullString() == "1"){
+                if (data["login_state"].ToFullString() == "True" || data["login_state"].ToFullString() == "true" || data["login_state"].ToFullString() == "1"){
                   tmpLoginState = true;
 				}
 
