@@ -77,6 +77,10 @@ namespace Tizen.Tv.App.CoBA.Components
                     // a category layer.
                     sectionId = ComponentID(CompATCategoryLayer.CLASS_ID, items[i]);
                 }
+                if (sectionId == null)
+                {
+                    sectionId = ComponentID(CompATCategoryLayer.CLASS_ID, items[i]);
+                }
                 new_items.Add(sectionId);
             }
             items = new_items.ToArray();
@@ -85,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components
 
         /// <summary>
         /// Returns an empty string when the JSON cannot be parsed and null when the key is absent.
-        /// Either value is still added to the item list.
+        /// An empty string is still added to the item list; null falls back to a layer ID.
         /// </summary>
         private string ParseAdditionalSection(string json)
         {
