@@ -247,7 +247,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 {
                     AppsCommonLogger.Debug("UpdatedPropertyDic has value, need update UIJSON.");
                     
-                    foreach (var pair in UpdatedPropertyDic)
+                    foreach (var pair in new List<KeyValuePair<string, Dictionary<ATAppPropertyType, string>>>(UpdatedPropertyDic))
                     {
                         string appId = pair.Key;
                         AppsCommonLogger.Debug("curAppId :" + curAppId + ",appId :" + appId);
@@ -349,7 +349,7 @@ namespace Tizen.Tv.App.CoBA.Components
                             }
 
                             // Each queued change is applied once. A new event must queue it again.
-                            if (UpdatedPropertyDic.ContainsKey(curAppId))
+                            if (UpdatedPropertyDic.TryGetValue(curAppId, out var queuedList) && queuedList == properList)
                             {
                                 AppsCommonLogger.Debug("just remove it");
                                 UpdatedPropertyDic.Remove(curAppId);
@@ -498,10 +498,10 @@ namespace Tizen.Tv.App.CoBA.Components
                                         JsonData jsonInfo = WasWrapper.GetAppInfo(appId);
                                         if(jsonInfo != null)
                                         {
-                                            // bool.Parse accepts only "True"/"False" in any case.
-                                            // Other text, such as "0", throws here and is_lock
-                                            // stays false.
-                                            is_lock = bool.Parse(jsonInfo["is_lock"].ToString());
+                                            // Counts as false only for "0" or "False" in any
+                                            // case; any other text counts as true.
+                                            string lockText = jsonInfo["is_lock"].ToString();
+                                            is_lock = !(lockText == "0" || string.Equals(lockText, "False", StringComparison.OrdinalIgnoreCase));
                                         }
                                     }
                                 }
