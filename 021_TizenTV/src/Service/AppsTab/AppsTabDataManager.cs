@@ -563,7 +563,7 @@ namespace Tizen.TV.Service.AppsTab
                     ret.InstanceID = categoryId + "-" + index.ToString();
                     // Inserting at the index keeps section 0 ahead of section 1 in
                     // SectionDataList.
-                    cateRowViewModel.SectionDataList.Insert(index, ret);
+                    cateRowViewModel.SectionDataList.Insert(Math.Min(index, cateRowViewModel.SectionDataList.Count), ret);
 
                     switch (index)
                     {
