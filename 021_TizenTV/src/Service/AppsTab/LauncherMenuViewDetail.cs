@@ -37,6 +37,9 @@ namespace Tizen.TV.Service.AppsTab
         /// </summary>
         private void GetUIData()
         {
+            appId = null;
+            appTitle = null;
+            appLimitAge = null;
             Element element = component.CurrentElement;
             if (element == null)
             {
