@@ -162,7 +162,7 @@ namespace Tizen.TV.Service.CNCapsule
                                 // A navigation result returns here, before the recommendation and
                                 // domain steps below, so strDomainName and strDomainIcon keep the
                                 // empty values set by Clear.
-                                if (IsNavigationData(out enumType)) {
+                                if (JIflytekData != null && IsNavigationData(out enumType)) {
                                     return enumType;
                                 }
                             } else if(JData.ContainsKey("viv") && JData["viv"].ContainsKey("iflytek")) {
