@@ -52,7 +52,7 @@ namespace Tizen.TV.Service.CommonSearch
                 }
                 Flux.SAF.SafeJson dataJson = Flux.SAF.SafeJson.Parse(Flux.SAF.JsonHelper.ParseJson(recentSearchData));
                 // An unparsable state leaves saving off, because TryParse writes false on failure.
-                bool.TryParse((string)dataJson["state"], out enableSaveRecentSearchSelection);
+                bool.TryParse(dataJson["state"]?.ToString(), out enableSaveRecentSearchSelection);
 
                 // The items are kept as a JSON string inside the outer object (see WriteData), so
                 // they need a second parse.
