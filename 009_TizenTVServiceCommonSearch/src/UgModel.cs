@@ -108,9 +108,9 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 this.availableType = CommonDefine.ProgramAvailableType.ONE_CP_ONE_OPTION;
                 SafeJsonElement one_cp = model["providers"][0];
-                // Reads providers[0] and list_of_apps[0] without count checks. Both must be
-                // present for view type 8.
-                LoadOneCpOneOptionData(one_cp, (string)model["providers_summary"]["list_of_apps"][0]["provider_image_url"]);
+                // Reads providers[0] and list_of_apps[0] without count checks. Without
+                // providers_summary the provider has no logo.
+                LoadOneCpOneOptionData(one_cp, (string)model["providers_summary"]?["list_of_apps"]?[0]?["provider_image_url"]);
 
             }
             else if (this.itemViewType == 9) // more cps or channels
