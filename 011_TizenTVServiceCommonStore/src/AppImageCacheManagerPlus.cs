@@ -850,14 +850,14 @@ namespace Tizen.TV.Service.CommonStore
                 {
                     string imageFileName = cacheDirPath + "/" + jsObj["fileName"]?.ToString() + IMAGE_POSTFIX;
                     AppsLogger.Log("imageFileName = " + imageFileName);
-                    // The entry is removed only when its file exists; an entry whose file is
-                    // already gone stays in the record.
+                    // The entry is removed even when its file is already gone, so the app can be
+                    // cached again.
                     if (File.Exists(imageFileName))
                     {
                         AppsLogger.Log("before deleting file");
                         File.Delete(imageFileName);
-                        cacheInfo.objectDict.Remove(appId);
                     }
+                    cacheInfo.objectDict.Remove(appId);
                 }
 
             }
