@@ -74,10 +74,10 @@ namespace CSServiceProvider
             Log.Start();
             var configResponse = ApiRequest.Instance.GetConfigurationResp();
             // The services line is set only when the service list is not empty.
-            if (configResponse?.sp_config.service_list != string.Empty)
+            if (configResponse?.sp_config?.service_list != string.Empty)
             {
                 string serviceStr = TextResources.Resources.TV_SID_MIX_SERVICES_PROVIDED;
-                serviceStr = string.Format(serviceStr, configResponse?.sp_config.service_list);
+                serviceStr = string.Format(serviceStr, configResponse?.sp_config?.service_list);
                 SetSubtitle2Text(serviceStr);
             }
         }
