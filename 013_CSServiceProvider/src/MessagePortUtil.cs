@@ -111,6 +111,7 @@ namespace CSServiceProvider
             catch (Exception e1)
             {
                 Log.All("messageport create failed: " + e1.Message);
+                DeInit();
             }
             return true;
         }
