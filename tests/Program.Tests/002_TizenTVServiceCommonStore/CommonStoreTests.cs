@@ -87,6 +87,15 @@ namespace Program.Tests.CommonStore
     
 
         [Fact]
+        public void TheDetailPageShowsEachOfTheAppsThreeScreenshots()
+        {
+            // The server's data for 444 has screenshot1 to screenshot3.
+            string output = Run(Device(), "wait 1000\ndump\n", "Sub_Menu=detail widget_id=444");
+            Assert.Contains("TextBox name=AppTitle text=\"Painter\"", output);
+            Assert.Contains("DetailListScreenshotItemView name=DetailView.ScreenList.Item2", output);
+        }
+
+        [Fact]
         public void TheDetailDeepLinkShowsTheAppAndItsButtonInstallsThenOpensIt()
         {
             string output = Run(Device(), "wait 1000\ndump\nkey Return\nwait 1000\ndump\nkey Return\nwait 1000\n", "Sub_Menu=detail widget_id=333");
