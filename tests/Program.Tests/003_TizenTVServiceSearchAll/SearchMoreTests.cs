@@ -51,6 +51,20 @@ namespace Program.Tests.SearchAll
             Assert.Contains(server.Requests, r => r.StartsWith("GET /img/p1.jpg"));
             Assert.Contains("[IDM] done!", log.ToString());
         }
+
+        [Fact]
+        public void ARecommendationReplyThatFailsToParseTakesTheLoadingRowAway()
+        {
+            // The only recommendation has no license, so its group fails to parse.
+            string folder = TestHost.Folder("searchbadrec");
+            Serve(folder);
+            string rec = File.ReadAllText(Path.Combine(Data, "terra", "service", "v3", "rec4search")).Replace(", \"license\": \"free\"", "");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "terra", "service", "v3")).FullName, "rec4search"), rec);
+            string screen = Run("window focus\nwait 1000\ndump\nquit\n", recommendations: true);
+            Assert.Contains(server.Requests, r => r.StartsWith("GET /terra/service/v3/rec4search?"));
+            Assert.Contains("SearchOptionView name=Settings", screen);
+            Assert.DoesNotContain("SearchLoading", screen);
+        }
     
         [Fact]
         public void WithThreeViewedItemsTheLandingPageShowsOnceItsImagesLoadAndATileOpens()
