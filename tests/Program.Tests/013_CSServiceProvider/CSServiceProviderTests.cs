@@ -452,6 +452,17 @@ namespace Program.Tests.CSServiceProvider
         }
 
         [Fact]
+        public void ReturnOnTheProviderPagesServerErrorGoesBack()
+        {
+            JObject device = Device();
+            device["bnr"] = new JObject { ["backup"] = "{\"zipcode\":{\"zipcode\":\"55555\",\"cityname\":\"\"},\"countrycode\":\"US\",\"source\":{},\"mso\":{}}" };
+            string output = Run(device, "bnr restore\nwait 500\n" + ShowProvider + "dump\nkey Return\nwait 500\n", status: ("/meta/v1/US/lineups/55555", 503));
+            Assert.Contains("ButtonBasicText name=Button1 text=\"Return\" focused", output);
+            Assert.Contains(ToWizard + "Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Goto_Prev", output);
+            Assert.DoesNotContain("Current_Csharp_Page=ProviderSelPage Message_From_Csharp=Goto_Next", output);
+        }
+
+        [Fact]
         public void EmergencyAlertCountryAsksOnlyForTheZipCode()
         {
             JObject device = Device();
