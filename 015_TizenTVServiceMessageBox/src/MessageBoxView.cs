@@ -298,7 +298,7 @@ namespace Tizen.TV.Service.MessageBox
                     JObject eventArgs = new JObject();
                     eventArgs["popupType"] = popupType;
                     eventArgs["eventType"] = CommonDefines.EVENT_MSGBOX_BUTTON_FOCUS_CHANGED;
-                    eventArgs["buttonText"] = buttonList[e.ButtonIndex];
+                    eventArgs["buttonText"] = e.ButtonIndex < buttonList.Count ? buttonList[e.ButtonIndex] : "";
                     eventArgs["FocusButtonIndex"] = e.ButtonIndex;
 
                     MsgBoxCallBack?.Invoke(null, eventArgs);
