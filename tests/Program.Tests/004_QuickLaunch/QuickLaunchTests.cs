@@ -240,6 +240,17 @@ namespace Program.Tests.QuickLaunch
         }
 
         [Fact]
+        public void AWifiConnectionRetriedAfterAFailureToastsTheConnectionOnce()
+        {
+            string output = Run("key Right\nkey Right\nkey Right\nkey Return\nkey Return\nnetwork wifi=Failure\nkey XF86Back\n"
+                + "network wifiState=0\nkey Return\nkey Return\nnetwork wifi=Connected",
+                @"{""network"": {""gateway"": false, ""wifiState"": 0, ""wifiConfigs"": [""home""]}}");
+
+            Assert.Equal(2, Lines(output, "tts Connecting to the Wi-Fi network...").Length);
+            Assert.Single(Lines(output, "tts Connected."));
+        }
+
+        [Fact]
         public void PauseStopsTheHelpersAndResumeStartsThemAgainUnlessTheNudgeCalled()
         {
             string output = Run("pause\nusb\nresume\nusb");
