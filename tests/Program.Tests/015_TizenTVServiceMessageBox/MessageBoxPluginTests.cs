@@ -87,5 +87,17 @@ namespace Program.Tests.MessageBox
             Assert.Equal("event_msgbox_hidden", (string)Last["eventType"]);
             Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
         }
+
+        [Fact]
+        public void ABoxWithoutButtonsIsReportedShownAndClosesAfterItsTime()
+        {
+            Start();
+            plugin.Show("{\"popupType\":\"1\",\"title\":\"Done\",\"message\":\"The app was deleted.\",\"buttonNum\":0,\"timer\":3000}");
+            Assert.Equal("event_msgbox_shown", (string)Last["eventType"]);
+            Assert.Equal("", (string)Last["buttonText"]);
+            Host.Execute("wait 3000");
+            Assert.Equal("event_msgbox_hidden", (string)Last["eventType"]);
+            Assert.DoesNotContain("MessageBoxPopup", Host.Dump());
+        }
     }
 }
