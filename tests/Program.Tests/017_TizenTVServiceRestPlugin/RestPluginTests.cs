@@ -47,6 +47,15 @@ namespace Program.Tests.RestPlugin
         }
 
         [Fact]
+        public void AnAnswerThatIsNotAJsonObjectReachesTheCallbackAsText()
+        {
+            IUtilityPlugInBase plugin = Plugin();
+            JObject reply = Send(plugin, server.Address + "/list");
+            Assert.Equal(200, (int)reply["status"]);
+            Assert.Equal(new[] { "a", "b" }, JArray.Parse((string)reply["data"]).Values<string>());
+        }
+
+        [Fact]
         public void ARelativePathTakesItsDomainFromVconfAndPostsTheBody()
         {
             IUtilityPlugInBase plugin = Plugin("{\"vconf\": {\"rtc/db/comss/gpmurl/store\": \"" + server.Address + "\", \"rtc/db/comss/targetgrouptag/store\": \"T1\"}, "
