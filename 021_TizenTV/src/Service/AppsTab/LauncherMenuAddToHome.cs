@@ -38,10 +38,12 @@ namespace Tizen.TV.Service.AppsTab
 
         /// <summary>
         /// Fills appId and appWidgetCategory from the "extra_app_id" and "app_widget_category"
-        /// keys; with no current element it returns without changing them.
+        /// keys; with no current element, or without those keys, they are left null.
         /// </summary>
         private void GetUIData()
         {
+            appId = null;
+            appWidgetCategory = null;
             Element element = component.CurrentElement;
             if (element == null)
             {

@@ -34,10 +34,13 @@ namespace Tizen.TV.Service.AppsTab
 
         /// <summary>
         /// bLocked and appTitle are refreshed together with appId, and only when "extra_app_id" is
-        /// present.
+        /// present; otherwise all three are cleared.
         /// </summary>
         private void GetUIData()
         {
+            appId = null;
+            bLocked = false;
+            appTitle = null;
             Element element = component.CurrentElement;
             if (element == null)
             {

@@ -38,6 +38,9 @@ namespace Tizen.TV.Service.AppsTab
         /// </summary>
         private void GetUIData()
         {
+            appId = null;
+            bLocked = false;
+            appLimitAge = null;
             var element = component.CurrentElement;
             if (element == null)
             {
