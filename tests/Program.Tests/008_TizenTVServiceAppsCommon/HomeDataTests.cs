@@ -52,6 +52,62 @@ namespace Program.Tests.AppsCommon
         }
 
         [Fact]
+        public void EditorsChoiceWithFewerThanTwentyAppsShowsThoseFoundOnceAnEmptyPageEndsThePaging()
+        {
+            // The server's editor's choice has two apps on its first page and none on its second.
+            string folder = CopyOfData();
+            string editors = Path.Combine(folder, "apps", "marketplace", "v2", "dynamic", "EDITORSCHOICE", "apps");
+            File.WriteAllText(editors + ".json", "{\"rsp\": {\"stat\": \"ok\", \"apps\": [{\"page\": 1, \"items\": [{\"id\": \"E1\", \"title\": \"Editor 1\"}, {\"id\": \"E2\", \"title\": \"Editor 2\"}]}]}}");
+            File.WriteAllText(editors + ".page2.json", "{\"rsp\": {\"stat\": \"ok\", \"apps\": [{\"page\": 2, \"items\": []}]}}");
+            dynamic rows = HomeRowsFrom(folder);
+            Assert.NotNull(rows);
+            Assert.Equal(new[] { "E1", "E2" }, Apps.Ids((object)rows["EDITORSCHOICE"]));
+            Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Apps.Ids((object)rows["POPULAR_THIS_WEEK"]));
+        }
+
+        [Fact]
+        public void APopularCategoryWithoutAppsLeavesTheOthersInThePopularRow()
+        {
+            // The server's first popular category has no apps.
+            string folder = CopyOfData();
+            string popular = Path.Combine(folder, "apps", "marketplace", "v1", "categories", "apps.json");
+            File.WriteAllText(popular, File.ReadAllText(popular).Replace("\"categories\": [", "\"categories\": [{\"id\": \"EMPTY\", \"title\": \"Empty\", \"apps\": []}, "));
+
+            dynamic rows = HomeRowsFrom(folder);
+            Assert.NotNull(rows);
+            Assert.Equal(new[] { "P3", "P4", "P1", "P2" }, Apps.Ids((object)rows["POPULAR_THIS_WEEK"]));
+        }
+
+        /// <summary>A copy of the server data, for a test that changes it.</summary>
+        private static string CopyOfData()
+        {
+            string folder = TestHost.Folder("appscommon");
+            foreach (string file in Directory.GetFiles(Data, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(folder, Path.GetRelativePath(Data, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return folder;
+        }
+
+        /// <summary>The home rows fetched from a server on this data folder, or null where they are never ready.</summary>
+        private dynamic HomeRowsFrom(string folder)
+        {
+            using StubServer store = new StubServer(folder).Start();
+            Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
+            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
+            TestHost.Start(Device().Replace(server.Address, store.Address));
+            var apps = new Apps();
+            apps.Get("AppsDeviceInfo", "Instance").Init("Business Process");
+            dynamic home = apps.Get("AppsHomeDataManager", "Instance");
+            bool ready = false;
+            Apps.On((object)home, "OnHomeDataReadyEvent", () => ready = true);
+            home.FetchAppsHomeData();
+            return Apps.Until(() => ready) ? apps.Get("AppsHomeData", "Instance").AppsData : null;
+        }
+
+        [Fact]
         public void InRetailModeWithoutTheTermsOnlyTheDownloadedRowIsReadyAndNothingIsRequested()
         {
             TestHost.Start(Device(settings: ", \"TizenInformationSetupFactoryConfigSettings\": 1"));
