@@ -650,7 +650,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
 
                 // 13 is reported before the popup, so the caller learns about the sign-in
                 // requirement even if the popup is dismissed.
-                ret["result"] = 13;
+                ret["result"] = LaunchPluginDefines.PLUGIN_EVENT_SHOW_SSO_LOGIN_POPUP;
                 ret["appId"] = strAppId;
                 ret["app_id"] = strAppId;
                 LaunchCallback(ret);
@@ -729,7 +729,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             JsonObject ret = new JsonObject();
             // 14 is reported before the popup is shown. The caller id "org.tizen.firstscreen" gets
             // the CSF variant of the popup.
-            ret["result"] = 14;
+            ret["result"] = LaunchPluginDefines.PLUGIN_EVENT_SHOW_UPDATE_POPUP;
             ret["appId"] = strAppId;
             ret["app_id"] = strAppId;
             LaunchCallback(ret);
@@ -774,7 +774,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     // its branches, so a started update takes no further action there.
                     updateRet["result"] = 3;
                     JsonObject ret = new JsonObject();
-                    ret["result"] = 18;
+                    ret["result"] = LaunchPluginDefines.PLUGIN_EVENT_START_UPDAING;
                     ret["appId"] = appId;
                     LaunchCallback(ret);
 
@@ -966,7 +966,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             }
 
             JsonObject resApp = new JsonObject();
-            resApp.Add("result", 19);
+            resApp.Add("result", LaunchPluginDefines.PLUGIN_EVENT_KPIINFO);
             resApp.Add("kpi", kpi);
             LaunchCallback(resApp);
         }
@@ -1068,7 +1068,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
                     else
                     {
                         JsonObject ret = new JsonObject();
-                        ret["result"] = 16;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_EVENT_SHOW_GAMEPAD_POPUP;
                         ret["appId"] = strAppId;
                         ret["app_id"] = strAppId;
                         LaunchCallback(ret);
@@ -1117,7 +1117,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             AppControl.SendLaunchRequest(request);
 
             JsonObject result = new JsonObject();
-            result["result"] = 17;
+            result["result"] = LaunchPluginDefines.PLUGIN_EVENT_ENTER_DETAIL;
             result["desc"] = "uninstalled, enter into detail page.";
             LaunchCallback(result);
         }
@@ -1226,38 +1226,38 @@ namespace Tizen.TV.Service.AppLaunchPlugin
             {
                 case LanchedState.Launched:
                     {
-                        ret["result"] = 150;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_LAUNCHED;
                         ret["desc"] = "Successfully launched";
                         break;
                     }
                 case LanchedState.ToBeLaunch:
                     {
-                        ret["result"] = 151;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_LAUNCH_START;
                         ret["desc"] = "Start launch";
                         break;
                     }
                 case LanchedState.RequestResume:
                     {
-                        ret["result"] = 152;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_RESUME;
                         ret["desc"] = "Request Resume";
                         break;
                     }
                 case LanchedState.ResumeFailed:
                     {
-                        ret["result"] = 153;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_RESUME_FAILED;
                         ret["desc"] = "Resume Fail";
                         break;
                     }
                 case LanchedState.Showed:
                     {
-                        ret["result"] = 154;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_SHOWED;
                         ret["desc"] = "Successfully showed";
                         break;
                     }
                 /* something wrong, app launch failed */
                 case LanchedState.Failed:
                     {
-                        ret["result"] = 155;
+                        ret["result"] = LaunchPluginDefines.PLUGIN_LAUNCH_RESULT_FAILED;
                         ret["desc"] = "Launch Fail";
                         break;
                     }
