@@ -520,7 +520,7 @@ namespace Tizen.TV.Service.CommonSearch
                         Title = SearchTextResources.TextResources.Resources.TV_SID_SEARCH_CDAUG_SEARCH_OPTION;
                         List<SearchOptionModel> temp = new List<SearchOptionModel>();
                         // The icon depends on whether the TV is a license model.
-                        SearchOptionModel settings = new SearchOptionModel() { viewType = 30000, name = "Settings", imageUrl = TVStatusGetter.Instance.IsLicenseModel() ? ResourceManager.ICON_SEARCH_SETTING_720P : ResourceManager.ICON_SEARCH_SETTING, text = SearchTextResources.TextResources.Resources.TV_SID_SEARCH_CDAUG_PRIVACY_SETTINGS };
+                        SearchOptionModel settings = new SearchOptionModel() { viewType = CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS, name = "Settings", imageUrl = TVStatusGetter.Instance.IsLicenseModel() ? ResourceManager.ICON_SEARCH_SETTING_720P : ResourceManager.ICON_SEARCH_SETTING, text = SearchTextResources.TextResources.Resources.TV_SID_SEARCH_CDAUG_PRIVACY_SETTINGS };
                         temp.Add(settings);
                         // The options are added as one element, a List<SearchOptionModel>, ahead
                         // of any datas passed in.

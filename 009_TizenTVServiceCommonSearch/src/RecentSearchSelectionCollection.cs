@@ -209,7 +209,7 @@ namespace Tizen.TV.Service.CommonSearch
             // The clear-all button always goes last. It is added whenever at least one entry
             // exists, even if none of the entries produced a model.
             SearchOptionModel searchModel = new SearchOptionModel();
-            searchModel.viewType = 20001;
+            searchModel.viewType = CommonDefine.ItemViewType.RECENT_DELETE_BUTTON;
             searchModel.text = TextResources.Resources.TV_SID_SEARCH_CDAUG_CLEAR_ALL;
             // License models get the 720p icon.
             searchModel.imageUrl = TVStatusGetter.Instance.IsLicenseModel() ? ResourceManager.ICON_DELETE_RECENT_KEYWORD_720P : ResourceManager.ICON_DELETE_RECENT_KEYWORD;

@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CommonSearch
                 var clearAllModel = PressItemData as SearchOptionModel;
                 // Only a SearchOptionModel whose viewType is 20001 opens the clear-all popup; any
                 // other item is ignored.
-                if (clearAllModel != null && clearAllModel.viewType == 20001)
+                if (clearAllModel != null && clearAllModel.viewType == CommonDefine.ItemViewType.RECENT_DELETE_BUTTON)
                 {
                     PopupManager.Instance.CreatePopup("ask_clear_all_recent_selections_popup");
                 }

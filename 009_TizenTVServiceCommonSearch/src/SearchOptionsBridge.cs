@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CommonSearch
             // null.
             int viewTypeInt = int.Parse(viewType, CultureInfo.InvariantCulture);
             Component tile = null;
-            if (viewTypeInt == 30000)
+            if (viewTypeInt == CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS)
             {
                 tile = new SearchOptionView();
             }
@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CommonSearch
             var model = mDatas[groupIndex][itemIndex] as SearchOptionModel;
             if (model != null)
             {
-                if (model.viewType == 30000)
+                if (model.viewType == CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS)
                 {
                     var view = itemView as SearchOptionView;
                     if (view != null)
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.CommonSearch
             if (dataItem != null)
             {
                 int viewType = dataItem.viewType;
-                if (viewType == 30000)
+                if (viewType == CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS)
                 {
                     var unitIndex = new UnitSize(CommonDefine.SEARCH_OPTION_ITEM_W, CommonDefine.RESULT_ITEM_UNIT_H);
                     return unitIndex;

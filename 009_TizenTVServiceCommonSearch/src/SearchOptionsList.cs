@@ -52,7 +52,7 @@ namespace Tizen.TV.Service.CommonSearch
             // popup. The icon depends on the license-model check.
             var model = new SearchOptionModel()
             {
-                viewType = 30000,
+                viewType = CommonDefine.ItemViewType.SEARCH_OPTION_SETTINGS,
                 name = "Settings",
                 imageUrl = TVStatusGetter.Instance.IsLicenseModel() ? ResourceManager.ICON_SEARCH_SETTING_720P : ResourceManager.ICON_SEARCH_SETTING,
                 text = TextResources.Resources.TV_SID_SEARCH_CDAUG_PRIVACY_SETTINGS,
