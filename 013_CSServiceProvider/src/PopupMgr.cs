@@ -43,11 +43,11 @@ namespace CSServiceProvider
                 // not HTTP statuses, shows the connect error with httpErrCode placed in the text.
                 switch (httpCode)
                 {
-                    case 400:
+                    case CommonDefines.Response_HttpCode_400:
                         ShowPopup(PopupID.PopupIdNotifyInvalidHeader, PageBackEventCB, 30);
                         break;
-                    case 500:
-                    case 503:
+                    case CommonDefines.Response_HttpCode_500:
+                    case CommonDefines.Response_HttpCode_503:
                         ShowPopup(PopupID.PopupIdNotifyServerDown, PageBackEventCB, 30);
                         break;
                     default:

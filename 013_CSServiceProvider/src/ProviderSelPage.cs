@@ -615,7 +615,7 @@ namespace CSServiceProvider
                     {
                         Log.Err("");
                         // When no HTTP code is present, 404 is passed.
-                        PopupMgr.Instance.ShowRequestFailedPopup(lineUpResponse?.httpResult?.httpCode ?? 404L, lineUpResponse?.err?.code, HandlePageEvent);
+                        PopupMgr.Instance.ShowRequestFailedPopup(lineUpResponse?.httpResult?.httpCode ?? CommonDefines.Response_HttpCode_404, lineUpResponse?.err?.code, HandlePageEvent);
                     }
                 }
             }

@@ -330,7 +330,7 @@ namespace CSServiceProvider
                 }
                 else
                 {
-                    PopupMgr.Instance.ShowRequestFailedPopup(response?.httpResult?.httpCode ?? 404, response?.err?.code, PageBackEventCB);
+                    PopupMgr.Instance.ShowRequestFailedPopup(response?.httpResult?.httpCode ?? CommonDefines.Response_HttpCode_404, response?.err?.code, PageBackEventCB);
                 }
             }
             catch (Exception ex)
