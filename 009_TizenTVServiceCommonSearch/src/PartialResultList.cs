@@ -421,7 +421,7 @@ namespace Tizen.TV.Service.CommonSearch
         /// Copies this component's size into rootLayout before laying it out. The arrow is only
         /// ever shown here; it is hidden only in the constructor.
         /// </summary>
-        public override void UpdateLayout() // Bug Id 11340
+        public override void UpdateLayout()
         {
             rootLayout.UnitSize = UnitSize;
             rootLayout.UpdateLayout();
