@@ -1,6 +1,6 @@
 // The home shell's part, and no more: loads the Apps tab's components (CompAppsTab.dll) and tiles
 // (ViewPluginAppsTabTiles.dll) through 019's loaders, creates the tab's component on the window and runs the
-// host loop (PLAN.md). Each row of the tab is a line of tiles under its title; a component whose UIJson names a
+// host loop. Each row of the tab is a line of tiles under its title; a component whose UIJson names a
 // tile type is drawn by that tile. Keys move through a row (Left/Right) and between rows (Up/Down); Return
 // selects the focused tile. Beside the host loop's commands: `show` and `hide` (the page's BPI events), `menu`
 // (opens the focused tile's long-press menu and lists it), `menu N` (selects its item N) and `move FROM TO`

@@ -1,7 +1,7 @@
 // The SAF host's part, and no more: loads a plug-in by its short name through the factory stand-in.
 //   utility plug-in: dotnet out/PluginHost.dll SAFRestPlugin [METHOD ARG ...]
 //   UI plug-in:      dotnet out/PluginHost.dll SAFMessageBoxPlugin 'JSON'   (Init on the window, then Show(JSON))
-// Then it runs the host loop on standard input (PLAN.md), with one more command, `call METHOD ARG ...`, which
+// Then it runs the host loop on standard input, with one more command, `call METHOD ARG ...`, which
 // calls the plug-in again. It prints what each call returns and what its callbacks receive. As the SAF host is an
 // application, the plug-in runs inside one (Application.Current, its id TV_APPID or PluginHost).
 using System;

@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.CoBA.Common
         public static string PACKAGE_NAME => Tizen.Applications.Application.Current?.ApplicationInfo?.ApplicationId;
     }
 
-    /// <summary>Installed packages' folders: under the stand-in's app root (PLAN.md "Files").</summary>
+    /// <summary>Installed packages' folders: under the stand-in's app root.</summary>
     public partial class PackageManagerAgent : Singleton<PackageManagerAgent>
     {
         public string Path(string packageId) => global::System.IO.Path.Combine(Platform.Host.Root, packageId);

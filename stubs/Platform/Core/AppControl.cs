@@ -1,5 +1,5 @@
 // Stand-in for Tizen.Applications.AppControl: a launch request. The TV's other apps are not here, so a request
-// sent to one is printed as `launch <appid> <operation> [<uri>] key=value ...` (PLAN.md "The stand-ins").
+// sent to one is printed as `launch <appid> <operation> [<uri>] key=value ...`.
 using System;
 using System.Collections.Generic;
 using System.Linq;

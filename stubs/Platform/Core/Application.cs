@@ -126,7 +126,7 @@ namespace Tizen.Applications
         public string Version { get; set; } = "1.0.0";
     }
 
-    /// <summary>An app's folders: under the host's root (PLAN.md "Files"), created on first use.</summary>
+    /// <summary>An app's folders: under the host's root, created on first use.</summary>
     public partial class DirectoryInfo
     {
         private readonly string root;

@@ -1,5 +1,5 @@
 // Stand-in for the FLUX UI toolkit's layout parameters. The parts spell these enums' members many ways; the
-// stand-in carries every spelling the code uses (PLAN.md "The stand-ins").
+// stand-in carries every spelling the code uses.
 namespace Tizen.TV.FLUX.Component
 {
     public enum LayoutTypes

@@ -1,5 +1,5 @@
 // Stand-in for the TV's application host: the main loop that the platform runs, driven here by commands read
-// from standard input (PLAN.md "The host loop"), the device's state loaded from the file named by TV_DEVICE,
+// from standard input, the device's state loaded from the file named by TV_DEVICE,
 // and the timers and posted work of the loop's thread.
 using System;
 using System.Collections.Concurrent;
