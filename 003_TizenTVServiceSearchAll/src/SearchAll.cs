@@ -353,7 +353,7 @@ namespace Tizen.TV.Service.SearchAll
                 ComponentEntry.PreInitializeAsync();
                 FunctionProvider.Instance.PerformanceCheck("PreInitializeAsync_END");
                 /******************* END OF PRE-INITIALIZING ******************/
-                string argStr = string.Join(" // ", (string[])args);
+                string argStr = string.Join(" // ", args);
 
                 SearchLogger.Log("args = "+argStr,"/home/abuild/rpmbuild/BUILD/com.quavilor.tv.searchall-0.0.1/SearchAll/SearchAll.cs","Main",420);
 

@@ -93,9 +93,9 @@ namespace Tizen.TV.Service.CommonSearch
                     Padding =
                     {
                         Left = 
-                            (int)CommonDefine.RESULT_INFO_UNIT_L_R_PADDING,
+                            CommonDefine.RESULT_INFO_UNIT_L_R_PADDING,
                         Right = 
-                            (int)CommonDefine.RESULT_INFO_UNIT_L_R_PADDING,
+                            CommonDefine.RESULT_INFO_UNIT_L_R_PADDING,
                     }
                 }
             };

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.CommonSearch
         {
             SearchLogger.Log($"---start---");
             rootLayout = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.LinearLayoutForVerticalStraight);
-            rootLayout.LayoutParam.Align = (Tizen.TV.FLUX.Component.Aligns)(Aligns.Top | Aligns.CenterHorizontal);
+            rootLayout.LayoutParam.Align = Aligns.Top | Aligns.CenterHorizontal;
             Add(rootLayout);
 
             gotoTopIcon = new ButtonBasicIcon("C_ButtonBasicIcon_01", null);

@@ -16,16 +16,16 @@ namespace Tizen.TV.Service.CommonSearch
         /// </summary>
         public enum AnnotateColor : uint
         {
-            Red        =  (uint)0x0000FF1B,
-            Blue       =  (uint)0xFFB5001B,
-            Green      =  (uint)0x00FF001B,
-            Purple     =  (uint)0xFF00FF1B,
-            Yellow     =  (uint)0x00FFFF1B,
-            Cyan       =  (uint)0xFFFF001B,
-            White      =  (uint)0xFFFFFF1B,
-            LightGrey  =  (uint)0xBBBBBB1B,
-            DarkGrey   =  (uint)0x5555551B,
-            Black      =  (uint)0x0000001B,
+            Red        = 0x0000FF1B,
+            Blue       = 0xFFB5001B,
+            Green      = 0x00FF001B,
+            Purple     = 0xFF00FF1B,
+            Yellow     = 0x00FFFF1B,
+            Cyan       = 0xFFFF001B,
+            White      = 0xFFFFFF1B,
+            LightGrey  = 0xBBBBBB1B,
+            DarkGrey   = 0x5555551B,
+            Black      = 0x0000001B,
         }
 
         /// <summary>

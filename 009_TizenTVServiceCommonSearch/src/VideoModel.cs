@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CommonSearch
                     }
                     // hh:mm:ss with two-digit padding. Hours are not capped: 3725 gives
                     // "01:02:05", 40000 gives "11:06:40".
-                    int nHour = (int)nDu / 3600;
+                    int nHour = nDu / 3600;
                     StringBuilder stringSecond = new StringBuilder();
 
                     if (nHour < 10)
@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.CommonSearch
                     stringSecond.Append(nHour.ToString());
                     stringSecond.Append(":");
 
-                    int nMin = (int)((nDu) % 3600) / 60;
+                    int nMin = (nDu) % 3600 / 60;
                     if (nMin < 10)
                     {
                         stringSecond.Append("0");
@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.CommonSearch
                     stringSecond.Append(nMin.ToString());
                     stringSecond.Append(":");
 
-                    int nSec = (int)((nDu) % 60);
+                    int nSec = (nDu) % 60;
                     if (nSec < 10)
                     {
                         stringSecond.Append("0");

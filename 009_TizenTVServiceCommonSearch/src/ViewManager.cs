@@ -1063,7 +1063,7 @@ namespace Tizen.TV.Service.CommonSearch
             // After a Back pause entryView must exist, since its background is cleared directly.
             if (this.isPausedByXF86Back)
             {
-                (this.entryView as View).BackgroundImage = null;
+                this.entryView.BackgroundImage = null;
             }
 
             if (this.isPausedByXF86Back || this.isPausedByXF86Home)
