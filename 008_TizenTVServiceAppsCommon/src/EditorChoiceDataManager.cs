@@ -244,7 +244,7 @@ namespace Tizen.TV.Service.AppsCommon
 
                     foreach (var item in serverEditorChoiceData)
                     {
-                        TileData pItem = item as TileData;
+                        TileData pItem = item;
                         // Apps with no entry in EditorChoiceAllDataDictionary are skipped. Of
                         // those present, only AppShown ones are collected.
                         if (pItem != null && ExcludedAppManager.Instance.EditorChoiceAllDataDictionary.ContainsKey(pItem.extra_app_id))

@@ -512,7 +512,7 @@ namespace Tizen.TV.Service.AppsCommon
                 // Beta test installs pass no handler, so no WAS events come back for them. The
                 // installing state and the downloaded list then rely on the install vconf key and
                 // OnInstalledApp.
-                WasWrapper.InstallApp(info, (InstallEventHandler)null);
+                WasWrapper.InstallApp(info, null);
             }
             else if(BetaTestDataManager.Instance.BuiltInAppDictionary.ContainsKey(appID))
             {

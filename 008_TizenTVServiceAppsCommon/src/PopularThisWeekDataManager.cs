@@ -702,7 +702,7 @@ namespace Tizen.TV.Service.AppsCommon
                 jd["categoryTitle"] = categoryItem.categoryTitle;
                 // LitJson's JsonData takes int, long, double, bool and string but not uint. A long
                 // holds every uint value.
-                jd["useCount"] = (long)categoryItem.useCount;
+                jd["useCount"] = categoryItem.useCount;
                 jd["appCount"] = categoryItem.appCount;
                 jsonData["categoryList"].Add(jd);
             }

@@ -43,10 +43,10 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // The command is registered only when the add succeeds. A failed add is logged and
             // skipped, and GetViewPlugin still returns true.
-            if (vvm.Add(classID, new ViewPluginAgent(function, (int)version), doxygen))
+            if (vvm.Add(classID, new ViewPluginAgent(function, version), doxygen))
             {
-                AppsCommonLogger.Debug("[AppsTab] Add :" + classID + ", version :" + (int)version + " Pass");
-                Singleton<ServiceManager>.GetInstance().RegisterCommand(classID, doxygen, (IHandleService)(this));
+                AppsCommonLogger.Debug("[AppsTab] Add :" + classID + ", version :" + version + " Pass");
+                Singleton<ServiceManager>.GetInstance().RegisterCommand(classID, doxygen, this);
             }
             else
                 AppsCommonLogger.Debug("[AppsTab] Add " + classID + " failed");

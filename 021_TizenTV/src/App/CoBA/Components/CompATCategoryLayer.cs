@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components
             LayerList.InstanceID = InstanceID;
 
             this.Elements = new Element[1]{
-                (Element)new CompATCategoryLayerElement(this, pm.Data(InstanceID))
+                new CompATCategoryLayerElement(this, pm.Data(InstanceID))
             };
 
             this.CurrentElement = Elements?[0];

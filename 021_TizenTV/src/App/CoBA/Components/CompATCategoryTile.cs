@@ -196,7 +196,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 instanceID = element.Parent?.InstanceID;
                 // Null or invalid UIJson throws here. The outer catch only logs it, so nothing
                 // opens and base.OnSelected is not called.
-                JsonObject obj = JsonNode.Parse(element.UIJson).AsObject() as JsonObject;
+                JsonObject obj = JsonNode.Parse(element.UIJson).AsObject();
                 AppsCommonLogger.Debug("type:" + obj["type"]?.ToFullString());
 
                 int index = getListIndex(element.Parent?.ID);
@@ -378,7 +378,7 @@ namespace Tizen.Tv.App.CoBA.Components
             AppsCommonLogger.Debug("");
             if (element == null) return;
 
-            JsonObject obj = JsonNode.Parse(element.UIJson).AsObject() as JsonObject;
+            JsonObject obj = JsonNode.Parse(element.UIJson).AsObject();
             if (obj == null) return;
 
             // There is no null-conditional here, so a missing "extra_app_id" throws. The exception
@@ -464,7 +464,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 {
                     AppsCommonLogger.Debug("retParam: " + retParam);
 
-                    JsonObject jsonObj = JsonNode.Parse(retParam).AsObject() as JsonObject;
+                    JsonObject jsonObj = JsonNode.Parse(retParam).AsObject();
                     if (jsonObj != null)
                     {
                         string btnIndex = jsonObj["buttonIdx"]?.ToFullString();
