@@ -596,7 +596,7 @@ namespace Tizen.TV.Service.CommonStore
             {
                 ViewInfo viewInfo = new ViewInfo();
 
-                viewInfo.navigateViewInfo.ParentView = (Tizen.TV.FLUX.Component.Layout)CommonFunctions.GetRootParent();
+                viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
                 viewInfo.navigateViewInfo.ViewID = "DetailView";
                 viewInfo.currentViewInfo.FocusWidget = StoreFocusController.GetFocus();
                 AppsViewInfo currentView = new AppsViewInfo();

@@ -440,10 +440,10 @@ namespace Tizen.TV.Service.CommonStore {
             {
                 ratingListView.ListEvent += OnRatingListEvent;
                 ratingListView.KeyEvent += new EventHandlerWithReturnType<object, View.KeyEventArgs, bool>(OnRatingListKeyEvent);
-                ratingListView.Padding = new Extents((ushort)OSDDefines.DETAIL_LIST_OPTION_PADDING_LEFT,
-                    (ushort)OSDDefines.DETAIL_LIST_OPTION_PADDING_RIGHT,
-                        (ushort)OSDDefines.DETAIL_LIST_OPTION_PADDING_TOP,
-                            (ushort)OSDDefines.DETAIL_LIST_OPTION_PADDING_BOTTOM);
+                ratingListView.Padding = new Extents(OSDDefines.DETAIL_LIST_OPTION_PADDING_LEFT,
+                    OSDDefines.DETAIL_LIST_OPTION_PADDING_RIGHT,
+                        OSDDefines.DETAIL_LIST_OPTION_PADDING_TOP,
+                            OSDDefines.DETAIL_LIST_OPTION_PADDING_BOTTOM);
             }
             if (WasWrapper.IsInstalledApp(detailViewModel.model.id))
             {

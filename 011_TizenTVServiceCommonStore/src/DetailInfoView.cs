@@ -790,7 +790,7 @@ namespace Tizen.TV.Service.CommonStore
                 }
                 else {
                     ViewInfo viewInfo = new ViewInfo();
-                    viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+                    viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
                     Router.GetInstance().Navigate("MainView", viewInfo);
                 }
             }

@@ -243,9 +243,9 @@ namespace Tizen.TV.Service.CommonStore
             this.screenshotList.UnitSizeHeight = OSDDefines.DETAIL_LIST_H;
             this.screenshotList.SubtitleMotionType = "Push";
             this.screenshotList.Padding = new Extents(
-                                                        (ushort)OSDDefines.DETAIL_COMMON_PADDING_LEFT,
-                                                        (ushort)OSDDefines.DETAIL_COMMON_PADDING_RIGHT,
-                                                        (ushort)OSDDefines.DETAIL_LIST_PADDING_TOP,
+                                                        OSDDefines.DETAIL_COMMON_PADDING_LEFT,
+                                                        OSDDefines.DETAIL_COMMON_PADDING_RIGHT,
+                                                        OSDDefines.DETAIL_LIST_PADDING_TOP,
                                                         0);
 
             this.screenshotList.ColumnGap = 2;
@@ -289,9 +289,9 @@ namespace Tizen.TV.Service.CommonStore
                 this.detailListHView.UnitSizeHeight = OSDDefines.DETAIL_LIST_H;
                 this.detailListHView.SubtitleMotionType = "Push";
                 this.detailListHView.Padding = new Extents(
-                                                            (ushort)OSDDefines.DETAIL_COMMON_PADDING_LEFT,
-                                                            (ushort)OSDDefines.DETAIL_COMMON_PADDING_RIGHT,
-                                                            (ushort)OSDDefines.DETAIL_LIST_PADDING_TOP,
+                                                            OSDDefines.DETAIL_COMMON_PADDING_LEFT,
+                                                            OSDDefines.DETAIL_COMMON_PADDING_RIGHT,
+                                                            OSDDefines.DETAIL_LIST_PADDING_TOP,
                                                             0);
 
                 this.detailListHView.ColumnGap = 2;
@@ -746,7 +746,7 @@ namespace Tizen.TV.Service.CommonStore
         {
             AppsLogger.Log("title == " + model.MainText, AppsLogger.LogLevel.LOG_ERROR);
             ViewInfo viewInfo = new ViewInfo();
-            viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+            viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
             viewInfo.navigateViewInfo.ViewID = "DetailView";
             viewInfo.currentViewInfo.focusWidgetID = this.detailListHView.Name;
             viewInfo.currentViewInfo.FocusWidget = this.detailListHView;

@@ -780,11 +780,11 @@ namespace Tizen.TV.Service.CommonStore
             {
                 // (ushort) on an int wraps in an unchecked context, so MAIN_GRID_PADDING_LEFT must
                 // be at least 5 or the left padding becomes a huge value.
-                appGridView.Padding = new Extents((ushort)(OSDDefines.MAIN_GRID_PADDING_LEFT - 5), (ushort)OSDDefines.MAIN_GRID_PADDING_RIGHT, (ushort)OSDDefines.MAIN_GRID_PADDING_TOP, (ushort)OSDDefines.MAIN_GRID_PADDING_BOTTOM);
+                appGridView.Padding = new Extents(OSDDefines.MAIN_GRID_PADDING_LEFT - 5, OSDDefines.MAIN_GRID_PADDING_RIGHT, OSDDefines.MAIN_GRID_PADDING_TOP, OSDDefines.MAIN_GRID_PADDING_BOTTOM);
             }
             else
             {
-                appGridView.Padding = new Extents((ushort)OSDDefines.MAIN_GRID_PADDING_LEFT, (ushort)OSDDefines.MAIN_GRID_PADDING_RIGHT, (ushort)OSDDefines.MAIN_GRID_PADDING_TOP, (ushort)OSDDefines.MAIN_GRID_PADDING_BOTTOM);
+                appGridView.Padding = new Extents(OSDDefines.MAIN_GRID_PADDING_LEFT, OSDDefines.MAIN_GRID_PADDING_RIGHT, OSDDefines.MAIN_GRID_PADDING_TOP, OSDDefines.MAIN_GRID_PADDING_BOTTOM);
             }
 
             appGridView.RowGap = OSDDefines.MAIN_GRID_ROW_GAP;
@@ -1090,7 +1090,7 @@ namespace Tizen.TV.Service.CommonStore
                         {
                             AppsLogger.Log("return to MainView", AppsLogger.LogLevel.LOG_ERROR);
                             ViewInfo viewInfo = new ViewInfo();
-                            viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+                            viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
                             Router.GetInstance().Navigate("MainView", viewInfo);
                         }
                         else
@@ -1173,7 +1173,7 @@ namespace Tizen.TV.Service.CommonStore
         {
             AppsLogger.Log("", AppsLogger.LogLevel.LOG_ERROR);
             ViewInfo viewInfo = new ViewInfo();
-            viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+            viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
             // This must stay the grid: ShowView matches this widget's name to restore focus at
             // groupIndex and itemIndex on return.
             viewInfo.currentViewInfo.FocusWidget = this.appGridView;
@@ -1355,7 +1355,7 @@ namespace Tizen.TV.Service.CommonStore
                     EventMediator.Trigger("EVENT_EXIT_APP");
                 }else{
                     ViewInfo viewInfo = new ViewInfo();
-                    viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+                    viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
                     Router.GetInstance().Navigate("MainView", viewInfo);
                 }
             }

@@ -271,8 +271,8 @@ namespace Tizen.TV.Service.CommonStore
             // one row while installing and restores four afterwards.
             this.ContextMenuList.UnitSize = new UnitSize(OSDDefines.LONG_PRESS_POPUP_WIDTH, OSDDefines.LONG_PRESS_POPUP_ITEM_HEIGHT * 4 + OSDDefines.LONG_PRESS_POPUP_ITEM_OFFSET);
             this.ContextMenuList.BackgroundColor = Color.Transparent;
-            this.ContextMenuList.Padding = new Extents((ushort)OSDDefines.LIST_OPTION_PADDING_LEFT, (ushort)OSDDefines.LIST_OPTION_PADDING_RIGHT,
-                (ushort)OSDDefines.LIST_OPTION_PADDING_TOP, (ushort)OSDDefines.LIST_OPTION_PADDING_BOTTOM);
+            this.ContextMenuList.Padding = new Extents(OSDDefines.LIST_OPTION_PADDING_LEFT, OSDDefines.LIST_OPTION_PADDING_RIGHT,
+                OSDDefines.LIST_OPTION_PADDING_TOP, OSDDefines.LIST_OPTION_PADDING_BOTTOM);
             this.ContextMenuList.Name = "ContextMenuPopup.List";
             this.ContextMenuList.ItemHeight = OSDDefines.LONG_PRESS_POPUP_ITEM_HEIGHT;
             this.ContextMenuList.ItemDividerEnabled = true;

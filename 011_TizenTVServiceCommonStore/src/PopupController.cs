@@ -570,7 +570,7 @@ namespace Tizen.TV.Service.CommonStore
                     break;
             }
 
-            viewInfo.navigateViewInfo.ParentView = (Tizen.TV.FLUX.Component.Layout)CommonFunctions.GetRootParent();
+            viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
             viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.Flux.SAF.ViewType.NAVIGATE;
             viewInfo.navigateViewInfo.IsDestroyView = true;
             if (bIsNavigatePopupShow)

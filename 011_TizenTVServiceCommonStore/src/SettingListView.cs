@@ -185,7 +185,7 @@ namespace Tizen.TV.Service.CommonStore
             settingList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             settingList.UnitSizeHeight = OSDDefines.SETTING_LIST_H;
             settingList.Name = "SettingView.List";
-            settingList.Padding = new Tizen.NUI.Extents((ushort)OSDDefines.COMMON_PADDING_LEFT, (ushort)OSDDefines.COMMON_PADDING_RIGHT, (ushort)OSDDefines.SETTING_LIST_TOP_PADDING, 0);
+            settingList.Padding = new Tizen.NUI.Extents(OSDDefines.COMMON_PADDING_LEFT, OSDDefines.COMMON_PADDING_RIGHT, OSDDefines.SETTING_LIST_TOP_PADDING, 0);
             settingList.PressFeedbackEnabled = true;
             settingList.ClippingEnabled = false;
             settingList.ColumnGap = OSDDefines.SETTING_LIST_ITEM_GAP;

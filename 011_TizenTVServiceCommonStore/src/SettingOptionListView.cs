@@ -169,10 +169,10 @@ namespace Tizen.TV.Service.CommonStore
             //Padding is used similar to LayoutParam padding on right side to avoid issue.
             //Use Padding margin on left side top and bottom to use view.BackgroundImage effectively in multiple rows scenario
             optionList.Padding = new Extents(
-                (ushort)OSDDefines.LIST_OPTION_PADDING_LEFT,
-                (ushort)OSDDefines.LIST_OPTION_PADDING_RIGHT,
-                (ushort)OSDDefines.LIST_OPTION_PADDING_TOP,
-                (ushort)OSDDefines.LIST_OPTION_PADDING_BOTTOM
+                OSDDefines.LIST_OPTION_PADDING_LEFT,
+                OSDDefines.LIST_OPTION_PADDING_RIGHT,
+                OSDDefines.LIST_OPTION_PADDING_TOP,
+                OSDDefines.LIST_OPTION_PADDING_BOTTOM
                 );
             optionList.Name = "SettingView.OptionList";
             optionList.BackgroundColor = Color.Transparent;

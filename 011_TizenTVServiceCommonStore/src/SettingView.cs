@@ -487,7 +487,7 @@ namespace Tizen.TV.Service.CommonStore
                         {
                             AppsLogger.Log("return to MainView");
                             ViewInfo viewInfo = new ViewInfo();
-                            viewInfo.navigateViewInfo.ParentView = (Layout)CommonFunctions.GetRootParent();
+                            viewInfo.navigateViewInfo.ParentView = CommonFunctions.GetRootParent();
                             Router.GetInstance().Navigate("MainView", viewInfo);
                         }
                         else
