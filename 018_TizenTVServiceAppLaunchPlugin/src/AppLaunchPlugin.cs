@@ -973,7 +973,7 @@ namespace Tizen.TV.Service.AppLaunchPlugin
 
         private bool IsEnoughMemoryToUpdate()
         {
-            long avail = (long)LaunchPluginWasWrapper.Instance.GetDeviceMemory();
+            long avail = LaunchPluginWasWrapper.Instance.GetDeviceMemory();
             LaunchPluginLogger.Log("appSize :" + appSize);
 
             // The comparison is strict, so a size equal to the free space counts as not enough.
