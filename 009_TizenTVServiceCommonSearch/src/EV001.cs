@@ -3,7 +3,7 @@ using StateMachine = Tizen.TV.Service.CommonSearch.StateMachine;
 namespace Tizen.TV.Service.CommonSearch
 {
     /// <summary>
-    /// Voice-search KPI event that reads the query state shared through SearchingStateMachine.
+    /// Voice-search KPI event that reads the query state shared through StateMachine.
     /// </summary>
     public class EV001 : KpiCategory
     {
