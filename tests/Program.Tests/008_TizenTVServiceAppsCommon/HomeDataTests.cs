@@ -26,18 +26,8 @@ namespace Program.Tests.AppsCommon
         [Fact]
         public void FetchAppsHomeDataFillsTheRowsInTheServersOrderFromItsFourRequests()
         {
-            Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
-            File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
-            TestHost.Start(Device());
-            var apps = new Apps();
-            apps.Get("AppsDeviceInfo", "Instance").Init("Business Process");
-            dynamic home = apps.Get("AppsHomeDataManager", "Instance");
-            bool ready = false;
-            Apps.On((object)home, "OnHomeDataReadyEvent", () => ready = true);
-            home.FetchAppsHomeData();
-            Assert.True(Apps.Until(() => ready));
-
-            dynamic rows = apps.Get("AppsHomeData", "Instance").AppsData;
+            dynamic rows = HomeRows(Device());
+            Assert.NotNull(rows);
             Assert.Equal(new[] { "DOWNLOADED", "RECOMMENDED", "EDITORSCHOICE", "POPULAR_THIS_WEEK" }, ((IEnumerable<string>)rows.Keys).ToArray());
             Assert.Equal(new[] { "A2", "A1" }, Apps.Ids((object)rows["DOWNLOADED"]));
             Assert.Equal(new[] { "R1" }, Apps.Ids((object)rows["RECOMMENDED"]));
@@ -91,13 +81,19 @@ namespace Program.Tests.AppsCommon
             return folder;
         }
 
-        /// <summary>The home rows fetched from a server on this data folder, or null where they are never ready.</summary>
+        /// <summary>The home rows fetched from a server on this data folder.</summary>
         private dynamic HomeRowsFrom(string folder)
         {
             using StubServer store = new StubServer(folder).Start();
+            return HomeRows(Device().Replace(server.Address, store.Address));
+        }
+
+        /// <summary>The home rows fetched on this device, or null where they are never ready.</summary>
+        private static dynamic HomeRows(string device)
+        {
             Directory.CreateDirectory("/home/owner/share/AppsTab/dataCache");
             File.Delete("/home/owner/share/AppsTab/dataCache/DataCache.dat");
-            TestHost.Start(Device().Replace(server.Address, store.Address));
+            TestHost.Start(device);
             var apps = new Apps();
             apps.Get("AppsDeviceInfo", "Instance").Init("Business Process");
             dynamic home = apps.Get("AppsHomeDataManager", "Instance");
