@@ -347,6 +347,8 @@ namespace Tizen.TV.Service.AppsTab.Widget
                     {
                         ["button_title"] = buttonIndex == 0 ? "n" : buttonIndex == 1 ? "y" : ""
                     };
+                    param.Add(RESULT_CLICKED_BUTTON, AppsJsonNode.ToFullString(jsonObject));
+                    InvokeReplyCB(param);
                     break;
                 case AppsCommonDefine.MsgBoxType.APPS_LAUNCHPAGE_UPDATE_POPUP:
                     // Index 0 replies "0" and index 1 replies "1" under "button_clicked". Any

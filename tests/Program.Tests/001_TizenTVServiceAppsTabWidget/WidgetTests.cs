@@ -101,6 +101,11 @@ namespace Program.Tests.AppsTabWidget
             Assert.Equal(0, (int)clicked["buttonIdx"]);
             Assert.Equal("A1", (string)clicked["param"]["app_id"]);
             Assert.Equal("false", reply["KeepCB"]);
+
+            // The TV setting confirm box (53) replies with the button's title, n for the first.
+            Invoke("AppsTabMessageBoxPopupInfo", new Dictionary<string, string> { ["type"] = "53" }, data => reply = (Dictionary<string, string>)data);
+            Host.Execute("key Return");
+            Assert.Equal("n", (string)JsonNode.Parse(reply["button_clicked"])["button_title"]);
         }
 
         [Fact]
