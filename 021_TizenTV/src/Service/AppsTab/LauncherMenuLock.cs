@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.AppsTab
         }
 
         /// <summary>
-        /// Refreshes appId, lock state and age limit. Update calls it again, so the title reflects
+        /// Refreshes appId, lock state and age limit. Update calls it again, so Enable and the title reflect
         /// the state when the menu opens rather than when the item was built.
         /// </summary>
         private void GetUIData()
@@ -62,8 +62,8 @@ namespace Tizen.TV.Service.AppsTab
         public override void Update()
         {
             AppsCommonLogger.Debug("[LauncherMenuLock] Update");
-            Enable = AppsCommonFunction.CheckOptionAvailable(ActiveMenu.LOCK, appId);
             GetUIData();
+            Enable = AppsCommonFunction.CheckOptionAvailable(ActiveMenu.LOCK, appId);
             // An age lock takes precedence: the title reads Unlock whatever the app lock flag
             // says.
             bool agelockStatus = BrazilLockManager.Instance.IsNeedShowLockImage(appLimitAge);
