@@ -408,8 +408,8 @@ namespace Tizen.TV.Service.CommonStore
                         getLang = getLang.Substring(0, pos);
                         //Ex) fr_FR ---> fr
                     }
-                    strLang = getLang;
                 }
+                strLang = getLang;
             }
             AppsLogger.Log("strLang: " + strLang, AppsLogger.LogLevel.LOG_ERROR);
             return strLang;
