@@ -359,8 +359,18 @@ namespace Tizen.TV.Service.CommonStore
 
                                 string fileName = cacheDirPath + "/" + cacheInfo.tailOfFileIndex + IMAGE_POSTFIX;
                                 AppsLogger.Log("fileName = " + fileName);
-                                imageBuffer = new ImageBuffer(url);
-                                imageBuffer.SaveToFile(fileName);
+                                // A URL that fails is left out of the record; the rest of the
+                                // batch and the save go on.
+                                try
+                                {
+                                    imageBuffer = new ImageBuffer(url);
+                                    imageBuffer.SaveToFile(fileName);
+                                }
+                                catch (Exception e)
+                                {
+                                    AppsLogger.E("exception: " + e.Message);
+                                    continue;
+                                }
                                 AppsLogger.Log("SaveToFile end");
                                 foreach (KeyValuePair<string, string> oldItem in cacheInfo.objectDict)
                                 {
