@@ -209,12 +209,14 @@ namespace Tizen.TV.Service.ImageCachePlugin
                             PluginLogger.I("need to save cache info");
                             SaveCacheInfoDirectly();
                         }
-
-                        addImageTaskCount--;
                     }
                     catch (Exception e)
                     {
                         PluginLogger.E("exception: " + e.Message);
+                    }
+                    finally
+                    {
+                        addImageTaskCount--;
                     }
 
                     PluginLogger.I("release lock");

@@ -72,6 +72,8 @@ namespace Program.Tests.ImageCache
             Until(() => (string)plugin.CallAPI("GetCachedImagePath", Url("img1.png")) == cache + "/1.jpg");
             plugin.CallAPI("AddImageList", new List<string> { Url("img1.png"), Url("img2.png") }, false);
             Until(() => (string)plugin.CallAPI("GetCachedImagePath", Url("img2.png")) == cache + "/2.jpg");
+            // An address that fails (the server has no such file) does not hold up the save.
+            plugin.CallAPI("AddImage", Url("missing.png"), false);
             plugin.CallAPI("SaveCacheInfo");
             Until(() => File.ReadAllText(Path.Combine(cache, "CacheInfo.data")).Contains("img2"));
 
