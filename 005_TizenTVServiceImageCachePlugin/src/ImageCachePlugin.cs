@@ -304,7 +304,8 @@ namespace Tizen.TV.Service.ImageCachePlugin
         {
             PluginLogger.I();
             // Waits for pending AddImage tasks, polling once a second up to 60 times (about a
-            // minute), then saves regardless. The save runs outside threadLock.
+            // minute), then saves regardless. The save takes threadLock, so no task changes the
+            // index or writes the file meanwhile.
             int count = 60;
             Task.Run(() =>
             {
@@ -313,7 +314,10 @@ namespace Tizen.TV.Service.ImageCachePlugin
                     Thread.Sleep(1000);
                     PluginLogger.I("addImageTaskCount = " + addImageTaskCount + ", count = " + count--);
                 }
-                SaveCacheInfoDirectly();
+                lock (threadLock)
+                {
+                    SaveCacheInfoDirectly();
+                }
                 PluginLogger.I();
             });
         }
