@@ -19,13 +19,4 @@ namespace Tizen.TV.Service.CNCapsule
             AppLaunched,
         }
     }
-
-    static class CommonFunctions
-    {
-        /// <summary>Disposes a stream, reader or response; null and other objects are left alone.</summary>
-        public static void Dispose(object obj)
-        {
-            (obj as global::System.IDisposable)?.Dispose();
-        }
-    }
 }

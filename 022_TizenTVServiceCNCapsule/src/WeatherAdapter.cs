@@ -69,17 +69,13 @@ namespace Tizen.TV.Service.CNCapsule
             request.Headers["X-Vd-Caller"]="com.quavilor.tv.cnvoice-assistant";
             try
             {
-                WebResponse response = request.GetResponse();
-                Stream stream = response.GetResponseStream();
+                using WebResponse response = request.GetResponse();
+                using Stream stream = response.GetResponseStream();
                 // The body is read through a gzip decoder, matching the encoding asked for above.
-                GZipStream serverInputGZIPStream = new GZipStream(stream, CompressionMode.Decompress);
-                StreamReader reader = new StreamReader(serverInputGZIPStream);
+                using GZipStream serverInputGZIPStream = new GZipStream(stream, CompressionMode.Decompress);
+                using StreamReader reader = new StreamReader(serverInputGZIPStream);
                 string responseData = reader.ReadToEnd();
                 JWeatherData = LitJson.JsonMapper.ToObject(responseData);
-                CommonFunctions.Dispose(serverInputGZIPStream);
-                CommonFunctions.Dispose(reader);
-                CommonFunctions.Dispose(stream);
-                CommonFunctions.Dispose(response);
             }catch(WebException ex)
             {
                 Logger.Log(ex.ToString());
@@ -117,6 +113,10 @@ namespace Tizen.TV.Service.CNCapsule
                     Logger.Log(e.ToString());
                     return ResponseType.ERROR;
                 }
+            }catch(Exception e)
+            {
+                Logger.Log(e.ToString());
+                return ResponseType.ERROR;
             }
 
             return ResponseType.SUCCESS;

@@ -115,12 +115,17 @@ namespace Program.Tests.CNCapsule
             using StubServer server = new StubServer(data).Start();
             string device = Device.Replace("{\"vconf\": {", "{\"vconf\": {\"rtc/db/comss/gpmurl/ciel\": \"" + server.Address + "\", ");
 
-            string output = Run(Result("weather", "{\"domain\":\"Weather\",\"Action\":\"Weather_1\",\"text\":\"北京天气\",\"params\":{\"location\":\"北京\"}}") + "dump\n", device);
+            string ask = Result("weather", "{\"domain\":\"Weather\",\"Action\":\"Weather_1\",\"text\":\"北京天气\",\"params\":{\"location\":\"北京\"}}") + "dump\n";
+            string output = Run(ask, device);
 
             Assert.Contains("TextLabel name=UiType text=\"weather_today\"", output);
             Assert.Contains("TextLabel name=Weather text=\"SUCCESS {\"city\":\"Beijing\",\"temp\":20}\"", output);
             Assert.StartsWith("GET /ciel/voice/v3/weather?serviceid=YOUR_SERVICE_ID&action=retrieve&vdlangcode=zh_CN&countrycode=CN&sig=", server.Requests[0]);
             Assert.EndsWith("&location_name=%E5%8C%97%E4%BA%AC", server.Requests[0], System.StringComparison.OrdinalIgnoreCase);
+
+            // A plain (not gzip) body gives ERROR and the view still shows it.
+            File.WriteAllText(Path.Combine(data, "ciel/voice/v3/weather"), "{\"city\":\"Beijing\",\"temp\":20}");
+            Assert.Contains("TextLabel name=Weather text=\"ERROR ", Run(ask, device));
         }
 
         [Fact]
