@@ -87,9 +87,9 @@ namespace Tizen.TV.Service.CNCapsule
                 }
                 GZipStream serverInputGZIPStream = new GZipStream(errorResponse.GetResponseStream(), CompressionMode.Decompress);
                 StreamReader reader = new StreamReader(serverInputGZIPStream);
-                string result = reader.ReadToEnd();
                 try
                 {
+                    string result = reader.ReadToEnd();
                     LitJson.JsonData errorObject = LitJson.JsonMapper.ToObject(result);
                     // The server error code is checked before the HTTP status, so a 400 carrying
                     // this code returns ERROR, not BAD_REQUEST.

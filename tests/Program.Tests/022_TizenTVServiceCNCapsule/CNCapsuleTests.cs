@@ -123,8 +123,10 @@ namespace Program.Tests.CNCapsule
             Assert.StartsWith("GET /ciel/voice/v3/weather?serviceid=YOUR_SERVICE_ID&action=retrieve&vdlangcode=zh_CN&countrycode=CN&sig=", server.Requests[0]);
             Assert.EndsWith("&location_name=%E5%8C%97%E4%BA%AC", server.Requests[0], System.StringComparison.OrdinalIgnoreCase);
 
-            // A plain (not gzip) body gives ERROR and the view still shows it.
+            // A plain (not gzip) body, as a 200 and as the server's 404, gives ERROR and the view still shows it.
             File.WriteAllText(Path.Combine(data, "ciel/voice/v3/weather"), "{\"city\":\"Beijing\",\"temp\":20}");
+            Assert.Contains("TextLabel name=Weather text=\"ERROR ", Run(ask, device));
+            File.Delete(Path.Combine(data, "ciel/voice/v3/weather"));
             Assert.Contains("TextLabel name=Weather text=\"ERROR ", Run(ask, device));
         }
 
