@@ -79,14 +79,14 @@ namespace Tizen.TV.Service.CNCapsule
             }catch(WebException ex)
             {
                 Logger.Log(ex.ToString());
-                HttpWebResponse errorResponse = (HttpWebResponse)ex.Response;
+                using HttpWebResponse errorResponse = (HttpWebResponse)ex.Response;
                 if (errorResponse == null)
                 {
                     Logger.Log("");
                     return ResponseType.ERROR;
                 }
-                GZipStream serverInputGZIPStream = new GZipStream(errorResponse.GetResponseStream(), CompressionMode.Decompress);
-                StreamReader reader = new StreamReader(serverInputGZIPStream);
+                using GZipStream serverInputGZIPStream = new GZipStream(errorResponse.GetResponseStream(), CompressionMode.Decompress);
+                using StreamReader reader = new StreamReader(serverInputGZIPStream);
                 try
                 {
                     string result = reader.ReadToEnd();
