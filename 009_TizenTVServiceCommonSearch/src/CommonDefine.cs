@@ -97,7 +97,7 @@ namespace Tizen.TV.Service.CommonSearch
         public static readonly int LANDING_PAGE_SCROLL_ITEM_GAP = 2;
 
         public static readonly int SEARCH_OPTION_ITEM_W = 35;
-        public static readonly int CONTENT_LIST_INFO_H = 24;
+        public const int CONTENT_LIST_INFO_H = 24;
 
         //*** Keyboard Language
         public static readonly int KEYBOARD_LANGUAGE_CHINESE = 4;
