@@ -343,14 +343,15 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 SearchLogger.Log("Window.Instance.IsOpaqueState() = " + Window.Instance.IsOpaqueState().ToString());
                 // Transparency is cleared before Show and Activate. This step is skipped when the
-                // window is already opaque.
+                // window is already opaque (as after Back from the full results); the window is
+                // shown either way.
                 if (!Window.Instance.IsOpaqueState())
                 {
                     SearchLogger.Log("call Window.Instance.SetTransparency(false);");
                     Window.Instance.SetTransparency(false);
-                    Window.Instance.Show();
-                    Window.Instance.Activate();
                 }
+                Window.Instance.Show();
+                Window.Instance.Activate();
                 SearchLogger.Log("");
             }
         }

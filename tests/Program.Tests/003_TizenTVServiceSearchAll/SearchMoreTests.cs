@@ -113,6 +113,14 @@ namespace Program.Tests.SearchAll
             Assert.DoesNotContain("Window hidden", output);
             Assert.Equal(5, output.Split('\n').Count(l => l.Trim().StartsWith("RecentThumbView")));
             Assert.Contains("UGThumbView", output);
+            // A voice search's full results left with Back (the window hidden, no longer transparent): the next launch
+            // builds the landing page, which shows once its images load.
+            string v7 = Directory.CreateDirectory(Path.Combine(folder, "searchall", "service", "v7")).FullName;
+            foreach (string file in Directory.GetFiles(Path.Combine(Data, "searchall", "service", "v7"))) File.Copy(file, Path.Combine(v7, Path.GetFileName(file)));
+            output = Run("voice search raw={\"assistant_id\":\"org.tizen.voice-client\",\"search_terms\":[{\"field\":\"title\",\"keyword\":\"net\"},{\"field\":\"utterance\",\"keyword\":\"search+net\"}]}\n"
+                + "wait 1000\nwait 1000\nvoice navigate More\nwait 1000\nkey XF86Back\nappcontrol\nwait 1000\nwait 1000\ndump\nquit\n", recommendations: true, args: "preloading=true");
+            Assert.Contains("LandingPageView name=landingPageScrollView", output);
+            Assert.DoesNotContain("Window hidden", output);
         }
 
         [Fact]
