@@ -352,7 +352,7 @@ namespace Tizen.TV.Service.CommonSearch
         {
             bool value;
 
-            SystemSettings.GetValueBool(SystemSettingsKey.SYSTEM_SETTINGS_KEY_SI_NTVTV_ORIGIN_COUNTRY_CODE, out value);
+            SystemSettings.GetValueBool(SystemSettingsKey.SYSTEM_SETTINGS_KEY_SYSTEM_SETTINGS_VIDEO_OPTIONS_PICTURE_OPTIONS_BLOCK_PROGRAM, out value);
 
             SearchLogger.Log($"value: {value}");
             return value;

@@ -140,10 +140,12 @@ namespace Program.Tests.SearchAll
         public void ABixbyOpenWithAKeywordShowsItsResultsAndABixbyCloseEndsSearch()
         {
             string output = Run("wait 1000\nwait 1000\nwait 1000\nwait 1000\nbixby tvLauncher.Open keyword=net\nwait 1000\nwait 1000\ndump\n"
-                + "bixby TVSearchAll.Search action=getTVStatus\nwait 200\nbixby tvLauncher.Close\nwait 200\ndump\nquit\n");
+                + "bixby TVSearchAll.Search action=getTVStatus\nwait 200\nbixby tvLauncher.Close\nwait 200\ndump\nquit\n",
+                more: JObject.Parse("{\"systemSettings\": {\"SYSTEM_SETTINGS_KEY_SYSTEM_SETTINGS_VIDEO_OPTIONS_PICTURE_OPTIONS_BLOCK_PROGRAM\": 1}}"));
             Assert.Contains("InputFieldWide name=InputFieldW text=\"net\"", output);
             Assert.Contains("ResultList name=app_Layout", output);
             Assert.Contains("bixby-reply TVSearchAll.Search#2 {\"gpmurl_eden\":\"\",\"gpmurl_search\":\"" + server.Address + "\"", output);
+            Assert.Contains("\"programratinglock\":\"True\"", output);
             Assert.Single(output.Split('\n'), l => l == "Layer DefaultLayer");
         }
     
